@@ -1,0 +1,11 @@
+namespace BLE {
+    /// <summary>
+    /// Bond state of a device, including when bonding is unavailable.
+    /// </summary>
+    public enum BLEBondState {
+        Unbounded,
+        Bonding,
+        Bonded,
+        Unavailable
+    }
+}

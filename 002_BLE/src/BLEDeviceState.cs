@@ -1,0 +1,10 @@
+namespace BLE {
+    /// <summary>
+    /// Connection state of a device.
+    /// </summary>
+    public enum BLEDeviceState {
+        Disconnected,
+        Connecting,
+        Connected
+    }
+}

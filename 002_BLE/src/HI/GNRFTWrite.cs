@@ -1,0 +1,13 @@
+namespace BLE.HI
+{
+    /// <summary>
+    /// Only the display name is defined; reads and writes use the base property.
+    /// </summary>
+    public class GNRFTWrite : PlatformProperty
+    {
+        public override string ToString()
+        {
+            return "GNR Write";
+        }
+    }
+}

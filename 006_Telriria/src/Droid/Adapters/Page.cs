@@ -1,0 +1,11 @@
+namespace Telriria.Droid.Adapters
+{
+    /// <summary>
+    /// Pager content: onboarding or tips.
+    /// </summary>
+    public enum Page
+    {
+        Onboarding,
+        Tips
+    }
+}

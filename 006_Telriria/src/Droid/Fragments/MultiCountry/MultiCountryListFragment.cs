@@ -1,0 +1,45 @@
+using Android.OS;
+using Android.Support.V7.Widget;
+using Android.Views;
+using GalaSoft.MvvmLight.Helpers;
+using Telriria.Models;
+using Telriria.Droid.Base;
+using Telriria.Droid.Adapters;
+using Telriria.Droid.Helpers;
+
+namespace Telriria.Droid.Fragments.MultiCountry
+{
+    /// <summary>
+    /// List of countries or languages; a tap passes the chosen element to the view model.
+    /// </summary>
+    public class MultiCountryListFragment : BaseFragment<MultiCountryViewModel>, IItemClickListener
+    {
+        private RecyclerView RecyclerView;
+        private MultiCountryItemAdapter MultiCountryAdapter;
+        private Android.Widget.Space SpaceToolbar;
+
+        protected override int LayoutResource => Resource.Layout.fragment_multicountry_list;
+
+        public static MultiCountryListFragment NewInstance()
+        {
+            var frag = new MultiCountryListFragment { Arguments = new Bundle() };
+            return frag;
+        }
+
+        private void ReloadCountry()
+        {
+            // The adapter gets the selected id along with the items so it can mark the current
+            // choice.
+            MultiCountryAdapter.SetCollectionCountry(Vm.GetItemIdSelected, Vm.ListItemsCountryLanguage);
+        }
+
+        #region IItemClickListener
+
+        public void OnClick(View itemView, int position)
+        {
+            Vm.CountryLanguageSelected(MultiCountryAdapter.GetElementByPosition(position));
+        }
+
+        #endregion
+    }
+}

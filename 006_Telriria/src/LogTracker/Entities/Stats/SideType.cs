@@ -1,0 +1,13 @@
+namespace Telriria.LogTracker.Entities.Stats
+{
+    /// <summary>
+    /// Ear side for statistics.
+    /// </summary>
+    public enum SideType
+    {
+        undefined,
+        left,
+        right
+    }
+
+}

@@ -1,0 +1,12 @@
+namespace Telriria.Providers
+{
+    /// <summary>
+    /// Visibility state of a configured menu item.
+    /// </summary>
+    public enum MenuItemVisibility
+    {
+        Visible,
+        Unreacheable,
+        SwitchedOff
+    }
+}

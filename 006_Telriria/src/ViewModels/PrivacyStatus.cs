@@ -1,0 +1,12 @@
+namespace Telriria.ViewModels
+{
+    /// <summary>
+    /// Outcome of the privacy prompt.
+    /// </summary>
+    public enum PrivacyStatus
+    {
+        PrivacyAccepted,
+        PrivacyDenied
+    }
+
+}

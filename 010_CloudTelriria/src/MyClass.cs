@@ -1,0 +1,28 @@
+namespace CloudTelriria
+{
+    public class MyClass
+    {
+        public MyClass()
+        {
+        }
+    }
+
+    public class RFUProgressStatus
+    {
+        public RFUProgressStatus()
+        {
+
+        }
+
+        /// <summary>
+        /// Values are explicit and skip 1; renumbering changes integer casts.
+        /// </summary>
+        public enum RFUInstallationProgress
+        {
+            Downloaded = 0,
+            Installed = 2,
+        }
+    }
+
+
+}

@@ -1,0 +1,27 @@
+using System;
+
+namespace Com.Belmerex.Sdk.Listeners
+{
+	/// <summary>
+	/// Holds the controller that could not be activated and the reported error; either may be null.
+	/// </summary>
+	public class ControllerFailedToActivateEventArgs : EventArgs
+	{
+		private Com.Belmerex.Blegenericmodule.Ble.IHearingAidController p0;
+		private Com.Belmerex.Sdk.Modules.SDKError p1;
+
+		public ControllerFailedToActivateEventArgs (Com.Belmerex.Blegenericmodule.Ble.IHearingAidController p0, Com.Belmerex.Sdk.Modules.SDKError p1)
+		{
+			this.p0 = p0;
+			this.p1 = p1;
+		}
+
+		public Com.Belmerex.Blegenericmodule.Ble.IHearingAidController P0 {
+			get { return p0; }
+		}
+		
+		public Com.Belmerex.Sdk.Modules.SDKError P1 {
+			get { return p1; }
+		}
+	}
+}

@@ -1,0 +1,14 @@
+namespace Com.Belmerex.Sdk.Modules
+{
+	/// <summary>
+	/// Explicit integers keep each status stable; NoHearingAids is the zero default.
+	/// </summary>
+	public enum PairStatusEnum {
+		NoHearingAids = 0,
+		SingleLeft = 1,
+		SingleRight = 2,
+		MissingLeft = 3,
+		MissingRight = 4,
+		MatchingPair = 5,
+	}
+}

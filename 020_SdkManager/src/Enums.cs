@@ -1,0 +1,750 @@
+using System;
+using System.Collections.Generic;
+using System.ComponentModel;
+using SdkManager.FirmwareUpdate;
+using SdkManager.Mvvm;
+
+namespace SdkManager
+{
+public enum BatteryType
+{
+
+    Unknown = 0,
+
+    Replaceable = 1,
+
+    Rechargeable = 2,
+}
+
+public enum Brand
+{
+
+    Telriria = 0,
+
+    SyleVo = 1,
+}
+
+public enum ChargingState
+{
+
+    Unknown = 0,
+
+    Unsupported = 1,
+
+    NotCharging = 2,
+
+    Charging = 3,
+}
+
+/// <summary>
+/// NotConnected is 0, so a freshly created FirmwareUpdateManager reports NotConnected until it is
+/// set.
+/// </summary>
+public enum ConnectionState
+{
+
+    NotConnected = 0,
+
+    Connected = 1,
+
+    Connecting = 2,
+
+    Disconnected = 3,
+
+    Disconnecting = 4,
+
+    Failed = 5,
+
+    ConnectedLeft = 6,
+
+    ConnectedRight = 7,
+
+    ConnectedWhileCharging = 8
+}
+
+/// <summary>
+/// Read as CloudHelperHIDataModel.PowerLevel. None is 0, so a record that was never filled reads as
+/// None.
+/// </summary>
+public enum DeviceConfiguration
+{
+
+    None = 0,
+
+    HighClosed = 1,
+
+    HighOpen = 2,
+
+    NormalClosed = 3,
+
+    NormalOpen = 4,
+
+    LowClosed = 5,
+
+    LowOpen = 6,
+
+    ExtendedClosed = 7,
+
+    ExtendedOpen = 8
+}
+
+public enum FeatureAvailability
+{
+
+    Unknown = 0,
+
+    Unsupported = 1,
+
+    Disabled = 2,
+
+    Enabled = 3,
+}
+
+/// <summary>
+/// Keys of ReadOnlyProgram.Features. Json.NET writes dictionary keys as member names, so renaming a
+/// member orphans saved entries.
+/// </summary>
+public enum FeatureType
+{
+
+    HearingDirection = 0,
+
+    WindReduction = 1,
+
+    NoiseReduction = 2,
+}
+
+/// <summary>
+/// One flat enum shared by all features, with each feature in its own range: noise reduction 0–5,
+/// wind reduction 6–9, hearing direction 10–13. Json.NET stores these as numbers by default, so
+/// renumbering changes what saved snapshots restore.
+/// </summary>
+public enum FeatureValue
+{
+
+    NoiseReductionOff = 0,
+
+    NoiseReductionMild = 1,
+
+    NoiseReductionModerate = 2,
+
+    NoiseReductionConsiderable = 3,
+
+    NoiseReductionStrong = 4,
+
+
+    NoiseReductionAutomatic = 5,
+
+    WindReductionOff = 6,
+
+    WindReductionMild = 7,
+
+    WindReductionMedium = 8,
+
+    WindReductionStrong = 9,
+
+    HearingDirectionNarrow = 10,
+
+    HearingDirectionMedium = 11,
+
+    HearingDirectionWide = 12,
+
+    HearingDirectionAutomatic = 13,
+}
+
+/// <summary>
+/// Values run contiguously from 0 to 14. An unset field reads as None.
+/// </summary>
+public enum HearingAidType
+{
+    None = 0,
+
+    BTE = 1,
+
+    RIE = 2,
+
+    ITE = 3,
+
+    ITC = 4,
+
+    CIC = 5,
+
+    IIC = 6,
+
+    MITE = 7,
+
+    MITC = 8,
+
+    MCIC = 9,
+
+    MIH = 10,
+    
+    PBTE = 11,
+    MBTE = 12,
+    MRIE = 13,
+    HBTE = 14
+}
+
+public enum HearingSystemFittingConfiguration
+{
+
+    Pair = 0,
+
+    SingleLeft = 1,
+
+    SingleRight = 2,
+}
+
+public interface IDevicePairer
+{
+    bool IsPairingInProcess { get; }
+    void AbortPairing();
+    void Pair(IHearingSystem hearingDevice);
+    PairingState State { get; }
+    event Action<PairingState> OnPairingStateChanged;
+}
+
+/// <summary>
+/// ActionUpdateBaseProgram writes through the Value setter, not SetValue, so the bool result of
+/// SetValue is not seen there.
+/// </summary>
+public interface IFeature
+{
+    FeatureType Type { get; }
+
+    /// <summary>
+    /// Get the current selected feature value
+    /// </summary>
+    FeatureValue Value { get; set; }
+
+    bool SetValue(FeatureValue value);
+
+    /// <summary>
+    /// List of available values.
+    /// </summary>
+    List<FeatureValue> AvailableValues { get; }
+
+    FeatureValue DefaultValue { get; }
+
+    bool SetDefaultValue();
+
+    int MinimumAvailableIndex { get; }
+}
+
+public interface IHearingDeviceScanner
+{
+    void Start ();
+	void Stop();
+    event Action<IHearingSystem> OnHearingSystemDiscovered;
+    event Action<IHearingSystem> OnHearingSystemDisappeared;
+}
+
+/// <summary>
+/// The spatial settings and volumes are system-wide, not per program. ReadOnlyProgram captures them
+/// next to the program's own values.
+/// </summary>
+public interface IHearingSystem : INotifyPropertyChanged
+{
+    /// <summary>
+    /// Bluetooth name, null if not open, primary device in mono mode
+    /// </summary>
+    string BluetoothName { get; }
+
+    /// <summary>
+    /// Secondary bluetooth device in dual mode
+    /// </summary>
+    string LeftBluetoothName { get; }
+
+    /// <summary>
+    /// Secondary bluetooth device in dual mode
+    /// </summary>
+    string RightBluetoothName { get; }
+
+    /// <summary>
+    /// List of possible custom programs the user can select
+    /// </summary>
+    ObservableRangeCollection<IProgram> Programs { get; }
+
+    /// <summary>
+    /// Currently active program, null if no program active
+    /// </summary>
+    IProgram ActiveProgram { get; set; }
+
+    /// <summary>
+    /// Returns true if left side is connected
+    /// </summary>
+    bool IsLeftConnected { get; }
+
+    /// <summary>
+    /// Returns true if right side is connected
+    /// </summary>
+    bool IsRightConnected { get; }
+
+    /// <summary>
+    /// Returns true if connection is ongoing
+    /// </summary>
+    bool IsConnectionInProgress { get; }
+
+    /// <summary>
+    /// Has the user connected to the device?
+    /// </summary>
+    bool IsConnected { get; }
+
+    /// <summary>
+    /// Maximum value of left audio volume
+    /// </summary>
+    int LeftMaxVolume { get; }
+
+    /// <summary>
+    /// Maximum value of right audio volume
+    /// </summary>
+    int RightMaxVolume { get; }
+
+    /// <summary>
+    /// Get or set the left audio volume
+    /// </summary>
+    int LeftVolume { get; set; }
+
+    /// <summary>
+    /// Get or set the right audio volume
+    /// </summary>
+    int RightVolume { get; set; }
+
+    /// <summary>
+    /// Are left and right audio volume coupled?
+    /// </summary>
+    bool IsVolumeCoupled { get; }
+
+    /// <summary>
+    /// Left and right audio volume have shared mute
+    /// </summary>
+    bool HasMute { get; }
+
+
+    /// <summary>
+    /// Getsset mute setting for left side if HasMute is false otherwise any set
+    /// will synchonize setting to all amplifiers.
+    /// </summary>
+    bool IsLeftMute { get; set; }
+
+    /// <summary>
+    /// Getsset mute setting for right side if HasMute is false otherwise any set
+    /// will synchonize setting to all amplifiers
+    /// </summary>
+    bool IsRightMute { get; set; }
+
+    /// <summary>
+    /// Are streamer volumes coupled?
+    /// </summary>
+    bool IsStreamerVolumeCoupled { get; }
+
+    /// <summary>
+    /// Get or set the left streamer audio volume
+    /// </summary>
+    int StreamerLeftVolume { get; set; }
+
+    /// <summary>
+    /// Get or set the right Streamer audio volume
+    /// </summary>
+    int StreamerRightVolume { get; set; }
+
+    /// <summary>
+    /// Streamer volume have shared mute
+    /// </summary>
+    bool HasStreamerMute { get; }
+
+    /// <summary>
+    /// Getsset mute setting for left side streamer if HasStreamerMute is false otherwise any set
+    /// will synchonize setting to all amplifiers.
+    /// </summary>
+    bool IsStreamerLeftMute { get; set; }
+
+    /// <summary>
+    /// Getsset mute setting for right side streamer if HasStreamerMute is false otherwise any set
+    /// will synchonize setting to all amplifiers
+    /// </summary>
+    bool IsStreamerRightMute { get; set; }
+
+    /// <summary>
+    /// Returns true if adaptive streamer is available
+    /// </summary>
+    bool IsAdaptiveStreamerAvailable { get; }
+
+    /// <summary>
+    /// Has the adaptive stream been selected?
+    /// </summary>
+    bool IsAdaptiveStreamerActive { get; set; }
+
+    /// <summary>
+    /// Is the device availablein with spatial mode or with FocusAdapt
+    /// FocusAdapt can not be turned off with mobile app
+    /// </summary>
+    SpatialConfigurationAvailabilityHS HearingAidPerformanceLevel { get; }
+
+    /// <summary>
+    /// Is spatial configurator available in  the device
+    /// </summary>
+    bool IsSpatialConfiguratorAvailable { get; }
+
+    /// <summary>
+    /// Is IntelliZoom available in the devices
+    /// </summary>
+    bool IsIntelliZoomAvailable { get; }
+
+    /// <summary>
+    /// IntelliZoom maximum value in available range
+    /// </summary>
+    int IntelliZoomMax { get; }
+
+    /// <summary>
+    /// IntelliZoom minimum value in available range
+    /// </summary>
+    int IntelliZoomMin { get; }
+
+    /// <summary>
+    /// Get or set active IntelliZoom level
+    /// </summary>
+    int IntelliZoom { get; set; }
+
+    /// <summary>
+    /// Get or set the current Side look narrow focus setting
+    /// </summary>
+    SideLookNarrowFocusHS SideLookNarrowFocus { get; set; }
+
+    /// <summary>
+    /// Device side look narrow focus
+    /// </summary>
+    SideLookNarrowFocusHS SideLookNarrowfocus360 { get; }
+
+    /// <summary>
+    /// poll IntelliZoom360 value
+    /// </summary>
+    int IntelliZoom360 { get; }
+
+
+    /// <summary>
+    /// Holds one entry per hearing aid.
+    /// </summary>
+    List<CloudHelperHIDataModel> CloudHelperHIDataModel { get; }
+
+    void Connect();
+
+    void Disconnect();
+
+    void AbortConnection();
+
+    bool HasLeft { get; }
+
+    bool HasRight { get; }
+
+    bool IsComplete { get; }
+
+    bool IsMfi { get; }
+
+    ConnectionState ConnectionState { get; }
+
+    HearingSystemFittingConfiguration FittingConfiguration { get; }
+
+    Info Info { get; }
+
+    HearingSystemUsage Usage { get; }
+
+    SignalStrenght BtSignalStrenght { get; }
+
+    BatteryInfo LeftBatteryInfo { get; }
+
+    BatteryInfo RightBatteryInfo { get; }
+
+    bool IsRfuEnabled { get; }
+
+    event Action<IHearingSystem, IProgram> OnAutoProgramSelected;
+
+    event Action<IHearingSystem, ConnectionState> OnConnectionStateChanged;
+
+    void Forget();
+
+    void SetSpatial360();
+}
+
+/// <summary>
+/// String-only storage, addressed by the KeyValueStorageKeys constants.
+/// </summary>
+public interface IKeyValueStorageHandler
+{
+    void Save(string key, string value);
+    string Load(string key);
+}
+
+/// <summary>
+/// Features may contain null values. ReadOnlyProgram skips those when it takes a snapshot.
+/// </summary>
+public interface IProgram : IComparable<IProgram>, IEquatable<IProgram>
+{
+    /// <summary>
+    /// Name of the base program, as configured by the professional
+    /// </summary>
+    string Name { get; }
+
+    /// <summary>
+    /// Id of the program.
+    /// </summary>
+    int Id { get; }
+
+    /// <summary>
+    /// If it is an internal program or a custom preset or whatever other program
+    /// </summary>
+    ProgramType ProgramType { get; }
+
+    /// <summary>
+    /// Automatic programs can not be changed by the user
+    /// </summary>
+    bool IsAutoProgram { get; }
+
+    /// <summary>
+    /// If user is allowed to save the program as a user preset on this hearing system, there could be program
+    /// which can be copied and modified but not saved.
+    /// </summary>
+    bool IsPersonalProgram { get; }
+
+    /// <summary>
+    /// If this program has streamer enabled. This could be changed clientside.
+    /// </summary>
+    bool HasStreamer { get; }
+
+    /// <summary>
+    /// If Program has speech focus support
+    /// </summary>
+    bool HasSpeechFocus { get; }
+
+    /// <summary>
+    /// True if this program has bass middle and treble volume settings available
+    /// </summary>
+    bool HasBassMiddleTreble { get; }
+
+    /// <summary>
+    /// Wind reduction support
+    /// </summary>
+    bool HasWindReduction { get; }
+
+    /// <summary>
+    /// If program supports noise reduction
+    /// </summary>
+    bool HasNoiseReduction { get; }
+
+    /// <summary>
+    /// If program supports balance for audio
+    /// </summary>
+    bool HasBalance { get; }
+
+    /// <summary>
+    /// Bass and treble are linked and can not be changed
+    /// </summary>
+    bool IsBassTrebleLinked { get; }
+
+    /// <summary>
+    /// Supports Spatial configurator
+    /// </summary>
+    bool HasSpatialConfigurator { get; }
+
+    Dictionary<FeatureType, IFeature> Features { get; }
+
+    /// <summary>
+    /// Check if a feature is available
+    /// </summary>
+    bool HasFeature(FeatureType name);
+
+    /// <summary>
+    /// Get a feature or a null reference if not available
+    /// </summary>
+    IFeature GetFeature(FeatureType name);
+
+    /// <summary>
+    /// Get or set the balance between audio ears
+    /// </summary>
+    BalanceVolume BalanceVolume { get; }
+
+    /// <summary>
+    /// Get the bass middle and treble volumes
+    /// </summary>
+    BassMiddleTrebleVolume BassMiddleTrebleVolume { get; }
+}
+
+interface ISelectableProgram
+{
+	void Select();
+	void Deselect();
+}
+
+/// <summary>
+/// Firmware revision, serial number and UUID each have a key without a side plus a Left and a Right
+/// key.
+/// </summary>
+public enum InfoKey
+{
+
+    ModelNumber = 0,
+
+    ManufacturerName = 1,
+
+    PricePoint = 2,
+
+    HearingAidType = 3,
+
+    DeviceConfiguration = 4,
+
+    FirmwareRevision = 5,
+
+    FirmwareRevisionLeft = 6,
+
+    FirmwareRevisionRight = 7,
+
+    SoftwareVersion = 8,
+
+    SerialNumber = 9,
+
+    SerialNumberLeft = 10,
+
+    SerialNumberRight = 11,
+
+    UUID = 12,
+
+    UUIDLeft = 13,
+
+    UUIDRight = 14
+}
+
+/// <summary>
+/// IHearingSystem.IntelliZoom and ReadOnlySpatialConfiguration hold a plain int, not this enum.
+/// </summary>
+public enum IntelliZoomHS
+{
+
+    None = 0,
+
+    OmniDirectional1 = 1,
+
+    OmniDirectional2 = 2,
+
+    DirMicStatic1 = 3,
+
+    DirMicStatic2 = 4,
+
+    DirMicStatic3 = 5,
+
+    DirMicStaticAdaptive = 6,
+
+    DirMicAdaptive1 = 7,
+
+    DirMicAdaptive2 = 8,
+
+    DirMicAdaptive3 = 9,
+
+    NarrowFocus1 = 10,
+
+    NarrowFocus2 = 11,
+}
+
+
+/// <summary>
+/// These exact strings are storage keys. Changing one leaves previously saved data unreachable.
+/// </summary>
+static class KeyValueStorageKeys
+{
+	internal const string LAST_MANUFACTURER = "SDK_MANAGER_SAVED_MANUFACTURER_DATA";
+    internal const string PERSONAL_PROGRAMS = "SdkManager_PersonalPrograms";
+    internal const string SELECTED_PERSONAL_PROGRAMS = "SdkManager_SelectedPersonalProgram";
+}
+
+public enum ManufacturerNameType
+{
+
+    Other = 0,
+
+    Norlebex = 1,
+
+    Gn = 2,
+
+    Belmerex = 3,
+
+    Taltalin = 4,
+}
+
+public enum ManufacturerScannerState
+{
+
+    NotScanning = 0,
+
+    StartingScan = 1,
+
+    Scanning = 2,
+
+    StoppingScan = 3,
+
+    ScanningStopped = 4
+}
+
+/// <summary>
+/// Both equals Left | Right numerically (1 | 2 = 3), but the enum has no Flags attribute.
+/// </summary>
+public enum MfiPairingConfiguration
+{
+
+    None = 0,
+
+    Left = 1,
+
+    Right = 2,
+
+    Both = 3,
+}
+
+public enum MfiState
+{
+
+    NoMfi = 0,
+
+    MfiNotPaired = 1,
+
+    MfiPaired = 2,
+
+    MFiUndecided = 3,
+}
+
+public enum MfiType
+{
+
+    NoMfi = 0,
+
+    OnlyMfi = 1,
+
+    MixedMfi = 2,
+}
+
+/// <summary>
+/// The numbers do not follow the pairing sequence. For example, PairingAborting is 5, after
+/// PairingCompleted, so compare members by equality only.
+/// </summary>
+public enum PairingState
+{
+
+    NotPairing = 0,
+
+    Pairing = 1,
+
+    PairingFailed = 2,
+
+    PairingAborted = 3,
+
+    PairingCompleted = 4,
+
+    PairingAborting = 5,
+
+    PairingWaitingForBoot=6,
+
+    PairedLeft = 7,
+
+    PairedRight = 8,
+
+    PairingFailedFirmwareUnsupported = 9,
+}
+}

@@ -1,0 +1,43 @@
+using Android.Content;
+using Android.Util;
+using Taltalin.Bluetooth;
+using Taltalin.Core.Common;
+using Taltalin.Core.Connection;
+using Taltalin.Core.Devices;
+using Nito.AsyncEx;
+using Taltalin.Core;
+using Taltalin.Droid;
+using SdkManager;
+using Taltalin.Sdk.Shared;
+using TaltalinSDK.Func;
+using Task = System.Threading.Tasks.Task;
+
+// ReSharper disable once CheckNamespace
+namespace Taltalin.Sdk
+{
+    /// <summary>
+    /// Android side of the Taltalin manufacturer; it adds no MFi support and allows removing
+    /// hearing aids from Bluetooth settings.
+    /// </summary>
+    public class TaltalinManufacturer : BaseTaltalinManufacturer
+    {
+        internal TaltalinManufacturer(Brand selectedBrand) : base(selectedBrand)
+        {
+        }
+
+        public override bool IsHAFromBTSettingsRemovalSupported => true;
+
+        public override MfiType MfiSupportType => MfiType.NoMfiSupport;
+
+        public static void Register(Brand selectedBrand)
+        {
+            // Registration hands a new instance for the given brand to the app's device manager.
+            Manufacturer.Register(new TaltalinManufacturer(selectedBrand));
+        }
+
+        internal override void InternalInit()
+        {
+            Droid.Taltalin.Init();
+        }
+    }
+}

@@ -1,0 +1,13 @@
+namespace Taltalin.Core.Devices
+{
+    /// <summary>
+    /// Unlike Brand, this has an explicit Unknown value besides None.
+    /// </summary>
+    public enum HearingAidBrand
+    {
+        None,
+        Telriria,
+        SyleVo,
+        Unknown
+    }
+}

@@ -1,0 +1,27 @@
+using Taltalin.Core.Devices;
+
+namespace Taltalin.Core.Sound
+{
+    /// <summary>
+    /// Class TinnitusMaskerVolumeChangedArgs.
+    /// </summary>
+    public class TinnitusMaskerVolumeChangedArgs
+    {
+        /// <summary>
+        /// Gets or sets the old volume.
+        /// </summary>
+        /// <value>The old volume.</value>
+        public TinnitusMaskerVolume OldVolume { get; internal set; }
+
+        /// <summary>
+        /// Gets or sets the new volume.
+        /// </summary>
+        /// <value>The new volume.</value>
+        public TinnitusMaskerVolume NewVolume { get; internal set; }
+
+        /// <summary>
+        /// Gets or sets the Hearing Aid Ear Side: Left or Right.
+        /// </summary>
+        public EarSide Side { get; internal set; }
+    }
+}

@@ -1,0 +1,21 @@
+namespace Taltalin.Core.SpatialConfigurator
+{
+	/// <summary>
+	/// None comes first, so a default IntelliZoom value means no mode is set.
+	/// </summary>
+	public enum IntelliZoom
+	{
+		None,
+		OmniDirectional1,
+		OmniDirectional2,
+		DirMicStatic1,
+		DirMicStatic2,
+		DirMicStatic3,
+		DirMicStaticAdaptive,
+		DirMicAdaptive1,
+		DirMicAdaptive2,
+		DirMicAdaptive3,
+		NarrowFocus1,
+		NarrowFocus2
+	}
+}

@@ -1,0 +1,15 @@
+namespace Taltalin.Core.SpatialConfigurator
+{
+	/// <summary>
+	/// Auto lets the device pick the direction; None is the default, meaning unset.
+	/// </summary>
+	public enum SideLookNarrowFocus
+	{
+		None,
+		Auto,
+		Front,
+		Left,
+		Back,
+		Right
+	}
+}

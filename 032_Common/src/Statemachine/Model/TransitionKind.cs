@@ -1,0 +1,12 @@
+namespace Common.Statemachine.Model
+{
+    /// <summary>
+    /// Kinds of transition: Internal, Local or External.
+    /// </summary>
+    public enum TransitionKind
+    {
+        Internal,
+        Local,
+        External
+    }
+}

@@ -1,0 +1,13 @@
+using System;
+
+namespace UsageStatistics.Models
+{
+    /// <inheritdoc />
+    public class UnusableDataPointException : Exception
+    {
+        /// <inheritdoc />
+        public UnusableDataPointException(string message) : base(message)
+        {
+        }
+    }
+}
