@@ -122,7 +122,7 @@ namespace Common.Tracking
 
         #region Convenience methods
 
-        public static void Event(string category, string activityType, string attrib, Dictionary<string, string> label, string sourceDimension = CustomDimensionValueSmartPhone)
+        public static void Event(string category, string activityType, string attrib = null, Dictionary<string, string> label = null, string sourceDimension = CustomDimensionValueSmartPhone)
         {
             // Sets the Watch dimension to the source before every event, so each event carries its
             // own source; the default is SmartPhone.
