@@ -62,7 +62,7 @@ namespace SettingsProviderLib
             public override bool ExistsInInternalStorage(string filename)
             {
                 //Check if the file is a Localized file or a Generic file
-                string newFilename = BuildLocalizedFilename(filename, useDefaultCulture: false);
+                string newFilename = BuildLocalizedFilename(filename, useDefault: false);
                 return base.ExistsInInternalStorage(newFilename);
             }
         }
