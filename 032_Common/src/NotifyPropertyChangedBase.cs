@@ -45,9 +45,8 @@ namespace Common
             {
                 if (updating > 0)
                 {
-                    var notification = new KeyValuePair<NotifyPropertyChangedBase, string>(this, propertyName);
-                    if (!pending.Contains(notification))
-                        pending.Add(notification);
+                    if (!pending.Exists(held => held.Key == this && held.Value == propertyName))
+                        pending.Add(new KeyValuePair<NotifyPropertyChangedBase, string>(this, propertyName));
                     return;
                 }
             }
