@@ -12,8 +12,8 @@ namespace Tests.RuleEngine
         private static string Simple(string id, string left, string op, string right) =>
             $"{{\"identifier\":\"{id}\",\"name\":\"{id}\",\"rule\":{{\"left\":\"{left}\",\"operator\":\"{op}\",\"right\":\"{right}\"}}}}";
 
-        private static string Complex(string id, int priority, string expires, string left, string op, string right) =>
-            $"{{\"identifier\":\"{id}\",\"name\":\"{id}\",\"priority\":{priority},\"duration\":1,\"expires\":\"{expires}\",\"teaser_ID\":\"T-{id}\",\"recurrent\":false," +
+        private static string Complex(string id, int priority, string expires, string left, string op, string right, bool recurrent = false) =>
+            $"{{\"identifier\":\"{id}\",\"name\":\"{id}\",\"priority\":{priority},\"duration\":1,\"expires\":\"{expires}\",\"teaser_ID\":\"T-{id}\",\"recurrent\":{(recurrent ? "true" : "false")}," +
             $"\"rule\":{{\"left\":\"{left}\",\"operator\":\"{op}\",\"right\":\"{right}\"}}}}";
 
         private static readonly string Config = "{\"simpleRules\":[" +
@@ -38,6 +38,19 @@ namespace Tests.RuleEngine
             Assert.Equal("T-bte", response.TeaserId);
             Assert.Equal("bte", response.RuleIdentifier);
             Assert.Equal("T-ric", Service(Config).Execute(new RuleRequest { FormFactor = "RIC", MeanDailyUsage = 2m }).TeaserId);
+        }
+
+        [Fact]
+        public void RecurrentRuleIsDroppedOnlyOnTheDayItWasApplied()
+        {
+            var config = "{\"simpleRules\":[" + Simple("usage", "MeanDailyUsage", "GreaterThan", "1") + "],\"complexRules\":[" +
+                Complex("daily", 1, "31-12-2999", "usage", "Or", "usage", true) + "]}";
+            var request = new RuleRequest { MeanDailyUsage = 2m };
+            RuleResponse Applied(DateTime when) =>
+                new RuleService(config, new Dictionary<string, AppliedRule> { ["daily"] = new AppliedRule("daily", when) }).Execute(request);
+
+            Assert.True(Applied(DateTime.Now.AddDays(-1)).Recurrent);
+            Assert.Null(Applied(DateTime.Now));
         }
 
         [Fact]
