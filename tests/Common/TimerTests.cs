@@ -10,19 +10,18 @@ namespace Tests.Common
         public void ExpiresOnceAfterTheSetTimeUnlessStopped()
         {
             var timer = new global::Common.Timer(TimeSpan.FromMilliseconds(20));
-            var expired = 0;
-            timer.timerExpired += (s, e) => Interlocked.Increment(ref expired);
+            var expired = new SemaphoreSlim(0);
+            timer.timerExpired += (s, e) => expired.Release();
 
             timer.StartTimer();
             Assert.True(timer.TimerRunning);
-            Thread.Sleep(200);
-            Assert.Equal(1, expired);
+            Assert.True(expired.Wait(5000));
             Assert.False(timer.TimerRunning);
+            Assert.False(expired.Wait(100));
 
             timer.Restart();
             timer.StopTimer();
-            Thread.Sleep(100);
-            Assert.Equal(1, expired);
+            Assert.False(expired.Wait(100));
         }
     }
 }
