@@ -7,11 +7,11 @@ using SQLite;
 namespace Foundation.Core.BusinessLayer.DBManager
 {
     /// <summary>
-    /// Keeps the settings in the database, each under the application mode in which it was
-    /// written: a mode reads what was written in it, and a setting never written in the current
-    /// mode reads the value last written in any mode (or its default). The mode itself is one
-    /// value for all. Callers rely on this when they switch the mode briefly to write or read a
-    /// flag under another mode.
+    /// Keeps the settings in the database. The RF state and binaural pairing flags are kept per
+    /// application mode: a mode reads what was written in it, and when nothing was, the value
+    /// last written in any mode. Callers rely on this when they switch the mode briefly to write
+    /// or read such a flag under another mode. Every other setting, the mode included, is one
+    /// value for all modes.
     /// </summary>
     public class FoundationConfigurationManager : IFoundationConfigurationManager
     {
@@ -60,9 +60,9 @@ namespace Foundation.Core.BusinessLayer.DBManager
 
         public bool IsRfPairingDone { get => Get(false); set => Set(value); }
 
-        public bool IsBinuaralPairing { get => Get(false); set => Set(value); }
+        public bool IsBinuaralPairing { get => GetInMode(false); set => SetInMode(value); }
 
-        public bool IsHiInRfState { get => Get(false); set => Set(value); }
+        public bool IsHiInRfState { get => GetInMode(false); set => SetInMode(value); }
 
         public bool ActualHiRfState => Read((int)EnumAppMode.CONNECTED, nameof(IsHiInRfState), false);
 
@@ -80,10 +80,20 @@ namespace Foundation.Core.BusinessLayer.DBManager
 
         private T Get<T>(T defaultValue, [CallerMemberName] string name = null)
         {
-            return Read((int)AppMode, name, defaultValue);
+            return Read(GlobalMode, name, defaultValue);
         }
 
         private void Set<T>(T value, [CallerMemberName] string name = null)
+        {
+            Write(GlobalMode, name, value);
+        }
+
+        private T GetInMode<T>(T defaultValue, [CallerMemberName] string name = null)
+        {
+            return Read((int)AppMode, name, defaultValue);
+        }
+
+        private void SetInMode<T>(T value, [CallerMemberName] string name = null)
         {
             Write((int)AppMode, name, value);
         }
