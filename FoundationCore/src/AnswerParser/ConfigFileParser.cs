@@ -41,14 +41,16 @@ namespace Foundation.Core.BusinessLayer.AnswerParser
     }
 
     /// <summary>
-    /// The configuration registers of one instrument, one byte each: bytes 0-2 the checksum (little
-    /// endian, the CRC the instrument reports), then the registers below by offset (a register is
-    /// set when its byte is not 0), then six program blocks of 15 bytes from offset 56.
+    /// The configuration registers of one instrument, one byte each, in the order the simulated
+    /// device's configuration data lists its fields: checksum parts 1-3 (the checksum little
+    /// endian, as the instrument reports its CRC), template version, register count, brand code,
+    /// neutral brand flag and so on up to the EQ mode, then programs 1-6 with their fifteen fields
+    /// each. The offsets read here are below; a flag is set when its byte is not 0.
     /// </summary>
     public class ConfigFileParser : IConfigFileParser
     {
         public const int BrandCode = 6, NeutralBrandFlag = 7, NeleAvailable = 8, BinauralFitted = 12, OwnVoiceDetectionTraining = 14,
-            ArcEnabled = 18, IntelliLookAvailable = 20, IntelliZoomAvailable = 21, SideLookAvailable = 22,
+            ArcEnabled = 18, IntelliLookAvailable = 20, SideLookAvailable = 22,
             ArcPairingOverRfDisabled = 24, VolumeControlDecoupled = 49, TinnitusVolumeControlDecoupled = 50,
             AutomaticActivityDetection = 51, FitBitEnabled = 53, FirstProgram = 56, ProgramLength = 15,
             ProgramCount = 6, RegisterLength = FirstProgram + ProgramCount * ProgramLength;
@@ -56,8 +58,7 @@ namespace Foundation.Core.BusinessLayer.AnswerParser
         /// <summary>
         /// Offsets inside a program block.
         /// </summary>
-        public const int ProgramIsActive = 0, ProgramIsSelectable = 1, ProgramCrosEnabled = 4,
-            ProgramVcAvailable = 6, ProgramScAvailable = 7, ProgramSoundControlShape = 8,
+        public const int ProgramIsActive = 0, ProgramCrosEnabled = 4, ProgramScAvailable = 7, ProgramSoundControlShape = 8,
             ProgramTinnitusMaskerVcAvailable = 9, ProgramNameLabel = 10;
 
         private readonly AnswerParserUtils _answerParserUtils;
@@ -93,7 +94,6 @@ namespace Foundation.Core.BusinessLayer.AnswerParser
                 OwnVoiceDetectionTraining = Flag(OwnVoiceDetectionTraining),
                 ArcEnabled = Flag(ArcEnabled),
                 IntelliLookAvailable = Flag(IntelliLookAvailable),
-                IntelliZoomAvailable = Flag(IntelliZoomAvailable),
                 SideLookAvailable = Flag(SideLookAvailable),
                 ArcPairingOverRfDisabled = Flag(ArcPairingOverRfDisabled),
                 VcDecoupled = Flag(VolumeControlDecoupled),
@@ -114,11 +114,8 @@ namespace Foundation.Core.BusinessLayer.AnswerParser
                 configFile.ProgramList.Add(new Program
                 {
                     ProgramID = index,
-                    IsActive = true,
-                    IsSelectable = Flag(start + ProgramIsSelectable),
                     CrosEnabledLeft = Flag(start + ProgramCrosEnabled),
                     CrosEnabledRight = Flag(start + ProgramCrosEnabled),
-                    VcAvailable = Flag(start + ProgramVcAvailable),
                     ScAvailable = Flag(start + ProgramScAvailable),
                     SoundControlShape = configRegisters[start + ProgramSoundControlShape],
                     TinitusMaskerVcAvailable = Flag(start + ProgramTinnitusMaskerVcAvailable),

@@ -34,8 +34,6 @@ namespace Foundation.Core.BusinessLayer.DataStructures
 
         public bool IntelliLookAvailable { get; set; }
 
-        public bool IntelliZoomAvailable { get; set; }
-
         public bool SideLookAvailable { get; set; }
 
         public bool VcDecoupled { get; set; }

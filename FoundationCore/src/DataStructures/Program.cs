@@ -14,12 +14,6 @@ namespace Foundation.Core.BusinessLayer.DataStructures
 
         public int ProgramNameLabel { get; set; }
 
-        public bool IsActive { get; set; }
-
-        public bool IsSelectable { get; set; }
-
-        public bool VcAvailable { get; set; }
-
         public bool ScAvailable { get; set; }
 
         public bool TinitusMaskerVcAvailable { get; set; }
@@ -44,7 +38,7 @@ namespace Foundation.Core.BusinessLayer.DataStructures
 
         public override string ToString()
         {
-            return $"ProgramID={ProgramID}; ProgramNameLabel={ProgramNameLabel}; IsActive={IsActive}; IsSelectable={IsSelectable}; " +
+            return $"ProgramID={ProgramID}; ProgramNameLabel={ProgramNameLabel}; " +
                    $"CrosEnabledLeft={CrosEnabledLeft}; CrosEnabledRight={CrosEnabledRight}; " +
                    $"VcValueLeft={VcValueLeft}; VcValueRight={VcValueRight}; ScValue={ScValue}";
         }
