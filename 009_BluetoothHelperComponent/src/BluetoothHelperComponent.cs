@@ -12,7 +12,26 @@ namespace BluetoothHelperComponent
         Unsupported,
         Unauthorized,
         PoweredOff,
-        PoweredOn
+        PoweredOn,
+        // The app's screens name the same states in their own words.
+        ApplicationStateUnknown = Unknown,
+        ApplicationPoweringUp = Resetting,
+        BluetoothCapabilityNotPresent = Unsupported,
+        ApplicationNotAuthorizedForBluetoothUse = Unauthorized,
+        BluetoothHardwareIsOff = PoweredOff,
+        BluetoothHelperStateNotPoweredOn = PoweredOff,
+        Disabled = PoweredOff,
+        BluetoothSearching = PoweredOff,
+        ApplicationStateReady = PoweredOn,
+        BluetoothHelperStatePoweredOn = PoweredOn,
+        Enabled = PoweredOn,
+        On = PoweredOn,
+        BluetoothIsOnNotScanning = PoweredOn,
+        SuccessfullyConnected = PoweredOn,
+        // States the Android helper never reports.
+        NotInitialized,
+        CoreBluetoothIssue,
+        DeviceConnectedBondBlocking
     }
 
     // The state of authorization for Bluetooth usage for this app
@@ -21,7 +40,9 @@ namespace BluetoothHelperComponent
         NotDetermined,
         AllowedAlways,
         Denied,
-        Restricted
+        Restricted,
+        Unknown = NotDetermined,
+        Granted = AllowedAlways
     };
 
     // This is the interface shared in the cross platform code

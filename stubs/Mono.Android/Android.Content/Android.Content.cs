@@ -1,0 +1,250 @@
+// Stand-in for Android.Content (Mono.Android): Context with its system services, broadcasts
+// delivered on the main looper to the receivers whose filter matches, Intents with extras, and
+// SharedPreferences kept in memory and in a file per store under the app's data folder.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Text.Json;
+using Android.OS;
+
+namespace Android.Content
+{
+    public enum FileCreationMode
+    {
+        Private = 0,
+    }
+
+    public abstract class Context : Java.Lang.Object
+    {
+        public const string BluetoothService = "bluetooth";
+        public const string ConnectivityService = "connectivity";
+        public const string LocationService = "location";
+
+        protected Context() { }
+        protected Context(IntPtr handle, Android.Runtime.JniHandleOwnership transfer) : base(handle, transfer) { }
+
+        // One instance of each service for the process, as the system holds them.
+        static readonly Dictionary<string, Func<Java.Lang.Object>> serviceFactories = new Dictionary<string, Func<Java.Lang.Object>>
+        {
+            { BluetoothService, () => new Android.Bluetooth.BluetoothManager() },
+            { ConnectivityService, () => new Android.Net.ConnectivityManager() },
+            { LocationService, () => new Android.Locations.LocationManager() },
+        };
+        static readonly Dictionary<string, Java.Lang.Object> services = new Dictionary<string, Java.Lang.Object>();
+
+        public virtual Java.Lang.Object GetSystemService(string name)
+        {
+            lock (services)
+            {
+                if (!services.TryGetValue(name, out var service) && serviceFactories.TryGetValue(name, out var create))
+                    services[name] = service = create();
+                return service;
+            }
+        }
+
+        public virtual Context ApplicationContext => Android.App.Application.Context;
+
+        public virtual string PackageName => Android.Host.HostEnvironment.PackageName;
+
+        public virtual Android.Content.PM.PackageManager PackageManager { get; } = new Android.Content.PM.PackageManager();
+
+        static readonly Android.Content.Res.Resources resources = new Android.Content.Res.Resources();
+        public virtual Android.Content.Res.Resources Resources => resources;
+
+        public virtual Android.Content.Res.AssetManager Assets { get; } = new Android.Content.Res.AssetManager();
+
+        public virtual ISharedPreferences GetSharedPreferences(string name, FileCreationMode mode) => SharedPreferences.Open(name);
+
+        // Receivers registered in the process, in registration order.
+        static readonly List<(BroadcastReceiver receiver, IntentFilter filter, Context context)> receivers = new List<(BroadcastReceiver, IntentFilter, Context)>();
+
+        public virtual Intent RegisterReceiver(BroadcastReceiver receiver, IntentFilter filter)
+        {
+            lock (receivers)
+                receivers.Add((receiver, filter, this));
+            return null;
+        }
+
+        public virtual void UnregisterReceiver(BroadcastReceiver receiver)
+        {
+            lock (receivers)
+            {
+                if (receivers.RemoveAll(r => r.receiver == receiver) == 0)
+                    throw new Java.Lang.IllegalArgumentException("Receiver not registered: " + receiver);
+            }
+        }
+
+        /// <summary>Each matching receiver gets the intent on the main thread.</summary>
+        public virtual void SendBroadcast(Intent intent)
+        {
+            List<(BroadcastReceiver receiver, IntentFilter filter, Context context)> matching;
+            lock (receivers)
+                matching = receivers.Where(r => r.filter.HasAction(intent.Action)).ToList();
+            var handler = new Handler(Looper.MainLooper);
+            foreach (var r in matching)
+                handler.Post(() => r.receiver.OnReceive(r.context, intent));
+        }
+    }
+
+    public class ContextWrapper : Context
+    {
+        public ContextWrapper() { }
+        public ContextWrapper(IntPtr handle, Android.Runtime.JniHandleOwnership transfer) : base(handle, transfer) { }
+    }
+
+    public abstract class BroadcastReceiver : Java.Lang.Object
+    {
+        protected BroadcastReceiver() { }
+        protected BroadcastReceiver(IntPtr handle, Android.Runtime.JniHandleOwnership transfer) : base(handle, transfer) { }
+
+        public abstract void OnReceive(Context context, Intent intent);
+    }
+
+    [AttributeUsage(AttributeTargets.Class)]
+    public sealed class BroadcastReceiverAttribute : Attribute
+    {
+        public bool Enabled { get; set; }
+        public bool Exported { get; set; }
+        public string Name { get; set; }
+    }
+
+    public class IntentFilter : Java.Lang.Object
+    {
+        readonly List<string> actions = new List<string>();
+
+        public IntentFilter() { }
+        public IntentFilter(string action) { actions.Add(action); }
+
+        public void AddAction(string action) => actions.Add(action);
+        public bool HasAction(string action) => actions.Contains(action);
+    }
+
+    public class Intent : Java.Lang.Object
+    {
+        public Intent() { }
+        public Intent(string action) { Action = action; }
+
+        public string Action { get; set; }
+
+        /// <summary>Null until an extra is put, as on Android.</summary>
+        public Bundle Extras { get; private set; }
+
+        Bundle EnsureExtras() => Extras ?? (Extras = new Bundle());
+
+        public Intent PutExtra(string name, int value) { EnsureExtras().PutInt(name, value); return this; }
+        public Intent PutExtra(string name, IParcelable value) { EnsureExtras().PutParcelable(name, value); return this; }
+
+        public int GetIntExtra(string name, int defaultValue) => Extras == null ? defaultValue : Extras.GetInt(name, defaultValue);
+        public Java.Lang.Object GetParcelableExtra(string name) => (Java.Lang.Object)Extras?.GetParcelable(name);
+    }
+
+    public interface ISharedPreferences : Android.Runtime.IJavaObject
+    {
+        IDictionary<string, object> All { get; }
+        bool Contains(string key);
+        string GetString(string key, string defValue);
+        int GetInt(string key, int defValue);
+        bool GetBoolean(string key, bool defValue);
+        ISharedPreferencesEditor Edit();
+    }
+
+    public interface ISharedPreferencesEditor : Android.Runtime.IJavaObject
+    {
+        ISharedPreferencesEditor PutString(string key, string value);
+        ISharedPreferencesEditor PutInt(string key, int value);
+        ISharedPreferencesEditor PutBoolean(string key, bool value);
+        void Apply();
+        bool Commit();
+    }
+
+    /// <summary>
+    /// One store per name for the process. Values keep their type; reading one under another type
+    /// throws ClassCastException, as on Android. Apply and Commit write the store's file.
+    /// </summary>
+    sealed class SharedPreferences : Java.Lang.Object, ISharedPreferences
+    {
+        static readonly Dictionary<string, SharedPreferences> stores = new Dictionary<string, SharedPreferences>();
+
+        readonly string file;
+        readonly Dictionary<string, object> values = new Dictionary<string, object>();
+
+        internal static SharedPreferences Open(string name)
+        {
+            lock (stores)
+            {
+                if (!stores.TryGetValue(name, out var store))
+                    stores[name] = store = new SharedPreferences(Path.Combine(Android.Host.HostEnvironment.DataDirectory, "shared_prefs", name + ".json"));
+                return store;
+            }
+        }
+
+        SharedPreferences(string file)
+        {
+            this.file = file;
+            if (!File.Exists(file))
+                return;
+            foreach (var entry in JsonDocument.Parse(File.ReadAllText(file)).RootElement.EnumerateObject())
+            {
+                var v = entry.Value;
+                values[entry.Name] = v.ValueKind == JsonValueKind.String ? v.GetString()
+                    : v.ValueKind == JsonValueKind.Number ? v.GetInt32()
+                    : (object)v.GetBoolean();
+            }
+        }
+
+        public IDictionary<string, object> All { get { lock (values) return new Dictionary<string, object>(values); } }
+
+        public bool Contains(string key) { lock (values) return values.ContainsKey(key); }
+
+        T Get<T>(string key, T defValue)
+        {
+            lock (values)
+            {
+                if (!values.TryGetValue(key, out var v))
+                    return defValue;
+                if (v is T t)
+                    return t;
+                throw new Java.Lang.ClassCastException(v.GetType().Name + " cannot be cast to " + typeof(T).Name);
+            }
+        }
+
+        public string GetString(string key, string defValue) => Get(key, defValue);
+        public int GetInt(string key, int defValue) => Get(key, defValue);
+        public bool GetBoolean(string key, bool defValue) => Get(key, defValue);
+
+        public ISharedPreferencesEditor Edit() => new Editor(this);
+
+        void Save(Dictionary<string, object> changes)
+        {
+            lock (values)
+            {
+                foreach (var change in changes)
+                    values[change.Key] = change.Value;
+                Directory.CreateDirectory(Path.GetDirectoryName(file));
+                File.WriteAllText(file, JsonSerializer.Serialize(values));
+            }
+        }
+
+        sealed class Editor : Java.Lang.Object, ISharedPreferencesEditor
+        {
+            readonly SharedPreferences store;
+            readonly Dictionary<string, object> changes = new Dictionary<string, object>();
+
+            public Editor(SharedPreferences store) { this.store = store; }
+
+            ISharedPreferencesEditor Put(string key, object value) { changes[key] = value; return this; }
+            public ISharedPreferencesEditor PutString(string key, string value) => Put(key, value);
+            public ISharedPreferencesEditor PutInt(string key, int value) => Put(key, value);
+            public ISharedPreferencesEditor PutBoolean(string key, bool value) => Put(key, value);
+
+            public void Apply() => store.Save(changes);
+
+            public bool Commit()
+            {
+                store.Save(changes);
+                return true;
+            }
+        }
+    }
+}

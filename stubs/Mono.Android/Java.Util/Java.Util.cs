@@ -1,0 +1,73 @@
+// Stand-in for Java.Util (Mono.Android): Locale and UUID as Java defines them.
+using System;
+using System.Globalization;
+
+namespace Java.Util
+{
+    public sealed class Locale : Java.Lang.Object
+    {
+        /// <summary>Java lower-cases the language and upper-cases the country.</summary>
+        public Locale(string language) : this(language, "")
+        {
+        }
+
+        public Locale(string language, string country)
+        {
+            Language = (language ?? throw new NullReferenceException()).ToLowerInvariant();
+            Country = (country ?? throw new NullReferenceException()).ToUpperInvariant();
+        }
+
+        public string Language { get; }
+        public string Country { get; }
+
+        public static Locale Taiwan { get; } = new Locale("zh", "TW");
+        public static Locale Us { get; } = new Locale("en", "US");
+        public static Locale English { get; } = new Locale("en");
+
+        static Locale defaultLocale;
+
+        /// <summary>The device locale: the machine's culture, English where it names none.</summary>
+        public static Locale Default
+        {
+            get
+            {
+                if (defaultLocale == null)
+                {
+                    var culture = CultureInfo.CurrentUICulture;
+                    if (culture.Equals(CultureInfo.InvariantCulture))
+                        defaultLocale = English;
+                    else
+                    {
+                        string region = "";
+                        try { region = new RegionInfo(culture.Name).TwoLetterISORegionName; } catch (ArgumentException) { }
+                        defaultLocale = new Locale(culture.TwoLetterISOLanguageName, region);
+                    }
+                }
+                return defaultLocale;
+            }
+            set { defaultLocale = value; }
+        }
+
+        public override string ToString() => Country.Length > 0 ? Language + "_" + Country : Language;
+        public override bool Equals(object obj) => obj is Locale l && l.Language == Language && l.Country == Country;
+        public override int GetHashCode() => ToString().GetHashCode();
+    }
+
+    public sealed class UUID : Java.Lang.Object
+    {
+        readonly Guid value;
+
+        UUID(Guid value) { this.value = value; }
+
+        public static UUID FromString(string name) => new UUID(Guid.Parse(name));
+
+        internal static UUID FromGuid(Guid value) => new UUID(value);
+
+        internal Guid Guid => value;
+
+        /// <summary>Java writes UUIDs in lower case.</summary>
+        public override string ToString() => value.ToString("D");
+        public override bool Equals(object obj) => obj is UUID u && u.value == value;
+        public override int GetHashCode() => value.GetHashCode();
+    }
+}
