@@ -89,7 +89,7 @@ namespace BLE.Droid
                 {
                     if (writeHandle.Success)
                     {
-                        return BLEStatusCode.Success;
+                        return BLEStatusCode.SUCCESS;
                     }
                     else
                     {
@@ -118,7 +118,7 @@ namespace BLE.Droid
                         // Only this overload updates the cached value after success. The
                         // DataToWrite path sets it when the write is issued.
                         value = data;
-                        return BLEStatusCode.Success;
+                        return BLEStatusCode.SUCCESS;
                     }
                     else
                     {
@@ -144,7 +144,7 @@ namespace BLE.Droid
                 {
                     if (readHandle.Success)
                     {
-                        return BLEStatusCode.Success;
+                        return BLEStatusCode.SUCCESS;
                     }
                     else
                     {

@@ -6,6 +6,7 @@ using System.Text;
 using System.Threading.Tasks;
 using System.Linq;
 using Common;
+using Nito.AsyncEx;
 
 namespace BLE.Droid
 {
@@ -60,7 +61,7 @@ namespace BLE.Droid
         uint mtuSize = 23;
         Dictionary<Guid, IBLEService> services = new Dictionary<Guid, IBLEService>();
         internal BLEDeviceState LastState;
-        BLEBondState bondedState = BLEBondState.Unknown;
+        BLEBondState bondedState = BLEBondState.Unavailable;
         bool discoverSuccess = true;
         AsyncLock discoverLock = new AsyncLock();
 
@@ -390,7 +391,7 @@ namespace BLE.Droid
                         {
                             bondStateHandle.WaitOne(2500);
                             Tracer.Trace($"Current State {State} - {BondedState} - {con}");
-                            if (this.BondedState == BLEBondState.None)
+                            if (this.BondedState == BLEBondState.Unbounded)
                             {
                                 device.CreateBond();
                             }
@@ -415,10 +416,10 @@ namespace BLE.Droid
                 Tracer.Trace($"{this.UUID} BondedState {bondState}");
                 switch (bondState)
                 {
-                    case Bond.None: return BLEBondState.None;
+                    case Bond.None: return BLEBondState.Unbounded;
                     case Bond.Bonding: return BLEBondState.Bonding;
                     case Bond.Bonded: return BLEBondState.Bonded;
-                    default: return BLEBondState.Unknown;
+                    default: return BLEBondState.Unavailable;
                 }
             }
         }

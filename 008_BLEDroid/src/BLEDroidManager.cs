@@ -226,7 +226,7 @@ namespace BLE.Droid
                 // When the adapter leaves the On state, scanning is considered stopped and every
                 // known device is disconnected. A copy of the values is iterated because
                 // Disconnect may change the cache.
-                if (this.State != BLEState.Enabled)
+                if (this.State != BLEState.On)
                 {
                     foundScanCallback = null;
                     foreach (BLEDroidDevice device in new List<BLEDroidDevice>(deviceCache.Values))
@@ -463,8 +463,8 @@ namespace BLE.Droid
 
 
                 if (bluetoothAdapter != null && bluetoothAdapter.State == global::Android.Bluetooth.State.On)
-                    return BLEState.Enabled;
-                return BLEState.Disabled;
+                    return BLEState.On;
+                return BLEState.Off;
             }
         }
 

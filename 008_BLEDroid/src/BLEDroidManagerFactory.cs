@@ -35,7 +35,7 @@ namespace BLE.Droid
         {
             get
             {
-                return ManagerInitializationMode.Eager;
+                return ManagerInitializationMode.Strict;
             }
         }
     }
