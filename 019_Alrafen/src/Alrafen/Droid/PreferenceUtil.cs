@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using Android.Content;
 using Android.OS;
 using Android.Runtime;
-using Android.Views;
 using Android.Widget;
 using Android.Preferences;
 

@@ -28,7 +28,7 @@ namespace Persistence.Droid
     /// Persistence manager.
     /// Access to persistence store
     /// </summary>
-    internal class PersistenceManager : Common.IPersistenceManager
+    internal class PersistenceManager : Persistence.IPersistenceManager
     {
         Android.Content.Context mContext = null;
         public PersistenceManager(Android.Content.Context mContext)
@@ -258,7 +258,7 @@ namespace Persistence.Droid
         /// </summary>
         public List<Type> Dependencies { get { return null; } }
 
-        public ManagerInitializationMode InitializationMode { get { return ManagerInitializationMode.Async; } }
+        public ManagerInitializationMode InitializationMode { get { return ManagerInitializationMode.Lazy; } }
 
         #endregion
     }
