@@ -77,12 +77,6 @@ namespace Android.Bluetooth
             return true;
         }
 
-        public bool Disable()
-        {
-            Android.Host.SimulatedBluetooth.SetEnabled(false);
-            return true;
-        }
-
         public BluetoothDevice GetRemoteDevice(string address)
         {
             if (address == null || !Regex.IsMatch(address, "^[0-9A-F]{2}(:[0-9A-F]{2}){5}$"))

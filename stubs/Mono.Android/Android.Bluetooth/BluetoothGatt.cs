@@ -244,17 +244,6 @@ namespace Android.Bluetooth
             }, status, true);
         }
 
-        public bool ReadDescriptor(BluetoothGattDescriptor descriptor)
-        {
-            var remote = descriptor.Characteristic.Remote;
-            return Request((c, s) =>
-            {
-                if (s == GattStatus.Success)
-                    descriptor.SetValue((byte[])remote.Descriptors[descriptor.Uuid.Guid].Clone());
-                c.OnDescriptorRead(this, descriptor, s);
-            }, GattStatus.Success, true);
-        }
-
         public bool WriteDescriptor(BluetoothGattDescriptor descriptor)
         {
             var remote = descriptor.Characteristic.Remote;
@@ -380,8 +369,6 @@ namespace Android.Bluetooth
         public GattProperty Properties { get; }
         public GattWriteType WriteType { get; set; }
         public IList<BluetoothGattDescriptor> Descriptors { get; }
-
-        public BluetoothGattDescriptor GetDescriptor(Java.Util.UUID uuid) => Descriptors.FirstOrDefault(d => d.Uuid.Equals(uuid));
 
         public byte[] GetValue() => value;
 

@@ -21,8 +21,6 @@ namespace Java.Util
         public string Country { get; }
 
         public static Locale Taiwan { get; } = new Locale("zh", "TW");
-        public static Locale Us { get; } = new Locale("en", "US");
-        public static Locale English { get; } = new Locale("en");
 
         static Locale defaultLocale;
 
@@ -35,7 +33,7 @@ namespace Java.Util
                 {
                     var culture = CultureInfo.CurrentUICulture;
                     if (culture.Equals(CultureInfo.InvariantCulture))
-                        defaultLocale = English;
+                        defaultLocale = new Locale("en");
                     else
                     {
                         string region = "";
