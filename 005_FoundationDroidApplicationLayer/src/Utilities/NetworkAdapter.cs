@@ -2,7 +2,6 @@ using System;
 using Android.Net;
 using Foundation.Core.BusinessLayer.Configuration;
 using Foundation.Core.BusinessLayer.Utilities;
-using Java.Net;
 
 namespace Foundation.Droid.ApplicationLayer.Utilities
 {
