@@ -1,8 +1,10 @@
 // Part of the Android stand-in, not of Android: the one place that says what a simulated hearing aid
-// holds. It advertises the GN service and the GN manufacturer data (BLEAdvertisementPackage's
-// layout), and carries the GN service (version, security, command, notify, public key, battery,
-// passcode attempts; GNConstants' UUIDs), the Battery service and the Device Information service
-// (the DeviceMock's values). A protocol on top listens to Written and answers through Notify.
+// holds. It is a GN hearing instrument with the characteristics-based (Palpatine 5) interface: it
+// advertises the GN service and the GN manufacturer data (BLEAdvertisementPackage's layout) and
+// carries the services and characteristics of 002's Common GATT description -- Generic Access,
+// Device Information, Battery and the Hearing Instrument service -- with the values of its
+// settings (the DeviceMock's kind of data). A test that needs more answers listens to Written and
+// answers through Notify.
 using System;
 using System.Collections.Generic;
 using System.Text;
@@ -16,8 +18,9 @@ namespace Android.Host
         public string Name { get; set; } = "GN Hearing L";
         public bool IsLeft { get; set; } = true;
         public byte BatteryLevel { get; set; } = 80;
-        /// <summary>First byte of the GN version characteristic: 2 is the Palpatine 5 handle layout.</summary>
-        public byte ProtocolVersion { get; set; } = 2;
+        public byte CurrentProgram { get; set; } = 0;
+        /// <summary>Microphone attenuation, the volume the user sets.</summary>
+        public byte MicAttenuation { get; set; } = 4;
         public byte HardwarePlatform { get; set; } = 0x61;
         public byte[] Serial { get; set; } = { 0x01, 0x23, 0x45, 0x67, 0x89 };
         public byte Brand { get; set; } = 1;
@@ -34,43 +37,63 @@ namespace Android.Host
     public static class SimulatedHearingAid
     {
         public static readonly Guid GNService = new Guid("0000fefe-0000-1000-8000-00805f9b34fb");
-        public static readonly Guid GNVersion = new Guid("97C1C193-EA53-4312-9BD9-E52207D5E03D");
-        public static readonly Guid GNSecurityCap = new Guid("12257119-DDCB-4A12-9A08-1CD4DF7921BB");
-        public static readonly Guid GNTrustedAppChallenge = new Guid("ADD69BFC-EDC7-40A4-BA5E-5F0107C3B3AC");
-        public static readonly Guid GNCommand = new Guid("1959A468-3234-4C18-9E78-8DAF8D9DBF61");
-        public static readonly Guid GNNotify = new Guid("8B51A2CA-5BED-418B-B54B-22FE666AADD2");
-        public static readonly Guid GNPublicKey = new Guid("98E3949E-D4DD-421C-87B2-5A5DDC1AC26F");
-        public static readonly Guid GNBatteryLevel = new Guid("24E1DFF3-AE90-41BF-BFBD-2CF8DF42BF87");
-        public static readonly Guid GNPasscodeAttemptsLeft = new Guid("6D27FE99-0BFC-4C5E-9A3F-A4A271BB3D2A");
-        public static readonly Guid BatteryService = Standard(0x180F);
-        public static readonly Guid BatteryLevel = Standard(0x2A19);
-        public static readonly Guid DeviceInformation = Standard(0x180A);
+        public static readonly Guid P5Service = new Guid("4D56D4F5-AF39-4885-9525-9F68C18FF451");
+        public static readonly Guid BatteryService = new Guid("7D74F4BD-C74A-4431-862C-CCE884371592");
+        public static readonly Guid BatteryLevel = new Guid("24E1DFF3-AE90-41BF-BFBD-2CF8DF42BF87");
+        public static readonly Guid CurrentActiveProgram = GN(0x1001);
+        public static readonly Guid MicAttenuation = GN(0x1002);
+        public static readonly Guid Passcode = GN(0x4007);
 
         const ushort GNCompanyId = 0x0089;
+        const GattProperty R = GattProperty.Read, W = GattProperty.Write, N = GattProperty.Notify;
 
         static Guid Standard(ushort uuid) => new Guid($"0000{uuid:x4}-0000-1000-8000-00805f9b34fb");
+
+        /// <summary>The GN characteristics are numbered within one base UUID.</summary>
+        static Guid GN(int number) => new Guid($"df21{number:x4}-2515-4fdb-8886-f12c4d67927c");
+
+        // The Hearing Instrument service's other characteristics, as the description lists them;
+        // they start empty.
+        static readonly (Guid uuid, GattProperty properties)[] HearingInstrument =
+        {
+            (GN(0x1003), R | W | N), (GN(0x1004), R), (GN(0x1005), R), (GN(0x1006), R), (GN(0x1007), R | N),
+            (GN(0x1008), R | W), (GN(0xfe2c), R), (GN(0x1009), R | W), (GN(0x100a), R | W), (GN(0x100b), R),
+            (GN(0x100c), R), (GN(0x100d), R), (GN(0x2102), R | W | N), (GN(0x2103), R), (GN(0x2104), R | W),
+            (GN(0x2105), R), (new Guid("78e0ff21-5c70-406a-81a3-ff901b54aa94"), R), (GN(0x2106), R | N),
+            (GN(0x2107), R | N), (GN(0x3001), R | N), (GN(0x3002), R | N), (GN(0x3003), R | W | N),
+            (GN(0x3004), R), (GN(0x3005), R | W), (GN(0x3006), R), (GN(0x4001), R | N), (GN(0x4002), R),
+            (GN(0x4004), R), (GN(0x4005), R), (GN(0x4006), R | N), (Passcode, W), (GN(0x4008), R),
+            (GN(0x4009), R), (GN(0x400a), R), (GN(0x400b), R), (GN(0x400c), R), (GN(0x400d), R),
+            (GN(0x400e), R), (GN(0x400f), R | W), (GN(0x5001), R | W), (GN(0x5002), R | W), (GN(0x5003), R | N),
+            (GN(0x5004), R), (GN(0x5005), R), (GN(0x5006), R | W | N), (GN(0x5007), R),
+            (new Guid("ba085424-aefc-4c90-9feb-d2443bac4c6b"), R), (new Guid("12be0f0b-a198-485b-95fc-407ce1b0a900"), R | W),
+            (new Guid("5a10edcf-4127-4e4f-97f8-fb327b4ea600"), R | W), (GN(0x6001), W), (GN(0x6002), W),
+            (GN(0x6003), W), (GN(0x6004), N),
+        };
 
         /// <summary>Makes the hearing aid and puts it in range of the phone.</summary>
         public static SimulatedPeripheral Add(HearingAidSettings settings)
         {
             var aid = new SimulatedPeripheral(settings.Address, settings.Name) { ScanRecord = Advertisement(settings) };
-            aid.AddService(GNService)
-                .Add(GNVersion, GattProperty.Read, new[] { settings.ProtocolVersion })
-                .Add(GNSecurityCap, GattProperty.Read, new byte[] { 0 })
-                .Add(GNTrustedAppChallenge, GattProperty.Read | GattProperty.Write, new byte[16])
-                .Add(GNCommand, GattProperty.Write | GattProperty.WriteNoResponse)
-                .Add(GNNotify, GattProperty.Notify)
-                .Add(GNPublicKey, GattProperty.Read | GattProperty.Write, new byte[64])
-                .Add(GNBatteryLevel, GattProperty.Read | GattProperty.Notify, new[] { settings.BatteryLevel })
-                .Add(GNPasscodeAttemptsLeft, GattProperty.Read, new byte[] { 3 });
+            aid.AddService(Standard(0x1800))
+                .Add(Standard(0x2A00), R | W, Encoding.UTF8.GetBytes(settings.Name));
+            aid.AddService(Standard(0x180A))
+                .Add(Standard(0x2A29), R, Encoding.UTF8.GetBytes(settings.Manufacturer))
+                .Add(Standard(0x2A24), R, Encoding.UTF8.GetBytes(settings.ModelNumber))
+                .Add(Standard(0x2A25), R, Encoding.UTF8.GetBytes(settings.SerialNumber))
+                .Add(Standard(0x2A27), R, Encoding.UTF8.GetBytes(settings.HardwareRevision))
+                .Add(Standard(0x2A26), R, Encoding.UTF8.GetBytes(settings.FirmwareRevision))
+                .Add(Standard(0x2A50), R, new byte[7]);
             aid.AddService(BatteryService)
-                .Add(BatteryLevel, GattProperty.Read | GattProperty.Notify, new[] { settings.BatteryLevel });
-            aid.AddService(DeviceInformation)
-                .Add(Standard(0x2A29), GattProperty.Read, Encoding.UTF8.GetBytes(settings.Manufacturer))
-                .Add(Standard(0x2A24), GattProperty.Read, Encoding.UTF8.GetBytes(settings.ModelNumber))
-                .Add(Standard(0x2A25), GattProperty.Read, Encoding.UTF8.GetBytes(settings.SerialNumber))
-                .Add(Standard(0x2A26), GattProperty.Read, Encoding.UTF8.GetBytes(settings.FirmwareRevision))
-                .Add(Standard(0x2A27), GattProperty.Read, Encoding.UTF8.GetBytes(settings.HardwareRevision));
+                .Add(BatteryLevel, R | N, new[] { settings.BatteryLevel });
+            // The P5 service marks the characteristics-based Palpatine 5 interface.
+            aid.AddService(P5Service);
+            var hi = aid.AddService(GNService)
+                .Add(CurrentActiveProgram, R | W | N, new[] { settings.CurrentProgram })
+                .Add(MicAttenuation, R | W | N, new[] { settings.MicAttenuation })
+                .Add(GN(0x4003), R, new byte[] { (byte)(settings.IsLeft ? 0 : 1) });
+            foreach (var (uuid, properties) in HearingInstrument)
+                hi.Add(uuid, properties);
             return SimulatedBluetooth.Add(aid);
         }
 
