@@ -19,8 +19,10 @@ namespace CyveZo.XPlatform.CloudAgentMobile
 
         private static async Task<string> GetTokenAsync()
         {
-            // The refresh call reads _Token.RefreshToken, so a successful LoginAsync must have run
-            // first; otherwise _Token is whatever was last stored.
+            // With no token held yet, the agent logs in first with the licence the helper holds
+            // (none before a licence is issued); the refresh below reads _Token.RefreshToken.
+            if (_Token == null && await new CloudAgentMobile().LoginAsync(HttpHelperMethods.License ?? string.Empty) == null)
+                throw new ServiceException(System.Net.HttpStatusCode.Unauthorized, "UnAuthorized"); // The login gave no token.
             if (await IsTokenExpired())
             {
                 var parameters = new Dictionary<string, string> { { "RefreshToken", _Token.RefreshToken } };
@@ -321,6 +323,8 @@ namespace CyveZo.XPlatform.CloudAgentMobile
 
         #endregion
 
+        // Left out: repeat of the dispose pattern; the fuller copy in CloudAgentMobile.3.cs is built.
+#if false
         #region IDisposable Support
         /// <summary>
         /// Disposing only sets the flag; no resources are released, and repeated calls have no
@@ -338,6 +342,7 @@ namespace CyveZo.XPlatform.CloudAgentMobile
             Dispose(true);
         }
         #endregion
+#endif
 
     }
     #endregion

@@ -13,7 +13,7 @@ namespace CyveZo.XPlatform.CloudAgentMobile
     /// <summary>
     /// This is the class used for communicating with the cloud agent
     /// </summary>
-    class CloudAgentMobile : IDisposable
+    partial class CloudAgentMobile : IDisposable
     {
         #region public
         // <summary>
@@ -145,6 +145,8 @@ namespace CyveZo.XPlatform.CloudAgentMobile
             return null;
         }
 
+        // Left out: repeat of IsTokenExpired; the fuller copy in CloudAgentMobile.2.cs (server clock) is built.
+#if false
         /// <summary>
         /// Check to see if the token is expired
         /// </summary>
@@ -161,9 +163,12 @@ namespace CyveZo.XPlatform.CloudAgentMobile
 
             return false;
         }
+#endif
         #endregion
 
         #region private
+        // Left out: repeat of LoginAsync; the copy in CloudAgentMobile.2.cs, on which GetTokenAsync and its refresh token rest, is built.
+#if false
         /// <Summary>
         /// Logs into the cloud service and extracts a token
         /// </Summary>
@@ -202,6 +207,7 @@ namespace CyveZo.XPlatform.CloudAgentMobile
             return _Token;
 
         }
+#endif
 
         /// <summary>
         /// Registers the device Initially when application is installed, launched first time also resistration is updated here if the HI is different
@@ -210,7 +216,9 @@ namespace CyveZo.XPlatform.CloudAgentMobile
         /// <returns>returns its Async type as task right now,  actual return will be a boolean that will be of cloudagentversion </returns>
         internal async Task<bool> InitializeAgentAsync(string license)
         {
-            // This always reports success without contacting the service.
+            // This always reports success without contacting the service. The licence is handed
+            // to the helper, from which token renewals log in.
+            HttpHelperMethods.License = license;
             return true;
         }
         /// <summary>
@@ -224,7 +232,7 @@ namespace CyveZo.XPlatform.CloudAgentMobile
             var mobileDevice = result == null ? null : MobileDevice.FromJson(result);
             // An empty string, not null, signals that no device id came back, either because there
             // was no reply or the reply had no MobileDeviceID.
-            return (mobileDevice == null || mobileDevice.MobileDeviceID == null) ? string.Empty : mobileDevice.MobileDeviceID;
+            return (mobileDevice == null || mobileDevice.DeviceID == null) ? string.Empty : mobileDevice.DeviceID;
         }
         
         /// <summary>
@@ -237,7 +245,7 @@ namespace CyveZo.XPlatform.CloudAgentMobile
 
             var mobileDevice = result == null ? null : MobileDevice.FromJson(result);
             // Success means the reply parsed to a device with a non-null MobileDeviceID.
-            return (mobileDevice == null || mobileDevice.MobileDeviceID == null) ? false : true;
+            return (mobileDevice == null || mobileDevice.DeviceID == null) ? false : true;
         }
 
         /// <summary>
@@ -702,6 +710,8 @@ namespace CyveZo.XPlatform.CloudAgentMobile
             return response == null ? false : true;
         }
 
+        // Left out: repeat of the dispose pattern; the fuller copy in CloudAgentMobile.3.cs is built.
+#if false
         /// <summary>
         /// No resources are held, so this only records that disposal happened. Repeated calls do
         /// nothing more.
@@ -714,9 +724,12 @@ namespace CyveZo.XPlatform.CloudAgentMobile
                 disposedValue = true;
             }
         }
+#endif
 
 
 
+        // Left out: repeat of the dispose pattern; the fuller copy in CloudAgentMobile.3.cs is built.
+#if false
         #region IDisposable Support
         /// <summary>
         /// This is set once by Dispose(bool) and never reset.
@@ -731,6 +744,7 @@ namespace CyveZo.XPlatform.CloudAgentMobile
             Dispose(true);
         }
         #endregion
+#endif
     }
     #endregion
 }

@@ -73,6 +73,13 @@ namespace CyveZo.XPlatform.CloudAgentMobile
 
         internal const string Telekey = "api/telekey";
 
+        /// <summary>
+        /// The dispenser's automatic reply to a remote fitting request.
+        /// </summary>
+        internal const string REMOTE_FITTING_MSG = "api/rft/autoreply";
+
+        internal const string MY_USAGE = MyUsage;
+
         #region  Authentication parameters
         /// <summary>
         /// The base URLs end with a slash, so the relative routes can be appended directly.

@@ -1,5 +1,6 @@
 using CyveZo.XPlatform.CloudCommonData;
 using CyveZo.XPlatform.CloudCommonData.Models;
+using CyveZo.XPlatform.Helpers;
 using System.Collections.Generic;
 
 namespace CyveZo.XPlatform.CloudAgentMobile.Models
@@ -52,6 +53,8 @@ namespace CyveZo.XPlatform.CloudAgentMobile.Models
         /// Represent the version of App.
         /// </summary>
         public string AppVersion { get; set; }
+
+        public static MobileDevice FromJson(string json) => Serializer.Deserialize<MobileDevice>(json);
     }
 
     /// <summary>

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using CyveZo.XPlatform.Helpers;
 
 namespace CyveZo.XPlatform.CloudAgentMobile.Models
 {
@@ -57,5 +58,7 @@ namespace CyveZo.XPlatform.CloudAgentMobile.Models
     public class MyUsageCollection
     {
         public List<MyUsage> MyUsageList { get; set; }
+
+        public static MyUsageCollection FromJson(string json) => Serializer.Deserialize<MyUsageCollection>(json);
     }
 }

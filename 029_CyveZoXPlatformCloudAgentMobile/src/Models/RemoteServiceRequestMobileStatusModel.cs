@@ -1,4 +1,5 @@
 using CyveZo.XPlatform.CloudCommonData;
+using CyveZo.XPlatform.Helpers;
 
 namespace CyveZo.XPlatform.CloudAgentMobile.Models
 {
@@ -31,6 +32,8 @@ namespace CyveZo.XPlatform.CloudAgentMobile.Models
         /// </summary>
         /// <value>The Dispenser message.</value>
         public string DispenserMsg { get; set; }//message sent by dispenser for the RSR.
+
+        public static RemoteServiceRequestMobileStatusModel FromJson(string json) => Serializer.Deserialize<RemoteServiceRequestMobileStatusModel>(json);
 
         #endregion
     }
