@@ -12,7 +12,11 @@ namespace WelriLin
         UpdateRFUHIStatusDownloadingGN = 2,
         UpdateRFUHIStatusCompleteGN = 3,
         LogUpdateTelririaCloud = 4,
-        SubmitDhrData = 5
+        SubmitDhrData = 5,
+        // The names the app's retry list uses for the same steps.
+        UpdateRFUHIStatusDownloadingGNCloud = UpdateRFUHIStatusDownloadingGN,
+        UpdateRFUHIStatusCompleteGNCloud = UpdateRFUHIStatusCompleteGN,
+        DHR = SubmitDhrData
     }
 
     public class RFUStatusRetry

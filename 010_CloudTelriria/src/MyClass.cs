@@ -21,6 +21,9 @@ namespace CloudTelriria
         {
             Downloaded = 0,
             Installed = 2,
+            // The names the app reports the same two steps by.
+            Downloading = Downloaded,
+            Success = Installed,
         }
     }
 

@@ -747,16 +747,16 @@ namespace CyveZo.XPlatform.CloudAgentMobile
         /// Will return binary for particular Firmware update to be uploaded on Hearing Instrument (HI)
         /// </summary>
         /// <param name="rfuID"></param>
-        /// <param name="rightHI"></param>
-        /// <param name="leftHI"></param>
+        /// <param name="hiRight"></param>
+        /// <param name="hiLeft"></param>
         /// <returns></returns>
-        public static async Task<RemoteFirmwareUpdateDataModel> DownloadRFUAsync(string rfuID, HearingInstrumentDataModel rightHI, HearingInstrumentDataModel leftHI)
+        public static async Task<RemoteFirmwareUpdateDataModel> DownloadRFUAsync(string rfuID, HearingInstrumentDataModel hiRight, HearingInstrumentDataModel hiLeft)
         {
             RemoteFirmwareUpdateDataModel binaryFileResponse = null;
             using (CloudAgentMobile agent = new CloudAgentMobile())
             {
                 SetBaseAddress(agent);
-                binaryFileResponse = await agent.DownloadRFUAsync(rfuID, rightHI, leftHI);
+                binaryFileResponse = await agent.DownloadRFUAsync(rfuID, hiRight, hiLeft);
             }
             return binaryFileResponse;
         }

@@ -20,7 +20,13 @@ namespace WelriLin.Model
 		Renewed = 2,
 		Withdrawn = 3,
 		Expired= 4,
-        Denied=5
+        Denied=5,
+		// The states the cloud reports for a consent, and one for a state it doesn't know.
+		NotAccepted = 6,
+		WaitingForDocumentResponse = 7,
+		InconsistentState = 8,
+		ClinicIsRequested = 9,
+		UnknownCloudError = 10
 	}
 
 	public class CloudConsentModel

@@ -6,7 +6,9 @@ namespace WelriLin.Model
 public enum EarSide
 	{
 		NO_EARS = 0,
-		LEFT_EAR, RIGHT_EAR, BOTH_EARS
+		LEFT_EAR, RIGHT_EAR, BOTH_EARS,
+		// The names the cloud helper and the app read the same sides by.
+		NotSet = NO_EARS, Left = LEFT_EAR, Right = RIGHT_EAR, Bilateral = BOTH_EARS
 	}
 	
 	/// <summary>
@@ -22,7 +24,9 @@ public enum EarSide
 		LowPowerLowNoiseClosed,
 		LowPowerLowNoiseOpen,
 		ExtendedBandWidthClosed,		
-		ExtendedBandwidthOpen
+		ExtendedBandwidthOpen,
+		// The instrument styles the cloud helper maps to the cloud's power levels.
+		RITESuperPower, RIT, Power, RIC, IIC, ITE, BTE, CIC
 	}
 	
 	public class CloudHelperHIDataModel

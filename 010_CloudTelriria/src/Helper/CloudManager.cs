@@ -15,7 +15,6 @@ using CyveZo.XPlatform.CloudCommonData.Models;
 using CyveZo.XPlatform.Helpers;
 using CyveZo.XPlatform.Common;
 using CloudTelriria.Helper;
-using WelriLin.Extension;
 using WelriLin;
 
 namespace CloudTelriria.Helper
@@ -53,7 +52,7 @@ namespace CloudTelriria.Helper
         /// </summary>
         public ConsentStatus ConsentState = ConsentStatus.TIMEOUT;
 
-        public event Action<CloudException.CloudExceptionType> ServiceExceptionTriggered;
+        public event Action<WelriLin.CloudException.CloudExceptionType> ServiceExceptionTriggered;
         public event Action<RFUStatusDetailed> RFUStatusDetailedManagerTrigger;
 
         public async Task InitCloudAsync(string url)
@@ -66,7 +65,7 @@ namespace CloudTelriria.Helper
             }
             catch (Exception)
             {
-                ServiceExceptionTriggered?.Invoke(CloudException.CloudExceptionType.UNKNOWN);
+                ServiceExceptionTriggered?.Invoke(WelriLin.CloudException.CloudExceptionType.UNKNOWN);
                 throw;
             }
         }
@@ -111,12 +110,12 @@ namespace CloudTelriria.Helper
             }
             catch (TaskCanceledException timeoutEx)
             {
-                ServiceExceptionTriggered?.Invoke(CloudException.CloudExceptionType.UNKNOWN);
+                ServiceExceptionTriggered?.Invoke(WelriLin.CloudException.CloudExceptionType.UNKNOWN);
                 throw new CloudException("Failed to initialize cloud agent: The operation timed out.", timeoutEx);
             }
             catch (Exception ex)
             {
-                ServiceExceptionTriggered?.Invoke(CloudException.CloudExceptionType.UNKNOWN);
+                ServiceExceptionTriggered?.Invoke(WelriLin.CloudException.CloudExceptionType.UNKNOWN);
                 throw new CloudException("Failed to initialize cloud agent", ex);
             }
         }
@@ -520,11 +519,11 @@ namespace CloudTelriria.Helper
                 }
                 else if (e.Errors?.ContainsKey("RFU_1613") ?? false) // New Firmware Not Available
                 {
-                    ServiceExceptionTriggered?.Invoke(CloudException.CloudExceptionType.CLOUDHELPER_NEWFIRMWARENOTAVAILABLE);
+                    ServiceExceptionTriggered?.Invoke(WelriLin.CloudException.CloudExceptionType.CLOUDHELPER_NEWFIRMWARENOTAVAILABLE);
                 }
                 else if (e.Errors?.ContainsKey("SEC_07") ?? false) // Too many attempts to get a new license 
                 {
-                    ServiceExceptionTriggered?.Invoke(CloudException.CloudExceptionType.CLOUDHELPER_RENEWLICENSEATTEMPTERROR);
+                    ServiceExceptionTriggered?.Invoke(WelriLin.CloudException.CloudExceptionType.CLOUDHELPER_RENEWLICENSEATTEMPTERROR);
                 }
                 //    RFU RESPONSE error codes
                 else if (e.Errors?.ContainsKey("RFU_1604") ?? false) // You have already run the same firmware
@@ -533,38 +532,38 @@ namespace CloudTelriria.Helper
                     // and raise the same VERSIONEQUALS type.
                     ThrowNoUpdateAvailableStatus();
 
-                    ServiceExceptionTriggered?.Invoke(CloudException.CloudExceptionType.CLOUDHELPER_VERSIONEQUALS);
+                    ServiceExceptionTriggered?.Invoke(WelriLin.CloudException.CloudExceptionType.CLOUDHELPER_VERSIONEQUALS);
                 }
                 else if (e.Errors?.ContainsKey("RFU_1603") ?? false) // The system has prepared newer firmware
                 {
                     ThrowNoUpdateAvailableStatus();
-                    ServiceExceptionTriggered?.Invoke(CloudException.CloudExceptionType.CLOUDHELPER_VERSIONEQUALS);
+                    ServiceExceptionTriggered?.Invoke(WelriLin.CloudException.CloudExceptionType.CLOUDHELPER_VERSIONEQUALS);
                 }
                 //    RFU RESPONSE error codes
                 else if (e.Errors?.ContainsKey("3") ?? false) // Firmware verification error
                 {
-                    ServiceExceptionTriggered?.Invoke(CloudException.CloudExceptionType.CLOUDHELPER_LICENSEEXPIRED);
+                    ServiceExceptionTriggered?.Invoke(WelriLin.CloudException.CloudExceptionType.CLOUDHELPER_LICENSEEXPIRED);
                 }
                 //    RFU PROGRESS RESPONSE CODES
                 else if (e.Errors?.ContainsKey("2") ?? false) // User denied the firmware upgrade operation
                 {
-                    ServiceExceptionTriggered?.Invoke(CloudException.CloudExceptionType.CLOUDHELPER_PATIENTDENIEDFIRMWARE);
+                    ServiceExceptionTriggered?.Invoke(WelriLin.CloudException.CloudExceptionType.CLOUDHELPER_PATIENTDENIEDFIRMWARE);
                 }
                 else if (e.Errors?.ContainsKey("1") ?? false) // Hearing instruments preconditions not fullfilled, such as in ear
                 {
-                    ServiceExceptionTriggered?.Invoke(CloudException.CloudExceptionType.CLOUDHELPER_HIPRECONDITIONS);
+                    ServiceExceptionTriggered?.Invoke(WelriLin.CloudException.CloudExceptionType.CLOUDHELPER_HIPRECONDITIONS);
                 }
                 else if (e.Errors?.ContainsKey("4") ?? false) // FW Update PAT has timed out, see FW lifecycle for details
                 {
-                    ServiceExceptionTriggered?.Invoke(CloudException.CloudExceptionType.CLOUDHELPER_FWUPDATETIMEOUT);
+                    ServiceExceptionTriggered?.Invoke(WelriLin.CloudException.CloudExceptionType.CLOUDHELPER_FWUPDATETIMEOUT);
                 }
                 else if (e.StatusCode == System.Net.HttpStatusCode.ServiceUnavailable) // Service unavailable; possible because of disconnected server due to planned maintenance of cloud servers
                 {
-                    ServiceExceptionTriggered?.Invoke(CloudException.CloudExceptionType.CLOUDOPERATIONSDOWN);
+                    ServiceExceptionTriggered?.Invoke(WelriLin.CloudException.CloudExceptionType.CLOUDOPERATIONSDOWN);
                 }
                 else
                 {
-                    ServiceExceptionTriggered?.Invoke(CloudException.CloudExceptionType.UNKNOWN);
+                    ServiceExceptionTriggered?.Invoke(WelriLin.CloudException.CloudExceptionType.UNKNOWN);
                 }
                 // result still holds default(T) here, because the exception came from the first
                 // await. For reference types it is null, so the exception is rethrown after the
@@ -579,7 +578,7 @@ namespace CloudTelriria.Helper
             catch (Exception e)
             {
                 // Non-service exceptions raise UNKNOWN and are always rethrown, with no retry.
-                ServiceExceptionTriggered?.Invoke(CloudException.CloudExceptionType.UNKNOWN);
+                ServiceExceptionTriggered?.Invoke(WelriLin.CloudException.CloudExceptionType.UNKNOWN);
                 throw;
             }
 
