@@ -5,6 +5,7 @@ namespace BLE {
     public enum BLEDeviceState {
         Disconnected,
         Connecting,
-        Connected
+        Connected,
+        Disconnecting
     }
 }

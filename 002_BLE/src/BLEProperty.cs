@@ -7,6 +7,7 @@ namespace BLE
     /// </summary>
     [Flags]
     public enum BLEProperty : ulong {
+        None = 0,
         Broadcast = 1,
         Read = 2,
         WriteWithoutResponse = 4,

@@ -28,7 +28,7 @@ namespace BLE {
         /// <summary>
         /// The default timeout of -1 is passed on to the implementation.
         /// </summary>
-        Task<BLEDeviceState> Connect(int timeout = -1, bool autoConnect = true);
+        Task<BLEDeviceState> Connect(int timeOut = -1, bool autoConnect = true);
         
         Task<BLEDeviceState> Disconnect();
 

@@ -20,6 +20,14 @@ namespace BLE.GATT
 		/// </summary>
 		Palpatine5,
 		/// <summary>
+		/// Palpatine 4.x hearing instruments with the handle-based command interface
+		/// </summary>
+		Palpatine4Handles,
+		/// <summary>
+		/// Palpatine 5.x hearing instruments with the handle-based command interface
+		/// </summary>
+		Palpatine5Handles,
+		/// <summary>
 		/// Palpatine 6.x hearing instruments.
 		/// </summary>
 		Palpatine6,

@@ -47,7 +47,7 @@ namespace BLE.HI
             if (characteristics.ContainsKey(uuid))
             {
                 var cs = characteristics[uuid];
-                if (await cs.Read() == ErrorCode.SUCCESS)
+                if (await cs.Read() == BLEStatusCode.SUCCESS)
                 {
                     return cs.Data;
                 }

@@ -40,7 +40,7 @@ namespace BLE.HI
 			var sb = new StringBuilder();
 			// Interfaces before D_V1 list 11 programs, and D_V1 and later list 9.
 			var labels =
-				platform.InterfaceType < BLEDevicePlatform.Interface.D_V1 ? LABELS_FOR_PROGRAMS : LABELS_FOR_PROGRAMS_D;
+				platform.InterfaceType < HIInterfaceType.Dooku1 ? LABELS_FOR_PROGRAMS : LABELS_FOR_PROGRAMS_D;
 			for (byte i = 0; i < labels.Length; i++)
 			{
 				sb.Append(FormatInputMode(i, labels));

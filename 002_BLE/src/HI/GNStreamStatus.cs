@@ -24,7 +24,7 @@ namespace BLE.HI
                 ushort status = this.GetStreamStatus();
                 // AGC_8ch and later types use a different status encoding: connected is 1 or 4;
                 // earlier types use 0 or 1.
-                if (this.platform.InterfaceType >= BLE.BLEPlatformType.AGC_8ch)
+                if (this.platform.InterfaceType >= HIInterfaceType.Palpatine6)
                 {
                     return status == 1 || status == 4;
                 }
@@ -39,7 +39,7 @@ namespace BLE.HI
         {
             string statusName = "";
 
-            if (this.platform.InterfaceType >= BLE.BLEPlatformType.AGC_8ch)
+            if (this.platform.InterfaceType >= HIInterfaceType.Palpatine6)
             {
                 // The status is cast to the enum for the platform type, and values with no named
                 // case show as "Unknown".

@@ -29,6 +29,12 @@ namespace BLE.HI
 		ThirdParty,
 		Palpatine4,
 		Palpatine5,
+		Palpatine4Handles,
+		Palpatine5Handles,
+		/// <summary>
+		/// Handle-based types up to here take notifications only over a trusted connection.
+		/// </summary>
+		Remote,
 		DFU,
 		Palpatine6,
 		Dooku1

@@ -1,5 +1,4 @@
 using System;
-using BLE.Client.Extensions;
 using System.Text;
 using Common;
 using System.IO;

@@ -9,6 +9,9 @@ namespace BLE.HI
             SharedAppSecret = appSecret;
         }
 
+		public TrustedBondInformation(byte appIndex) : this(appIndex, new byte[0]) {
+		}
+
 		internal TrustedBondInformation(byte[] fromResponse, P6TrustKeyHandler tk) {
 			SharedAppIndex = fromResponse[0];
 			SharedAppSecret = tk.SharedAppKey;
