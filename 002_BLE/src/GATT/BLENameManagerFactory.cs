@@ -26,7 +26,7 @@ namespace BLE.GATT
         {
             get
             {
-                return ManagerInitializationMode.Startup;
+                return ManagerInitializationMode.Strict;
             }
         }
 

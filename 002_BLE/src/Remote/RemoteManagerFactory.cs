@@ -53,7 +53,7 @@ namespace BLE.Remote
         {
             get
             {
-                return ManagerInitializationMode.LATE;
+                return ManagerInitializationMode.Lazy;
             }
         }
     }
