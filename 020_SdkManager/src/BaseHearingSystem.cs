@@ -8,6 +8,7 @@ using System.Threading;
 using System.Threading.Tasks;
 using Newtonsoft.Json;
 using SdkManager.Mvvm;
+using MvvmHelpers;
 
 namespace SdkManager
 {
@@ -504,6 +505,11 @@ namespace SdkManager
         public virtual void SetSpatial360()
         {
         }
+
+        /// <summary>
+        /// A hearing system comes from the manufacturer selected in the SDK manager.
+        /// </summary>
+        public Manufacturer Manufacturer => BaseSDKManager.Instance?.Manufacturer;
 
         /// <summary>
         /// Subscribing from the constructor reads the abstract ProgramsSdk before the derived

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using SdkManager.FirmwareUpdate;
 using SdkManager.Mvvm;
+using MvvmHelpers;
 
 namespace SdkManager
 {
@@ -14,6 +15,20 @@ public enum BatteryType
     Replaceable = 1,
 
     Rechargeable = 2,
+    Disposable = 3,
+    DisposableBattery = 4,
+    Interchargeable = 5,
+    InternalRechargeableBattery = 6,
+    Li = 7,
+    NONE = 8,
+    NiMH = 9,
+    None = 10,
+    NotRechargeable = 11,
+    Recharable = 12,
+    RechargeableBattery = 13,
+    Undefined = 14,
+    Unknow = 15,
+    Zinc = 16,
 }
 
 public enum Brand
@@ -22,6 +37,8 @@ public enum Brand
     Telriria = 0,
 
     SyleVo = 1,
+    SYLEDOR = 2,
+    elroto = 3,
 }
 
 public enum ChargingState
@@ -34,6 +51,10 @@ public enum ChargingState
     NotCharging = 2,
 
     Charging = 3,
+    CHARGING = Charging,
+    IDLE = 4,
+    Idle = 5,
+    NotKnown = 6,
 }
 
 /// <summary>
@@ -59,7 +80,32 @@ public enum ConnectionState
 
     ConnectedRight = 7,
 
-    ConnectedWhileCharging = 8
+    ConnectedWhileCharging = 8,
+    BluetoothPairing = 9,
+    BondedNotOneSide = 10,
+    Bonding = 11,
+    Charging = 12,
+    CheckingConnectivity = 13,
+    ConnectionError = 14,
+    ConnectionFailed = 15,
+    ConnectionLost = 16,
+    Discovered = 17,
+    DiscoveredNotOneSide = 18,
+    Error = 19,
+    FittingUnavailableWhileCharging = 20,
+    Forgotten = 21,
+    Found = 22,
+    Idle = 23,
+    LeftConnected = 24,
+    LeftNotConnected = 25,
+    NotAvailable = 26,
+    NotFound = 27,
+    OnlyLeftConnected = 28,
+    OnlyRightConnected = 29,
+    PartiallyConnected = 30,
+    RightConnected = 31,
+    RightNotConnected = 32,
+    Unknown = 33,
 }
 
 /// <summary>
@@ -85,7 +131,16 @@ public enum DeviceConfiguration
 
     ExtendedClosed = 7,
 
-    ExtendedOpen = 8
+    ExtendedOpen = 8,
+    Binaural_Dual = 9,
+    Binaural_Dual_Mono_Assistant = 10,
+    Binaural_Dual_Stereo_Assistant = 11,
+    Binaural_Single = 12,
+    Binaural_Single_Hybrid = 13,
+    Mono = 14,
+    Mono_Hearing_Only = 15,
+    Mono_Stream = 16,
+    Undefined = 17,
 }
 
 public enum FeatureAvailability
@@ -98,6 +153,14 @@ public enum FeatureAvailability
     Disabled = 2,
 
     Enabled = 3,
+    Available = 4,
+    CloudAnalysisUnavailable = 5,
+    EnabledWithUsageTime = 6,
+    NoDeviceSelected = 7,
+    NotAvailable = 8,
+    NotDetected = 9,
+    NotInScope = 10,
+    SdkUnavailable = 11,
 }
 
 /// <summary>
@@ -112,6 +175,14 @@ public enum FeatureType
     WindReduction = 1,
 
     NoiseReduction = 2,
+    MprMode = 3,
+    Noise = 4,
+    NoiseCanceler = 5,
+    Scene = 6,
+    Soundscape = 7,
+    SpeechFocus = 8,
+    Wind = 9,
+    WindNoiseReduction = 10,
 }
 
 /// <summary>
@@ -150,6 +221,51 @@ public enum FeatureValue
     HearingDirectionWide = 12,
 
     HearingDirectionAutomatic = 13,
+    Adaptive = 14,
+    Auto = 15,
+    Automatic = 16,
+    Clear = 17,
+    DIRECTION_ADAPTIVE_BEAMFORMING = 18,
+    DIRECTION_MEDIUM = 19,
+    DIRECTION_NARROW = 20,
+    DIRECTION_WIDE = 21,
+    Directional = 22,
+    Double = 23,
+    High = 24,
+    Low = 25,
+    Med = 26,
+    Medium = 27,
+    MediumWind = 28,
+    Mild = 29,
+    MildWind = 30,
+    Off = 31,
+    Omnidirectional = 32,
+    PerEnv = 33,
+    SpFcAuto = 34,
+    SpFcMedNarrow = 35,
+    SpFcMedium = 36,
+    SpFcMild = 37,
+    SpFcMildWide = 38,
+    SpFcNarrow = 39,
+    SpFcOff = 40,
+    SpFcStrong = 41,
+    Speech = 42,
+    Standard = 43,
+    Strong = 44,
+    VeryHigh = 45,
+    feature_all = 46,
+    feature_auto = 47,
+    feature_back = 48,
+    feature_front = 49,
+    feature_high = 50,
+    feature_local = 51,
+    feature_low = 52,
+    feature_medium = 53,
+    feature_neutral = 54,
+    feature_off = 55,
+    feature_right = 56,
+    feature_standard = 57,
+    feature_stateless = 58,
 }
 
 /// <summary>
@@ -182,7 +298,41 @@ public enum HearingAidType
     PBTE = 11,
     MBTE = 12,
     MRIE = 13,
-    HBTE = 14
+    HBTE = 14,
+    BTE_CLASSIC = 15,
+    BTE_DOME = 16,
+    BTE_HYBRID = 17,
+    BTE_Mini = 18,
+    BTE_RECEIVER_IN_THE_CANNAL = 19,
+    BTE_RECEIVER_IN_THE_EAR = 20,
+    Behind_The_Ear = 21,
+    Bte = BTE,
+    CIC_MICRO = 22,
+    Cic = CIC,
+    Custom = 23,
+    ITC_GENERIC = 24,
+    ITC_MICRO = 25,
+    ITC_TWIN = 26,
+    ITE_GENERIC = 27,
+    ITE_SMALL = 28,
+    ITE_TWIN = 29,
+    ITH_GENERIC = 30,
+    ITH_MICRO = 31,
+    In_The_Ear = 32,
+    Mini_BTE = 33,
+    NotSpecified = 34,
+    Open_BTE = 35,
+    RIC = 36,
+    RIC_HP = 37,
+    RIC_R = 38,
+    RITE = 39,
+    Retractable_RIC = 40,
+    Ric = 41,
+    Thin_Tube = 42,
+    Thin_Tube_BTE = 43,
+    Thin_Tube_HP = 44,
+    Undefined = 45,
+    Unknown = 46,
 }
 
 public enum HearingSystemFittingConfiguration
@@ -193,6 +343,24 @@ public enum HearingSystemFittingConfiguration
     SingleLeft = 1,
 
     SingleRight = 2,
+    Bilateral = 3,
+    Binaural = 4,
+    Complete = 5,
+    Left = 6,
+    LeftOnly = 7,
+    Mono = 8,
+    MonoLeft = 9,
+    MonoRight = 10,
+    OnlyLeft = 11,
+    OnlyRight = 12,
+    Right = 13,
+    RightOnly = 14,
+    Twin = 15,
+    Undefined = 16,
+    UniLeft = 17,
+    UniRight = 18,
+    Unilateral = 19,
+    Unknown = 20,
 }
 
 public interface IDevicePairer
@@ -464,6 +632,11 @@ public interface IHearingSystem : INotifyPropertyChanged
     void Forget();
 
     void SetSpatial360();
+
+    /// <summary>
+    /// Manufacturer of the hearing system
+    /// </summary>
+    Manufacturer Manufacturer { get; }
 }
 
 /// <summary>
@@ -610,7 +783,19 @@ public enum InfoKey
 
     UUIDLeft = 13,
 
-    UUIDRight = 14
+    UUIDRight = 14,
+    Battery = 15,
+    DEVICE_NAME = 16,
+    DeviceModel = 17,
+    FirmwareUpdateInfo = 18,
+    FirmwareVersionLeft = 19,
+    FirmwareVersionRight = 20,
+    LeftSerialNumber = 21,
+    Manufacturer = 22,
+    ModelName = 23,
+    RightSerialNumber = 24,
+    StreamingInfo = 25,
+    Version = 26,
 }
 
 /// <summary>
@@ -642,6 +827,15 @@ public enum IntelliZoomHS
     NarrowFocus1 = 10,
 
     NarrowFocus2 = 11,
+    NarrowFocus10 = 12,
+    NarrowFocus11 = 13,
+    NarrowFocus3 = 14,
+    NarrowFocus4 = 15,
+    NarrowFocus5 = 16,
+    NarrowFocus6 = 17,
+    NarrowFocus7 = 18,
+    NarrowFocus8 = 19,
+    NarrowFocus9 = 20,
 }
 
 
@@ -667,6 +861,12 @@ public enum ManufacturerNameType
     Belmerex = 3,
 
     Taltalin = 4,
+    BELMEREX = Belmerex,
+    Cyvezo = 5,
+    Elroto = 6,
+    GN = Gn,
+    Siemens = 7,
+    TALTALIN = Taltalin,
 }
 
 public enum ManufacturerScannerState
@@ -696,6 +896,7 @@ public enum MfiPairingConfiguration
     Right = 2,
 
     Both = 3,
+    NotRequired = None,
 }
 
 public enum MfiState
@@ -708,6 +909,10 @@ public enum MfiState
     MfiPaired = 2,
 
     MFiUndecided = 3,
+    None = NoMfi,
+    NotPaired = MfiNotPaired,
+    Paired = MfiPaired,
+    Unavailable = MFiUndecided,
 }
 
 public enum MfiType
@@ -718,6 +923,10 @@ public enum MfiType
     OnlyMfi = 1,
 
     MixedMfi = 2,
+    NATIVE = 3,
+    NONE = NoMfi,
+    NoMfiSupport = NoMfi,
+    None = NoMfi,
 }
 
 /// <summary>
@@ -746,5 +955,26 @@ public enum PairingState
     PairedRight = 8,
 
     PairingFailedFirmwareUnsupported = 9,
+    Aborted = 10,
+    Bonded = 11,
+    BondingFailed = 12,
+    Canceled = 13,
+    Discovering = 14,
+    ErrorPairingWithNotSetupDevices = 15,
+    Failed = 16,
+    Idle = 17,
+    InProcessing = 18,
+    InProgress = 19,
+    LeftPairingCompleted = 20,
+    NeedsUpdate = 21,
+    NotInPairingProcess = 22,
+    PairedCompleted = 23,
+    PairingStarted = 24,
+    PairingSucceded = 25,
+    PairingSuccess = 26,
+    RightPairingCompleted = 27,
+    Success = 28,
+    Unknown = 29,
+    WaitingForDeviceBoot = 30,
 }
 }

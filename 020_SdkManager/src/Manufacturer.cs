@@ -39,6 +39,11 @@ namespace SdkManager
 
         public abstract IDevicePairer DevicePairer { get; }
         public abstract IHearingDeviceScanner DeviceScanner { get; }
+
+        /// <summary>
+        /// Brand-specific device control, such as IElrotoDeviceControl; none by default.
+        /// </summary>
+        public virtual object DeviceControl => null;
         internal abstract IHearingSystem OldPairedDevice { get; }
 
         protected abstract List<Guid> ServiceUuids { get; }
