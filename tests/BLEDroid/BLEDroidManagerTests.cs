@@ -1,0 +1,96 @@
+using System;
+using System.Collections.Generic;
+using System.Threading.Tasks;
+using Android.Bluetooth;
+using Android.Host;
+using BLE;
+using BLE.Droid;
+using Xunit;
+
+namespace Tests.BLEDroid
+{
+    [Collection("Android host")]
+    public class BLEDroidManagerTests
+    {
+        static async Task<(IBLEManager manager, IBLEDevice aid)> FindHearingAid(HearingAidSettings settings)
+        {
+            SimulatedBluetooth.Reset();
+            SimulatedHearingAid.Add(settings);
+            var manager = (IBLEManager)await new BLEDroidManagerFactory(Android.App.Application.Context).CreateInstance();
+            var found = new TaskCompletionSource<IBLEDevice>();
+            manager.StartScanning((device, advertisement, rssi) => found.TrySetResult(device), new List<Guid> { SimulatedHearingAid.GNService });
+            await Task.WhenAny(found.Task, Task.Delay(5000));
+            manager.StopScanning();
+            return (manager, found.Task.Result);
+        }
+
+        static async Task<IBLECharacteristics> Characteristic(IBLEDevice aid, Guid service, Guid uuid)
+        {
+            var services = await aid.DiscoverServices(new List<Guid> { service });
+            return (await services[0].DiscoverCharacteristics(new List<Guid> { uuid }))[0];
+        }
+
+        [Fact]
+        public async Task ScanFindsTheHearingAidAndReadsItsBattery()
+        {
+            var (_, aid) = await FindHearingAid(new HearingAidSettings { Name = "Left aid", BatteryLevel = 77 });
+            Assert.Equal("Left aid", aid.Name);
+
+            Assert.Equal(BLEDeviceState.Connected, await aid.Connect(5000));
+            var battery = await Characteristic(aid, SimulatedHearingAid.BatteryService, SimulatedHearingAid.BatteryLevel);
+
+            Assert.Equal(BLEStatusCode.SUCCESS, await battery.Read());
+            Assert.Equal(new byte[] { 77 }, battery.Data);
+            Assert.Equal(185u, await aid.RequestMTU(500));
+        }
+
+        [Fact]
+        public async Task WrittenVolumeComesBackAsNotification()
+        {
+            var (_, aid) = await FindHearingAid(new HearingAidSettings());
+            var peripheral = SimulatedBluetooth.Peripherals[0];
+            peripheral.Written += (c, value) => peripheral.Notify(c.Uuid, value);
+            await aid.Connect(5000);
+            var volume = await Characteristic(aid, SimulatedHearingAid.GNService, SimulatedHearingAid.MicAttenuation);
+            var changed = new TaskCompletionSource<byte[]>();
+            volume.OnCharacteristicChanged += c => changed.TrySetResult(c.Data);
+
+            await volume.Write(new byte[] { 7 });
+
+            Assert.Same(changed.Task, await Task.WhenAny(changed.Task, Task.Delay(5000)));
+            Assert.Equal(new byte[] { 7 }, changed.Task.Result);
+            Assert.Equal(new byte[] { 7 }, peripheral.Find(SimulatedHearingAid.MicAttenuation).Value);
+        }
+
+        [Fact]
+        public async Task BondIsMadeThroughTheBondStateBroadcast()
+        {
+            var (_, aid) = await FindHearingAid(new HearingAidSettings());
+            await aid.Connect(5000);
+
+            Assert.Equal(BLEBondState.Bonded, await aid.CreateBond());
+            Assert.Equal(Bond.Bonded, SimulatedBluetooth.Peripherals[0].BondState);
+        }
+
+        [Fact]
+        public async Task WithBluetoothOffNothingConnects()
+        {
+            var (manager, aid) = await FindHearingAid(new HearingAidSettings());
+            SimulatedBluetooth.SetEnabled(false);
+
+            Assert.Equal(BLEState.Off, manager.State);
+            Assert.Equal(BLEDeviceState.Disconnected, await aid.Connect(500));
+            SimulatedBluetooth.Reset();
+        }
+
+        [Fact]
+        public async Task ReadRefusedByTheHearingAidFails()
+        {
+            var (_, aid) = await FindHearingAid(new HearingAidSettings());
+            await aid.Connect(5000);
+            var passcode = await Characteristic(aid, SimulatedHearingAid.GNService, SimulatedHearingAid.Passcode);
+
+            await Assert.ThrowsAnyAsync<BLEDeviceException>(() => passcode.Read());
+        }
+    }
+}
