@@ -15,6 +15,14 @@ namespace Android.App
         FirstUser = 1,
     }
 
+    /// <summary>A manifest declaration; receivers here take broadcasts once registered with a context.</summary>
+    [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
+    public sealed class IntentFilterAttribute : Attribute
+    {
+        public IntentFilterAttribute(string[] actions) { Actions = actions; }
+        public string[] Actions { get; }
+    }
+
     public class Application : ContextWrapper
     {
         static Application current;
