@@ -63,6 +63,21 @@ namespace Tests.BLEDroid
         }
 
         [Fact]
+        public async Task OnAndroid5TheLeConnectionIsReachedByReflection()
+        {
+            var (_, aid) = await FindHearingAid(new HearingAidSettings());
+            Android.OS.Build.VERSION.SdkInt = Android.OS.BuildVersionCodes.LollipopMr1;
+            try
+            {
+                Assert.Equal(BLEDeviceState.Connected, await aid.Connect(5000));
+            }
+            finally
+            {
+                Android.OS.Build.VERSION.SdkInt = Android.OS.BuildVersionCodes.Q;
+            }
+        }
+
+        [Fact]
         public async Task BondIsMadeThroughTheBondStateBroadcast()
         {
             var (_, aid) = await FindHearingAid(new HearingAidSettings());
