@@ -3,9 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using BluetoothLE.Core.BusinessLayer.DataStructures;
 using BluetoothLE.Core.DataAccessLayer;
-using BluetoothLE.Core.Event;
-using BluetoothLE.Core.Model;
-using BluetoothLE.Core.Utils;
 using SQLite;
 
 namespace BluetoothLE.Core.DataLayer

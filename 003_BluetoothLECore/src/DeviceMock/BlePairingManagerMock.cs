@@ -350,9 +350,9 @@ namespace BluetoothLE.Core.DeviceMock
                 // The parser is chosen by firmware revision, so SaveFirmwareVersion must have run
                 // before this point.
                 var configFileParser = _configFileParserFactory.GetConfigFileParser(PairingType.TrueWirelessStereo, _deviceInformationManager.FirmwareRevision);
-                // configFileMerged is filled through ref and stays null when the merge fails. The
+                // configFileMerged is filled through out and stays null when the merge fails. The
                 // log line above still prints it.
-                var mergeConfigFileStatus = configFileParser.MergeConfigFiles(configFilesDic, ref configFileMerged);
+                var mergeConfigFileStatus = configFileParser.MergeConfigFiles(configFilesDic, out configFileMerged);
                 Log.Message(string.Format("{0} Merged ConfigFile Data : {1}", LogTag, configFileMerged));
                 if (EnumConfigFileMergeStatus.MergeSucessful != mergeConfigFileStatus)
                 {

@@ -1,7 +1,6 @@
 using System.Linq;
 using System.Collections.Generic;
 using BluetoothLE.Core.BusinessLayer.DataStructures;
-using BluetoothLE.Core.Event;
 using Foundation.Core.BusinessLayer.AnswerParser;
 using Foundation.Core.BusinessLayer.Logger;
 

@@ -1,6 +1,5 @@
 using BluetoothLE.Core.BusinessLayer.AnswerParser.ActiveProgramInfoParser;
 using BluetoothLE.Core.BusinessLayer.DBManager;
-using BluetoothLE.Core.Event;
 using Foundation.Core.BusinessLayer.AnswerParser;
 using Foundation.Core.BusinessLayer.Configuration;
 using Foundation.Core.BusinessLayer.DataStructures;

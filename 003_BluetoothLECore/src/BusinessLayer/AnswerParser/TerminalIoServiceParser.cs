@@ -1,4 +1,3 @@
-using BluetoothLE.Core.Event;
 using Foundation.Core.BusinessLayer.AnswerParser;
 using Foundation.Core.BusinessLayer.Logger;
 

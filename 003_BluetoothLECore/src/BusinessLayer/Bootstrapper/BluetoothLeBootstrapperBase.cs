@@ -9,14 +9,11 @@ using BluetoothLE.Core.BusinessLayer.BondedDevices;
 using BluetoothLE.Core.BusinessLayer.Commands;
 using BluetoothLE.Core.BusinessLayer.Communication;
 using BluetoothLE.Core.BusinessLayer.DataFetchingService;
-using BluetoothLE.Core.BusinessLayer.DataStructures.ProgramInfoObjects;
 using BluetoothLE.Core.BusinessLayer.DBManager;
 using BluetoothLE.Core.BusinessLayer.DeviceAccess;
 using BluetoothLE.Core.BusinessLayer.Fb4H;
 using BluetoothLE.Core.BusinessLayer.Manager;
-using BluetoothLE.Core.BusinessLayer.Mapper;
 using BluetoothLE.Core.BusinessLayer.PairingManager;
-using BluetoothLE.Core.BusinessLayer.SpeechToText;
 using BluetoothLE.Core.BusinessLayer.Utilities;
 
 using Foundation.Core.BusinessLayer.Bootstrapper;

@@ -7,7 +7,7 @@ namespace BluetoothLE.Core.BusinessLayer.Commands
 	/// </summary>
 	public class MicMuteCommand : BleCommand
 	{
-		public MicMuteCommand(byte cmdId) : base(cmdId, 0)
+		public MicMuteCommand(byte cmdId) : base(cmdId, (byte)0)
 		{
 			Classifier = EnumCommandClassifier.ReceiverMuteCommand;
 			CommandId = cmdId;

@@ -12,7 +12,7 @@ namespace BluetoothLE.Core.BusinessLayer.Commands
 		/// <summary>
 		/// With no ear side, zero goes to the base as the second value.
 		/// </summary>
-		public ReceiverMuteCommand(byte cmdId) : base(cmdId, 0)
+		public ReceiverMuteCommand(byte cmdId) : base(cmdId, (byte)0)
 		{
 			Classifier = EnumCommandClassifier.ReceiverMuteCommand;
 			CommandId = cmdId;

@@ -36,5 +36,12 @@ namespace BluetoothLE.Core.BusinessLayer.Communication
         PairingSuccess,
         FirmwareValidationFailed,
         FirmwareValidationSuccess,
+        NeutralBrandAuthenticationSucess,
+        NeutralBrandAuthenticationFailed,
+        NeutralHi,
+        QuanotixFlashHi,
+        HIPairingFail,
+        HIConnectionFail,
+        HIPairingOrConnectionFail,
     }
 }

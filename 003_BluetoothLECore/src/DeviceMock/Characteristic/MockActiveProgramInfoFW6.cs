@@ -1,6 +1,5 @@
 using System;
 using BluetoothLE.Core.BusinessLayer.DataStructures;
-using BluetoothLE.Core.BusinessLayer.Device;
 using Foundation.Core.BusinessLayer.Commands;
 using Plugin.BLE.Abstractions.Contracts;
 

@@ -2,7 +2,6 @@ using System.Threading.Tasks;
 using Android.Bluetooth;
 using Android.Content;
 using Android.Content.Res;
-using Android.Media;
 
 namespace BluetoothLE.Droid.ApplicationLayer.PairingManager
 {

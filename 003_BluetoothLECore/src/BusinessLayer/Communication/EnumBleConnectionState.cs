@@ -1,0 +1,25 @@
+namespace BluetoothLE.Core.BusinessLayer.Communication
+{
+    /// <summary>
+    /// Bluetooth and hearing-instrument link states reported by the adapter and the connection
+    /// manager to the application.
+    /// </summary>
+    public enum EnumBleConnectionState
+    {
+        Unknown,
+        BleOff,
+        BleDisconnected,
+        BleUnauthorized,
+        BleUnsupported,
+        BluetoothTurnedOn,
+        BluetoothTurnedOff,
+        LeftHiDisconnected,
+        RightHiDisconnected,
+        OnHiReConnected,
+        OnHiReConnectionFailed,
+        RfModeConnected,
+        RfModeDisconnected,
+        AcousticModeFallback,
+        FirmwareUpdatReconnectionFailed
+    }
+}

@@ -1,0 +1,135 @@
+// Stand-in for Plugin.BLE's Android service, characteristic and descriptor: reads, writes and
+// notification subscriptions go through the device's GATT client; a failed read raises
+// CharacteristicReadException, a failed write answers false.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Text;
+using System.Threading;
+using System.Threading.Tasks;
+using Android.Bluetooth;
+using Plugin.BLE.Abstractions.Contracts;
+using Plugin.BLE.Abstractions.EventArgs;
+using Plugin.BLE.Abstractions.Exceptions;
+
+namespace Plugin.BLE.Android
+{
+    public class Service : IService
+    {
+        readonly Device device;
+        readonly IList<ICharacteristic> characteristics;
+
+        internal Service(Device device, BluetoothGattService native)
+        {
+            this.device = device;
+            Id = Guid.Parse(native.Uuid.ToString());
+            characteristics = native.Characteristics.Select(c => (ICharacteristic)new Characteristic(this, device, c)).ToList();
+        }
+
+        public Guid Id { get; }
+        public string Name => Id.ToString();
+        public bool IsPrimary => true;
+        public IDevice Device => device;
+
+        public Task<IList<ICharacteristic>> GetCharacteristicsAsync() => Task.FromResult(characteristics);
+
+        public Task<ICharacteristic> GetCharacteristicAsync(Guid id) => Task.FromResult(characteristics.FirstOrDefault(c => c.Id == id));
+
+        public void Dispose()
+        {
+        }
+    }
+
+    public class Characteristic : ICharacteristic
+    {
+        readonly Device device;
+        readonly BluetoothGattCharacteristic native;
+
+        internal Characteristic(IService service, Device device, BluetoothGattCharacteristic native)
+        {
+            Service = service;
+            this.device = device;
+            this.native = native;
+            Id = Guid.Parse(native.Uuid.ToString());
+            device.Register(native, this);
+        }
+
+        public event EventHandler<CharacteristicUpdatedEventArgs> ValueUpdated;
+
+        public Guid Id { get; }
+        public string Uuid => Id.ToString();
+        public string Name => Uuid;
+        public byte[] Value => native.GetValue() ?? new byte[0];
+        public string StringValue => Encoding.UTF8.GetString(Value);
+        public CharacteristicPropertyType Properties => (CharacteristicPropertyType)(int)native.Properties;
+        public CharacteristicWriteType WriteType { get; set; }
+        public bool CanRead => Properties.HasFlag(CharacteristicPropertyType.Read);
+        public bool CanWrite => (Properties & (CharacteristicPropertyType.Write | CharacteristicPropertyType.WriteWithoutResponse)) != 0;
+        public bool CanUpdate => (Properties & (CharacteristicPropertyType.Notify | CharacteristicPropertyType.Indicate)) != 0;
+        public IService Service { get; }
+
+        public async Task<byte[]> ReadAsync(CancellationToken cancellationToken = default(CancellationToken))
+        {
+            if (!CanRead)
+                throw new InvalidOperationException("Characteristic does not support read.");
+            var status = await device.Request(g => g.ReadCharacteristic(native));
+            if (status != GattStatus.Success)
+                throw new CharacteristicReadException($"Read of {Id} failed with status {(int)status}");
+            return Value;
+        }
+
+        public async Task<bool> WriteAsync(byte[] data, CancellationToken cancellationToken = default(CancellationToken))
+        {
+            if (!CanWrite)
+                throw new InvalidOperationException("Characteristic does not support write.");
+            native.WriteType = WriteType == CharacteristicWriteType.WithoutResponse ? GattWriteType.NoResponse : GattWriteType.Default;
+            return await device.Request(g => native.SetValue(data) && g.WriteCharacteristic(native)) == GattStatus.Success;
+        }
+
+        /// <summary>Routes the notifications here and switches them on in the client configuration descriptor.</summary>
+        public async Task StartUpdatesAsync()
+        {
+            if (!CanUpdate)
+                throw new InvalidOperationException("Characteristic does not support update.");
+            if (!device.SetNotification(native, true))
+                throw new Exception("Could not enable notifications");
+            var value = Properties.HasFlag(CharacteristicPropertyType.Notify) ? BluetoothGattDescriptor.EnableNotificationValue : BluetoothGattDescriptor.EnableIndicationValue;
+            await WriteConfiguration(value.ToArray());
+        }
+
+        public async Task StopUpdatesAsync()
+        {
+            device.SetNotification(native, false);
+            await WriteConfiguration(BluetoothGattDescriptor.DisableNotificationValue.ToArray());
+        }
+
+        async Task WriteConfiguration(byte[] value)
+        {
+            var descriptor = native.Descriptors.FirstOrDefault(d => d.Uuid.ToString() == Device.ClientConfigurationUuid.ToString());
+            if (descriptor != null)
+                await device.Request(g => descriptor.SetValue(value) && g.WriteDescriptor(descriptor));
+        }
+
+        internal void Changed() => ValueUpdated?.Invoke(this, new CharacteristicUpdatedEventArgs(this));
+
+        public Task<IList<IDescriptor>> GetDescriptorsAsync(CancellationToken cancellationToken = default(CancellationToken))
+            => Task.FromResult<IList<IDescriptor>>(native.Descriptors.Select(d => (IDescriptor)new Descriptor(this, d)).ToList());
+
+        public async Task<IDescriptor> GetDescriptorAsync(Guid id, CancellationToken cancellationToken = default(CancellationToken))
+            => (await GetDescriptorsAsync(cancellationToken)).FirstOrDefault(d => d.Id == id);
+    }
+
+    /// <summary>Descriptors are listed only; the project reads and writes none.</summary>
+    public class Descriptor : IDescriptor
+    {
+        internal Descriptor(ICharacteristic characteristic, BluetoothGattDescriptor native)
+        {
+            Characteristic = characteristic;
+            Id = Guid.Parse(native.Uuid.ToString());
+        }
+
+        public Guid Id { get; }
+        public string Name => Id.ToString();
+        public ICharacteristic Characteristic { get; }
+    }
+}
