@@ -6,7 +6,6 @@ using Taltalin.Core.Common;
 using Taltalin.Core.Connection;
 using Taltalin.Core.Devices;
 using SdkManager;
-using TaltalinSDK.Func;
 using Task = System.Threading.Tasks.Task;
 
 // ReSharper disable once CheckNamespace

@@ -1,6 +1,5 @@
 using Android.Content;
 using Android.Util;
-using Taltalin.Bluetooth;
 using Taltalin.Core.Common;
 using Taltalin.Core.Connection;
 using Taltalin.Core.Devices;
@@ -9,7 +8,6 @@ using Taltalin.Core;
 using Taltalin.Droid;
 using SdkManager;
 using Taltalin.Sdk.Shared;
-using TaltalinSDK.Func;
 using Task = System.Threading.Tasks.Task;
 
 // ReSharper disable once CheckNamespace

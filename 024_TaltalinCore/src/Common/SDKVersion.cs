@@ -1,7 +1,6 @@
 using System;
 using System.Reflection;
 using System.Runtime.CompilerServices;
-using Foundation.Core.BusinessLayer.Centrals;
 
 namespace Taltalin.Core.Common
 {

@@ -1,4 +1,3 @@
-using Acoustic.Core.Processing.Recording;
 using BluetoothLE.Core.BusinessLayer.Communication;
 using Foundation.Core.BusinessLayer.DataStructures;
 using Foundation.Core.BusinessLayer.DBManager;
@@ -10,7 +9,6 @@ using Taltalin.Core.Bootstrapper;
 using Taltalin.Core.Callbacks;
 using Taltalin.Core.Devices;
 using Taltalin.Core.FitBit;
-using Taltalin.Core.HearingInstrumentSuite;
 using Taltalin.Core.SpatialConfigurator;
 using Taltalin.Core.Utils;
 using BluetoothLE.Core.BusinessLayer.DataStructures;

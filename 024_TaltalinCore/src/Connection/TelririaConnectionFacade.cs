@@ -365,7 +365,7 @@ namespace Taltalin.Core.Connection
         {
             //Registerd for any BLE events
             var lost = TelririaAutofacContainer.Resolve<IHearingAidLostCallback>();
-            lost.UnregisterHearingAidLost(ConnectionChanged);
+            lost.RegisterHearingAidLost(ConnectionChanged);
             _bleAdapter.RegisterConnectionState(BleStateChanged);
         }
 

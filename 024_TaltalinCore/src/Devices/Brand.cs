@@ -7,6 +7,9 @@ namespace Taltalin.Core.Devices
     {
         None,
         Telriria,
-        SyleVo
+        SyleVo,
+        // The names the SDK layer uses for the same brands.
+        SYLEDOR = SyleVo,
+        BRIVIVIA = Telriria
     }
 }

@@ -23,6 +23,19 @@ namespace Taltalin.Core.Devices
         /// <summary>
         /// Not valid hearing system, caused by missing hearing aid
         /// </summary>
-        None
+        None,
+        /// <summary>
+        /// Only the left hearing aid is paired.
+        /// </summary>
+        MonoLeft,
+        /// <summary>
+        /// Only the right hearing aid is paired.
+        /// </summary>
+        MonoRight,
+        // The names the SDK layer uses for the same states.
+        Pair = Binaural,
+        Coupled = Binaural,
+        LeftEar = MonoLeft,
+        RightEar = MonoRight
 	}
 }

@@ -17,5 +17,9 @@ namespace Taltalin.Core.Devices
 		/// Unknwon ear side, wrong configuration
 		/// </summary>
 		Unknown,
+		/// <summary>
+		/// No side set.
+		/// </summary>
+		None,
 	}
 }

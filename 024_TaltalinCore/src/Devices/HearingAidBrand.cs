@@ -19,5 +19,9 @@ namespace Taltalin.Core.Devices
 		/// </summary>
 		SyleVo,
 		Telriria,
+		// The names the SDK layer uses for the same brands.
+		SYLEDOR = SyleVo,
+		BRIVIVIA = Telriria,
+		UNKNOWN = Unknown,
 	}
 }

@@ -7,9 +7,9 @@ namespace Taltalin.Core.SpatialConfigurator
     /// </summary>
     public struct SpatialConfiguration
     {
-        public IntelliZoom IntelliZoom { get; set; }
+        public Sound.IntelliZoom IntelliZoom { get; set; }
 
-        public SideLookNarrowFocus SideLookNarrowFocus { get; set; }
+        public Sound.SideLookNarrowFocus SideLookNarrowFocus { get; set; }
 
         /// <summary>
         /// Equals and GetHashCode are not overridden, so collections use default struct equality

@@ -1,7 +1,6 @@
 using System;
 using Plugin.BLE.Abstractions;
 using BluetoothLE.Core.BusinessLayer.Communication;
-using Foundation.Core.BusinessLayer.Centrals;
 
 namespace Taltalin.Core.Streaming
 {

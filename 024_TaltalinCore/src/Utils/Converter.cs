@@ -9,7 +9,7 @@ namespace Taltalin.Core.Utils
 	/// </summary>
 	static class Converter
 	{
-		internal static EnumEarSide ConvertToFoundationEarSide(EarSide side)
+		internal static EnumEarSide ConvertToFoundationEarSide(this EarSide side)
 		{
 			var foundationEarSide = EnumEarSide.Unknown;
 			switch (side)

@@ -113,9 +113,9 @@ namespace Taltalin.Droid.Bootstrapper
 
         public override void InitializeLogger()
         {
-            _foundationBootstrapper.InitializeLogger();
-            // The Foundation logger is set up first, and the base logger after it.
+            // The base clears the logger first, so the Foundation logger set up after it stays.
             base.InitializeLogger();
+            _foundationBootstrapper.InitializeLogger();
         }
 
         #endregion

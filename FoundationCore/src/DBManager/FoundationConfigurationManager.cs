@@ -64,7 +64,7 @@ namespace Foundation.Core.BusinessLayer.DBManager
 
         public bool IsHiInRfState { get => GetInMode(false); set => SetInMode(value); }
 
-        public bool ActualHiRfState => Read((int)EnumAppMode.CONNECTED, nameof(IsHiInRfState), false);
+        public bool ActualHiRfState => Read((int)EnumAppMode.CONNECTED, nameof(IsHiInRfState), true);
 
         public bool IsReceiverMuted { get => Get(false); set => Set(value); }
 

@@ -39,11 +39,12 @@ namespace BluetoothLE.Core.BusinessLayer.DataFetchingService
         /// </summary>
         private const int NumberOfFitbitBytes = 93;
         /// <summary>
-        /// Only the first 75 collected bytes are returned; padding in the last frame is dropped.
+        /// Only the first 146 collected bytes (the configuration registers, one byte each) are
+        /// returned; padding in the last frame is dropped.
         /// </summary>
-        private const int NumberOfConfigFileBytes = 75;
+        private const int NumberOfConfigFileBytes = 146;
         private const int NumberOfFitbitFrames = 5;
-        private const int NumberOfConfigFileFrames = 4;
+        private const int NumberOfConfigFileFrames = 8;
         private const string ConfigFileCharacteristic = "C8F76C20-21B2-45B8-87F8-BD49A13EFF49";
         private const string Fb4HCharacteristic = "C8F73C59-21B2-45B8-87F8-BD49A13EFF49";
         private readonly Lazy<IBleAdapter> _bleAdapterObj;
@@ -96,7 +97,7 @@ namespace BluetoothLE.Core.BusinessLayer.DataFetchingService
         /// </summary>
         /// <param name="hiDevice"></param>
         /// <returns>ConfigFile class containing all data</returns>
-        // configFile is static and only 75 bytes across 4 frames, so convert collected
+        // configFile is static and only 146 bytes across 8 frames, so convert collected
         // btyes into a ConfigFile object right here.
         public async Task<ConfigFile> ReadConfigFile(IDevice hiDevice)
         {
@@ -323,7 +324,7 @@ namespace BluetoothLE.Core.BusinessLayer.DataFetchingService
                         if (_configFileChar != null) {
                             _bleAdapter.StopNotify(_configFileChar);
                         }
-                        // With 4 frames the result is the first 75 payload bytes of the
+                        // With 8 frames the result is the first 146 payload bytes of the
                         // concatenated frames.
                         _taskCompletionSource.TrySetResult(_dataInputBuffer.Take(_numberOfValidBytes).ToArray());
                     }

@@ -3,7 +3,6 @@ using Taltalin.Core.Bluetooth.Adapter;
 using Taltalin.Core.Bluetooth.Bonding;
 using Taltalin.Core.Bluetooth.Scanning;
 using Taltalin.Core.Devices;
-using Taltalin.Core.Helpers;
 using Taltalin.Core.Utils;
 using Autofac;
 using Foundation.Core.BusinessLayer.DBManager;

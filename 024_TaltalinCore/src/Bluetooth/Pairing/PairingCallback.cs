@@ -1,5 +1,4 @@
 using System;
-using Taltalin.Core.Helpers;
 
 namespace Taltalin.Core.Bluetooth.Pairing
 {
