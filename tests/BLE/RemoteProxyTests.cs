@@ -1,36 +1,44 @@
 using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;
+using Android.Host;
 using BLE;
+using BLE.Droid;
 using BLE.HI;
 using BLE.Remote;
 using Xunit;
 
 namespace Tests.BLE
 {
+    [Collection("Android host")]
     public class RemoteProxyTests
     {
         [Fact]
-        public async Task RemoteManagerReadsAndWritesDeviceBehindProxy()
+        public async Task RemoteManagerReadsAndWritesHearingAidBehindProxy()
         {
-            var battery = new Guid("24e1dff3-ae90-41bf-bfbd-2cf8df42bf87");
-            var device = new InMemoryDevice();
-            device.Add(GNConstants.LeaService, battery, 80);
+            var (aid, _, peripheral) = await CharacteristicsPlatformTests.Find(new HearingAidSettings { BatteryLevel = 80 });
             var host = new ProxyLink();
             var client = new ProxyLink { Other = host };
             host.Other = client;
-            new BLEProxy(host, new InMemoryManager(device));
+            new BLEProxy(host, (IBLEManager) await new BLEDroidManagerFactory(Android.App.Application.Context).CreateInstance());
             var manager = (IBLEManager) await new RemoteManagerFactory(client).CreateInstance();
 
-            var remote = manager.CreateDevice(device.UUID);
+            var remote = manager.CreateDevice(aid.UUID);
             Assert.Equal(BLEDeviceState.Connected, await remote.Connect(5000));
-            var services = await remote.DiscoverServices(new List<Guid> { GNConstants.LeaService });
-            var characteristic = (await services[0].DiscoverCharacteristics(new List<Guid> { battery }))[0];
+            var battery = await Characteristic(remote, GNConstants.LeaService, SimulatedHearingAid.BatteryLevel);
+            Assert.Equal(BLEStatusCode.SUCCESS, await battery.Read());
+            Assert.Equal(new byte[] { 80 }, battery.Data);
 
-            Assert.Equal(BLEStatusCode.SUCCESS, await characteristic.Read());
-            Assert.Equal(new byte[] { 80 }, characteristic.Data);
-            await characteristic.Write(new byte[] { 60 });
-            Assert.Equal(new byte[] { 60 }, device[battery].Data);
+            var volume = await Characteristic(remote, GNConstants.GNService, SimulatedHearingAid.MicAttenuation);
+            Assert.Equal(BLEStatusCode.SUCCESS, await volume.Write(new byte[] { 6 }));
+            Assert.Equal(new byte[] { 6 }, peripheral.Find(SimulatedHearingAid.MicAttenuation).Value);
+            await Assert.ThrowsAnyAsync<BLEDeviceException>(() => battery.Write(new byte[] { 60 }));
+        }
+
+        static async Task<IBLECharacteristics> Characteristic(IBLEDevice device, Guid service, Guid uuid)
+        {
+            var services = await device.DiscoverServices(new List<Guid> { service });
+            return (await services[0].DiscoverCharacteristics(new List<Guid> { uuid }))[0];
         }
 
         // The two ends of a proxy connection, in memory: a command sent on one is data on the other.
@@ -45,23 +53,6 @@ namespace Tests.BLE
             public Task Connect(string ip, int port = 8080) { return Task.CompletedTask; }
             public void Disconnect() { }
             public void SendCommand(string command, byte[] payload = null) { Other.OnData?.Invoke(command, payload); }
-            public void OnManagerSystemShutdown() { }
-            public void OnManagerSystemReady() { }
-        }
-
-        class InMemoryManager : IBLEManager
-        {
-            readonly InMemoryDevice device;
-            public InMemoryManager(InMemoryDevice device) { this.device = device; }
-            public event BLEStateChanged OnStateChanged;
-            public bool IsScanning { get { return false; } }
-            public BLEState State { get { return BLEState.On; } }
-            public PlatformOS Platform { get { return PlatformOS.Android; } }
-            public Task<List<IBLEDevice>> RetrieveDevices(List<Guid> serviceUUIDs) { return Task.FromResult(new List<IBLEDevice> { device }); }
-            public void StartScanning(FoundScannedDevice callback, List<Guid> serviceUUIDs = null) { }
-            public void StopScanning() { }
-            public IBLEDevice CreateDevice(Guid uuid) { return device; }
-            public Task<BLEHostInformation> GetHostInformation() { return Task.FromResult(new BLEHostInformation()); }
             public void OnManagerSystemShutdown() { }
             public void OnManagerSystemReady() { }
         }

@@ -1,20 +1,33 @@
+using System;
+using System.Linq;
 using System.Threading.Tasks;
+using Android.Host;
+using BLE;
 using BLE.HI;
 using Xunit;
 
 namespace Tests.BLE
 {
+    // The simulated hearing aid with the handle-based command interface (HandleBasedInstrument).
+    [Collection("Android host")]
     public class TrustedBondTests
     {
-        // Handles are the characteristics' places in the description's hearing instrument service.
-        const int ActiveProgramHandle = 1, MicAttenuationHandle = 2, GainDataHandle = 15, AllGainDataHandle = 16;
+        static readonly Guid HiState = new Guid("df214001-2515-4fdb-8886-f12c4d67927c");
+        static readonly Guid GainData = new Guid("df212102-2515-4fdb-8886-f12c4d67927c");
+        static readonly Guid AllGainData = new Guid("df212103-2515-4fdb-8886-f12c4d67927c");
+
+        static async Task<(IHIPlatform platform, SimulatedPeripheral peripheral)> Connect(HearingAidSettings settings)
+        {
+            var (aid, _, peripheral) = await CharacteristicsPlatformTests.Find(settings);
+            new HandleBasedInstrument(peripheral, "1234");
+            await aid.Connect(5000);
+            return (await (await CharacteristicsPlatformTests.DeviceManager()).Connect(aid), peripheral);
+        }
 
         [Fact]
         public async Task PasscodeBondEncryptsHandleReadsAndWrites()
         {
-            var hi = new HandleBasedInstrument("1234");
-            hi.Handles[MicAttenuationHandle] = new byte[] { 5 };
-            var platform = await (await CharacteristicsPlatformTests.DeviceManager()).Connect(hi.Device);
+            var (platform, peripheral) = await Connect(new HearingAidSettings { MicAttenuation = 5 });
             Assert.Equal(HIInterfaceType.Palpatine5Handles, platform.InterfaceType);
             Assert.Equal(HIPlatformTrustedBondMethod.Passcode, platform.TrustedBondMethod);
 
@@ -26,10 +39,11 @@ namespace Tests.BLE
             await volume.Read();
             Assert.Equal(5, volume.GetMicrophoneAttenuation());
             await volume.SetMicrophoneAttenuation(9);
-            Assert.Equal(new byte[] { 9 }, hi.Handles[MicAttenuationHandle]);
             await volume.Read();
             Assert.Equal(9, volume.GetMicrophoneAttenuation());
+            Assert.Equal(new byte[] { 9 }, peripheral.Find(SimulatedHearingAid.MicAttenuation).Value);
 
+            peripheral.Services.First(s => s.Uuid == GNConstants.GNService).Characteristics.Remove(peripheral.Find(HiState));
             var state = await platform.Get<GNHiState>();
             var error = await Assert.ThrowsAsync<HIPlatformException>(() => state.Read());
             Assert.Equal("Invalid handle", error.ErrorMessage);
@@ -38,23 +52,20 @@ namespace Tests.BLE
         [Fact]
         public async Task WrongPasscodeIsRefused()
         {
-            var hi = new HandleBasedInstrument("1234");
-            var platform = await (await CharacteristicsPlatformTests.DeviceManager()).Connect(hi.Device);
+            var (platform, _) = await Connect(new HearingAidSettings());
 
             var error = await Assert.ThrowsAnyAsync<AuthException>(() => platform.CreateTrustedBondUsingPasscode("4321"));
             Assert.Equal(AuthException.FAIL_APP_AUTH_PASSCODE_NOT_ACCEPTED, error.ErrorCode);
             Assert.NotEqual(HIPlatformConnectionState.TrustedConnected, platform.State);
         }
-    
+
         [Fact]
         public async Task P6GainDataIsTheActiveProgramsSliceOfAllGainData()
         {
-            var hi = new HandleBasedInstrument("1234");
+            var (platform, peripheral) = await Connect(new HearingAidSettings { CurrentProgram = 1 });
             var all = new byte[132];
             new byte[] { 0x1E, 0x33, 0x16, 0x0F }.CopyTo(all, 12);
-            hi.Handles[ActiveProgramHandle] = new byte[] { 1, 0 };
-            hi.Handles[AllGainDataHandle] = all;
-            var platform = await (await CharacteristicsPlatformTests.DeviceManager()).Connect(hi.Device);
+            peripheral.Find(AllGainData).Value = all;
             await platform.CreateTrustedBondUsingPasscode("1234");
 
             var gain = await platform.Get<GNGainData>();
@@ -65,7 +76,7 @@ namespace Tests.BLE
 
             info.Treble = -24;
             await gain.SetGainInfo(info);
-            Assert.Equal(new byte[] { 0x1E, 0x3A, 0x16, 0x0F, 0, 0, 0, 0, 0, 0, 0, 0 }, hi.Handles[GainDataHandle]);
+            Assert.Equal(new byte[] { 0x1E, 0x3A, 0x16, 0x0F, 0, 0, 0, 0, 0, 0, 0, 0 }, peripheral.Find(GainData).Value);
         }
     }
 }
