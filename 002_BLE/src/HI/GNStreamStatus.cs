@@ -22,7 +22,7 @@ namespace BLE.HI
             get 
             {
                 ushort status = this.GetStreamStatus();
-                // AGC_8ch and later types use a different status encoding: connected is 1 or 4;
+                // Palpatine6 (AGC_8ch) and later types use a different status encoding: connected is 1 or 4;
                 // earlier types use 0 or 1.
                 if (this.platform.InterfaceType >= HIInterfaceType.Palpatine6)
                 {
