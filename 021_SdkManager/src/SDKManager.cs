@@ -34,7 +34,7 @@ namespace SdkManager
                 return _ManufacturerScanner;
             }
         }
-        protected override Task<bool> RemoveHaFromSettings(List<string> BTaddress)
+        protected internal override Task<bool> RemoveHaFromSettings(List<string> BTaddress)
         {
             Java.Lang.Object objBondedDevice;
             Java.Lang.Reflect.Method methodUnBond;

@@ -1,9 +1,14 @@
-// Stand-in for Robotics.Mobile.Core.Bluetooth.LE's adapter: instead of a radio it scans the
-// simulated hearing aids that Devices yields, reporting those that advertise a wanted service.
+// Stand-in for Robotics.Mobile.Core.Bluetooth.LE's Android adapter: an LE scan through the Android
+// adapter that reports each device advertising a wanted service once, and ends after ScanTimeout.
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Threading;
 using System.Threading.Tasks;
+using Android.App;
+using Android.Bluetooth;
+using Android.Bluetooth.LE;
+using Android.Content;
 
 namespace Robotics.Mobile.Core.Bluetooth.LE
 {
@@ -19,12 +24,7 @@ namespace Robotics.Mobile.Core.Bluetooth.LE
 
     public class Adapter : IAdapter
     {
-        public static IAdapter Current { get; set; } = new Adapter();
-
-        /// <summary>
-        /// The hearing aids in range; the Android stand-in's simulated hearing aids plug in here.
-        /// </summary>
-        public Func<IEnumerable<IDevice>> Devices { get; set; } = () => Enumerable.Empty<IDevice>();
+        public static IAdapter Current { get; } = new Adapter();
 
         public TimeSpan ScanTimeout { get; set; } = TimeSpan.FromSeconds(10);
 
@@ -33,37 +33,87 @@ namespace Robotics.Mobile.Core.Bluetooth.LE
 
         public bool IsScanning { get; private set; }
 
-        private int scan;
+        private readonly object gate = new object();
+        private Callback scan;
+        private List<Guid> wanted = new List<Guid>();
+        private readonly HashSet<string> discovered = new HashSet<string>();
+        private CancellationTokenSource timeout;
 
+        /// <summary>
+        /// An empty list scans for every device; without a radio that is on nothing is scanned.
+        /// </summary>
         public void StartScanningForDevices(List<Guid> serviceUuids)
         {
-            IsScanning = true;
-            var thisScan = ++scan;
-            var wanted = serviceUuids?.ToList() ?? new List<Guid>();
-            Task.Run(async () =>
+            var scanner = BluetoothAdapter.DefaultAdapter?.BluetoothLeScanner;
+            if (scanner == null)
+                return;
+            CancellationToken token;
+            lock (gate)
             {
-                foreach (var device in Devices().Where(d => !wanted.Any() || (d.ServiceUuid.HasValue && wanted.Contains(d.ServiceUuid.Value))).ToList())
-                {
-                    if (!IsScanning || thisScan != scan)
-                        return;
-                    DeviceDiscovered?.Invoke(this, new DeviceDiscoveredEventArgs { Device = device });
-                }
-                await Task.Delay(ScanTimeout);
-                if (!IsScanning || thisScan != scan)
+                wanted = serviceUuids?.ToList() ?? new List<Guid>();
+                discovered.Clear();
+                timeout = new CancellationTokenSource();
+                token = timeout.Token;
+                scan = new Callback(this);
+                IsScanning = true;
+            }
+            scanner.StartScan(scan);
+            Task.Delay(ScanTimeout, token).ContinueWith(t =>
+            {
+                if (t.IsCanceled)
                     return;
-                IsScanning = false;
+                StopScanningForDevices();
                 ScanTimeoutElapsed?.Invoke(this, EventArgs.Empty);
             });
         }
 
         public void StopScanningForDevices()
         {
-            IsScanning = false;
+            Callback stopped;
+            lock (gate)
+            {
+                IsScanning = false;
+                timeout?.Cancel();
+                stopped = scan;
+                scan = null;
+            }
+            if (stopped != null)
+                BluetoothAdapter.DefaultAdapter?.BluetoothLeScanner?.StopScan(stopped);
         }
 
+        /// <summary>
+        /// The devices this phone holds a GATT connection with that have one of the services.
+        /// </summary>
         public List<IDevice> GetConnectedMfiPeripherals(List<Guid> serviceUuids)
         {
-            return Devices().Where(d => d.IsConnectedPeripheral && d.ServiceUuid.HasValue && serviceUuids.Contains(d.ServiceUuid.Value)).ToList();
+            var manager = Application.Context.GetSystemService(Context.BluetoothService) as BluetoothManager;
+            var connected = manager?.GetDevicesMatchingConnectionStates(ProfileType.Gatt, new[] { (int)ProfileState.Connected });
+            return (connected ?? new List<BluetoothDevice>())
+                .Select(d => (IDevice)new Device(d, serviceUuids))
+                .Where(d => d.ServiceUuid.HasValue)
+                .ToList();
+        }
+
+        private void Found(ScanResult result, Callback from)
+        {
+            var device = new Device(result.Device, result.Rssi, result.ScanRecord?.GetBytes());
+            lock (gate)
+            {
+                if (from != scan)
+                    return;
+                if (wanted.Any() && !(device.ServiceUuid.HasValue && wanted.Contains(device.ServiceUuid.Value)))
+                    return;
+                if (!discovered.Add(result.Device.Address))
+                    return;
+            }
+            DeviceDiscovered?.Invoke(this, new DeviceDiscoveredEventArgs { Device = device });
+        }
+
+        private sealed class Callback : ScanCallback
+        {
+            private readonly Adapter Owner;
+            public Callback(Adapter owner) { Owner = owner; }
+            public override void OnScanResult(ScanCallbackType callbackType, ScanResult result) => Owner.Found(result, this);
         }
     }
 }

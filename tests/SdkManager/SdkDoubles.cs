@@ -3,29 +3,31 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
 using MvvmHelpers;
-using Robotics.Mobile.Core.Bluetooth.LE;
 using SdkManager;
 using SdkManager.FirmwareUpdate;
 
 namespace Tests.SdkManager
 {
-    // A brand as the brand SDKs write one: it claims devices advertising its service UUIDs.
+    // A brand as the brand SDKs write one: it scans for its service UUID and claims the devices
+    // that carry its manufacturer id.
     class TestManufacturer : Manufacturer
     {
         private readonly List<Guid> Uuids;
+        private readonly int CompanyId;
         public IHearingSystem Old;
         public int Inits;
         public bool Forgotten;
 
-        public TestManufacturer(params Guid[] uuids) : base("test-" + Guid.NewGuid())
+        public TestManufacturer(int companyId, Guid uuid) : base("test-" + Guid.NewGuid())
         {
-            Uuids = uuids.ToList();
+            CompanyId = companyId;
+            Uuids = new List<Guid> { uuid };
         }
 
         public override ManufacturerNameType Name => ManufacturerNameType.Other;
         public override FirmwareUpdateManager FirmwareUpdateManager => null;
         public override MfiType MfiSupportType => MfiType.NoMfi;
-        internal override bool OwnDevice(BleDevice device) => device.ServiceUuid.HasValue && Uuids.Contains(device.ServiceUuid.Value);
+        internal override bool OwnDevice(BleDevice device) => device.IsManufacturer(CompanyId);
         public override IDevicePairer DevicePairer => null;
         public override IHearingDeviceScanner DeviceScanner => null;
         internal override IHearingSystem OldPairedDevice => Old;
@@ -38,12 +40,6 @@ namespace Tests.SdkManager
             Inits++;
             return base.Init();
         }
-    }
-
-    class TestScanner : ManufacturerScanner
-    {
-        public TestScanner(IAdapter adapter) : base(adapter) { }
-        public override MfiPairingConfiguration MfiConfiguration => MfiPairingConfiguration.None;
     }
 
     class MemoryStorage : IKeyValueStorageHandler
@@ -83,7 +79,8 @@ namespace Tests.SdkManager
 
     class TestInfo : Info
     {
-        public override string UUIDLeft => "00:11:22:33:44:55";
+        public string Left;
+        public override string UUIDLeft => Left;
     }
 
     // A left-only hearing system whose left volume runs natively from 0 to 20.
@@ -91,7 +88,7 @@ namespace Tests.SdkManager
     {
         public bool Connected = true;
         public readonly TestVolume Left;
-        public TestHearingSystem() { Left = new TestVolume(this, 0, 20); Info = new TestInfo(); }
+        public TestHearingSystem(string address = null) { Left = new TestVolume(this, 0, 20); Info = new TestInfo { Left = address }; }
 
         public override bool IsConnected => Connected;
         public override bool IsLeftConnected => Connected;

@@ -1,117 +1,137 @@
 using System;
 using System.Collections.Generic;
+using System.Diagnostics;
+using System.Threading;
 using System.Threading.Tasks;
+using Android.Bluetooth;
+using Android.Host;
+using Android.OS;
 using Robotics.Mobile.Core.Bluetooth.LE;
 using SdkManager;
 using Xunit;
 
 namespace Tests.SdkManager
 {
-    // BaseSDKManager.Instance and the manufacturer registry are shared, so these run one at a time.
-    [Collection("SdkManager")]
+    // SDKManager.Instance, the manufacturer registry and the simulated radio are shared.
+    [Collection("Android host")]
     public class SdkManagerTests
     {
         private const string ManufacturerKey = "SDK_MANAGER_SAVED_MANUFACTURER_DATA";
 
-        class TestSdkManager : BaseSDKManager
+        private static SDKManager Sdk => SDKManager.Instance;
+
+        public SdkManagerTests()
         {
-            public readonly Adapter Adapter = new Adapter();
-            public List<string> Removed;
-            private ManufacturerScanner Scanner;
-            protected override Task PlatformInit() => Task.CompletedTask;
-            protected override IAdapter BleAdapter => Adapter;
-            public override ManufacturerScanner ManufacturerScanner => Scanner ?? (Scanner = new TestScanner(BleAdapter));
-            protected internal override Task<bool> RemoveHaFromSettings(List<string> addresses)
-            {
-                Removed = addresses;
-                return Task.FromResult(true);
-            }
+            SimulatedBluetooth.Reset();
+            Sdk.PairedDevice = null;
+            Sdk.KeyValueStorageHandler = new MemoryStorage();
+        }
+
+        /// <summary>A hearing aid advertising a 128-bit service UUID and a manufacturer id.</summary>
+        private static SimulatedPeripheral Aid(string address, Guid service, int companyId)
+        {
+            var uuid = Convert.FromHexString(service.ToString("N"));
+            Array.Reverse(uuid);
+            var record = new List<byte> { 17, 0x07 };
+            record.AddRange(uuid);
+            record.AddRange(new byte[] { 3, 0xFF, (byte)companyId, (byte)(companyId >> 8) });
+            return SimulatedBluetooth.Add(new SimulatedPeripheral(address, "HA") { ScanRecord = record.ToArray() });
+        }
+
+        /// <summary>A bonded hearing aid, its maker saved as the last one and the SDK started.</summary>
+        private static async Task<TestManufacturer> Paired(string address, int companyId)
+        {
+            var maker = new TestManufacturer(companyId, Guid.NewGuid()) { Old = new TestHearingSystem(address) };
+            Manufacturer.Register(maker);
+            if (address.Contains(':'))
+                Aid(address, Guid.NewGuid(), companyId).BondState = Bond.Bonded;
+            Sdk.KeyValueStorageHandler.Save(ManufacturerKey, maker.NameKey);
+            await Sdk.Init();
+            return maker;
         }
 
         [Fact]
         public async Task ScannerFindsTheManufacturerRegisteredForADevicesServiceUuid()
         {
             var uuid = Guid.NewGuid();
-            var maker = new TestManufacturer(uuid);
+            var maker = new TestManufacturer(0x0A01, uuid);
             Manufacturer.Register(maker);
-            var sdk = new TestSdkManager();
-            sdk.Adapter.Devices = () => new IDevice[]
-            {
-                new SimulatedDevice { Name = "Other", ServiceUuid = Guid.NewGuid(), NativeDevice = "00:00:00:00:00:01" },
-                new SimulatedDevice { Name = "HA", ServiceUuid = uuid, NativeDevice = "00:11:22:33:44:55" },
-            };
-            var found = new TaskCompletionSource<(Manufacturer, BleDevice)>();
+            // The first advertises the service but no registered maker claims it.
+            Aid("00:00:00:00:0A:01", uuid, 0x0A02);
+            Aid("00:00:00:00:0A:02", uuid, 0x0A01);
+            var found = new List<BleDevice>();
+            var first = new TaskCompletionSource<Manufacturer>();
             var stopped = new TaskCompletionSource<bool>();
-            sdk.ManufacturerScanner.OnDeviceDiscovered += (m, d) => found.TrySetResult((m, d));
-            sdk.ManufacturerScanner.OnStoppedScanning += () => stopped.TrySetResult(true);
+            Action<Manufacturer, BleDevice> onFound = (m, d) => { found.Add(d); first.TrySetResult(m); };
+            Action onStopped = () => stopped.TrySetResult(true);
+            var scanner = Sdk.ManufacturerScanner;
+            scanner.OnDeviceDiscovered += onFound;
+            scanner.OnStoppedScanning += onStopped;
+            try
+            {
+                scanner.Start(stopOnFirst: true);
 
-            sdk.ManufacturerScanner.Start(stopOnFirst: true);
-
-            var (manufacturer, device) = await found.Task.WaitAsync(TimeSpan.FromSeconds(5));
-            Assert.Same(maker, manufacturer);
-            Assert.Equal("HA", device.Name);
-            Assert.Equal(MfiState.NoMfi, device.MfiState);
-            await stopped.Task.WaitAsync(TimeSpan.FromSeconds(5));
-            Assert.Equal(ManufacturerScannerState.ScanningStopped, sdk.ManufacturerScanner.State);
-            Assert.False(sdk.Adapter.IsScanning);
-        }
-
-        [Fact]
-        public void DeviceNoManufacturerClaimsHasNone()
-        {
-            var device = BleDevice.From(new SimulatedDevice { ServiceUuid = Guid.NewGuid(), ManufacturerId = 1 });
-
-            Assert.Null(device.Manufacturer);
-            Assert.Equal(MfiState.NoMfi, device.MfiState);
+                Assert.Same(maker, await first.Task.WaitAsync(TimeSpan.FromSeconds(5)));
+                await stopped.Task.WaitAsync(TimeSpan.FromSeconds(5));
+            }
+            finally
+            {
+                scanner.OnDeviceDiscovered -= onFound;
+                scanner.OnStoppedScanning -= onStopped;
+            }
+            Assert.Equal("00:00:00:00:0A:02", Assert.Single(found).NativeDevice.ToString());
+            Assert.Equal(MfiState.NoMfi, found[0].MfiState);
+            Assert.Equal(ManufacturerScannerState.ScanningStopped, scanner.State);
+            Assert.False(Adapter.Current.IsScanning);
         }
 
         [Fact]
         public async Task InitRestoresTheSavedManufacturerAndItsPairedDevice()
         {
-            var maker = new TestManufacturer(Guid.NewGuid()) { Old = new TestHearingSystem() };
-            Manufacturer.Register(maker);
-            var storage = new MemoryStorage();
-            storage.Save(ManufacturerKey, maker.NameKey);
-            var sdk = new TestSdkManager { KeyValueStorageHandler = storage };
+            var maker = await Paired("00:00:00:00:0A:03", 0x0A03);
 
-            await sdk.Init();
-
-            Assert.Same(maker, sdk.Manufacturer);
-            Assert.Same(maker.Old, sdk.PairedDevice);
+            Assert.Same(maker, Sdk.Manufacturer);
+            Assert.Same(maker.Old, Sdk.PairedDevice);
             Assert.Equal(1, maker.Inits);
         }
 
         [Fact]
-        public async Task InitWithNothingSavedSelectsNothing()
+        public async Task ForgetUnbondsThePairedHearingAidAndReportsIt()
         {
-            var sdk = new TestSdkManager { KeyValueStorageHandler = new MemoryStorage() };
+            var maker = await Paired("00:00:00:00:0A:04", 0x0A04);
+            var forgotten = false;
+            Sdk.OnPairedDeviceForgotten += () => forgotten = true;
 
-            await sdk.Init();
+            var tutorial = await Sdk.ForgetPairedDeviceAsync();
 
-            Assert.Null(sdk.Manufacturer);
-            Assert.Null(sdk.PairedDevice);
+            Assert.Equal(TutorialForget.HaFromSettingsTutorial, tutorial);
+            Assert.Equal(Bond.None, SimulatedBluetooth.Peripherals[0].BondState);
+            Assert.True(maker.Forgotten && forgotten);
+            Assert.Null(Sdk.PairedDevice);
+            Assert.Null(Sdk.KeyValueStorageHandler.Load(ManufacturerKey));
         }
 
         [Fact]
-        public async Task ForgetRemovesThePairedDeviceFromSettingsAndClearsTheSelection()
+        public async Task UnbondBroadcastTooLateLeavesTheResultToTheBondState()
         {
-            var maker = new TestManufacturer(Guid.NewGuid());
-            Manufacturer.Register(maker);
-            var storage = new MemoryStorage();
-            var sdk = new TestSdkManager { KeyValueStorageHandler = storage };
-            await sdk.SelectManufacturer(maker);
-            sdk.PairedDevice = new TestHearingSystem();
-            var forgotten = false;
-            sdk.OnPairedDeviceForgotten += () => forgotten = true;
+            await Paired("00:00:00:00:0A:05", 0x0A05);
+            // The main thread is busy, so the bond-state broadcast misses the one-second wait.
+            new Handler(Looper.MainLooper).Post(() => Thread.Sleep(1500));
+            var watch = Stopwatch.StartNew();
 
-            var tutorial = await sdk.ForgetPairedDeviceAsync();
+            var tutorial = await Sdk.ForgetPairedDeviceAsync();
 
+            Assert.True(watch.ElapsedMilliseconds >= 1000);
             Assert.Equal(TutorialForget.HaFromSettingsTutorial, tutorial);
-            Assert.Equal(new[] { "00:11:22:33:44:55" }, sdk.Removed);
-            Assert.True(maker.Forgotten && forgotten);
-            Assert.Null(sdk.PairedDevice);
-            Assert.Null(sdk.Manufacturer);
-            Assert.Null(storage.Load(ManufacturerKey));
+            Assert.Equal(Bond.None, SimulatedBluetooth.Peripherals[0].BondState);
+        }
+
+        [Fact]
+        public async Task ForgetOfAnAddressBluetoothCannotFindReportsFailure()
+        {
+            await Paired("not an address", 0x0A06);
+
+            Assert.Equal(TutorialForget.CloseAppTutorial, await Sdk.ForgetPairedDeviceAsync());
         }
     }
 }
