@@ -8,7 +8,6 @@ using System.Threading;
 using System.Threading.Tasks;
 using Newtonsoft.Json;
 using SdkManager.Mvvm;
-using MvvmHelpers;
 
 namespace SdkManager
 {

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using SdkManager.FirmwareUpdate;
 using SdkManager.Mvvm;
-using MvvmHelpers;
 
 namespace SdkManager
 {

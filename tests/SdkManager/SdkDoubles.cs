@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
-using MvvmHelpers;
+using SdkManager.Mvvm;
 using SdkManager;
 using SdkManager.FirmwareUpdate;
 
