@@ -6,6 +6,7 @@ using Taltalin.Core.Common;
 using Taltalin.Core.Connection;
 using Taltalin.Core.Devices;
 using SdkManager;
+using Taltalin.Sdk.Shared;
 using Task = System.Threading.Tasks.Task;
 
 // ReSharper disable once CheckNamespace
@@ -158,7 +159,7 @@ namespace Taltalin.Sdk
             try {
                 var args = new GetAvailableHearingSystemsArgs()
                 {
-                    ScanTimeoutInMs = (uint) ScanTimeout
+                    ScanTimeoutInMs = (int) ScanTimeout
                 };
                 var result = await ConnectionManager.GetAllAvailableHearingSystemsAsync(args);
                 // Any state other than Finished stops scanning for good; only a new Start resumes

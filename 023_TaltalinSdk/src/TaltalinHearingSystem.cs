@@ -985,7 +985,7 @@ namespace Taltalin.Sdk
                     if (HearingAidPerformanceLevel == SpatialConfigurationAvailabilityHS.Complete)
                     {
                         _IntelliZoom = 11;
-                        spatialConfiguration.IntelliZoom = Taltalin.Core.Sound.IntelliZoom.MinusMinusMinusMinusMinus;
+                        spatialConfiguration.IntelliZoom = Taltalin.Core.SpatialConfigurator.IntelliZoom.MinusMinusMinusMinusMinus;
                         spatialConfiguration.SideLookNarrowFocus = (Taltalin.Core.Sound.SideLookNarrowFocus)ConvertEnumSideLookNarrowFocus(value);
 
                         LogUtils.SdkLog(this, $"*** Changing SpatialConfiguration: SideLookNarrowFocus: {value} IntelliZoom: {Taltalin.Core.SpatialConfigurator.IntelliZoom.MinusMinusMinusMinusMinus}");
@@ -994,7 +994,7 @@ namespace Taltalin.Sdk
                     else
                     {
                         _IntelliZoom = 6;
-                        spatialConfiguration.IntelliZoom = Taltalin.Core.Sound.IntelliZoom.Off;
+                        spatialConfiguration.IntelliZoom = Taltalin.Core.SpatialConfigurator.IntelliZoom.Off;
                         spatialConfiguration.SideLookNarrowFocus = (Taltalin.Core.Sound.SideLookNarrowFocus)ConvertEnumSideLookNarrowFocus(value);
 
                         LogUtils.SdkLog(this, $"*** Changing SpatialConfiguration: SideLookNarrowFocus: {value} IntelliZoom: {Taltalin.Core.SpatialConfigurator.IntelliZoom.MinusMinusMinusMinusMinus}");
@@ -1004,7 +1004,7 @@ namespace Taltalin.Sdk
                 else //for all other values of side look narrow focus, intellizoom is disactivated
                 {
                     _IntelliZoom = 6;
-                    spatialConfiguration.IntelliZoom = Taltalin.Core.Sound.IntelliZoom.Off;
+                    spatialConfiguration.IntelliZoom = Taltalin.Core.SpatialConfigurator.IntelliZoom.Off;
                     spatialConfiguration.SideLookNarrowFocus = (Taltalin.Core.Sound.SideLookNarrowFocus)ConvertEnumSideLookNarrowFocus(value);
 
                     LogUtils.SdkLog(this, $"*** Changing SpatialConfiguration: SideLookNarrowFocus: {value} IntelliZoom: {Taltalin.Core.SpatialConfigurator.IntelliZoom.Off}");
@@ -1052,7 +1052,7 @@ namespace Taltalin.Sdk
                 else //for all other values of side look narrow focus, intellizoom is disactivated
                 {
                     _IntelliZoom = 6;
-                    spatialConfiguration.IntelliZoom = Taltalin.Core.Sound.IntelliZoom.Off;
+                    spatialConfiguration.IntelliZoom = Taltalin.Core.SpatialConfigurator.IntelliZoom.Off;
                     spatialConfiguration.SideLookNarrowFocus = (Taltalin.Core.Sound.SideLookNarrowFocus)ConvertEnumSideLookNarrowFocus(_SideLookNarrowfocus);
 
                     LogUtils.SdkLog(this, $"*** Changing SpatialConfiguration: SideLookNarrowFocus: {_SideLookNarrowfocus} IntelliZoom: {Taltalin.Core.SpatialConfigurator.IntelliZoom.Off}");

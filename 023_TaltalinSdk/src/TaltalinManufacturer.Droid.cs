@@ -9,6 +9,7 @@ using Taltalin.Droid;
 using SdkManager;
 using Taltalin.Sdk.Shared;
 using Task = System.Threading.Tasks.Task;
+using Brand = SdkManager.Brand;
 
 // ReSharper disable once CheckNamespace
 namespace Taltalin.Sdk

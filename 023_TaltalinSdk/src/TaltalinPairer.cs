@@ -10,6 +10,7 @@ namespace Taltalin.Sdk
     using Taltalin.Core.Devices;
     using Taltalin.Sdk.Shared;
     using SdkManager;
+    using ConnectionState = Taltalin.Core.Connection.ConnectionState;
 
     /// <summary>
     /// Pairs one hearing system through the connection facade and reports progress through State

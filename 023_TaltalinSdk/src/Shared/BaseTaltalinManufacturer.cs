@@ -1,12 +1,8 @@
 using Nito.AsyncEx;
 using SdkManager;
-using SdkManager.ExtensionMethods;
 using Taltalin.Core.Common;
-using Taltalin.Core.Communication.Network;
 using Taltalin.Core.Data;
 using Taltalin.Core.Devices;
-using Taltalin.Core.Firmware;
-using Taltalin.Core.Pairing;
 using Taltalin.Droid;
 using Taltalin.Sdk;
 using System;
@@ -49,6 +45,21 @@ namespace Taltalin.Sdk.Shared
         }
 
         internal readonly AsyncLock ScanMutex;
+
+        internal BaseTaltalinManufacturer(SdkManager.Brand selectedBrand) : base(NAME)
+        {
+            SelectedBrand = selectedBrand;
+            ScanMutex = new AsyncLock();
+            LazyPairer = new Lazy<TaltalinPairer>(() => new TaltalinPairer());
+            LazyDeviceScanner = new Lazy<TaltalinHearingDeviceScanner>(() => new TaltalinHearingDeviceScanner());
+            LazyFirmwareUpdateManager = new Lazy<SdkManager.FirmwareUpdate.FirmwareUpdateManager>(() => new SdkManager.FirmwareUpdate.EmptyFirmwareUpdateManager());
+            // The hearing instrument service of firmware 5 and of firmware 6.
+            _ServiceUuids = new List<Guid>
+            {
+                Guid.Parse(BluetoothLE.Core.BusinessLayer.Configuration.HiInformation.TaltalinHiServiceV5),
+                Guid.Parse(BluetoothLE.Core.BusinessLayer.Configuration.HiInformation.TaltalinHiServiceV6)
+            };
+        }
 
         private Lazy<TaltalinPairer> LazyPairer;
         private Lazy<TaltalinHearingDeviceScanner> LazyDeviceScanner;

@@ -52,7 +52,24 @@ namespace Taltalin.Core.Connection
         /// <summary>
         /// The HA firmware is older than the required CMORE-firmware specified by Taltalin
         /// </summary>
-        FailedFirmwareUnsupported
+        FailedFirmwareUnsupported,
+        // States the SDK layer names, which the facade does not raise.
+        Pairing,
+        StreamingSoundToBinauralEars,
+        Connected_StreamingFailure,
+        Aborted,
+        HearingSystemNotConfigured,
+        NotEnoughResources,
+        ServiceNotFound,
+        // The names the SDK layer uses for the states above.
+        NoSide = None,
+        LeftConnected = ConnectedLeft,
+        RightConnected = ConnectedRight,
+        AllConnected = Connected,
+        Connected_StreamingSuccess = Connected,
+        ServiceNotAvailable = FailedBluetoothOff,
+        TimedOutConnectingToHearingSystem = FailedWhileConnecting,
+        InvalidCredentials = FailedWhilePairing
     }
 
     /// <summary>
@@ -83,6 +100,7 @@ namespace Taltalin.Core.Connection
         /// <summary>
         /// Available HearingSystems were detrmined and can be used for a connection
         /// </summary>
-        Success
+        Success,
+        Finished = Success
     }
 }

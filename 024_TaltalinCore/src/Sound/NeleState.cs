@@ -7,6 +7,7 @@ namespace Taltalin.Core.Sound
 	{
 		None,
 		Enabled,
-		Disabled
+		Disabled,
+		On = Enabled
 	}
 }

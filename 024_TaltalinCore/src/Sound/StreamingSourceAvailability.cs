@@ -7,6 +7,7 @@ namespace Taltalin.Core.Sound
 	{
 		None,
 		Unavailable,
-		Available
+		Available,
+		NotAvailable = Unavailable
 	}
 }

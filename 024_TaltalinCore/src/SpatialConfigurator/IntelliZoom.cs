@@ -16,6 +16,10 @@ namespace Taltalin.Core.SpatialConfigurator
 		DirMicAdaptive2,
 		DirMicAdaptive3,
 		NarrowFocus1,
-		NarrowFocus2
+		NarrowFocus2,
+		// The names the SDK layer uses for these positions.
+		Off = DirMicStaticAdaptive,
+		MinusMinusMinusMinus = NarrowFocus1,
+		MinusMinusMinusMinusMinus = NarrowFocus2
 	}
 }

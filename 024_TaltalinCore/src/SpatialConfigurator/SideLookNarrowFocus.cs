@@ -10,6 +10,9 @@ namespace Taltalin.Core.SpatialConfigurator
 		Front,
 		Left,
 		Back,
-		Right
+		Right,
+		// No side look, so the zoom covers all around; and no narrow focus available.
+		Narrow360,
+		NotAvailable
 	}
 }

@@ -8,6 +8,10 @@ namespace Taltalin.Core.SpatialConfigurator
 		None,
 		NotAvailable,
 		High,
-		Premium
+		// Complete comes first so that the value's name is the one the SDK layer maps by name.
+		Complete,
+		Premium = Complete,
+		Available = High,
+		Configured = Complete
 	}
 }
