@@ -24,6 +24,7 @@ namespace Tests.TaltalinSdk
     public class TaltalinTests : IDisposable
     {
         static SDKManager Sdk => SDKManager.Instance;
+        static readonly Guid Crc = Guid.Parse("8B823656-0F0C-40BB-B422-3770FA72A864");
 
         readonly MockData _data = new MockData();
         readonly SimulatedPeripheral[] _aids = new SimulatedPeripheral[2];
@@ -158,6 +159,77 @@ namespace Tests.TaltalinSdk
             Assert.Equal("5.0", system.Info.FirmwareRevisionLeft);
             Assert.Equal("1000002", system.Info.SerialNumberRight);
             Assert.Equal("D10", system.Info.ModelNumber);
+        }
+
+        [Fact]
+        public async Task ARestartRestoresTheStoredPairAndForgetDropsIt()
+        {
+            await Start();
+            await Connected();
+            Droid.TearDown();
+            Sdk.PairedDevice = null;
+            await Start();
+
+            var restored = (TaltalinHearingSystem)_maker.OldPairedDevice;
+            Assert.Equal("1000001", restored.HearingSystem.LeftHearingAid.SerialNumber);
+            Assert.Equal("1000002", restored.HearingSystem.RightHearingAid.SerialNumber);
+            restored.Connect();
+            Assert.True(SpinWait.SpinUntil(() => restored.ConnectionState == ConnectionState.Connected, 5000));
+
+            Sdk.PairedDevice = restored;
+            await Sdk.ForgetPairedDeviceAsync();
+
+            Assert.Null(Sdk.PairedDevice);
+            Assert.Null(_maker.OldPairedDevice);
+        }
+
+        [Fact]
+        public async Task ALostConnectionDisconnectsAndTheSystemReconnects()
+        {
+            await Start();
+            var system = await Connected();
+
+            SimulatedBluetooth.SetEnabled(false);
+            // The SDK reports a lost connection as Unknown.
+            Assert.True(SpinWait.SpinUntil(() => !system.IsConnected && system.ConnectionState == ConnectionState.Unknown, 5000));
+
+            SimulatedBluetooth.SetEnabled(true);
+            SpinWait.SpinUntil(() => Plugin.BLE.CrossBluetoothLE.Current.IsOn, 2000);
+            system.Connect();
+            Assert.True(SpinWait.SpinUntil(() => system.ConnectionState == ConnectionState.Connected, 5000));
+        }
+
+        [Fact]
+        public async Task PairingFailsWhenAnAidRefusesTheBond()
+        {
+            await Start();
+            AutofacContainer.IoCContainer.Resolve<Taltalin.Core.Bluetooth.Bonding.IBondingManager>().SetBondingTimeout(500);
+            _aids[0].AcceptsBond = false;
+
+            Assert.Equal(PairingState.PairingFailed, (await Pair()).state);
+            Assert.Null(Sdk.PairedDevice);
+        }
+
+        [Fact]
+        public async Task PairingFailsWhenAnAidsChecksumDiffersFromItsConfiguration()
+        {
+            await Start();
+            _aids[0].Find(Crc).Value = new byte[] { 0, 0, 1 };
+
+            Assert.Equal(PairingState.PairingFailed, (await Pair()).state);
+        }
+
+        [Fact]
+        public async Task AChangedChecksumShowsTheConfigurationChanged()
+        {
+            await Start();
+            var system = await Connected();
+            var information = (Taltalin.Core.Configuration.HearingSystemInformationManager)Core.GetHearingSystemInformationManager();
+            Assert.False(await information.CheckHearingSystemInformationChanged(system.HearingSystem));
+
+            _aids[1].Find(Crc).Value = new byte[] { 0, 0, 1 };
+
+            Assert.True(await information.CheckHearingSystemInformationChanged(system.HearingSystem));
         }
 
         [Fact]

@@ -7,7 +7,6 @@ namespace BluetoothLE.Core.BusinessLayer.Communication
     public enum EnumBleConnectionState
     {
         Unknown,
-        BleOff,
         BleDisconnected,
         BleUnauthorized,
         BleUnsupported,
@@ -20,6 +19,8 @@ namespace BluetoothLE.Core.BusinessLayer.Communication
         RfModeConnected,
         RfModeDisconnected,
         AcousticModeFallback,
-        FirmwareUpdatReconnectionFailed
+        FirmwareUpdatReconnectionFailed,
+        // The name the Taltalin facade reads for the radio going off.
+        BleOff = BluetoothTurnedOff
     }
 }
