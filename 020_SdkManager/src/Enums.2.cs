@@ -269,9 +269,9 @@ namespace SdkManager
         MfiTutorial = 2,
         NoShowTutorial = 3,
         CloseAppTutorial = 4,
-        Error = 5,
+        Error = CloseAppTutorial,
         HaFromSettingsTutorial = 6,
-        Success = 7,
+        Success = HaFromSettingsTutorial,
     }
     #endregion
 }

@@ -823,18 +823,18 @@ public enum IntelliZoomHS
 
     DirMicAdaptive3 = 9,
 
-    NarrowFocus1 = 10,
-
-    NarrowFocus2 = 11,
-    NarrowFocus10 = 12,
-    NarrowFocus11 = 13,
-    NarrowFocus3 = 14,
-    NarrowFocus4 = 15,
-    NarrowFocus5 = 16,
-    NarrowFocus6 = 17,
-    NarrowFocus7 = 18,
-    NarrowFocus8 = 19,
-    NarrowFocus9 = 20,
+    // The app casts the device's level (1 to 11) plus one to this enum: narrow focus 1 to 11.
+    NarrowFocus1 = 2,
+    NarrowFocus2 = 3,
+    NarrowFocus3 = 4,
+    NarrowFocus4 = 5,
+    NarrowFocus5 = 6,
+    NarrowFocus6 = 7,
+    NarrowFocus7 = 8,
+    NarrowFocus8 = 9,
+    NarrowFocus9 = 10,
+    NarrowFocus10 = 11,
+    NarrowFocus11 = 12,
 }
 
 
