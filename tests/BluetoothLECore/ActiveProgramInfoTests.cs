@@ -3,6 +3,7 @@ using System.Threading.Tasks;
 using Autofac;
 using BluetoothLE.Core.BusinessLayer.AnswerParser;
 using BluetoothLE.Core.BusinessLayer.AnswerParser.ActiveProgramInfoParser;
+using BluetoothLE.Core.BusinessLayer.Commands;
 using BluetoothLE.Core.BusinessLayer.Communication;
 using BluetoothLE.Core.BusinessLayer.DataStructures;
 using BluetoothLE.Core.BusinessLayer.DataStructures.ActiveProgramInfo;
@@ -14,9 +15,11 @@ using BluetoothLE.Core.DataLayer;
 using BluetoothLE.Core.DeviceMock.Data;
 using BluetoothLE.Core.DeviceMock.Device;
 using Foundation.Core.BusinessLayer.AnswerParser;
+using Foundation.Core.BusinessLayer.Commands;
 using Foundation.Core.BusinessLayer.Configuration;
 using Foundation.Core.BusinessLayer.DBManager;
 using Foundation.Core.BusinessLayer.Utilities;
+using Plugin.BLE.Abstractions.Contracts;
 using SQLite;
 using Xunit;
 
@@ -31,6 +34,7 @@ namespace Tests.BluetoothLECore
     {
         private readonly DeviceInformationManager _deviceInformation;
         private readonly IBleAnswerParser _parser;
+        private readonly FirmwareVolumeTuning _volumeTuning;
 
         public ActiveProgramInfoTests()
         {
@@ -38,14 +42,20 @@ namespace Tests.BluetoothLECore
             var config = new FoundationConfigurationManager(sql);
             _deviceInformation = new DeviceInformationManager(config, new DeviceInformationRepository(new BleDataBase(sql)), new DeviceInformationDemoRepository());
             var utils = new AnswerParserUtils();
-            var firmwareCheck = new FirmwareVersionCheck();
             var builder = new ContainerBuilder();
             builder.RegisterInstance(utils);
-            builder.RegisterInstance(new FirmwareVolumeTuning(_deviceInformation, new BleUtilities(config)));
+            _volumeTuning = new FirmwareVolumeTuning(_deviceInformation, new BleUtilities(config));
+            builder.RegisterInstance(_volumeTuning);
             AutofacContainer.IoCContainer = builder.Build();
+            _parser = CreateParser(utils, _deviceInformation);
+        }
+
+        internal static IBleAnswerParser CreateParser(AnswerParserUtils utils, IDeviceInformationManager deviceInformation)
+        {
+            var firmwareCheck = new FirmwareVersionCheck();
             var configFiles = new ConfigFileParserFactory(utils, firmwareCheck);
-            var hiParser = new TaltalinHiServiceParser(utils, new ActiveProgramInfoFactory(_deviceInformation, firmwareCheck), configFiles, _deviceInformation);
-            _parser = new BleAnswerParser(new DeviceInfoServiceParser(utils), hiParser, new TerminalIoServiceParser(utils, new Fb4HParser(utils)),
+            var hiParser = new TaltalinHiServiceParser(utils, new ActiveProgramInfoFactory(deviceInformation, firmwareCheck), configFiles, deviceInformation);
+            return new BleAnswerParser(new DeviceInfoServiceParser(utils), hiParser, new TerminalIoServiceParser(utils, new Fb4HParser(utils)),
                 new BatteryServiceParser(utils), configFiles, new Fb4HParser(utils), new TaltalinBondingServiceParser());
         }
 
@@ -75,6 +85,44 @@ namespace Tests.BluetoothLECore
             Assert.Equal(2, info.UserControl.CurrentProgram);
             Assert.Equal(volumeLevel, info.UserControl.CurrentVcPosition);
             Assert.Equal(12, info.UserControl.TinnitusVc);
+        }
+
+        private class ActiveProgramInfoManager : IActiveProgramInfoManager
+        {
+            public int TimerStarts;
+            public void StartActiveProgramInfoTimer() => TimerStarts++;
+            public Task<Dictionary<EnumEarSide, ActiveProgramInfo>> ReadActiveProgramInfo() => throw new System.NotSupportedException();
+            public Dictionary<EnumEarSide, ActiveProgramInfo> GetLatestActiveProgramInfo() => throw new System.NotSupportedException();
+            public void SaveActiveProgramInfo(Dictionary<EnumEarSide, ActiveProgramInfo> activeProgramInfos) => throw new System.NotSupportedException();
+            public Task<bool> RegisterActiveProgramInfo(IDevice hi) => throw new System.NotSupportedException();
+            public Task UnRegisterActiveProgramInfo(IDevice hi) => throw new System.NotSupportedException();
+        }
+
+        /// <summary>
+        /// A volume and a program command reach both simulated firmware 5 hearing instruments,
+        /// whose active program info then reports the new volume level and program.
+        /// </summary>
+        [Fact]
+        public async Task VolumeAndProgramCommandsChangeTheHearingInstruments()
+        {
+            _deviceInformation.FirmwareRevision = "5.0";
+            var data = new MockData();
+            var his = new PairedHis { LeftHi = new MockDevice(System.Guid.NewGuid(), 0, data), RightHi = new MockDevice(System.Guid.NewGuid(), 1, data) };
+            var adapter = new BleAdapter();
+            var programInfo = new ActiveProgramInfoManager();
+            var commands = new BleCommandManager(new System.Lazy<IBleAdapter>(() => adapter), new CommandFactory(_volumeTuning), his, programInfo, null);
+
+            Assert.True(await commands.ExecuteCommand(new Command(EnumCommand.Volume, 4, EnumEarSide.Both)));
+            Assert.True(await commands.ExecuteCommand(new Command(EnumCommand.Program, 3, EnumEarSide.Both)));
+
+            Assert.Equal(2, programInfo.TimerStarts);
+            foreach (var hi in his.GetList(EnumEarSide.Both))
+            {
+                var characteristic = await adapter.GetCharacteristic(await adapter.GetService(hi, "8B821572-0F0C-40BB-B422-3770FA72A864"), "8B8225E0-0F0C-40BB-B422-3770FA72A864");
+                ActiveProgramInfo info = _parser.Parse(characteristic.Id.ToString().ToUpper(), await adapter.Read(characteristic));
+                Assert.Equal(4, info.UserControl.CurrentVcPosition);
+                Assert.Equal(3, info.UserControl.CurrentProgram);
+            }
         }
 
         [Fact]

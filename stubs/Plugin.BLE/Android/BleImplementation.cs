@@ -1,5 +1,5 @@
 // Stand-in for Plugin.BLE's entry point and its Android implementation: CrossBluetoothLE.Current is
-// the phone's Bluetooth LE, its state follows the Android adapter's state broadcasts, and its
+// the phone's Bluetooth LE, its state is the Android adapter's (changes come as its broadcasts), and its
 // Adapter reaches the peripherals through the Android.Bluetooth stand-in (the simulated radio).
 using System;
 using Android.Bluetooth;
@@ -22,20 +22,17 @@ namespace Plugin.BLE.Android
 {
     public class BleImplementation : IBluetoothLE
     {
-        BluetoothState state;
-
         public BleImplementation()
         {
-            state = ToBluetoothState(BluetoothAdapter.DefaultAdapter);
             Adapter = new Adapter();
             global::Android.App.Application.Context.RegisterReceiver(new StateReceiver(this), new IntentFilter(BluetoothAdapter.ActionStateChanged));
         }
 
         public event EventHandler<BluetoothStateChangedArgs> StateChanged;
 
-        public BluetoothState State => state;
-        public bool IsAvailable => state != BluetoothState.Unavailable;
-        public bool IsOn => state == BluetoothState.On;
+        public BluetoothState State => ToBluetoothState(BluetoothAdapter.DefaultAdapter);
+        public bool IsAvailable => State != BluetoothState.Unavailable;
+        public bool IsOn => State == BluetoothState.On;
         public IAdapter Adapter { get; }
 
         static BluetoothState ToBluetoothState(BluetoothAdapter adapter) => adapter == null ? BluetoothState.Unavailable : ToBluetoothState(adapter.State);
@@ -60,10 +57,9 @@ namespace Plugin.BLE.Android
 
             public override void OnReceive(Context context, Intent intent)
             {
-                var old = ble.state;
-                ble.state = ToBluetoothState((State)intent.GetIntExtra(BluetoothAdapter.ExtraState, (int)global::Android.Bluetooth.State.Off));
-                if (old != ble.state)
-                    ble.StateChanged?.Invoke(ble, new BluetoothStateChangedArgs(old, ble.state));
+                var old = ToBluetoothState((State)intent.GetIntExtra(BluetoothAdapter.ExtraPreviousState, (int)global::Android.Bluetooth.State.Off));
+                var now = ToBluetoothState((State)intent.GetIntExtra(BluetoothAdapter.ExtraState, (int)global::Android.Bluetooth.State.Off));
+                ble.StateChanged?.Invoke(ble, new BluetoothStateChangedArgs(old, now));
             }
         }
     }
