@@ -30,7 +30,7 @@ namespace Tests.BluetoothLECore
     public class PairingTests
     {
         // Taltalin's company identifier and the MFi service, as the hearing instruments advertise them.
-        private static readonly byte[] Advertisement = new byte[] { 3, 0xFF, 0x95, 0x02, 17, 0x06 }
+        internal static readonly byte[] Advertisement = new byte[] { 3, 0xFF, 0x95, 0x02, 17, 0x06 }
             .Concat(Convert.FromHexString("7D74F4BDC74A4431862CCCE884371592")).ToArray();
 
         private static SimulatedPeripheral AddPair(MockData data)
