@@ -8,20 +8,17 @@ namespace Plugin.BLE.Abstractions
     public interface IConnectParameters
     {
         bool AutoConnect { get; }
-        bool ForceBleTransport { get; }
     }
 
     public struct ConnectParameters : IConnectParameters
     {
-        public ConnectParameters(bool autoConnect = false, bool forceBleTransport = false)
+        public ConnectParameters(bool autoConnect = false)
         {
             AutoConnect = autoConnect;
-            ForceBleTransport = forceBleTransport;
         }
 
         /// <summary>Connect when the device comes in range instead of failing at once.</summary>
         public bool AutoConnect { get; }
-        public bool ForceBleTransport { get; }
     }
 
     /// <summary>The AD types of an advertisement (Bluetooth assigned numbers).</summary>
@@ -58,13 +55,11 @@ namespace Plugin.BLE.Abstractions.EventArgs
 {
     public class BluetoothStateChangedArgs : System.EventArgs
     {
-        public BluetoothStateChangedArgs(BluetoothState oldState, BluetoothState newState)
+        public BluetoothStateChangedArgs(BluetoothState newState)
         {
-            OldState = oldState;
             NewState = newState;
         }
 
-        public BluetoothState OldState { get; }
         public BluetoothState NewState { get; }
     }
 
@@ -75,7 +70,6 @@ namespace Plugin.BLE.Abstractions.EventArgs
 
     public class DeviceErrorEventArgs : DeviceEventArgs
     {
-        public string ErrorMessage { get; set; }
     }
 
     public class CharacteristicUpdatedEventArgs : System.EventArgs

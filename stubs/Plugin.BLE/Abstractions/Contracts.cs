@@ -52,14 +52,11 @@ namespace Plugin.BLE.Abstractions.Contracts
     {
         event EventHandler<BluetoothStateChangedArgs> StateChanged;
         BluetoothState State { get; }
-        bool IsAvailable { get; }
-        bool IsOn { get; }
         IAdapter Adapter { get; }
     }
 
     public interface IAdapter
     {
-        event EventHandler<DeviceEventArgs> DeviceAdvertised;
         event EventHandler<DeviceEventArgs> DeviceDiscovered;
         event EventHandler<DeviceEventArgs> DeviceConnected;
         event EventHandler<DeviceEventArgs> DeviceDisconnected;
@@ -80,7 +77,7 @@ namespace Plugin.BLE.Abstractions.Contracts
         List<IDevice> GetSystemConnectedOrPairedDevices(Guid[] services = null);
     }
 
-    public interface IDevice : IDisposable
+    public interface IDevice
     {
         Guid Id { get; }
         string Name { get; }
@@ -92,15 +89,11 @@ namespace Plugin.BLE.Abstractions.Contracts
 
         Task<IList<IService>> GetServicesAsync(CancellationToken cancellationToken = default(CancellationToken));
         Task<IService> GetServiceAsync(Guid id, CancellationToken cancellationToken = default(CancellationToken));
-        Task<bool> UpdateRssiAsync();
-        Task<int> RequestMtuAsync(int requestValue);
     }
 
-    public interface IService : IDisposable
+    public interface IService
     {
         Guid Id { get; }
-        string Name { get; }
-        bool IsPrimary { get; }
         IDevice Device { get; }
 
         Task<IList<ICharacteristic>> GetCharacteristicsAsync();
@@ -112,29 +105,18 @@ namespace Plugin.BLE.Abstractions.Contracts
         event EventHandler<CharacteristicUpdatedEventArgs> ValueUpdated;
 
         Guid Id { get; }
-        string Uuid { get; }
-        string Name { get; }
         byte[] Value { get; }
         string StringValue { get; }
-        CharacteristicPropertyType Properties { get; }
-        CharacteristicWriteType WriteType { get; set; }
-        bool CanRead { get; }
-        bool CanWrite { get; }
-        bool CanUpdate { get; }
         IService Service { get; }
 
         Task<byte[]> ReadAsync(CancellationToken cancellationToken = default(CancellationToken));
         Task<bool> WriteAsync(byte[] data, CancellationToken cancellationToken = default(CancellationToken));
         Task StartUpdatesAsync();
         Task StopUpdatesAsync();
-        Task<IList<IDescriptor>> GetDescriptorsAsync(CancellationToken cancellationToken = default(CancellationToken));
-        Task<IDescriptor> GetDescriptorAsync(Guid id, CancellationToken cancellationToken = default(CancellationToken));
     }
 
+    /// <summary>Named by the project's mock characteristics only; no descriptor is used.</summary>
     public interface IDescriptor
     {
-        Guid Id { get; }
-        string Name { get; }
-        ICharacteristic Characteristic { get; }
     }
 }

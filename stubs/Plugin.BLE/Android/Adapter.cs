@@ -22,7 +22,6 @@ namespace Plugin.BLE.Android
         CancellationTokenSource scanCancel;
         Callback scanCallback;
 
-        public event EventHandler<DeviceEventArgs> DeviceAdvertised;
         public event EventHandler<DeviceEventArgs> DeviceDiscovered;
         public event EventHandler<DeviceEventArgs> DeviceConnected;
         public event EventHandler<DeviceEventArgs> DeviceDisconnected;
@@ -96,7 +95,6 @@ namespace Plugin.BLE.Android
             device.Advertised(rssi, record);
             if (filter != null && !filter(device))
                 return;
-            DeviceAdvertised?.Invoke(this, new DeviceEventArgs { Device = device });
             lock (discovered)
             {
                 if (discovered.Contains(device))
@@ -146,7 +144,7 @@ namespace Plugin.BLE.Android
 
         internal void RaiseConnected(Device device) => DeviceConnected?.Invoke(this, new DeviceEventArgs { Device = device });
         internal void RaiseDisconnected(Device device) => DeviceDisconnected?.Invoke(this, new DeviceEventArgs { Device = device });
-        internal void RaiseConnectionLost(Device device, string message) => DeviceConnectionLost?.Invoke(this, new DeviceErrorEventArgs { Device = device, ErrorMessage = message });
+        internal void RaiseConnectionLost(Device device) => DeviceConnectionLost?.Invoke(this, new DeviceErrorEventArgs { Device = device });
 
         sealed class Callback : ScanCallback
         {

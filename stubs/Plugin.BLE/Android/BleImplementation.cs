@@ -31,8 +31,6 @@ namespace Plugin.BLE.Android
         public event EventHandler<BluetoothStateChangedArgs> StateChanged;
 
         public BluetoothState State => ToBluetoothState(BluetoothAdapter.DefaultAdapter);
-        public bool IsAvailable => State != BluetoothState.Unavailable;
-        public bool IsOn => State == BluetoothState.On;
         public IAdapter Adapter { get; }
 
         static BluetoothState ToBluetoothState(BluetoothAdapter adapter) => adapter == null ? BluetoothState.Unavailable : ToBluetoothState(adapter.State);
@@ -57,9 +55,8 @@ namespace Plugin.BLE.Android
 
             public override void OnReceive(Context context, Intent intent)
             {
-                var old = ToBluetoothState((State)intent.GetIntExtra(BluetoothAdapter.ExtraPreviousState, (int)global::Android.Bluetooth.State.Off));
                 var now = ToBluetoothState((State)intent.GetIntExtra(BluetoothAdapter.ExtraState, (int)global::Android.Bluetooth.State.Off));
-                ble.StateChanged?.Invoke(ble, new BluetoothStateChangedArgs(old, now));
+                ble.StateChanged?.Invoke(ble, new BluetoothStateChangedArgs(now));
             }
         }
     }

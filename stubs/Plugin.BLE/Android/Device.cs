@@ -119,7 +119,7 @@ namespace Plugin.BLE.Android
             if (disconnectRequested || !wasConnected)
                 adapter.RaiseDisconnected(this);
             else
-                adapter.RaiseConnectionLost(this, $"Connection lost with status {(int)status}");
+                adapter.RaiseConnectionLost(this);
         }
 
         /// <summary>One GATT request at a time: starts it and waits for its callback's status.</summary>
@@ -159,14 +159,6 @@ namespace Plugin.BLE.Android
         public async Task<IService> GetServiceAsync(Guid id, CancellationToken cancellationToken = default(CancellationToken))
             => (await GetServicesAsync(cancellationToken)).FirstOrDefault(s => s.Id == id);
 
-        public async Task<bool> UpdateRssiAsync() => await Request(g => g.ReadRemoteRssi()) == GattStatus.Success;
-
-        public async Task<int> RequestMtuAsync(int requestValue)
-        {
-            var status = await Request(g => g.RequestMtu(requestValue));
-            return status == GattStatus.Success ? callback.Mtu : -1;
-        }
-
         internal void Register(BluetoothGattCharacteristic native, Characteristic characteristic)
         {
             lock (characteristics)
@@ -177,8 +169,6 @@ namespace Plugin.BLE.Android
 
         internal static Guid ClientConfigurationUuid => ClientConfiguration;
 
-        public void Dispose() => DisconnectAsync();
-
         public override string ToString() => Name;
 
         sealed class GattCallback : BluetoothGattCallback
@@ -187,27 +177,11 @@ namespace Plugin.BLE.Android
 
             public GattCallback(Device device) { this.device = device; }
 
-            public int Mtu { get; private set; }
-
             public override void OnConnectionStateChange(BluetoothGatt gatt, GattStatus status, ProfileState newState) => device.ConnectionStateChanged(status, newState);
             public override void OnServicesDiscovered(BluetoothGatt gatt, GattStatus status) => device.pending?.TrySetResult(status);
             public override void OnCharacteristicRead(BluetoothGatt gatt, BluetoothGattCharacteristic characteristic, GattStatus status) => device.pending?.TrySetResult(status);
             public override void OnCharacteristicWrite(BluetoothGatt gatt, BluetoothGattCharacteristic characteristic, GattStatus status) => device.pending?.TrySetResult(status);
-            public override void OnDescriptorRead(BluetoothGatt gatt, BluetoothGattDescriptor descriptor, GattStatus status) => device.pending?.TrySetResult(status);
             public override void OnDescriptorWrite(BluetoothGatt gatt, BluetoothGattDescriptor descriptor, GattStatus status) => device.pending?.TrySetResult(status);
-
-            public override void OnReadRemoteRssi(BluetoothGatt gatt, int rssi, GattStatus status)
-            {
-                if (status == GattStatus.Success)
-                    device.Rssi = rssi;
-                device.pending?.TrySetResult(status);
-            }
-
-            public override void OnMtuChanged(BluetoothGatt gatt, int mtu, GattStatus status)
-            {
-                Mtu = mtu;
-                device.pending?.TrySetResult(status);
-            }
 
             public override void OnCharacteristicChanged(BluetoothGatt gatt, BluetoothGattCharacteristic characteristic)
             {

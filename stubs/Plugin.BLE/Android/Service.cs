@@ -1,4 +1,4 @@
-// Stand-in for Plugin.BLE's Android service, characteristic and descriptor: reads, writes and
+// Stand-in for Plugin.BLE's Android service and characteristic: reads, writes and
 // notification subscriptions go through the device's GATT client; a failed read raises
 // CharacteristicReadException, a failed write answers false.
 using System;
@@ -27,17 +27,11 @@ namespace Plugin.BLE.Android
         }
 
         public Guid Id { get; }
-        public string Name => Id.ToString();
-        public bool IsPrimary => true;
         public IDevice Device => device;
 
         public Task<IList<ICharacteristic>> GetCharacteristicsAsync() => Task.FromResult(characteristics);
 
         public Task<ICharacteristic> GetCharacteristicAsync(Guid id) => Task.FromResult(characteristics.FirstOrDefault(c => c.Id == id));
-
-        public void Dispose()
-        {
-        }
     }
 
     public class Characteristic : ICharacteristic
@@ -57,16 +51,14 @@ namespace Plugin.BLE.Android
         public event EventHandler<CharacteristicUpdatedEventArgs> ValueUpdated;
 
         public Guid Id { get; }
-        public string Uuid => Id.ToString();
-        public string Name => Uuid;
         public byte[] Value => native.GetValue() ?? new byte[0];
         public string StringValue => Encoding.UTF8.GetString(Value);
-        public CharacteristicPropertyType Properties => (CharacteristicPropertyType)(int)native.Properties;
-        public CharacteristicWriteType WriteType { get; set; }
-        public bool CanRead => Properties.HasFlag(CharacteristicPropertyType.Read);
-        public bool CanWrite => (Properties & (CharacteristicPropertyType.Write | CharacteristicPropertyType.WriteWithoutResponse)) != 0;
-        public bool CanUpdate => (Properties & (CharacteristicPropertyType.Notify | CharacteristicPropertyType.Indicate)) != 0;
         public IService Service { get; }
+
+        CharacteristicPropertyType Properties => (CharacteristicPropertyType)(int)native.Properties;
+        bool CanRead => Properties.HasFlag(CharacteristicPropertyType.Read);
+        bool CanWrite => (Properties & (CharacteristicPropertyType.Write | CharacteristicPropertyType.WriteWithoutResponse)) != 0;
+        bool CanUpdate => (Properties & (CharacteristicPropertyType.Notify | CharacteristicPropertyType.Indicate)) != 0;
 
         public async Task<byte[]> ReadAsync(CancellationToken cancellationToken = default(CancellationToken))
         {
@@ -82,7 +74,6 @@ namespace Plugin.BLE.Android
         {
             if (!CanWrite)
                 throw new InvalidOperationException("Characteristic does not support write.");
-            native.WriteType = WriteType == CharacteristicWriteType.WithoutResponse ? GattWriteType.NoResponse : GattWriteType.Default;
             return await device.Request(g => native.SetValue(data) && g.WriteCharacteristic(native)) == GattStatus.Success;
         }
 
@@ -112,24 +103,5 @@ namespace Plugin.BLE.Android
 
         internal void Changed() => ValueUpdated?.Invoke(this, new CharacteristicUpdatedEventArgs(this));
 
-        public Task<IList<IDescriptor>> GetDescriptorsAsync(CancellationToken cancellationToken = default(CancellationToken))
-            => Task.FromResult<IList<IDescriptor>>(native.Descriptors.Select(d => (IDescriptor)new Descriptor(this, d)).ToList());
-
-        public async Task<IDescriptor> GetDescriptorAsync(Guid id, CancellationToken cancellationToken = default(CancellationToken))
-            => (await GetDescriptorsAsync(cancellationToken)).FirstOrDefault(d => d.Id == id);
-    }
-
-    /// <summary>Descriptors are listed only; the project reads and writes none.</summary>
-    public class Descriptor : IDescriptor
-    {
-        internal Descriptor(ICharacteristic characteristic, BluetoothGattDescriptor native)
-        {
-            Characteristic = characteristic;
-            Id = Guid.Parse(native.Uuid.ToString());
-        }
-
-        public Guid Id { get; }
-        public string Name => Id.ToString();
-        public ICharacteristic Characteristic { get; }
     }
 }

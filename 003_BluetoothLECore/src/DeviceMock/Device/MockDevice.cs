@@ -64,19 +64,5 @@ namespace BluetoothLE.Core.DeviceMock.Device
         {
             return Task.FromResult(_services.FirstOrDefault(s => s.Id == id));
         }
-
-        public Task<bool> UpdateRssiAsync()
-        {
-            return Task.FromResult(true);
-        }
-
-        public Task<int> RequestMtuAsync(int requestValue)
-        {
-            return Task.FromResult(requestValue);
-        }
-
-        public void Dispose()
-        {
-        }
     }
 }
