@@ -1,5 +1,4 @@
 using System;
-using System.Collections.Generic;
 using System.Threading.Tasks;
 using Android.Host;
 using Autofac;
@@ -12,12 +11,11 @@ using BluetoothLE.Core.DeviceMock.Device;
 using BluetoothLE.Droid.ApplicationLayer.Bootstrapper;
 using Foundation.Core.BusinessLayer.AnswerParser;
 using Foundation.Core.BusinessLayer.CommandProcessor;
+using Foundation.Core.BusinessLayer.Bootstrapper;
 using Foundation.Core.BusinessLayer.Configuration;
+using Foundation.Droid.ApplicationLayer.Bootstrapper;
 using Foundation.Core.BusinessLayer.DBManager;
-using Foundation.Core.BusinessLayer.Manager;
-using Foundation.Core.BusinessLayer.Utilities;
 using Plugin.BLE.Android;
-using SQLite;
 using Xunit;
 
 namespace Tests.BluetoothLECore
@@ -30,35 +28,13 @@ namespace Tests.BluetoothLECore
     /// <summary>
     /// Pairing as the app joins it: the BLE, acoustic and foundation classes registered in the
     /// shared container, the mock hearing instruments on the simulated radio. It uses both the
-    /// container and the radio, so it runs alone. Stand-ins for the platform services of the
-    /// Android application layer (timer, preferences, speaker, activity detection, tracking).
+    /// container and the radio, so it runs alone. Test stand-ins for the speaker, the activity
+    /// detection and the tracker, which other parts provide.
     /// </summary>
     [Collection("BLE pairing")]
     public class BondingTests
     {
         private class Acoustics : AcousticBootstrapperBase { }
-
-        private class Timer : ITimer
-        {
-            private System.Threading.Timer _timer;
-            public void StartTimer(long interval, Action callback) { _timer?.Dispose(); _timer = new System.Threading.Timer(_ => callback(), null, interval, interval); }
-            public void RestartTimer(long interval) => _timer?.Change(interval, interval);
-            public void StopTimer() { _timer?.Dispose(); _timer = null; }
-            public bool IsTimerRunning() => _timer != null;
-        }
-
-        private class Preferences : Dictionary<string, object>, ISharedPreference
-        {
-            public void SetInteger(string key, int value) => this[key] = value;
-            public int GetInteger(string key) => TryGetValue(key, out var v) ? (int)v : 0;
-            public void SetString(string key, string value) => this[key] = value;
-            public string GetString(string key) => TryGetValue(key, out var v) ? (string)v : null;
-            public void SetBoolean(string key, bool value) => this[key] = value;
-            public bool GetBoolean(string key) => TryGetValue(key, out var v) && (bool)v;
-            public void SetStringList(string key, List<string> values) => this[key] = values;
-            public List<string> GetStringList(string key) => TryGetValue(key, out var v) ? (List<string>)v : null;
-            public void ClearValue(string key) => Remove(key);
-        }
 
         private class Speaker : IAcousticAdapter
         {
@@ -104,22 +80,17 @@ namespace Tests.BluetoothLECore
                 SimulatedDevices.Add(new MockDevice(Guid.NewGuid(), 0, data), data.MACAdressLeft, PairingTests.Advertisement),
                 SimulatedDevices.Add(new MockDevice(Guid.NewGuid(), 1, data), data.MACAdressRight, PairingTests.Advertisement)
             };
-            AppData.ApplicationPlatform = EnumPlatform.Android;
-            AppData.ApplicationContext = Android.App.Application.Context;
-            AppData.DbPath = ":memory:";
+            var foundation = new FoundationBootstrapper();
+            foundation.InitializeFoundationLayer(new FoundationBootstrapperConfiguration
+            {
+                ApplicationPlatform = EnumPlatform.Android, ApplicationContext = Android.App.Application.Context, DbPath = ":memory:"
+            });
             var builder = new ContainerBuilder();
+            foundation.RegisterFoundationClasses(builder);
             new BluetoothLeBootstrapper().RegisterBluetoothLeClasses(builder);
             new Acoustics().RegisterAcousticClasses(builder);
-            builder.RegisterType<FoundationConfigurationManager>().As<IFoundationConfigurationManager>().SingleInstance();
-            builder.RegisterType<FoundationProgramManager>().As<IProgramManager>().SingleInstance();
-            builder.RegisterType<ConfigFileManager>().As<IConfigFileManager>().SingleInstance();
-            builder.RegisterType<SharedPairingChannel>().As<ISharedPairingChannel>().SingleInstance();
             builder.RegisterType<AnswerParserUtils>().SingleInstance();
             builder.RegisterType<ConfigFileParserFactory>().SingleInstance();
-            builder.RegisterType<FirmwareVersionCheck>().As<IFirmwareVersionCheck>().SingleInstance();
-            builder.RegisterType<FoundationCommandProcessor>().As<ICommandProcessor>().SingleInstance();
-            builder.RegisterType<Timer>().As<ITimer>();
-            builder.RegisterType<Preferences>().As<ISharedPreference>().SingleInstance();
             builder.RegisterType<Tracker>().As<IAppCenterTracker>().SingleInstance();
             builder.RegisterType<Aad>().As<BluetoothLE.Core.BusinessLayer.Manager.IAadManager>().SingleInstance();
             builder.RegisterType<Speaker>().As<IAcousticAdapter>().SingleInstance();
