@@ -15,14 +15,13 @@ namespace Plugin.BLE.Android
 {
     public class Device : IDevice
     {
-        static readonly Guid ClientConfiguration = new Guid("00002902-0000-1000-8000-00805f9b34fb");
+        internal static readonly Guid ClientConfigurationUuid = new Guid("00002902-0000-1000-8000-00805f9b34fb");
 
         readonly Adapter adapter;
         readonly BluetoothDevice native;
         readonly SemaphoreSlim requests = new SemaphoreSlim(1, 1);
         readonly Dictionary<BluetoothGattCharacteristic, Characteristic> characteristics = new Dictionary<BluetoothGattCharacteristic, Characteristic>();
         BluetoothGatt gatt;
-        GattCallback callback;
         TaskCompletionSource<bool> connecting;
         TaskCompletionSource<GattStatus> pending;
         IList<IService> services;
@@ -66,8 +65,7 @@ namespace Plugin.BLE.Android
             connecting = new TaskCompletionSource<bool>(TaskCreationOptions.RunContinuationsAsynchronously);
             disconnectRequested = false;
             State = DeviceState.Connecting;
-            callback = new GattCallback(this);
-            gatt = native.ConnectGatt(global::Android.App.Application.Context, autoConnect, callback);
+            gatt = native.ConnectGatt(global::Android.App.Application.Context, autoConnect, new GattCallback(this));
             using (cancellationToken.Register(() => connecting.TrySetCanceled()))
             {
                 try
@@ -166,8 +164,6 @@ namespace Plugin.BLE.Android
         }
 
         internal bool SetNotification(BluetoothGattCharacteristic native, bool enable) => gatt?.SetCharacteristicNotification(native, enable) ?? false;
-
-        internal static Guid ClientConfigurationUuid => ClientConfiguration;
 
         public override string ToString() => Name;
 
