@@ -19,9 +19,8 @@ namespace Model
             // Connected.
             switch (deviceState)
             {
-                // A disconnected device, bonded at OS level or not, still counts as Paired.
+                // A disconnected device still counts as Paired.
                 case BLEDeviceState.Disconnected:
-                case BLEDeviceState.DisconnectedOSBonded:
                     return HearingInstrumentState.Paired;
                 case BLEDeviceState.Connecting:
                     return HearingInstrumentState.Connecting;

@@ -320,7 +320,7 @@ namespace Model
                   }
                   // The seeded placeholder always assumes passcode-based bonding and leaves the
                   // supported status Undecided.
-                  return new HearingSystemDescriptor(seededHearingSystemConfiguration, null, null, HIPlatformTrustedBondMethod.PasscodeBased, false, discoveredHearingSystemStatus, HIPlatformBatteryLevel.Undefined, false, HearingSystemSupportedStatus.Undecided);
+                  return new HearingSystemDescriptor(seededHearingSystemConfiguration, null, null, HIPlatformTrustedBondMethod.Passcode, false, discoveredHearingSystemStatus, default(HIPlatformBatteryLevel), false, HearingSystemSupportedStatus.Undecided);
                }
                else if (hearingSystemLive.GetHearingSystemConfiguration() != HearingSystemConfiguration.None)
                {
@@ -328,7 +328,7 @@ namespace Model
                }
                else
                {
-                  return new HearingSystemDescriptor(HearingSystemConfiguration.Binaural, null, null, HIPlatformTrustedBondMethod.PasscodeBased, false, DiscoveredHearingSystemStatus.IncompleteBothSidesMissing, HIPlatformBatteryLevel.Undefined, false, HearingSystemSupportedStatus.Undecided);
+                  return new HearingSystemDescriptor(HearingSystemConfiguration.Binaural, null, null, HIPlatformTrustedBondMethod.Passcode, false, DiscoveredHearingSystemStatus.IncompleteBothSidesMissing, default(HIPlatformBatteryLevel), false, HearingSystemSupportedStatus.Undecided);
                }
             }
             return hearingSystemDescriptor;
@@ -700,7 +700,7 @@ namespace Model
 
          // The side the instrument reports decides whether the platform binds to the left or right
          // instrument of the live system.
-         HearingInstrument hearingInstrument = (leftRightProperty.GetSide() == GNSide.Left) ? hearingSystemLive.HILeft as HearingInstrument : hearingSystemLive.HIRight as HearingInstrument;
+         HearingInstrument hearingInstrument = ((HearingInstrumentSide)leftRightProperty.GetSide() == HearingInstrumentSide.Left) ? hearingSystemLive.HILeft as HearingInstrument : hearingSystemLive.HIRight as HearingInstrument;
          HIPlatformBinding platformBinding = new HIPlatformBinding();
          // The binding is registered before it is attached, so progress and cleanup can see it
          // while attachment is still running.
@@ -736,9 +736,9 @@ namespace Model
 
          // Bonding is passcode-based only when the instrument is P6 or D1. For all other
          // instruments no trusted bond is used.
-         HIPlatformTrustedBondMethod trustedBondMethod = (!anyHearingInstrument.Info.IsP6 && !anyHearingInstrument.Info.IsD1) ? HIPlatformTrustedBondMethod.None : HIPlatformTrustedBondMethod.PasscodeBased;
+         HIPlatformTrustedBondMethod trustedBondMethod = (!anyHearingInstrument.Info.IsP6 && !anyHearingInstrument.Info.IsD1) ? HIPlatformTrustedBondMethod.None : HIPlatformTrustedBondMethod.Passcode;
 
-         return new HearingSystemDescriptor(hearingSystemConfiguration, bimodallyPairedDeviceUUID, bimodallyPairedDeviceOwnId, trustedBondMethod, false, DiscoveredHearingSystemStatus.Complete, HIPlatformBatteryLevel.Unknown, anyHearingInstrument.BatteryChargingSupported, HearingSystemSupportedStatus.Supported);
+         return new HearingSystemDescriptor(hearingSystemConfiguration, bimodallyPairedDeviceUUID, bimodallyPairedDeviceOwnId, trustedBondMethod, false, DiscoveredHearingSystemStatus.Complete, default(HIPlatformBatteryLevel), anyHearingInstrument.BatteryChargingSupported, HearingSystemSupportedStatus.Supported);
       }
 
       private HearingSystemConfiguration DeriveSeededHearingSystemConfiguration(Guid? seededDeviceIdLeft, Guid? seededDeviceIdRight)
@@ -766,7 +766,7 @@ namespace Model
          HIPlatformTrustedBondMethod trustedBondMethod = HIPlatformTrustedBondMethod.None;
          HearingSystemConfiguration hearingSystemConfiguration = HearingSystemConfiguration.None;
          DiscoveredHearingSystemStatus discoveredHearingSystemStatus = DiscoveredHearingSystemStatus.IncompleteBothSidesMissing;
-         HIPlatformBatteryLevel batteryLevel = HIPlatformBatteryLevel.Unknown;
+         HIPlatformBatteryLevel batteryLevel = default(HIPlatformBatteryLevel);
          bool isRechargeable = false;
 
          int nbOfHIPlatformsFromBimodalVendors = 0;
@@ -991,7 +991,7 @@ namespace Model
          }
          else if (hiPlatforms.Count == 0 && seededHearingSystemConfiguration != HearingSystemConfiguration.None)
          {
-            trustedBondMethod = HIPlatformTrustedBondMethod.PasscodeBased;
+            trustedBondMethod = HIPlatformTrustedBondMethod.Passcode;
             hearingSystemConfiguration = seededHearingSystemConfiguration;
             if (hearingSystemConfiguration == HearingSystemConfiguration.Binaural)
             {
@@ -1005,7 +1005,7 @@ namespace Model
             {
                discoveredHearingSystemStatus = DiscoveredHearingSystemStatus.IncompleteRightSideMissing;
             }
-            batteryLevel = HIPlatformBatteryLevel.Undefined;
+            batteryLevel = default(HIPlatformBatteryLevel);
          }
 
          bool shouldHandleTrustedBond = false;
@@ -1037,9 +1037,9 @@ namespace Model
 
       async public System.Threading.Tasks.Task<bool> GetIsRechargeable(IHIPlatform hiPlatform)
       {
-         // Interface types below Flex2Ch are never reported as rechargeable. The comparison relies
-         // on the numeric order of the GNInterface values.
-         if ((int)hiPlatform.InterfaceType < (int)GNInterface.Flex2Ch)
+         // Interface types below Palpatine6 are never reported as rechargeable. The comparison relies
+         // on the numeric order of the HIInterfaceType values.
+         if (hiPlatform.InterfaceType < HIInterfaceType.Palpatine6)
          {
             return false;
          }
@@ -1119,7 +1119,7 @@ namespace Model
                }
                if (!aborted)
                {
-                  if (hiPlatform.State == HIPlatformConnectionState.Connected || hiPlatform.State == HIPlatformConnectionState.Bonded)
+                  if (hiPlatform.State == HIPlatformConnectionState.NotTrustedConnected || hiPlatform.State == HIPlatformConnectionState.TrustedConnected)
                   {
                      await hiPlatform.EstablishTrustedBond(information);
                   }
@@ -1177,14 +1177,14 @@ namespace Model
             // that a Bluetooth-off disconnect is not taken for a boot.
             if (TrustedBondPhase == ConnectionManagerTrustedBondPhase.WaitingForBoot)
             {
-               if (hiPlatformsToBeAttached.All(p => p.State != HIPlatformConnectionState.ConnectedNeedsKey) &&
+               if (hiPlatformsToBeAttached.All(p => p.State != HIPlatformConnectionState.WaitingForBoot) &&
                   !ongoingAbortDiscovery && bleManager.State == BLEState.On)
                {
                   TrustedBondPhase = ConnectionManagerTrustedBondPhase.BootingDisconnected;
                }
             }
          }
-         else if (hiPlatform.State == HIPlatformConnectionState.Connected)
+         else if (hiPlatform.State == HIPlatformConnectionState.NotTrustedConnected)
          {
             // The phase moves to BootingNotTrustedConnected only once every platform is past
             // Disconnected and Connecting, meaning all sides have come back after the boot.
@@ -1198,7 +1198,7 @@ namespace Model
             }
          }
 
-         if (hiPlatform.State == HIPlatformConnectionState.Connected)
+         if (hiPlatform.State == HIPlatformConnectionState.NotTrustedConnected)
          {
             if (!devicesWithOngoingTrustedBondCreation.Contains(hiPlatform.Device.UUID))
             {
@@ -1237,7 +1237,7 @@ namespace Model
                }
             }
          }
-         else if (state == HIPlatformConnectionState.ConnectedNeedsKey)
+         else if (state == HIPlatformConnectionState.WaitingForBoot)
          {
             // This counts down the devices that still need a key. When it reaches zero, every side
             // is waiting for a reboot, and the phase moves to WaitingForBoot.
@@ -1249,11 +1249,11 @@ namespace Model
                TrustedBondPhase = ConnectionManagerTrustedBondPhase.WaitingForBoot;
                if (TrustedBondRequired == null)
                {
-                  logManager.PresentMessage(MessageLevel.Info, LogSource.ConnectionManager, "Reboot Hearing Instrument(s)", "Please flip the battery on the hearing instrument(s) to complete the trusted bond.");
+                  logManager.PresentMessage(MessageLevel.Info, LogSource.ConnectionManager, "Reboot Hearing Instrument(s)", "Please flip the battery on the hearing instrument(s) to complete the trusted bond.", null, null);
                }
             }
          }
-         else if (state == HIPlatformConnectionState.DiscoveryProcessComplete)
+         else if (state == HIPlatformConnectionState.TrustedConnected)
          {
             hiPlatform.OnConnectionStateChanged -= HIPlatformOnConnectionStateChangedDuringDiscovery;
 
@@ -1286,7 +1286,7 @@ namespace Model
 
       async private void HIPlatformOnConnectionStateChangedAfterDiscovery(IHIPlatform hiPlatform, HIPlatformConnectionState state)
       {
-         if (state == HIPlatformConnectionState.Connected)
+         if (state == HIPlatformConnectionState.NotTrustedConnected)
          {
             hiPlatform.OnConnectionStateChanged -= HIPlatformOnConnectionStateChangedAfterDiscovery;
             hiPlatform.OnConnectionStateChanged += HIPlatformOnConnectionStateChangedAfterDiscovery;
@@ -1297,7 +1297,7 @@ namespace Model
                await EstablishTrustedBond(hiPlatform, information.Value);
             }
          }
-         else if (state == HIPlatformConnectionState.DiscoveryProcessComplete)
+         else if (state == HIPlatformConnectionState.TrustedConnected)
          {
             hiPlatform.OnConnectionStateChanged -= HIPlatformOnConnectionStateChangedAfterDiscovery;
             try
@@ -1317,7 +1317,7 @@ namespace Model
 
       async private System.Threading.Tasks.Task ConnectDeviceAndAttachHIPlatformWhenAvailable(IBLEDevice device)
       {
-         BLEDeviceState deviceState = BLEDeviceState.Unknown;
+         BLEDeviceState deviceState = BLEDeviceState.Disconnected;
          try
          {
             deviceState = await device.Connect();
@@ -1342,7 +1342,7 @@ namespace Model
                hiPlatformsToBeAttached.Add(hiPlatform);
                unavailableKnownDevices.Remove(device);
 
-               if (hiPlatform.State == HIPlatformConnectionState.Connected || hiPlatform.State == HIPlatformConnectionState.DiscoveryProcessComplete)
+               if (hiPlatform.State == HIPlatformConnectionState.NotTrustedConnected || hiPlatform.State == HIPlatformConnectionState.TrustedConnected)
                {
               // A platform that is already Connected or finished has its current state replayed
               // here instead of waiting for an event.
@@ -1632,7 +1632,7 @@ namespace Model
                      // connect the devices
                      foreach (IBLEDevice connectedDevice in connectedDevices.ToArray())
                      {
-                        BLEDeviceState deviceState = BLEDeviceState.Unknown;
+                        BLEDeviceState deviceState = BLEDeviceState.Disconnected;
                         try
                         {
                            // The connect timeout is 10 seconds on Android and 5 seconds elsewhere.
@@ -1693,7 +1693,7 @@ namespace Model
                         // A platform that is neither Connected nor DiscoveryProcessComplete right
                         // after connecting fails the whole attempt.
                         if (hiPlatform == null ||
-                            !(hiPlatform.State == HIPlatformConnectionState.Connected || hiPlatform.State == HIPlatformConnectionState.DiscoveryProcessComplete))
+                            !(hiPlatform.State == HIPlatformConnectionState.NotTrustedConnected || hiPlatform.State == HIPlatformConnectionState.TrustedConnected))
                         {
                            DiscoverIdleStatus = ConnectionManagerDiscoverIdleStatus.FailedHIsDisconnected;
                            AbortDiscoveryAndDisconnectDevicesIfNeededAsync();
@@ -1857,7 +1857,7 @@ namespace Model
          {
             devicesWithOngoingTrustedBondCreation.Clear();
             devicesWithOngoingEstablishTrustedBond = 0;
-            DiscoverState = HearingSystemDescriptor.IsComplete ? ConnectionManagerDiscoverState.DiscoverCompleted : ConnectionManagerDiscoverState.Idle;
+            DiscoverState = HearingSystemDescriptor.IsComplete ? ConnectionManagerDiscoverState.Idle : ConnectionManagerDiscoverState.Idle;
 
             ongoingAbortDiscovery = false;
          }
@@ -1910,7 +1910,7 @@ namespace Model
                   await System.Threading.Tasks.Task.Delay(2000);
                }
 
-               if (hiPlatform.State == HIPlatformConnectionState.Connected || hiPlatform.State == HIPlatformConnectionState.Bonded)
+               if (hiPlatform.State == HIPlatformConnectionState.NotTrustedConnected || hiPlatform.State == HIPlatformConnectionState.TrustedConnected)
                {
                   nbOfRetries ++;
                   TrustedBondInformation information = await hiPlatform.CreateTrustedBondUsingBoot();

@@ -1,7 +1,5 @@
-using Model.Data.DataFormat;
 using Common;
 using System;
-using Model.GATT.Specifications.HearingAccessProfile.InfoClasses;
 using System.Threading.Tasks;
 using System.Linq;
 using System.Collections.Generic;
@@ -47,7 +45,7 @@ namespace Model
 		/// </summary>
 		public List<Type> Dependencies { get { return null; } }
 
-		public ManagerInitializationMode InitializationMode { get { return ManagerInitializationMode.Serial; } }
+		public ManagerInitializationMode InitializationMode { get { return ManagerInitializationMode.Strict; } }
 	}
 
 	public static class PairingConfigurationExtension
@@ -58,12 +56,12 @@ namespace Model
 			{
 				case PairingConfiguration.None:
 					return 0;
-				case PairingConfiguration.Single:
+				case PairingConfiguration.Left: case PairingConfiguration.Right:
 					return 1;
 				case PairingConfiguration.Both:
 					return 2;
 				default:
-					// Any value other than None, Single or Both counts as one device.
+					// Any value other than None, Left, Right or Both counts as one device.
 					return 1;
 			}
 		}

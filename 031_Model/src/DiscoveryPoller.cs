@@ -68,7 +68,7 @@ namespace Model
         {
             // Any blocking condition also clears the pending single-device wait, so a later tick
             // starts counting afresh.
-            if (!connectionManager.AppIsActive || bleManager.State != BLEState.PoweredOn || hearingModel.DemoMode || connectionManager.DiscoverySuspended() || hearingModel.LiveHearingSystem.GetHearingSystemConfiguration() != ConnectivityDef.HearingSystemConfiguration.NoNonCommittedData)
+            if (!connectionManager.AppIsActive || bleManager.State != BLEState.On || hearingModel.DemoMode || connectionManager.DiscoverySuspended() || hearingModel.LiveHearingSystem.GetHearingSystemConfiguration() != HearingSystemConfiguration.None)
             {
                 // Not allowed to start discovery
                 awaitingMoreConnectedPeripherals = false;

@@ -97,7 +97,7 @@ namespace Model
 			}
 
 			bleManager.OnStateChanged += BleManager_OnStateChanged;
-			BleManager_OnStateChanged(bleManager.State, bleManager.State == BLEState.POWERED_ON);
+			BleManager_OnStateChanged(bleManager.State, bleManager.State == BLEState.On);
 
             lastDemoState = hearingModel.DemoMode;
 		}
@@ -219,7 +219,7 @@ namespace Model
 
 	            this.Log(string.Format("BLE State changed {0}", state));
 
-	            if (state == BLEState.POWERED_ON) {
+	            if (state == BLEState.On) {
 	                if (persistenceManager.EntryFlowCompleted())
 	                {
 						if (!configurationManager.DisconnectWhenGoingToBackground || AppIsActive)
@@ -254,7 +254,7 @@ namespace Model
         void AddBLEDeviceToFoundDevicesList(IHearingInstrument instrument)
         {
             HearingInstrument hearingInstrument = instrument as HearingInstrument;
-            string uuid = instrument.Side == HISide.Left ? this.persistenceManager.LockInLeftInstrument() : this.persistenceManager.LockInRightInstrument();
+            string uuid = instrument.Side == HearingInstrumentSide.Left ? this.persistenceManager.LockInLeftInstrument() : this.persistenceManager.LockInRightInstrument();
 
             if (!string.IsNullOrEmpty(uuid))
             {
@@ -280,7 +280,7 @@ namespace Model
         /// </summary>
         public async void StartPoll()
 		{
-			if (!hearingModel.DemoMode && persistenceManager.AnyLockedInInstruments() && (this.bleManager.State != BLEState.UNSUPPORTED))
+			if (!hearingModel.DemoMode && persistenceManager.AnyLockedInInstruments())
 			{
 				try		
 				{
@@ -453,7 +453,7 @@ namespace Model
 
     				        this.persistenceManager.UsesLockedInInstrument(false);
 
-    				        if (this.bleManager.State == BLEState.POWERED_ON)
+    				        if (this.bleManager.State == BLEState.On)
     				        {
     				            if (this.pairingProvider != null)
     				            {
@@ -636,9 +636,9 @@ namespace Model
 
 		private async Task<bool> GetIsRechargeable(IHIPlatform hiPlatform)
 		{
-			// Types below P6Bundle are always treated as not rechargeable. A failed read also
+			// Types below Palpatine6 are always treated as not rechargeable. A failed read also
 			// gives false.
-			if (hiPlatform.InterfaceType < HIInterfaceType.P6Bundle) { return false; }
+			if (hiPlatform.InterfaceType < HIInterfaceType.Palpatine6) { return false; }
 			try
 			{
 				var devName = await hiPlatform.Get<GNDevInfoDeviceID>();
@@ -888,7 +888,7 @@ namespace Model
 				// Platforms below P6 have no real bond, so an empty marker (0, no bytes) is saved.
 				// That gives them a stored value, and IsTrustedBondRequired and the first poll
 				// check then treat them as already bonded.
-				if (platform.InterfaceType < HIInterfaceType.P6)
+				if (platform.InterfaceType < HIInterfaceType.Palpatine6)
 				{
 					deviceStorage.SaveTrustedBondInformation(platform.Device, new TrustedBondInformation(0, new byte[0]));
 				}
@@ -945,7 +945,7 @@ namespace Model
         }
         Task<ProductInformation> GetProductInformation(IHIPlatform platform)
         {
-            if (platform.InterfaceType >= HIInterfaceType.P6)
+            if (platform.InterfaceType >= HIInterfaceType.Palpatine6)
             {
                 return GetProductInformationFromP6AndD(platform);
             }
@@ -962,7 +962,7 @@ namespace Model
                 // counts as OnlySupportedByOtherApp. Any path that gets this far ends by
                 // terminating discovery.
                 this.hearingSystemDescriptor.HearingSystemSupportedStatus = HearingInstrumentCheckerJSON.HearingInstrumentCheckerData.IsNativeBrandHIsSupported ?
-                                    (HearingInstrumentCheckerJSON.HearingInstrumentCheckerData.ProductInformationBrand != default(Brand) ?
+                                    (HearingInstrumentCheckerJSON.HearingInstrumentCheckerData.ProductInformationBrand != default(ProductInformationBrand) ?
                                     (((await GetProductInformation(platform))).Brand == HearingInstrumentCheckerJSON.HearingInstrumentCheckerData.ProductInformationBrand ? HearingSystemSupportedStatus.OnlySupportedByOtherApp : HearingSystemSupportedStatus.NotSupported) : 
                                     HearingSystemSupportedStatus.OnlySupportedByOtherApp) : HearingSystemSupportedStatus.NotSupported;
             }
@@ -980,7 +980,7 @@ namespace Model
 
 			// The supported-platform check only runs once a device is connected, or for any
 			// interface type other than P6.
-			if (platform.State == HIPlatformConnectionState.Connected || platform.InterfaceType != HIInterfaceType.P6)
+			if (platform.State == HIPlatformConnectionState.TrustedConnected || platform.InterfaceType != HIInterfaceType.Palpatine6)
 			{
 				if (!products.Any(e => e.ToString() == pt))
 				{
@@ -1031,7 +1031,7 @@ namespace Model
 			while (!cancellation.IsCancellationRequested)
 			{
 				this.Log(string.Format("{0} Connecting", device.UUID));
-				while (!cancellation.IsCancellationRequested && await device.Connect() != BLEDeviceState.CONNECTED) ;
+				while (!cancellation.IsCancellationRequested && await device.Connect() != BLEDeviceState.Connected) ;
 
 				this.Log(string.Format("{0} Connected", device.UUID));
 
@@ -1241,7 +1241,7 @@ namespace Model
             this.Log(string.Format("{0} Start Platform State Change {1} in trusted bond {2} {3}", platform.Device.UUID, platform.State, platform.InTrustedBondCreation, this.TrustedBondPhase));
 
 			// Handle PlatformState.
-			if (state == HIPlatformConnectionState.Authenticating && !platform.InTrustedBondCreation)
+			if (state == HIPlatformConnectionState.NotTrustedConnected && !platform.InTrustedBondCreation)
 			{
 				if (!await EstablishTrustedBond(platform, cancellationToken))
 				{
@@ -1249,14 +1249,14 @@ namespace Model
 					await CreateTrustedBond(platform, cancellationToken);
 				}
             }
-            else if (state == HIPlatformConnectionState.Connected)
+            else if (state == HIPlatformConnectionState.TrustedConnected)
 			{
 				await ValidateInstrument(platform, cancellationToken, check);
 
 				// TrustedConnected is only set once every platform waiting to be attached is
 				// Connected. With two instruments, the first one to connect does not end the
 				// phase.
-				if (!hiPlatformsToBeAttached.Any(e => !(e.State == HIPlatformConnectionState.Connected))) { this.TrustedBondPhase = ConnectionManagerTrustedBondPhase.TrustedConnected; }
+				if (!hiPlatformsToBeAttached.Any(e => !(e.State == HIPlatformConnectionState.TrustedConnected))) { this.TrustedBondPhase = ConnectionManagerTrustedBondPhase.TrustedConnected; }
            	    await AttachPlatformToSystem(platform, cancellationToken);
 			}
 			else if (state == HIPlatformConnectionState.Disconnected && !platform.InTrustedBondCreation)
@@ -1268,7 +1268,7 @@ namespace Model
 			{
 				// Are any of the dependent platforms still waiting for boot while not all are waiting for boot or connected
 
-				if (!hiPlatformsToBeAttached.All(p => p.State == HIPlatformConnectionState.WaitingForBoot || p.State == HIPlatformConnectionState.Connected))
+				if (!hiPlatformsToBeAttached.All(p => p.State == HIPlatformConnectionState.WaitingForBoot || p.State == HIPlatformConnectionState.TrustedConnected))
 				{
 					if (hiPlatformsToBeAttached.Any(p => p.State == HIPlatformConnectionState.WaitingForBoot))
 					{
@@ -1282,29 +1282,28 @@ namespace Model
 			switch (platform.State)
 			{
 				case HIPlatformConnectionState.Disconnected:
-				case HIPlatformConnectionState.Disconnecting:
 					// The "2" phases mark the state changes that happen while a trusted bond is
 					// being created, so listeners can tell them apart from the first pass.
-					TrustedBondPhase = platform.InTrustedBondCreation ? ConnectionManagerTrustedBondPhase.None2 : ConnectionManagerTrustedBondPhase.None;
+					TrustedBondPhase = platform.InTrustedBondCreation ? ConnectionManagerTrustedBondPhase.BootingDisconnected : ConnectionManagerTrustedBondPhase.None;
 					break;
-				case HIPlatformConnectionState.Authenticating:
-					TrustedBondPhase = platform.InTrustedBondCreation ? ConnectionManagerTrustedBondPhase.StartingTrustedBond2 : ConnectionManagerTrustedBondPhase.StartingTrustedBond;
+				case HIPlatformConnectionState.NotTrustedConnected:
+					TrustedBondPhase = platform.InTrustedBondCreation ? ConnectionManagerTrustedBondPhase.BootingNotTrustedConnected : ConnectionManagerTrustedBondPhase.StartingTrustedBond;
 					break;
-				case HIPlatformConnectionState.WaitingForProperties:
+				case HIPlatformConnectionState.StartingTrustedBond:
 					TrustedBondPhase = ConnectionManagerTrustedBondPhase.StartingTrustedBond;
 					break;
 				case HIPlatformConnectionState.WaitingForBoot:
 					TrustedBondPhase = ConnectionManagerTrustedBondPhase.WaitingForBoot;
 					break;
-				case HIPlatformConnectionState.WaitingForPlatform:
+				case HIPlatformConnectionState.WaitingForPasscode:
 					TrustedBondPhase = ConnectionManagerTrustedBondPhase.Connecting;
 					break;
 				case HIPlatformConnectionState.Connecting:
 					TrustedBondPhase = ConnectionManagerTrustedBondPhase.Connecting;
 					break;
-				case HIPlatformConnectionState.Connected:
+				case HIPlatformConnectionState.TrustedConnected:
 					// Are all of the dependent platforms in state connected
-					if (!hiPlatformsToBeAttached.Any (p => p.State != HIPlatformConnectionState.Connected)) { TrustedBondPhase = ConnectionManagerTrustedBondPhase.TrustedConnected; }
+					if (!hiPlatformsToBeAttached.Any (p => p.State != HIPlatformConnectionState.TrustedConnected)) { TrustedBondPhase = ConnectionManagerTrustedBondPhase.TrustedConnected; }
 					break;
 			}
             this.Log(string.Format("{0} End Platform State Change {1} {2}", platform.Device.UUID, platform.State, this.TrustedBondPhase));
@@ -1386,7 +1385,7 @@ namespace Model
 			var hiLeft = this.hearingSystemLive.HILeft as HearingInstrument;
 			var hiRight = this.hearingSystemLive.HIRight as HearingInstrument;
 
-			if (await gnDevice.Connect(-1, true) == BLEDeviceState.CONNECTED)
+			if (await gnDevice.Connect(-1, true) == BLEDeviceState.Connected)
 			{
 				var service = (await gnDevice.DiscoverServices(LeaServices)).FirstOrDefault();
 				if (service != null)
@@ -1423,7 +1422,7 @@ namespace Model
 
 		async Task<IHIPlatform> CreatePlatform(IBLEDevice device, CancellationToken concelToken)
 		{
-			if (await device.Connect(-1, true) == BLEDeviceState.CONNECTED)
+			if (await device.Connect(-1, true) == BLEDeviceState.Connected)
 			{
 				return await platformDeviceManager.Connect(device, concelToken);
 			}
@@ -1518,7 +1517,7 @@ namespace Model
         internal void SetStates(ConnectionManagerDiscoverState ds, ConnectionManagerDiscoverIdleStatus dis)
         {
             var d = ds;
-            var i = this.bleManager.State == BLEState.POWERED_ON ? dis : Model.ConnectionManagerDiscoverIdleStatus.FailedBluetoothOff;
+            var i = this.bleManager.State == BLEState.On ? dis : Model.ConnectionManagerDiscoverIdleStatus.FailedBluetoothOff;
 
 			if (d != this.discoverState || i != this.discoverIdleStatus)
 			{

@@ -451,14 +451,14 @@ namespace Model
                 {
                     throw new InvalidOperationException("Firmware update can only be activated when running in live mode on device");
                 }
-                if (_hearingSystemLive.GetHearingSystemConfiguration() == HearingSystemConfiguration.NotSet)
+                if (_hearingSystemLive.GetHearingSystemConfiguration() == HearingSystemConfiguration.None)
                 {
                     throw new InvalidOperationException("Firmware update requires known hearing instruments");
                 }
 
                 hearingInstrument = _hearingSystemLive.GetHearingInstrumentWithHIID(hiid);
 
-                if (hearingInstrument == null || hearingInstrument.State == HearingInstrumentState.NotSet)
+                if (hearingInstrument == null || hearingInstrument.State == HearingInstrumentState.NotUsed)
                 {
                     throw new ArgumentException("Hearing instrument with provided hiid is not part of current hearing system");
                 }
@@ -725,11 +725,11 @@ namespace Model
         private async Task ConnectDFUDevice()
         {
             // Connect BLE device: START
-            BLEDeviceState dfuDeviceState = BLEDeviceState.NotSet;
+            BLEDeviceState dfuDeviceState = BLEDeviceState.Disconnected;
 
             try
             {
-                // A BLE error other than a disconnect leaves the state NotSet, which the check
+                // A BLE error other than a disconnect leaves the state Disconnected, which the check
                 // below turns into a disconnect failure.
                 dfuDeviceState = await dfuDevice.Connect(timeOut: 5000);
             }
@@ -739,7 +739,7 @@ namespace Model
             }
             catch (BLEDeviceException) { }
 
-            if (dfuDeviceState != BLEDeviceState.On)
+            if (dfuDeviceState != BLEDeviceState.Connected)
             {
                 // Disconnected unexpectedly
                 throw CreateFirmwareUpdateException(FirmwareUpdateManagerFirmwareUpdateIdleStatus.FailedHIDisconnected);
@@ -762,7 +762,7 @@ namespace Model
 
             // Connect BLE device: END
 
-            if (dfuPlatform == null || dfuPlatform.State != HIPlatformConnectionState.Support)
+            if (dfuPlatform == null || dfuPlatform.State != HIPlatformConnectionState.NotTrustedConnected)
             {
                 // Disconnected unexpectedly
                 throw CreateFirmwareUpdateException(FirmwareUpdateManagerFirmwareUpdateIdleStatus.FailedHIDisconnected);
@@ -802,7 +802,7 @@ namespace Model
                         }
                     }
 
-                    if (trustedBondMethod == HIPlatformTrustedBondMethod.BLE5Passkey)
+                    if (trustedBondMethod == HIPlatformTrustedBondMethod.DFU)
                     {
                         await dfuPlatform.CreateTrustedBondForDFU();
                     }
@@ -840,7 +840,7 @@ namespace Model
 
             // A bond attempt can return without raising an error and still not leave the platform
             // bonded, so the state is checked explicitly.
-            if (dfuPlatform.State != HIPlatformConnectionState.Bonded)
+            if (dfuPlatform.State != HIPlatformConnectionState.TrustedConnected)
             {
                 throw CreateFirmwareUpdateException(FirmwareUpdateManagerFirmwareUpdateIdleStatus.FailedHIDisconnected);
             }
@@ -958,7 +958,7 @@ namespace Model
 
                 statusValue = DFUNotifyResponseStatusRequestNextData;
 
-                if (dfuDevice == null || dfuDevice.State != BLEDeviceState.On)
+                if (dfuDevice == null || dfuDevice.State != BLEDeviceState.Connected)
                 {
                     throw CreateFirmwareUpdateException(FirmwareUpdateManagerFirmwareUpdateIdleStatus.FailedHIDisconnected);
                 }
@@ -1015,7 +1015,7 @@ namespace Model
 
                     statusValue = DFUNotifyResponseStatusRequestNextData;
 
-                    if (dfuDevice == null || dfuDevice.State != BLEDeviceState.On)
+                    if (dfuDevice == null || dfuDevice.State != BLEDeviceState.Connected)
                     {
                         throw CreateFirmwareUpdateException(FirmwareUpdateManagerFirmwareUpdateIdleStatus.FailedHIDisconnected);
                     }
@@ -1099,7 +1099,7 @@ namespace Model
                      return;
                  }
 
-                 if (dfuDevice != null && dfuDevice.State == BLEDeviceState.On)
+                 if (dfuDevice != null && dfuDevice.State == BLEDeviceState.Connected)
                  {
                      completingUpdateTimer.Restart();
                  }
@@ -1160,7 +1160,7 @@ namespace Model
 
             if (!updateCompletedSucceeded)
             {
-                if (dfuDevice == null || dfuDevice.State != BLEDeviceState.On)
+                if (dfuDevice == null || dfuDevice.State != BLEDeviceState.Connected)
                 {
                     // Timeout
                     throw CreateFirmwareUpdateException(FirmwareUpdateManagerFirmwareUpdateIdleStatus.FailedHIDisconnected);

@@ -5,6 +5,7 @@ using System.ComponentModel;
 using BLE;
 using BLE.HI;
 using Common;
+using Nito.AsyncEx;
 using System.Linq;
 using CyveZo.XPlatform.BleIdentifier;
 
@@ -996,7 +997,7 @@ namespace Model
 				// read, which shortens the wait. A full discovery reports it only at the end.
 				if (!performFullDiscovery)
 				{
-					this.hiPlatformConnectionState = HIPlatformConnectionState.Ready;
+					this.hiPlatformConnectionState = HIPlatformConnectionState.TrustedConnected;
 
 					// Partial discovery
 					if (isInitialDiscovery)
@@ -1021,7 +1022,7 @@ namespace Model
 
 				if (performFullDiscovery) {
 					// Full discovery
-					this.hiPlatformConnectionState = HIPlatformConnectionState.Ready;
+					this.hiPlatformConnectionState = HIPlatformConnectionState.TrustedConnected;
 					if (isInitialDiscovery) {
 						this.AddHearingModelListeners();
 						hearingModelListenersAdded = true;
@@ -1107,7 +1108,7 @@ namespace Model
 			this.hiPlatform.OnConnectionStateChanged -= this.HiPlatformOnConnectionStateChanged;
 			this.hiPlatform.Device.OnDeviceBondStateChanged -= this.HiDeviceOnBondStateChanged;
 
-			if (this.hearingModel.LiveHearingSystem.GetHearingSystemConfiguration() != HearingSystemConfiguration.Undefined)
+			if (this.hearingModel.LiveHearingSystem.GetHearingSystemConfiguration() != HearingSystemConfiguration.None)
 			{
 				this.ApplyHearingInstrumentState(HearingInstrumentState.Paired);
 			}
@@ -1844,7 +1845,7 @@ namespace Model
 					}
 
 					if (!aborted) {
-						if (hiPlatform.State == BLE.HI.HIPlatformConnectionState.Connected || hiPlatform.State == BLE.HI.HIPlatformConnectionState.Authenticating) {
+						if (hiPlatform.State == BLE.HI.HIPlatformConnectionState.NotTrustedConnected || hiPlatform.State == BLE.HI.HIPlatformConnectionState.StartingTrustedBond) {
 							await hiPlatform.EstablishTrustedBond(information);
 						}
 					}
@@ -1904,7 +1905,7 @@ namespace Model
 					{
 						this.RemoveHIPlatformPropertyListerners();
 
-						if (this.hearingModel.LiveHearingSystem.GetHearingSystemConfiguration() != HearingSystemConfiguration.Undefined)
+						if (this.hearingModel.LiveHearingSystem.GetHearingSystemConfiguration() != HearingSystemConfiguration.None)
 						{
 							this.ApplyHearingInstrumentState(HearingInstrumentState.Paired);
 						}
@@ -1914,8 +1915,8 @@ namespace Model
 						}
 					}
 					break;
-				case BLE.HI.HIPlatformConnectionState.Connected:
-					if (hiPlatformConnectionState != HIPlatformConnectionState.Connected)
+				case BLE.HI.HIPlatformConnectionState.NotTrustedConnected:
+					if (hiPlatformConnectionState != HIPlatformConnectionState.NotTrustedConnected)
 					{
 						if (this.trustedBondInformation.HasValue)
 						{
@@ -1923,8 +1924,8 @@ namespace Model
 						}
 					}
 					break;
-				case HIPlatformConnectionState.Ready:
-					if (hiPlatformConnectionState != HIPlatformConnectionState.Ready)
+				case HIPlatformConnectionState.TrustedConnected:
+					if (hiPlatformConnectionState != HIPlatformConnectionState.TrustedConnected)
 					{
 						try
 						{
@@ -2120,8 +2121,8 @@ namespace Model
 			byte melody = melodyProperty.GetMelody();
 			this.ApplyHearingInstrumentMelody(melody);
 
-			// Apply proximity pairing property automatically when VST (Battery Charger) is emitting melody
-			if (melody == (byte)HearingInstrumentMelody.VST && !this.ongoingProximityPairingInfoReading)
+			// Apply proximity pairing property automatically when the wireless pairing melody is played
+			if (melody == (byte)HearingInstrumentMelody.WirelessPairingSucceeded && !this.ongoingProximityPairingInfoReading)
 			{
 				if (this.ongoingDiscovery)
 				{

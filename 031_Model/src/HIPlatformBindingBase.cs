@@ -390,11 +390,11 @@ namespace Model
             HIMixInState mixInState = HIMixInState.NoMixIn;
             
             // Map StreamType to HIMixInState
-            if (streamType == BLE.HI.StreamType.iPhone)
+            if (streamType == BLE.HI.StreamType.iPhoneMixIn)
             {
                 mixInState = HIMixInState.iPhoneMixIn;
             }
-            else if (streamType == BLE.HI.StreamType.BTBinaural)
+            else if (streamType == BLE.HI.StreamType.BTBMixIn)
             {
                 mixInState = HIMixInState.BTBMixIn;
             }
@@ -614,7 +614,7 @@ namespace Model
 
             // The array is indexed by PresetIndex rather than ProgramIndex. Each program is mapped
             // to its preset slot, so several programs may read the same entry.
-            if (environmentIds != null && environmentIds.Length == (int)PresetIndex.NumberOfPresetIndices)
+            if (environmentIds != null && environmentIds.Length == HearingGlobals.NbOfHearingInstrumentPresets)
             {
                 for (int programIndex = 0; programIndex < 11; ++programIndex)
                 {
@@ -755,14 +755,14 @@ namespace Model
 
             // An array longer than the number of programs is ignored entirely, and the defaults
             // are left unchanged.
-            if (defaultStandardFeaturesBLEs.Length <= (int)ProgramIndex.NumberOfProgramIndices)
+            if (defaultStandardFeaturesBLEs.Length <= HearingGlobals.NbOfHearingInstrumentPrograms)
             {
-                for (int programIndex = 0; programIndex < (int)ProgramIndex.NumberOfProgramIndices; ++programIndex)
+                for (int programIndex = 0; programIndex < HearingGlobals.NbOfHearingInstrumentPrograms; ++programIndex)
                 {
                     Program program = hearingInstrument.GetProgramForIndex((ProgramIndex)programIndex) as Program;
 
                     // P5 and programs beyond the end of the array are always set to null.
-                    if (programIndex != (int)ProgramIndex.P5 && programIndex < defaultStandardFeaturesBLEs.Length)  // Program.DefaultStandardFeatures setter will set P5 DefaultStandardFeatures value to null anyhow !
+                    if (programIndex != (int)ProgramIndex.NotUsed && programIndex < defaultStandardFeaturesBLEs.Length)  // Program.DefaultStandardFeatures setter will set P5 DefaultStandardFeatures value to null anyhow !
 					{
                         program.DefaultStandardFeatures = new StandardFeatures(defaultStandardFeaturesBLEs[programIndex]);
                     }
@@ -789,14 +789,14 @@ namespace Model
 			ongoingModelUpdate = true;
 
             // An array longer than the number of programs is ignored entirely.
-            if (standardFeaturesBLEs.Length <= (int)ProgramIndex.NumberOfProgramIndices)
+            if (standardFeaturesBLEs.Length <= HearingGlobals.NbOfHearingInstrumentPrograms)
             {
-                for (int programIndex = 0; programIndex < (int)ProgramIndex.NumberOfProgramIndices; ++programIndex)
+                for (int programIndex = 0; programIndex < HearingGlobals.NbOfHearingInstrumentPrograms; ++programIndex)
                 {
                     Program program = hearingInstrument.GetProgramForIndex((ProgramIndex)programIndex) as Program;
 
                     // P5 and programs beyond the end of the array are set to null.
-                    if (programIndex != (int)ProgramIndex.P5 && programIndex < standardFeaturesBLEs.Length)    // Program.StandardFeatures setter will set P5 StandardFeatures value to null anyhow !
+                    if (programIndex != (int)ProgramIndex.NotUsed && programIndex < standardFeaturesBLEs.Length)    // Program.StandardFeatures setter will set P5 StandardFeatures value to null anyhow !
 					{
                         program.StandardFeatures = new StandardFeatures(standardFeaturesBLEs[programIndex]);
                     }

@@ -117,7 +117,7 @@ namespace Model
 
 			DemoHearingInstrumentDescriptor demoHearingInstrumentDescriptor = DemoModeConfiguration.LoadDemoModeConfiguration(demoModeConfigurationJSON).DemoHearingInstrumentDescriptor;
             
-            string bluetoothUUID = (hearingInstrument.Side == Side.Left) ? "12345678-1234-1234-1234-000000000000" : "12345678-1234-1234-1234-111111111111";
+            string bluetoothUUID = (hearingInstrument.Side == HearingInstrumentSide.Left) ? "12345678-1234-1234-1234-000000000000" : "12345678-1234-1234-1234-111111111111";
 			// The fixed demo UUID marks an instrument that has already been initialised. The
 			// once-only blocks below run only when the UUID differs from it, so fields the GUI
 			// changes later survive reattaching.
@@ -142,13 +142,13 @@ namespace Model
 				HearingInstrumentInfo info = HearingInstrumentInfo.Default();
 				// The Bluetooth address, HIID and serial number each differ only by side, so the
 				// left and right demo instruments stay distinct.
-				info.BluetoothAddress = (hearingInstrument.Side == Side.Left) ? 0x7CA15D2C0000UL : 0x7CA15D2C0001UL;
-                info.HIID = (hearingInstrument.Side == Side.Left) ? 
+				info.BluetoothAddress = (hearingInstrument.Side == HearingInstrumentSide.Left) ? 0x7CA15D2C0000UL : 0x7CA15D2C0001UL;
+                info.HIID = (hearingInstrument.Side == HearingInstrumentSide.Left) ? 
                     new byte[] { (byte)'\x8C', (byte)'\x76', (byte)'\xF5', (byte)'\x4B', (byte)'\xB6', (byte)'\xF4', (byte)'\x43', (byte)'\x08', (byte)'\xAA', (byte)'\x11', (byte)'\x91', (byte)'\xD8', (byte)'\x1C', (byte)'\xEE', (byte)'\xBB', (byte)'\x24', (byte)'\x00', (byte)'\x00', (byte)'\x00', (byte)'\x00' } : 
                     new byte[] { (byte)'\x52', (byte)'\xB4', (byte)'\xBE', (byte)'\x39', (byte)'\x50', (byte)'\xB6', (byte)'\xE8', (byte)'\x2C', (byte)'\xB2', (byte)'\x9C', (byte)'\xEE', (byte)'\xBD', (byte)'\x0C', (byte)'\xBF', (byte)'\x05', (byte)'\xAA', (byte)'\x00', (byte)'\x00', (byte)'\x00', (byte)'\x01' } ;
 				info.FirmwareRevision = "L674P674C40";
 				info.ModelNumber = demoHearingInstrumentDescriptor.ModelNumber;
-				info.SerialNumber = (hearingInstrument.Side == Side.Left) ? "1600800000" : "1600800001";
+				info.SerialNumber = (hearingInstrument.Side == HearingInstrumentSide.Left) ? "1600800000" : "1600800001";
 				info.OwnId = "OwnId";
 				info.OtherId = "OtherId";
                 info.DeviceId = demoHearingInstrumentDescriptor.DeviceId;
@@ -170,29 +170,29 @@ namespace Model
 			{
 				// The descriptor list must hold at least NumberOfProgramIndices entries, or the
 				// index in this loop throws.
-				BitVector fittedPrograms = new BitVector((int)ProgramIndex.NumberOfProgramIndices, (string[])null);
+				BitVector fittedPrograms = new BitVector(HearingGlobals.NbOfHearingInstrumentPrograms, (string[])null);
 
 				// Fitted programs as given by the demo program descriptors
-				for (int i = 0; i < (int)ProgramIndex.NumberOfProgramIndices; ++i)
+				for (int i = 0; i < HearingGlobals.NbOfHearingInstrumentPrograms; ++i)
 				{
                     fittedPrograms[i] = demoProgramDescriptors[i].IsFitted;
 				}
                 ApplyProgramIsFitted(fittedPrograms);
 
 				// P1-4 are available, P7-9 when fitted
-				BitVector availablePrograms = new BitVector((int)ProgramIndex.NumberOfProgramIndices, (string[])null);
+				BitVector availablePrograms = new BitVector(HearingGlobals.NbOfHearingInstrumentPrograms, (string[])null);
 
-				for (int i = 0; i < (int)ProgramIndex.NumberOfProgramIndices; ++i)
+				for (int i = 0; i < HearingGlobals.NbOfHearingInstrumentPrograms; ++i)
 				{
                     // P1 to P4 are always available. P7 to P9 are available only when fitted. Flag
                     // 0 must end up true, or ApplyProgramIsAvailable ignores the whole vector.
-                    availablePrograms[i] = ((i >= (int)ProgramIndex.P1 && i <= (int)ProgramIndex.P4) || (i >= (int)ProgramIndex.P7 && i <= (int)ProgramIndex.P9 && fittedPrograms[i])) ? true : false;
+                    availablePrograms[i] = ((i >= (int)ProgramIndex.P1 && i <= (int)ProgramIndex.P4) || (i >= (int)ProgramIndex.StreamerA && i <= (int)ProgramIndex.StreamerC && fittedPrograms[i])) ? true : false;
 				}
                 ApplyProgramIsAvailable(availablePrograms);
 				
-				// Only preset slots for P1 to P4 and the fixed P5, P6 and P9 slots are filled
-				// here. Every other slot stays 0.
-				UInt32[] environmentIds = new UInt32[(int)PresetIndex.NumberOfPresetIndices];
+				// Preset slots P1 to P4 come from the descriptors; the streamer, AutoPhone and
+				// iPhone/BTB slots hold fixed environments.
+				UInt32[] environmentIds = new UInt32[HearingGlobals.NbOfHearingInstrumentPresets];
 
                 for (int programIndex = 0; programIndex < 4; ++programIndex)
                 {
@@ -200,9 +200,9 @@ namespace Model
                     environmentIds[(int)HearingGlobals.PresetIndexFromProgramIndex((ProgramIndex)programIndex)] = demoProgramDescriptors[programIndex].EnvironmentId;
                 }
 
-				environmentIds[(int)PresetIndex.P5] = (UInt32)PredefinedEnvironment.InterpersonalCommunication;
-				environmentIds[(int)PresetIndex.P6] = (UInt32)PredefinedEnvironment.Phonecall;
-				environmentIds[(int)PresetIndex.P9] = (UInt32)PredefinedEnvironment.BluetoothStreaming;
+				environmentIds[(int)PresetIndex.Streamer] = (UInt32)PredefinedEnvironment.InterpersonalCommunication;
+				environmentIds[(int)PresetIndex.AutoPhone] = (UInt32)PredefinedEnvironment.Phonecall;
+				environmentIds[(int)PresetIndex.IPhoneBTB] = (UInt32)PredefinedEnvironment.BluetoothStreaming;
                 
                 ApplyProgramEnvironmentIds(environmentIds);
                 
@@ -210,20 +210,20 @@ namespace Model
                 byte[] inputModes = (from p in demoProgramDescriptors select (byte)p.InputMode).ToArray();
                 // The P6 to P11 overrides assume the descriptor list reaches P11. A shorter list
                 // throws here.
-                inputModes[(int)ProgramIndex.P6] = (byte)ProgramInputMode.MixWithStreamerIn;
-                inputModes[(int)ProgramIndex.P7] = (byte)ProgramInputMode.MixIn;
-                inputModes[(int)ProgramIndex.P8] = (byte)ProgramInputMode.MixIn;
-                inputModes[(int)ProgramIndex.P9] = (byte)ProgramInputMode.MixIn;
-                inputModes[(int)ProgramIndex.P10] = (byte)ProgramInputMode.MixIn;
-                inputModes[(int)ProgramIndex.P11] = (byte)ProgramInputMode.MixIn;
+                inputModes[(int)ProgramIndex.AutoPhone] = (byte)ProgramInputMode.InputMode14;
+                inputModes[(int)ProgramIndex.StreamerA] = (byte)ProgramInputMode.InputMode7;
+                inputModes[(int)ProgramIndex.StreamerB] = (byte)ProgramInputMode.InputMode7;
+                inputModes[(int)ProgramIndex.StreamerC] = (byte)ProgramInputMode.InputMode7;
+                inputModes[(int)ProgramIndex.IPhone] = (byte)ProgramInputMode.InputMode7;
+                inputModes[(int)ProgramIndex.BTB] = (byte)ProgramInputMode.InputMode7;
                 ApplyProgramInputModes(inputModes);
                 
                 List<ProgramCategory> categories = (from p in demoProgramDescriptors select p.Category).ToList();
-                categories[(int)ProgramIndex.P7] = ProgramCategory.DeviceStreamer;
-                categories[(int)ProgramIndex.P8] = ProgramCategory.DeviceStreamer;
-                categories[(int)ProgramIndex.P9] = ProgramCategory.DeviceStreamer;
-                categories[(int)ProgramIndex.P10] = ProgramCategory.NoDevice;
-                categories[(int)ProgramIndex.P11] = ProgramCategory.DeviceStreamer;
+                categories[(int)ProgramIndex.StreamerA] = ProgramCategory.DeviceStreamer;
+                categories[(int)ProgramIndex.StreamerB] = ProgramCategory.DeviceStreamer;
+                categories[(int)ProgramIndex.StreamerC] = ProgramCategory.DeviceStreamer;
+                categories[(int)ProgramIndex.IPhone] = ProgramCategory.NoDevice;
+                categories[(int)ProgramIndex.BTB] = ProgramCategory.DeviceStreamer;
                 // Categories and accessory types are applied before names, because the demo name
                 // delegate uses AccessoryType and UnifiedEnvironmentId.
                 ApplyProgramCategories(categories);
@@ -273,7 +273,7 @@ namespace Model
 			{
                 hearingInstrument.SatisfyActivated = false;
                 // short.MaxValue, which is 32767, is the top of the documented progress range.
-                hearingInstrument.SatisfyProgress = short.MaxValue; //Indicates process complete.
+                hearingInstrument.SatisfyProgress = (ushort)short.MaxValue; //Indicates process complete.
                 hearingInstrument.GainInfoEnabled = true; //AppLib4 specific (used for parameterAdapt based var. a dev.).
 			}
 			
@@ -299,7 +299,7 @@ namespace Model
         /// </summary>
         private void ApplyProgramNames(IList<string> names)
         {
-            for (int programIndex = 0; programIndex < (int)ProgramIndex.NumberOfProgramIndices; ++programIndex)
+            for (int programIndex = 0; programIndex < HearingGlobals.NbOfHearingInstrumentPrograms; ++programIndex)
             {
                 IProgram program = hearingInstrument.GetProgramForIndex((ProgramIndex)programIndex);
 				
@@ -317,7 +317,7 @@ namespace Model
 
         private void ApplyProgramCategories(IList<ProgramCategory> categories)
         {
-            for (int programIndex = 0; programIndex < (int)ProgramIndex.NumberOfProgramIndices; ++programIndex)
+            for (int programIndex = 0; programIndex < HearingGlobals.NbOfHearingInstrumentPrograms; ++programIndex)
             {
                 (hearingInstrument.GetProgramForIndex((ProgramIndex)programIndex) as Program).Category = categories[programIndex];
             }
@@ -325,7 +325,7 @@ namespace Model
 
         private void ApplyProgramAccessoryTypes(IList<ProgramAccessoryType> accessoryTypes)
         {
-            for (int programIndex = 0; programIndex < (int)ProgramIndex.NumberOfProgramIndices; ++programIndex)
+            for (int programIndex = 0; programIndex < HearingGlobals.NbOfHearingInstrumentPrograms; ++programIndex)
             {
                 (hearingInstrument.GetProgramForIndex((ProgramIndex)programIndex) as Program).AccessoryType = accessoryTypes[programIndex];
             }

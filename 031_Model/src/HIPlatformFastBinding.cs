@@ -312,7 +312,7 @@ namespace Model
             // raises its change notification once the fields are filled.
             HearingInstrumentInfo info = hearingInstrument.Info;
 
-            if (hiPlatform.InterfaceType >= HIPlatformInterfaceVersion.v3_0)
+            if (hiPlatform.InterfaceType >= HIInterfaceType.Palpatine6)
             {
                 DeviceHIID d = await hiPlatform.Get<DeviceHIID>();
                 info.HIID = d.Data;
@@ -333,7 +333,7 @@ namespace Model
             info.OtherId = StringProperty.GetNetworkAddressFromBytes(root.LookupProperty(typeof(GNOtherID)).CachedValue);
 
             var deviceName = "";
-            if (hiPlatform.InterfaceType >= HIPlatformInterfaceVersion.v3_0)
+            if (hiPlatform.InterfaceType >= HIInterfaceType.Palpatine6)
             {
                 // The first byte of the brand ID is the brand and the second is the calibration
                 // power level; undefined values fall back to CyveZo and Standard.
@@ -375,7 +375,7 @@ namespace Model
 
             else
             {
-                if (hiPlatform.InterfaceType >= HIPlatformInterfaceVersion.v1_1)
+                if (hiPlatform.InterfaceType >= HIInterfaceType.Palpatine4)
                 {
                     DevInfoFWRevision firmware = await hiPlatform.Get<DevInfoFWRevision>();
                     GNDevInfoProductID deviceInfoProductIDProperty = await hiPlatform.Get<GNDevInfoProductID>();
@@ -398,9 +398,9 @@ namespace Model
             // set the info into the hearing instrument model object
             hearingInstrument.Info = info;
 
-            // The product support check applies only from v1.1 on. An unsupported aid makes the
+            // The product support check applies only from Palpatine4 on. An unsupported aid makes the
             // connect fail with DiscoveryAbortedProductInformationException.
-            if (hiPlatform.InterfaceType >= HIPlatformInterfaceVersion.v1_1)
+            if (hiPlatform.InterfaceType >= HIInterfaceType.Palpatine4)
             {
             CheckHearingInstrumentInformation(info);
             }
@@ -441,8 +441,8 @@ namespace Model
 
         internal async Task ReadStandardFeatures()
         {
-            // Standard features exist only from interface v2.0 on.
-            if (hiPlatform.InterfaceType < HIPlatformInterfaceVersion.v2_0)
+            // Standard features exist only from interface Palpatine5 on.
+            if (hiPlatform.InterfaceType < HIInterfaceType.Palpatine5)
             {
                 return;
             }
@@ -551,13 +551,13 @@ namespace Model
             {
                 switch ((HIProximityPairingAccessoryType)accessoryType)
                 {
-                    case HIProximityPairingAccessoryType.PairingInProcess:
+                    case HIProximityPairingAccessoryType.BTBType1:
                         // A pairing still in process counts as paired only for BTB.
                         return type == HIProximityPairingOffset.BTB;
-                    case HIProximityPairingAccessoryType.HIAndAccessoryPaired:
+                    case HIProximityPairingAccessoryType.BTBType2:
                         return (HIProximityPairingOffset.BTB == type) ? true : false;
-                    case HIProximityPairingAccessoryType.SinglePairingWithRC:
-                    case HIProximityPairingAccessoryType.BinauralPairingWithRC:
+                    case HIProximityPairingAccessoryType.RCType1:
+                    case HIProximityPairingAccessoryType.RCType2:
                         return type == HIProximityPairingOffset.RemoteControl;
                 }
             }
@@ -621,7 +621,7 @@ namespace Model
                 hearingInstrument.LastFittedId = fittingId.GetLastFittedID();
 
                 hearingInstrument.GainInfoEnabled = criticalAlgoStatus.GetIPhoneGainHandlerEnabled(0);
-                if (hiPlatform.InterfaceType < HIPlatformInterfaceVersion.v4_0)
+                if (hiPlatform.InterfaceType < HIInterfaceType.Dooku1)
                 {
                     hearingInstrument.SatisfyActivated = criticalAlgoStatus.GetSatisfyEnabled(0);
                     // If we are Connected and created an STU there is no datalog_a property available so assume SatisfyProgress is already 100%
@@ -654,7 +654,7 @@ namespace Model
             hearingInstrument.ApplyFittedPrograms(fittedProgramsFlag);
 
             StandardFeaturesBLE[] features = null;
-            if (hiPlatform.InterfaceType > HIPlatformInterfaceVersion.v1_1)
+            if (hiPlatform.InterfaceType > HIInterfaceType.Palpatine4)
             {
                 // Features are only used on a full read; a partial read must not reach the
                 // features indexing, which happens only when all is set.
@@ -691,22 +691,22 @@ namespace Model
 
                         program.InputMode = (ProgramInputMode)inputMode.GetInputMode((byte)i);
 
-                        // Maps a program index to an environment slot: Manual uses 4, Comfort1 to
-                        // Comfort3 use 5, Music1 and later use 6, and other programs use their own
+                        // Maps a program index to an environment slot: AutoPhone uses 4, StreamerA
+                        // to StreamerC use 5, IPhone and later use 6, and other programs use their own
                         // index.
                         int e = i;
-                        if (i == (int)ProgramIndex.Manual)
+                        if (i == (int)ProgramIndex.AutoPhone)
                             e = 4;
-                        else if (i >= (int)ProgramIndex.Comfort1 && e <= (int)ProgramIndex.Comfort3)
+                        else if (i >= (int)ProgramIndex.StreamerA && e <= (int)ProgramIndex.StreamerC)
                             e = 5;
-                        else if (i >= (int)ProgramIndex.Music1)
+                        else if (i >= (int)ProgramIndex.IPhone)
                             e = 6;
 
                         program.NativeEnvironmentId = environment.GetProgramEnvironmentID((byte)e);
 
                         program.TSGEnabled = criticalAlgoStatus.GetTSGEnabled((byte)i);
 
-                        if(hiPlatform.InterfaceType > HIPlatformInterfaceVersion.v1_1 && i < features.Length)
+                        if(hiPlatform.InterfaceType > HIInterfaceType.Palpatine4 && i < features.Length)
                         {
                             program.DefaultStandardFeatures = new StandardFeatures(features[i]);
                             program.StandardFeatures = program.DefaultStandardFeatures;
@@ -1136,20 +1136,20 @@ namespace Model
         {
             try
             {
-                if (state == HIPlatformConnectionState.Connected)
+                if (state == HIPlatformConnectionState.TrustedConnected)
                 {
                     // Not awaited; because of that, failures from Connected are not caught by this
                     // try block.
                     this.Connected(false);
                 }
-                else if (state == HIPlatformConnectionState.Disconnecting || state == HIPlatformConnectionState.Disconnected)
+                else if (state == HIPlatformConnectionState.Disconnected)
                 {
                     // A disconnect puts the model into Connecting and stops writes from the model
                     // to the device until the next connect attaches the handler again.
                     this.hearingInstrument.State = HearingInstrumentState.Connecting;
                     this.hearingInstrument.PropertyChanged -= Instrument_PropertyChanged;
                 }
-                else if (state == HIPlatformConnectionState.IdleSelectedForDFU)
+                else if (state == HIPlatformConnectionState.WaitingForDFUBond)
                 {
                     // Selection for a firmware update parks the model as Paired and stops writes
                     // to the device.

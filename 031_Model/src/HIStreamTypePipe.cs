@@ -24,16 +24,16 @@ namespace Model
 
         public override void ValueChanged(GNStreamType property, HearingInstrument instrument)
         {
-            // Stream types other than PhoneCall and TVStream fall through to NoMixIn, so a new
+            // Stream types other than iPhoneMixIn and BTBMixIn fall through to NoMixIn, so a new
             // stream type clears any previous mix-in.
             var mixInState = HIMixInState.NoMixIn;
             var streamType = property.StreamType;
 
-            if (streamType == StreamType.PhoneCall)
+            if (streamType == StreamType.iPhoneMixIn)
             {
                 mixInState = HIMixInState.iPhoneMixIn;
             }
-            else if (streamType == StreamType.TVStream)
+            else if (streamType == StreamType.BTBMixIn)
             {
                 mixInState = HIMixInState.BTBMixIn;
             }

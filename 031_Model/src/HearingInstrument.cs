@@ -475,7 +475,7 @@ namespace Model
                     ProductInformationPlatform platform = Info.ProductInfo.Platform;
                     // From D1 onwards a non-DAI manual program is available exactly when it is
                     // fitted.
-                    if (platform >= ProductInformationPlatform.D1)
+                    if (platform >= ProductInformationPlatform.Dooku1)
                     {
                         //No AMIC or DAM
                         program.IsAvailable = program.IsFitted;

@@ -74,7 +74,7 @@ namespace Model
         public bool IsBrandSupported()
         {
             var brand = HearingInstrumentCheckerJSON.HearingInstrumentCheckerData.ProductInformationBrand;
-            return brand == ProductInformationBrand.Unknown || HearingInstrumentInfo.ProductInfo.Brand == brand;
+            return brand == ProductInformationBrand.None || HearingInstrumentInfo.ProductInfo.Brand == brand;
         }             
 
         /// <summary>

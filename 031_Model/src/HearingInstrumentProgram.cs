@@ -2,7 +2,6 @@ namespace Model
 {
     using BLE.HI;
     using Persistence;
-    using CyveZo.Applications.Infrastructure;
     using System;
 
     /// <summary>

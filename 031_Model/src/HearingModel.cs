@@ -166,7 +166,7 @@ namespace Model
 
         internal void LogMessage(string title, string message)
         {
-            logManager.PresentMessage(MessageLevel.Information, LogSource.HI, title, message);
+            logManager.PresentMessage(MessageLevel.Info, LogSource.HearingModel, title, message, null, null);
         }
 
 		/// <summary>

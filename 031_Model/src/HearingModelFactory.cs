@@ -42,7 +42,7 @@ namespace Model
         public ManagerInitializationMode InitializationMode
         {
             // The model is created lazily, the first time it is requested.
-            get { return ManagerInitializationMode.OnFirstCall; }
+            get { return ManagerInitializationMode.Lazy; }
         }
     }
 }

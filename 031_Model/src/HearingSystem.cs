@@ -606,13 +606,13 @@ namespace Model
         /// <param name="limitToOneSide">Limit to one side or all</param>
         public void PlayMelody(HearingInstrumentMelody melody, bool limitToOneSide)
         {
-            if (melody == HearingInstrumentMelody.Unknown)
+            if (melody == HearingInstrumentMelody.Idle)
             {
                 return;
             }
 
             // With limitToOneSide, only the first connected side plays, and the left side comes
-            // first. The Unknown melody is ignored.
+            // first. The Idle melody is ignored.
             foreach (IHearingInstrument hi in this.GetConnectedHearingInstruments())
             {
                 hi.Melody = melody;

@@ -1,14 +1,11 @@
 namespace Model
 {
     using BLE.HI;
-    using Model.Utility;
-    using CyveZo.Applications.Infrastructure;
     using System;
     using System.Collections.Generic;
     using System.ComponentModel;
     using System.Threading;
     using System.Threading.Tasks;
-    using static BLE.HI.IHearingInstrumentProperties;
 
     /// <summary>
     /// State of one hearing instrument. Property changes are reported through

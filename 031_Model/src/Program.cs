@@ -69,7 +69,7 @@ namespace Model
                 // Manual programs are detected through the preset index rather than through
                 // IsManualProgram, so the two must agree on which indexes count as manual.
                 PresetIndex presetIndex = HearingGlobals.PresetIndexFromProgramIndex(Index);
-                if (presetIndex >= PresetIndex.ManualPrograms1 && presetIndex <= PresetIndex.ManualPrograms4)
+                if (presetIndex >= PresetIndex.P1 && presetIndex <= PresetIndex.P4)
                 {
                     // Manual Program
                     if(nativeEnvironmentId == DefaultEnvironmentId)
@@ -257,7 +257,7 @@ namespace Model
             {
                 // When HI is muted/suspended the manual programs converted to telecoil must be
                 // displayed as if they didn't have device
-                if ((OwnerHI != null) && (OwnerHI.MixInState != HearingInstrumentMixInState.None))
+                if ((OwnerHI != null) && (OwnerHI.MixInState != HIMixInState.NoMixIn))
                 {
                     return false;
                 }
@@ -268,7 +268,7 @@ namespace Model
                 if (Category == ProgramCategory.DeviceAudioInput && ! TSGEnabled && OwnerHI != null && OwnerHI?.Info != null && OwnerHI.Info.IsD1)
                 {
                     var od1hi = Side == HearingInstrumentSide.Right ? OwnerHI.OwnerHS.HILeft : OwnerHI.OwnerHS.HIRight;
-                    if (od1hi.State != HearingInstrumentState.Disconnected &&
+                    if (od1hi.State == HearingInstrumentState.Connected &&
                         ((IAdvancedFeatures)od1hi.GetProgramForIndex(Index)).TSGEnabled)
                     {
                         return false;
@@ -298,7 +298,7 @@ namespace Model
                 if (OwnerHI != null)
                 {
                     // OwnerHI.Info is not null-checked here, unlike the D1 check below.
-                    if (OwnerHI.MixInState != HearingInstrumentMixInState.None ||
+                    if (OwnerHI.MixInState != HIMixInState.NoMixIn ||
                         (OwnerHI.Info.IsD1 && TSGEnabled))
                     {
                         return ProgramDeviceType.NoDevice;
@@ -309,7 +309,7 @@ namespace Model
                 if (OwnerHI != null && OwnerHI?.Info != null && OwnerHI.Info.IsD1 && ! TSGEnabled)
                 {
                     var od1hi = Side == HearingInstrumentSide.Right ? OwnerHI.OwnerHS.HILeft : OwnerHI.OwnerHS.HIRight;
-                    if (od1hi.State != HearingInstrumentState.Disconnected &&
+                    if (od1hi.State == HearingInstrumentState.Connected &&
                         ((IAdvancedFeatures)od1hi.GetProgramForIndex(Index)).TSGEnabled)
                     {
                         return ProgramDeviceType.NoDevice;

@@ -37,7 +37,11 @@ namespace BLE.HI
 		Remote,
 		DFU,
 		Palpatine6,
-		Dooku1
+		Dooku1,
+		/// <summary>
+		/// An instrument reached through the phone OS's own hearing-aid link (iOS); never made on Android.
+		/// </summary>
+		iOSExternal
 	}
 
 	public enum HIPlatformBatteryLevel
