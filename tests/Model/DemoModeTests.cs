@@ -47,6 +47,11 @@ namespace Tests.Model
 
             left.SelectedProgramIndex = ProgramIndex.P3;
             Assert.Equal("Outdoor", left.GetSelectedProgram().Name);
+
+            Assert.False(left.BatteryChargingSupported);
+            ((HearingInstrument)left).SetRechargeableStatus(true);
+            Assert.True(left.BatteryChargingSupported);
+            Assert.True(left.Info.IsD1);
         }
     }
 }

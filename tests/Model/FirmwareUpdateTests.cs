@@ -1,0 +1,56 @@
+using System;
+using System.Threading.Tasks;
+using Android.Host;
+using BLE;
+using BLE.HI;
+using Common;
+using CyveZo.XPlatform.CommonDataFormatAPI.Models;
+using Model;
+using Xunit;
+
+namespace Tests.Model
+{
+    [Collection("Android host")]
+    public class FirmwareUpdateTests
+    {
+        static async Task<(FirmwareUpdateManager manager, IHearingInstrument left)> Connected(HearingAidSettings settings)
+        {
+            var (connections, model, aid) = await ConnectionTests.Start(settings);
+            await ConnectionTests.Discover(connections, aid);
+            var manager = new FirmwareUpdateManager(model, await Singleton.Get<IBLEManager>(), await Singleton.Get<IHIPlatformDeviceManager>(), connections);
+            return (manager, model.LiveHearingSystem.HILeft);
+        }
+
+        [Fact]
+        public async Task AnUpdateLeftUnfinishedAwaitsRecoveryUntilCancelled()
+        {
+            var (_, left) = await Connected(new HearingAidSettings());
+            FirmwareUpdateRecoveryInfo.Set(new FirmwareUpdateRecoveryInfo(HearingInstrumentSide.Left, left.Info.HIID, new TrustedBondInformation(0), false, true));
+            var (manager, _) = await Connected(new HearingAidSettings());
+            FirmwareUpdateRecoveryInfo? required = null;
+            manager.FirmwareUpdateRecoveryRequired += info => required = info;
+
+            Assert.Equal(FirmwareUpdateManagerState.AwaitingRecovery, manager.FirmwareUpdateManagerState);
+            Assert.True(required.Value.CriticalChangesMade);
+            Assert.Equal(FirmwareUpdateManagerHIMode.HIFoundInNormalMode, await manager.GetFirmwareUpdateRecoveryHIModeAsync());
+
+            manager.CancelFirmwareUpdateRecovery();
+            Assert.Equal(FirmwareUpdateManagerState.Idle, manager.FirmwareUpdateManagerState);
+            Assert.Null(FirmwareUpdateRecoveryInfo.Get());
+        }
+
+        [Fact]
+        public async Task AnUpdateNeedsAnInstrumentOfTheSystemWithRemoteUpdateOn()
+        {
+            var (manager, left) = await Connected(new HearingAidSettings());
+            var firmware = new FirmwareUpdateData { FirmwareCertificate = "AQID" };
+
+            await Assert.ThrowsAsync<ArgumentException>(() => manager.ApplyFirmwareUpdateAsync(new byte[20] { 1, 2, 3, 4, 5, 6, 7, 8, 9, 10, 11, 12, 13, 14, 15, 16, 17, 18, 19, 20 }, firmware));
+            Assert.Equal(FirmwareUpdateManagerFirmwareUpdateIdleStatus.FailedWrongArgument, manager.FirmwareUpdateIdleStatus);
+
+            await Assert.ThrowsAsync<InvalidOperationException>(() => manager.ApplyFirmwareUpdateAsync(left.Info.HIID, firmware));
+            Assert.Equal(FirmwareUpdateManagerFirmwareUpdateIdleStatus.FailedInvalidOperation, manager.FirmwareUpdateIdleStatus);
+            Assert.Equal(FirmwareUpdateManagerState.Idle, manager.FirmwareUpdateManagerState);
+        }
+    }
+}
