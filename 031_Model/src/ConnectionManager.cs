@@ -1690,7 +1690,7 @@ namespace Model
                         catch (Exception)
                         {
                         }
-                        // A platform that is neither Connected nor DiscoveryProcessComplete right
+                        // A platform that is neither NotTrustedConnected nor TrustedConnected right
                         // after connecting fails the whole attempt.
                         if (hiPlatform == null ||
                             !(hiPlatform.State == HIPlatformConnectionState.NotTrustedConnected || hiPlatform.State == HIPlatformConnectionState.TrustedConnected))

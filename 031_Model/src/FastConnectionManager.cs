@@ -1231,7 +1231,7 @@ namespace Model
 
 		/// <summary>
 		/// Routes one platform state change through the bond and attach steps, then maps the
-		/// platform state onto TrustedBondPhase. An Authenticating platform first tries a stored
+		/// platform state onto TrustedBondPhase. A NotTrustedConnected platform first tries a stored
 		/// bond; only when that fails is the instrument validated and a new bond created. A
 		/// Disconnected platform that is not creating a bond throws, which ends the caller's
 		/// connect loop.

@@ -168,7 +168,7 @@ namespace Model
 			// Allow update of Program stuff "once for all" : i.e. cannot be changed by GUI in demo mode !!!
 			if (isFirstTime)
 			{
-				// The descriptor list must hold at least NumberOfProgramIndices entries, or the
+				// The descriptor list must hold at least NbOfHearingInstrumentPrograms entries, or the
 				// index in this loop throws.
 				BitVector fittedPrograms = new BitVector(HearingGlobals.NbOfHearingInstrumentPrograms, (string[])null);
 
