@@ -9,7 +9,6 @@ using BluetoothLE.Core.BusinessLayer.PairingManager;
 using BluetoothLE.Core.DeviceMock.Data;
 using BluetoothLE.Core.DeviceMock.Device;
 using BluetoothLE.Droid.ApplicationLayer.Bootstrapper;
-using Foundation.Core.BusinessLayer.AnswerParser;
 using Foundation.Core.BusinessLayer.CommandProcessor;
 using Foundation.Core.BusinessLayer.Bootstrapper;
 using Foundation.Core.BusinessLayer.Configuration;
@@ -89,8 +88,6 @@ namespace Tests.BluetoothLECore
             foundation.RegisterFoundationClasses(builder);
             new BluetoothLeBootstrapper().RegisterBluetoothLeClasses(builder);
             new Acoustics().RegisterAcousticClasses(builder);
-            builder.RegisterType<AnswerParserUtils>().SingleInstance();
-            builder.RegisterType<ConfigFileParserFactory>().SingleInstance();
             builder.RegisterType<Tracker>().As<IAppCenterTracker>().SingleInstance();
             builder.RegisterType<Aad>().As<BluetoothLE.Core.BusinessLayer.Manager.IAadManager>().SingleInstance();
             builder.RegisterType<Speaker>().As<IAcousticAdapter>().SingleInstance();
@@ -101,7 +98,7 @@ namespace Tests.BluetoothLECore
             var status = await manager.Pair(0);
 
             Assert.All(his, hi => Assert.Equal(Android.Bluetooth.Bond.Bonded, hi.BondState));
-            Assert.NotEqual(EnumBlePairingStatus.HIPairingFail, status);
+            Assert.Equal(EnumBlePairingStatus.PairingSuccess, status);
             SimulatedBluetooth.Reset();
         }
     }

@@ -111,20 +111,20 @@ namespace Tests.FoundationCore
             }
         }
 
-        private static byte[] Registers(int brand, bool binaural, byte crcLow)
+        /// <summary>
+        /// A configuration file of three-byte registers, highest byte first: NELE set, ARC
+        /// enabled, the volume control decoupled, programs 0 and 1 active with labels 1 and 2.
+        /// </summary>
+        private static byte[] Registers(int brand, bool binaural, int crc)
         {
-            var registers = new byte[ConfigFileParser.RegisterLength];
-            registers[0] = crcLow;
-            registers[1] = 0x01;
-            registers[ConfigFileParser.BrandCode] = (byte)brand;
-            registers[ConfigFileParser.BinauralFitted] = (byte)(binaural ? 1 : 0);
-            registers[ConfigFileParser.VolumeControlDecoupled] = 1;
-            for (var program = 0; program < 2; program++)
-            {
-                var start = ConfigFileParser.FirstProgram + program * ConfigFileParser.ProgramLength;
-                registers[start + ConfigFileParser.ProgramIsActive] = 1;
-                registers[start + ConfigFileParser.ProgramNameLabel] = (byte)(program + 1);
-            }
+            var registers = new byte[ConfigFileParser.ConfigFileLength];
+            void Set(int register, int value) => new[] { (byte)(value >> 16), (byte)(value >> 8), (byte)value }.CopyTo(registers, register * 3);
+            Set(ConfigFileParser.ChecksumRegister, crc);
+            Set(ConfigFileParser.BrandRegister, brand | 1 << 7);
+            Set(ConfigFileParser.FeatureRegister, (binaural ? 1 << 1 : 0) | 1 << 8);
+            Set(ConfigFileParser.ControlRegister, 1 << 16);
+            Set(ConfigFileParser.FirstProgramRegister, 1 | 1 << 14);
+            Set(ConfigFileParser.FirstProgramRegister + 1, 1 | 2 << 14);
             return registers;
         }
 
@@ -132,27 +132,25 @@ namespace Tests.FoundationCore
         public void ConfigRegistersAreParsedAndMergedPerFirmware()
         {
             var factory = new ConfigFileParserFactory(new AnswerParserUtils(), new FirmwareVersionCheck());
-            var parser = factory.GetConfigFileParser(PairingType.BluetoothLE, "6.2");
+            var parser = factory.GetConfigFileParser(PairingType.BluetoothLE, "0.9");
 
-            var left = parser.ParseConfigRegisters(Registers(2, true, 0x7B));
-            Assert.Equal(0x017B, left.CrcLeft);
+            var left = parser.ParseConfigRegisters(Registers(2, true, 0x01007B));
+            Assert.Equal(0x01007B, left.CrcLeft);
             Assert.Equal(2, left.BrandCode);
-            Assert.True(left.BinuaralFitted && left.VcDecoupled && !left.TinnitusDecoupled);
-            Assert.Equal(new[] { 0, 1 }, left.ProgramList.Select(p => p.ProgramID));
-            Assert.Equal(1, left.ProgramList[0].ProgramNameLabel);
+            Assert.True(left.NeleAvailable && left.BinuaralFitted && left.ArcEnabled && left.VcDecoupled && !left.TinnitusDecoupled);
+            Assert.Equal(new[] { (0, 1), (1, 2) }, left.ProgramList.Select(p => (p.ProgramID, p.ProgramNameLabel)));
+            Assert.False(factory.GetConfigFileParser(PairingType.Normal, "5.0").ParseConfigRegisters(Registers(2, true, 0)).NeleAvailable);
 
             var files = new Dictionary<EnumEarSide, ConfigFile> { [EnumEarSide.Left] = left, [EnumEarSide.Right] = parser.ParseConfigRegisters(Registers(2, false, 0x10)) };
             Assert.Equal(EnumConfigFileMergeStatus.MergeSucessful, parser.MergeConfigFiles(files, out var merged));
-            Assert.Equal((0x017B, 0x0110), (merged.CrcLeft, merged.CrcRight));
+            Assert.Equal((0x01007B, 0x10), (merged.CrcLeft, merged.CrcRight));
             Assert.False(merged.BinuaralFitted);
             Assert.True(merged.WlsMasterDeviceLeft);
 
             files[EnumEarSide.Right] = parser.ParseConfigRegisters(Registers(3, true, 0x10));
             Assert.Equal(EnumConfigFileMergeStatus.BrandMismatch, parser.MergeConfigFiles(files, out merged));
             Assert.Null(merged);
-            Assert.Throws<AnswerParserException>(() => parser.ParseConfigRegisters(new byte[10]));
-            Assert.Throws<AnswerParserException>(() => factory.GetConfigFileParser(PairingType.Normal, "7.0"));
-            Assert.Throws<AnswerParserException>(() => factory.GetConfigFileParser(PairingType.Normal, null));
+            Assert.Throws<AnswerParserException>(() => parser.ParseConfigRegisters(new byte[74]));
         }
 
         [Fact]

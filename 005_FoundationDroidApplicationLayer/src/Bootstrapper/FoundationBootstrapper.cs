@@ -1,6 +1,7 @@
 using System.IO;
 using System.Threading.Tasks;
 using Autofac;
+using Foundation.Core.BusinessLayer.AnswerParser;
 using Foundation.Core.BusinessLayer.Bootstrapper;
 using Foundation.Core.BusinessLayer.CommandProcessor;
 using Foundation.Core.BusinessLayer.Commands;
@@ -47,6 +48,8 @@ namespace Foundation.Droid.ApplicationLayer.Bootstrapper
             containerBuilder.RegisterType<FoundationCommandProcessor>().As<ICommandProcessor>().SingleInstance();
             containerBuilder.RegisterType<CommandUtils>().SingleInstance();
             containerBuilder.RegisterType<FirmwareVersionCheck>().As<IFirmwareVersionCheck>().SingleInstance();
+            containerBuilder.RegisterType<AnswerParserUtils>().SingleInstance();
+            containerBuilder.RegisterType<ConfigFileParserFactory>().SingleInstance();
             containerBuilder.RegisterType<SharedPairingChannel>().As<ISharedPairingChannel>().SingleInstance();
 
             containerBuilder.RegisterType<LocalizationManager>().As<ILocalizationManager>().SingleInstance();

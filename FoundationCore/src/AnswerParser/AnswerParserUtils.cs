@@ -7,8 +7,8 @@ namespace Foundation.Core.BusinessLayer.AnswerParser
 {
     /// <summary>
     /// Conversions of the raw answers of the hearing instruments. Multi-byte numbers arrive little
-    /// endian; blocks are cut from an answer that the caller has already reversed, so a block's
-    /// bytes read as one big-endian number whose bit 0 is the lowest bit of its last byte.
+    /// endian; a block's bytes read as one big-endian number whose bit 0 is the lowest bit of its
+    /// last byte (the active program info is reversed by its parser before its blocks are cut).
     /// </summary>
     public class AnswerParserUtils
     {

@@ -14,11 +14,13 @@ namespace Foundation.Core.BusinessLayer.AnswerParser
     }
 
     /// <summary>
-    /// Picks the configuration parser for the firmware the instrument reports. Firmware 5 and 6
-    /// hold the same register layout; any other firmware has a layout not known here.
+    /// Picks the configuration parser for the firmware the instrument reports. As with the active
+    /// program info, only firmware 5 takes the firmware 5 layout; any other revision, an unknown
+    /// or empty one too (the simulated D10 reports "0.9"), takes the firmware 6 layout.
     /// </summary>
     public class ConfigFileParserFactory
     {
+        private const string HiFirmwareVersion5 = "5";
         private readonly AnswerParserUtils _answerParserUtils;
         private readonly IFirmwareVersionCheck _firmwareVersionCheck;
 
@@ -30,83 +32,79 @@ namespace Foundation.Core.BusinessLayer.AnswerParser
 
         public IConfigFileParser GetConfigFileParser(PairingType pairingType, string firmwareRevision)
         {
-            var version = _firmwareVersionCheck.GetFirmwareVersion(FirmwareVersionType.Major, firmwareRevision);
-            if (version != "5" && version != "6")
-            {
-                throw new AnswerParserException($"No configuration layout for firmware revision '{firmwareRevision}'");
-            }
-
-            return new ConfigFileParser(_answerParserUtils);
+            var version = _firmwareVersionCheck.GetFirmwareVersion(FirmwareVersionType.Hi, firmwareRevision);
+            return new ConfigFileParser(_answerParserUtils, version != HiFirmwareVersion5);
         }
     }
 
     /// <summary>
-    /// The configuration registers of one instrument, one byte each, in the order the simulated
-    /// device's configuration data lists its fields: checksum parts 1-3 (the checksum little
-    /// endian, as the instrument reports its CRC), template version, register count, brand code,
-    /// neutral brand flag and so on up to the EQ mode, then programs 1-6 with their fifteen fields
-    /// each. The offsets read here are below; a flag is set when its byte is not 0.
+    /// The configuration file of one instrument: 75 bytes, 25 registers of three bytes. A register
+    /// is one big-endian number (as the simulated devices write it, highest bit first); its fields
+    /// are counted from its lowest bit: register 0 the checksum (the value the CRC characteristic
+    /// reports), 1 template version and register count, 2 brand and firmware version, 3 the
+    /// fitting's features, 4 step sizes, 5 indicators and decoupled controls, 6-11 programs 1-6,
+    /// then registers this app does not read. The NELE flag (bit 7 of register 2) is new in
+    /// firmware 6.
     /// </summary>
     public class ConfigFileParser : IConfigFileParser
     {
-        public const int BrandCode = 6, NeutralBrandFlag = 7, NeleAvailable = 8, BinauralFitted = 12, OwnVoiceDetectionTraining = 14,
-            ArcEnabled = 18, IntelliLookAvailable = 20, SideLookAvailable = 22,
-            ArcPairingOverRfDisabled = 24, VolumeControlDecoupled = 49, TinnitusVolumeControlDecoupled = 50,
-            AutomaticActivityDetection = 51, FitBitEnabled = 53, FirstProgram = 56, ProgramLength = 15,
-            ProgramCount = 6, RegisterLength = FirstProgram + ProgramCount * ProgramLength;
-
-        /// <summary>
-        /// Offsets inside a program block.
-        /// </summary>
-        public const int ProgramIsActive = 0, ProgramCrosEnabled = 4, ProgramScAvailable = 7, ProgramSoundControlShape = 8,
-            ProgramTinnitusMaskerVcAvailable = 9, ProgramNameLabel = 10;
+        public const int RegisterLength = 3, RegisterCount = 25, ConfigFileLength = RegisterCount * RegisterLength,
+            ChecksumRegister = 0, BrandRegister = 2, FeatureRegister = 3, ControlRegister = 5, FirstProgramRegister = 6, ProgramCount = 6;
 
         private readonly AnswerParserUtils _answerParserUtils;
+        private readonly bool _hasNele;
 
-        public ConfigFileParser(AnswerParserUtils answerParserUtils)
+        public ConfigFileParser(AnswerParserUtils answerParserUtils, bool hasNele)
         {
             _answerParserUtils = answerParserUtils;
+            _hasNele = hasNele;
         }
 
         /// <summary>
-        /// The programs that are active are kept, numbered by their block (the first, the
+        /// The programs that are active are kept, numbered by their register (the first, the
         /// generic program, is 0);
         /// CROS is set for the instrument's own side on both sides until files are merged.
         /// </summary>
         public ConfigFile ParseConfigRegisters(byte[] configRegisters)
         {
-            if (configRegisters == null || configRegisters.Length < RegisterLength)
+            if (configRegisters == null || configRegisters.Length < ConfigFileLength)
             {
                 throw new AnswerParserException(
-                    $"ParseConfigRegisters() needs {RegisterLength} bytes, got {configRegisters?.Length ?? 0}");
+                    $"ParseConfigRegisters() needs {ConfigFileLength} bytes, got {configRegisters?.Length ?? 0}");
             }
 
-            bool Flag(int offset) => configRegisters[offset] != 0;
-            var crc = _answerParserUtils.ByteArrayToInt(configRegisters.Take(3).ToArray());
+            byte[] Register(int index) => _answerParserUtils.GetByteBlock(new BaseBlock(index * RegisterLength, RegisterLength), configRegisters).ByteArray;
+            int Int(byte[] register, int bitIndex, int bitLength) => _answerParserUtils.GetBlockInt(new BlockInt(bitIndex, bitLength), register).Value;
+            bool Flag(byte[] register, int bitIndex, int bitLength = 1) => _answerParserUtils.GetBlockBool(new BlockBool(bitIndex, bitLength), register).Value;
+
+            var crc = Int(Register(ChecksumRegister), 0, 24);
+            var brand = Register(BrandRegister);
+            var features = Register(FeatureRegister);
+            var controls = Register(ControlRegister);
             var configFile = new ConfigFile
             {
                 CrcLeft = crc,
                 CrcRight = crc,
-                BrandCode = configRegisters[BrandCode],
-                NeutralBrandFlag = Flag(NeutralBrandFlag),
-                NeleAvailable = Flag(NeleAvailable),
-                BinuaralFitted = Flag(BinauralFitted),
-                OwnVoiceDetectionTraining = Flag(OwnVoiceDetectionTraining),
-                ArcEnabled = Flag(ArcEnabled),
-                IntelliLookAvailable = Flag(IntelliLookAvailable),
-                SideLookAvailable = Flag(SideLookAvailable),
-                ArcPairingOverRfDisabled = Flag(ArcPairingOverRfDisabled),
-                VcDecoupled = Flag(VolumeControlDecoupled),
-                TinnitusDecoupled = Flag(TinnitusVolumeControlDecoupled),
-                Aad = Flag(AutomaticActivityDetection),
-                Fb4H = Flag(FitBitEnabled),
+                BrandCode = Int(brand, 0, 6),
+                NeutralBrandFlag = Flag(brand, 6),
+                NeleAvailable = _hasNele && Flag(brand, 7),
+                BinuaralFitted = Flag(features, 1),
+                OwnVoiceDetectionTraining = Flag(features, 3, 2),
+                ArcEnabled = Flag(features, 8),
+                IntelliLookAvailable = Flag(features, 10),
+                SideLookAvailable = Flag(features, 12),
+                ArcPairingOverRfDisabled = Flag(features, 14),
+                VcDecoupled = Flag(controls, 16),
+                TinnitusDecoupled = Flag(controls, 17),
+                Aad = Flag(controls, 18),
+                Fb4H = Flag(controls, 20),
                 WlsMasterDeviceLeft = true
             };
 
             for (var index = 0; index < ProgramCount; index++)
             {
-                var start = FirstProgram + index * ProgramLength;
-                if (!Flag(start + ProgramIsActive))
+                var program = Register(FirstProgramRegister + index);
+                if (!Flag(program, 0))
                 {
                     continue;
                 }
@@ -114,12 +112,12 @@ namespace Foundation.Core.BusinessLayer.AnswerParser
                 configFile.ProgramList.Add(new Program
                 {
                     ProgramID = index,
-                    CrosEnabledLeft = Flag(start + ProgramCrosEnabled),
-                    CrosEnabledRight = Flag(start + ProgramCrosEnabled),
-                    ScAvailable = Flag(start + ProgramScAvailable),
-                    SoundControlShape = configRegisters[start + ProgramSoundControlShape],
-                    TinitusMaskerVcAvailable = Flag(start + ProgramTinnitusMaskerVcAvailable),
-                    ProgramNameLabel = configRegisters[start + ProgramNameLabel]
+                    CrosEnabledLeft = Flag(program, 4),
+                    CrosEnabledRight = Flag(program, 4),
+                    ScAvailable = Flag(program, 9),
+                    SoundControlShape = Int(program, 10, 3),
+                    TinitusMaskerVcAvailable = Flag(program, 13),
+                    ProgramNameLabel = Int(program, 14, 6)
                 });
             }
 

@@ -13,7 +13,7 @@ namespace BluetoothLE.Core.DeviceMock.Data
         public byte CheckSumPart3 { get; set; }
         public byte TemplateMinorVersion { get; set; }
         public byte TemplateMajorVersion { get; set; } = 1;
-        public byte ConfigRegisterCount { get; set; } = 146;
+        public byte ConfigRegisterCount { get; set; } = 25;
         public byte BrandCode { get; set; } = 1;
         public byte NeutralBrandFlag { get; set; }
         public byte NELEAvailable { get; set; }
@@ -74,7 +74,7 @@ namespace BluetoothLE.Core.DeviceMock.Data
         public byte Program1_SCAvailable { get; set; } = 1;
         public byte Program1_SoundControlShape { get; set; }
         public byte Program1_TinnitusMaskerVCAvailable { get; set; }
-        public byte Program1_ProgramNameLabel { get; set; }
+        public byte Program1_ProgramNameLabel { get; set; } = 1;
         public byte Program1_WLPhoneInput { get; set; }
         public byte Program1_HIAudioshoe { get; set; }
         public byte Program1_HITelecoil { get; set; }
@@ -89,7 +89,7 @@ namespace BluetoothLE.Core.DeviceMock.Data
         public byte Program2_SCAvailable { get; set; } = 1;
         public byte Program2_SoundControlShape { get; set; }
         public byte Program2_TinnitusMaskerVCAvailable { get; set; }
-        public byte Program2_ProgramNameLabel { get; set; } = 1;
+        public byte Program2_ProgramNameLabel { get; set; } = 2;
         public byte Program2_WLPhoneInput { get; set; }
         public byte Program2_HIAudioshoe { get; set; }
         public byte Program2_HITelecoil { get; set; }
@@ -156,20 +156,63 @@ namespace BluetoothLE.Core.DeviceMock.Data
         public byte Program6_EQEnable { get; set; }
 
         /// <summary>
-        /// One byte per register, in the order the interface declares them (the checksum first,
-        /// then the header and the six programs).
+        /// Firmware 5 has no NELE flag; its bit stays 0.
         /// </summary>
         public byte[] ToByteArrayFW5()
         {
-            return typeof(IMockConfigurationFileData).GetProperties().Select(p => (byte)p.GetValue(this)).ToArray();
+            return ToByteArray(false);
+        }
+
+        public byte[] ToByteArrayFW6()
+        {
+            return ToByteArray(true);
         }
 
         /// <summary>
-        /// Firmware 6 keeps the register layout of firmware 5.
+        /// 25 registers of three bytes, each written highest byte first; the fields of a register
+        /// fill it from its lowest bit in the order the interface declares them. Registers 12-24
+        /// hold nothing the app reads and stay 0.
         /// </summary>
-        public byte[] ToByteArrayFW6()
+        private byte[] ToByteArray(bool withNele)
         {
-            return ToByteArrayFW5();
+            var registers = new int[25];
+            registers[0] = Pack((CheckSumPart1, 8), (CheckSumPart2, 8), (CheckSumPart3, 8));
+            registers[1] = Pack((TemplateMinorVersion, 8), (TemplateMajorVersion, 8), (ConfigRegisterCount, 6));
+            registers[2] = Pack((BrandCode, 6), (NeutralBrandFlag, 1), (withNele ? NELEAvailable : (byte)0, 1), (FirmwareMinorVersion, 8), (FirmwareMajorVersion, 8));
+            registers[3] = Pack((SmartPairingEnabled, 1), (BinauralFitted, 1), (BoostRequested, 1), (OwnVoiceDetectionTraining, 2), (StandbyDecoupled, 1),
+                (CROSStreamingDevice, 1), (ClusterFittedDevice, 1), (ARCEnabled, 1), (DesktopMicrophoneEnabled, 1), (IntelliLookAvailable, 1),
+                (IntelliZoomAvailable, 1), (SideLookAvailable, 1), (ARCPairingAcousticallyDisabled, 1), (ARCPairingOverRFDisabled, 1),
+                (ARCPairingOverMIDisabled, 1), (Platform, 8));
+            registers[4] = Pack((VCStepSize, 4), (SCStepSize, 4), (TinVCStepSize, 4), (IntelliZoomMaxPosition, 4), (IntelliZoomDefaultPosition, 4), (StaticARCChannel, 4));
+            registers[5] = Pack(Enumerable.Range(1, 16).Select(i => (Get($"Indicator{i}Available"), 1))
+                .Concat(new[] { (VolumeControlDecoupled, 1), (TinnitusVolumeControlDecoupled, 1), (AutomaticActivityDetection, 1), (FineTuningEnabled, 1), (FitBitEnabled, 1), (BatteryType, 2), (EQMode, 1) }).ToArray());
+            for (var program = 1; program <= 6; program++)
+            {
+                byte Field(string name) => Get($"Program{program}_{name}");
+                registers[5 + program] = Pack((Field("IsActive"), 1), (Field("IsSelectable"), 1), (Field("ExtAudioInput"), 1), (Field("RCUMLX"), 1),
+                    (Field("CROSEnabled"), 1), (Field("CROSVCAvailable"), 1), (0, 2), (Field("VCAvailable"), 1), (Field("SCAvailable"), 1),
+                    (Field("SoundControlShape"), 3), (Field("TinnitusMaskerVCAvailable"), 1), (Field("ProgramNameLabel"), 6), (Field("WLPhoneInput"), 1),
+                    (Field("HIAudioshoe"), 1), (Field("HITelecoil"), 1), (Field("EQEnable"), 1));
+            }
+
+            return registers.SelectMany(r => new[] { (byte)(r >> 16), (byte)(r >> 8), (byte)r }).ToArray();
+        }
+
+        private byte Get(string property)
+        {
+            return (byte)typeof(IMockConfigurationFileData).GetProperty(property).GetValue(this);
+        }
+
+        private static int Pack(params (byte Value, int Bits)[] fields)
+        {
+            int register = 0, bit = 0;
+            foreach (var (value, bits) in fields)
+            {
+                register |= (value & ((1 << bits) - 1)) << bit;
+                bit += bits;
+            }
+
+            return register;
         }
     }
 }

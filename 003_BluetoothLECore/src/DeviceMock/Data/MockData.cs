@@ -3,7 +3,8 @@ namespace BluetoothLE.Core.DeviceMock.Data
     /// <summary>
     /// The state of the simulated left and right hearing instruments; the mock data manager loads
     /// and saves it. The active program info and configuration file are served in the layout of
-    /// the mock firmware version (6.x and 7.x use the firmware 6 layout, others firmware 5).
+    /// the mock firmware version: as in the app, major version 5 uses the firmware 5 layout, any
+    /// other (the D10 mock's "0.9" too) firmware 6.
     /// </summary>
     public class MockData : IMockData
     {
@@ -34,7 +35,7 @@ namespace BluetoothLE.Core.DeviceMock.Data
 
         public IMockConfigurationFileData ConfigurationFile { get; set; } = new MockConfigurationFileData();
 
-        private bool IsFirmware6 => FirmwareVersion != null && (FirmwareVersion.StartsWith("6.") || FirmwareVersion.StartsWith("7."));
+        private bool IsFirmware6 => FirmwareVersion?.Split('.')[0].Trim() != "5";
 
         public byte[] GetActiveProgramInfo()
         {

@@ -26,7 +26,7 @@ namespace BluetoothLE.Core.DeviceMock.Device
             Id = id;
             var isLeft = side == 0;
             Name = isLeft ? mockData.DeviceNameLeft : mockData.DeviceNameRight;
-            var isFirmware6 = mockData.FirmwareVersion != null && (mockData.FirmwareVersion.StartsWith("6.") || mockData.FirmwareVersion.StartsWith("7."));
+            var isFirmware6 = mockData.FirmwareVersion?.Split('.')[0].Trim() != "5";
             var hiService = Guid.Parse(isFirmware6 ? HiInformation.TaltalinHiServiceV6 : HiInformation.TaltalinHiServiceV5);
 
             _services = new List<IService>
