@@ -2,7 +2,6 @@ using System;
 using Android.Bluetooth;
 using Android.Content;
 using Android.Runtime;
-using Android.Views;
 using Android.Widget;
 
 namespace Com.Norlebex.Mobilesdk.Menaggio {

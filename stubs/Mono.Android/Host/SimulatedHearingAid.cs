@@ -3,10 +3,12 @@
 // advertises the GN service and the GN manufacturer data (BLEAdvertisementPackage's layout) and
 // carries the services and characteristics of 002's Common GATT description -- Generic Access,
 // Device Information, Battery and the Hearing Instrument service -- with the values of its
-// settings (the DeviceMock's kind of data). A test that needs more answers listens to Written and
-// answers through Notify.
+// settings (the DeviceMock's kind of data); an aid that logs usage also has a data-logging service.
+// Another maker's aid is the same instrument with that maker's company id. A test that needs more
+// answers listens to Written and answers through Notify.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Text;
 using Android.Bluetooth;
 
@@ -24,6 +26,13 @@ namespace Android.Host
         public byte HardwarePlatform { get; set; } = 0x61;
         public byte[] Serial { get; set; } = { 0x01, 0x23, 0x45, 0x67, 0x89 };
         public byte Brand { get; set; } = 1;
+        /// <summary>The company id its manufacturer data starts with (another maker's aids carry theirs).</summary>
+        public ushort CompanyId { get; set; } = 0x0089;
+        /// <summary>The program types of the fitted programs in toggle order (Available Programs); none by default.</summary>
+        public byte[] AvailablePrograms { get; set; }
+        /// <summary>Usage the aid has logged since its logging was last reset; none (no data logging) by default.</summary>
+        public int? UsageSeconds { get; set; }
+        public DateTime LoggingResetTime { get; set; } = new DateTime(2020, 1, 1, 0, 0, 0, DateTimeKind.Utc);
         public uint ProductId { get; set; } = 1;
         public uint NetworkId { get; set; } = 0x1234;
         public uint LastFittedId { get; set; } = 1;
@@ -43,8 +52,11 @@ namespace Android.Host
         public static readonly Guid CurrentActiveProgram = GN(0x1001);
         public static readonly Guid MicAttenuation = GN(0x1002);
         public static readonly Guid Passcode = GN(0x4007);
+        public static readonly Guid AvailablePrograms = GN(0x1007);
+        /// <summary>Data logging: seconds of operation (4 bytes) and the reset time in Unix milliseconds (8 bytes), little endian.</summary>
+        public static readonly Guid DataLogService = new Guid("6e2b0001-54c1-4d5b-9d1c-5a7f0b1e2d30");
+        public static readonly Guid DataLog = new Guid("6e2b0002-54c1-4d5b-9d1c-5a7f0b1e2d30");
 
-        const ushort GNCompanyId = 0x0089;
         const GattProperty R = GattProperty.Read, W = GattProperty.Write, N = GattProperty.Notify;
 
         static Guid Standard(ushort uuid) => new Guid($"0000{uuid:x4}-0000-1000-8000-00805f9b34fb");
@@ -56,7 +68,7 @@ namespace Android.Host
         // they start empty.
         static readonly (Guid uuid, GattProperty properties)[] HearingInstrument =
         {
-            (GN(0x1003), R | W | N), (GN(0x1004), R), (GN(0x1005), R), (GN(0x1006), R), (GN(0x1007), R | N),
+            (GN(0x1003), R | W | N), (GN(0x1004), R), (GN(0x1005), R), (GN(0x1006), R),
             (GN(0x1008), R | W), (GN(0xfe2c), R), (GN(0x1009), R | W), (GN(0x100a), R | W), (GN(0x100b), R),
             (GN(0x100c), R), (GN(0x100d), R), (GN(0x2102), R | W | N), (GN(0x2103), R), (GN(0x2104), R | W),
             (GN(0x2105), R), (new Guid("78e0ff21-5c70-406a-81a3-ff901b54aa94"), R), (GN(0x2106), R | N),
@@ -91,13 +103,17 @@ namespace Android.Host
             var hi = aid.AddService(GNService)
                 .Add(CurrentActiveProgram, R | W | N, new[] { settings.CurrentProgram })
                 .Add(MicAttenuation, R | W | N, new[] { settings.MicAttenuation })
-                .Add(GN(0x4003), R, new byte[] { (byte)(settings.IsLeft ? 0 : 1) });
+                .Add(GN(0x4003), R, new byte[] { (byte)(settings.IsLeft ? 0 : 1) })
+                .Add(AvailablePrograms, R | N, settings.AvailablePrograms);
             foreach (var (uuid, properties) in HearingInstrument)
                 hi.Add(uuid, properties);
+            if (settings.UsageSeconds != null)
+                aid.AddService(DataLogService).Add(DataLog, R, BitConverter.GetBytes(settings.UsageSeconds.Value)
+                    .Concat(BitConverter.GetBytes(new DateTimeOffset(settings.LoggingResetTime).ToUnixTimeMilliseconds())).ToArray());
             return SimulatedBluetooth.Add(aid);
         }
 
-        /// <summary>Flags, the GN service, the name and the GN manufacturer data.</summary>
+        /// <summary>Flags, the GN service, the name and the manufacturer data in GN's layout.</summary>
         static byte[] Advertisement(HearingAidSettings s)
         {
             var record = new List<byte> { 2, 0x01, 0x06, 3, 0x03, 0xFE, 0xFE };
@@ -106,7 +122,7 @@ namespace Android.Host
             record.Add(0x09);
             record.AddRange(name);
             var data = new List<byte>();
-            data.AddRange(BitConverter.GetBytes(GNCompanyId));
+            data.AddRange(BitConverter.GetBytes(s.CompanyId));
             data.Add(s.HardwarePlatform);
             data.AddRange(s.Serial);
             data.Add((byte)((s.IsLeft ? 1 : 0) | (s.Brand & 7) << 1));

@@ -19,7 +19,7 @@ namespace Java.Lang.Reflect
             {
                 var value = args[i]?.ToNetValue();
                 var type = parameters[i].ParameterType;
-                netArgs[i] = type.IsEnum && value != null ? Enum.ToObject(type, value) : value;
+                netArgs[i] = type.IsEnum && value != null ? System.Enum.ToObject(type, value) : value;
             }
             try
             {

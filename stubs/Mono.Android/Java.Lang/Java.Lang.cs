@@ -1,6 +1,6 @@
-// Stand-in for Java.Lang (Mono.Android): the base of every bound object with its (IntPtr,
-// JniHandleOwnership) constructor, the boxed primitives, Class for reflection, and the exceptions
-// the stand-in throws where Java would.
+// Stand-in for Java.Lang (Mono.Android): the base of every bound object with its handle in the JNI
+// runtime (Java.Interop's JavaVM) and one peer per handle, the boxed primitives, Enum, Class for
+// reflection, and the exceptions and errors the stand-in throws where Java would.
 using System;
 using Android.Runtime;
 
@@ -8,19 +8,55 @@ namespace Java.Lang
 {
     public class Object : IJavaObject
     {
+        IntPtr handle;
+        bool disposed;
+
         public Object()
         {
         }
 
         public Object(IntPtr handle, JniHandleOwnership transfer)
         {
-            Handle = handle;
+            SetHandle(handle, transfer);
         }
 
-        public IntPtr Handle { get; private set; }
+        public IntPtr Handle
+        {
+            get
+            {
+                // An object of a class no Java class binds (a callable wrapper, a stand-in object)
+                // is its own Java object, with a handle from the first time it is handed to Java.
+                if (handle == IntPtr.Zero && !disposed && !Java.Interop.JavaVM.IsBound(GetType()))
+                    handle = Java.Interop.JavaVM.AddPeer(this);
+                return handle;
+            }
+        }
+
+        internal bool HasHandle => handle != IntPtr.Zero;
+
+        /// <summary>Takes the handle of the Java object this peer wraps.</summary>
+        protected void SetHandle(IntPtr value, JniHandleOwnership transfer)
+        {
+            handle = value;
+            if (value != IntPtr.Zero)
+                Java.Interop.JavaVM.Adopt(value, this);
+        }
+
+        public virtual Java.Interop.JniPeerMembers JniPeerMembers => null;
+
+        protected virtual IntPtr ThresholdClass => IntPtr.Zero;
+
+        protected virtual System.Type ThresholdType => GetType();
 
         /// <summary>The runtime class, for reflection on the object's members.</summary>
         public Class Class => Class.FromType(GetType());
+
+        /// <summary>The one peer of a handle, of the type its Java class is bound to (or <typeparamref name="T"/>'s invoker).</summary>
+        public static T GetObject<T>(IntPtr handle, JniHandleOwnership transfer) where T : class, IJavaObject
+            => (T)Java.Interop.JavaVM.GetPeer(handle, typeof(T));
+
+        public static T GetObject<T>(IntPtr jnienv, IntPtr handle, JniHandleOwnership transfer) where T : class, IJavaObject
+            => GetObject<T>(handle, transfer);
 
         public void Dispose()
         {
@@ -30,8 +66,14 @@ namespace Java.Lang
 
         protected virtual void Dispose(bool disposing)
         {
-            Handle = IntPtr.Zero;
+            if (handle != IntPtr.Zero)
+                Java.Interop.JavaVM.Release(handle, this);
+            handle = IntPtr.Zero;
+            disposed = true;
         }
+
+        /// <summary>A peer of a Java-side object reads as Java's toString of it.</summary>
+        public override string ToString() => Java.Interop.JavaVM.JavaOf(this)?.ToString() ?? base.ToString();
 
         // Bound methods take Java.Lang.Object; .NET values convert the way the binding does.
         public static implicit operator Object(bool value) => new Boolean(value);
@@ -50,7 +92,7 @@ namespace Java.Lang
                 case bool b: return new Boolean(b);
                 case int i: return new Integer(i);
                 case string s: return new String(s);
-                case Enum e: return new Integer(Convert.ToInt32(e));
+                case System.Enum e: return new Integer(Convert.ToInt32(e));
                 default: throw new ClassCastException(value.GetType().FullName);
             }
         }
@@ -132,7 +174,7 @@ namespace Java.Lang
                     var p = parameters[i].ParameterType;
                     var wanted = parameterTypes[i].Type;
                     // A Java int parameter is bound as an enum where the binding knows its values.
-                    match = p == wanted || (p.IsEnum && Enum.GetUnderlyingType(p) == wanted);
+                    match = p == wanted || (p.IsEnum && System.Enum.GetUnderlyingType(p) == wanted);
                 }
                 if (match)
                     return new Reflect.Method(method);
@@ -141,6 +183,14 @@ namespace Java.Lang
         }
 
         public override string ToString() => "class " + Name;
+    }
+
+    /// <summary>The managed peer of a Java enum constant; one peer per constant, so == compares constants.</summary>
+    public abstract class Enum : Object
+    {
+        protected Enum(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer)
+        {
+        }
     }
 
     public class Throwable : System.Exception
@@ -179,5 +229,40 @@ namespace Java.Lang
     public class NoSuchFieldException : Exception
     {
         public NoSuchFieldException(string message) : base(message) { }
+    }
+
+    public class NullPointerException : RuntimeException
+    {
+        public NullPointerException(string message) : base(message) { }
+    }
+
+    public class IllegalStateException : RuntimeException
+    {
+        public IllegalStateException(string message) : base(message) { }
+    }
+
+    public class Error : Throwable
+    {
+        public Error(string message) : base(message) { }
+    }
+
+    public class NoClassDefFoundError : Error
+    {
+        public NoClassDefFoundError(string message) : base(message) { }
+    }
+
+    public class NoSuchMethodError : Error
+    {
+        public NoSuchMethodError(string message) : base(message) { }
+    }
+
+    public class NoSuchFieldError : Error
+    {
+        public NoSuchFieldError(string message) : base(message) { }
+    }
+
+    public class AbstractMethodError : Error
+    {
+        public AbstractMethodError(string message) : base(message) { }
     }
 }

@@ -1,4 +1,4 @@
-// Stand-in for Java.Util (Mono.Android): Locale and UUID as Java defines them.
+// Stand-in for Java.Util (Mono.Android): Locale, UUID and Date as Java defines them.
 using System;
 using System.Globalization;
 
@@ -67,5 +67,13 @@ namespace Java.Util
         public override string ToString() => value.ToString("D");
         public override bool Equals(object obj) => obj is UUID u && u.value == value;
         public override int GetHashCode() => value.GetHashCode();
+    }
+
+    /// <summary>An instant, as milliseconds since 1970-01-01 UTC.</summary>
+    public class Date : Java.Lang.Object
+    {
+        public Date(long time) { Time = time; }
+
+        public long Time { get; set; }
     }
 }
