@@ -1,6 +1,5 @@
 using SdkManager;
 using SdkManager.Mvvm;
-using SdkManager.Extensions;
 using System;
 using System.Threading.Tasks;
 

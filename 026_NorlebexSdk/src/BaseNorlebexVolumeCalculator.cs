@@ -1,5 +1,4 @@
 using SdkManager;
-using SdkManager.Extensions;
 
 namespace Norlebex.Sdk
 {

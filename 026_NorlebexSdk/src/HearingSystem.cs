@@ -1,7 +1,6 @@
 using Com.Norlebex.Mobilesdk.Menaggio;
 using Norlebex.Sdk;
 using SdkManager;
-using SdkManager.Helper;
 using SdkManager.Mvvm;
 using System;
 using System.Collections.Generic;

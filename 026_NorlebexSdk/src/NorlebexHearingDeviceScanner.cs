@@ -8,7 +8,6 @@ namespace Norlebex.Sdk
     using Android.Bluetooth;
     using Com.Norlebex.Mobilesdk.Menaggio;
     using SdkManager;
-    using SdkManager.Extensions;
 
     /// <summary>
     /// Turns SDK discovery results into hearing systems, merging the two ears of one binaural

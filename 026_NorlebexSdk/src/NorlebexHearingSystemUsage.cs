@@ -2,14 +2,11 @@ using Android.Content;
 using Android.Content.PM;
 using Android.OS;
 using Android.Runtime;
-using Android.Views;
 using Android.Widget;
 using System;
 using System.Threading;
 using System.Threading.Tasks;
-using AlertDialog = Android.App.AlertDialog;
 using Com.Norlebex.Mobilesdk.Menaggio;
-using Com.Norlebex.Mobilesdk.Menaggio.Impl;
 using SdkManager;
 
 

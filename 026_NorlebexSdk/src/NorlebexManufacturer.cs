@@ -7,7 +7,6 @@ namespace Norlebex.Sdk
     using System.Linq;
     using Com.Norlebex.Mobilesdk.Menaggio;
     using SdkManager;
-    using SdkManager.Extensions;
     
     public class NorlebexManufacturer : BaseNorlebexManufacturer
     {

@@ -1,6 +1,5 @@
 using Com.Norlebex.Mobilesdk.Menaggio;
 using SdkManager;
-using SdkManager.Helper;
 using System.Collections.Generic;
 
 namespace Norlebex.Sdk
