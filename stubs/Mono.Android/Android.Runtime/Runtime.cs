@@ -1,6 +1,6 @@
 // Stand-in for Android.Runtime (Mono.Android): the JNI handle ownership, the binding attributes,
-// the resource-id fix-up that generated Resource classes call, and JNIEnv, JValue and JavaList
-// over the stand-in's JNI runtime (Java.Interop's JavaVM: handles, classes, method ids).
+// the resource-id fix-up that generated Resource classes call, and JNIEnv, JValue, JavaList and
+// JavaDictionary over the stand-in's JNI runtime (Java.Interop's JavaVM: handles, classes, method ids).
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -286,6 +286,66 @@ namespace Android.Runtime
         {
             for (int i = 0; i < Count; i++)
                 yield return this[i];
+        }
+        IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
+    }
+
+    /// <summary>A java.util.Map seen from .NET: a live view of the Java-side map, its keys and values wrapped as peers.</summary>
+    public class JavaDictionary<K, V> : Java.Lang.Object, IDictionary<K, V>
+    {
+        internal JavaDictionary(IntPtr handle, JniHandleOwnership transfer) : base(handle, transfer)
+        {
+        }
+
+        IDictionary Map => (IDictionary)JavaVM.ToJava(Handle);
+
+        public static IDictionary<K, V> FromJniHandle(IntPtr handle, JniHandleOwnership transfer)
+            => handle == IntPtr.Zero ? null : (IDictionary<K, V>)JavaVM.GetPeer(handle, typeof(JavaDictionary<K, V>));
+
+        /// <summary>A map handed to Java: a JavaDictionary is its own Java map; others are copied into one.</summary>
+        public static IntPtr ToLocalJniHandle(IDictionary<K, V> dictionary)
+        {
+            if (dictionary == null)
+                return IntPtr.Zero;
+            if (dictionary is JavaDictionary<K, V> map)
+                return map.Handle;
+            var copy = new Dictionary<object, object>();
+            foreach (var pair in dictionary)
+                copy[Unwrap(pair.Key)] = Unwrap(pair.Value);
+            return JavaVM.ToHandle(copy);
+        }
+
+        static object Unwrap(object item) => item is IJavaObject o ? JavaVM.ToJava(o.Handle) : item;
+        static T Wrap<T>(object java) => (T)JavaVM.GetPeer(JavaVM.ToHandle(java), typeof(T));
+
+        public V this[K key] { get => Map.Contains(Unwrap(key)) ? Wrap<V>(Map[Unwrap(key)]) : throw new KeyNotFoundException(); set => Map[Unwrap(key)] = Unwrap(value); }
+        public ICollection<K> Keys => Map.Keys.Cast<object>().Select(Wrap<K>).ToList();
+        public ICollection<V> Values => Map.Values.Cast<object>().Select(Wrap<V>).ToList();
+        public int Count => Map.Count;
+        public bool IsReadOnly => false;
+        public void Add(K key, V value) => Map.Add(Unwrap(key), Unwrap(value));
+        public void Add(KeyValuePair<K, V> item) => Add(item.Key, item.Value);
+        public void Clear() => Map.Clear();
+        public bool Contains(KeyValuePair<K, V> item) => TryGetValue(item.Key, out var value) && Equals(value, item.Value);
+        public bool ContainsKey(K key) => Map.Contains(Unwrap(key));
+        public void CopyTo(KeyValuePair<K, V>[] array, int arrayIndex) => this.ToList().CopyTo(array, arrayIndex);
+        public bool Remove(K key)
+        {
+            bool found = ContainsKey(key);
+            Map.Remove(Unwrap(key));
+            return found;
+        }
+        public bool Remove(KeyValuePair<K, V> item) => Contains(item) && Remove(item.Key);
+        public bool TryGetValue(K key, out V value)
+        {
+            bool found = ContainsKey(key);
+            value = found ? Wrap<V>(Map[Unwrap(key)]) : default(V);
+            return found;
+        }
+        public IEnumerator<KeyValuePair<K, V>> GetEnumerator()
+        {
+            foreach (DictionaryEntry entry in Map)
+                yield return new KeyValuePair<K, V>(Wrap<K>(entry.Key), Wrap<V>(entry.Value));
         }
         IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
     }

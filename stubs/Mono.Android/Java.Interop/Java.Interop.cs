@@ -468,7 +468,8 @@ namespace Java.Interop
             var entry = Get(handle);
             if (entry.Peer != null && target.IsInstanceOfType(entry.Peer))
                 return entry.Peer;
-            if (target == typeof(string) || !typeof(IJavaObject).IsAssignableFrom(target) && target.IsInstanceOfType(entry.Java))
+            // A managed object that is its own Java object (a stand-in object, a string, a throwable).
+            if (target.IsInstanceOfType(entry.Java))
                 return entry.Java;
             var type = TypeManager.GetPeerType(entry.Java, target);
             try
@@ -514,6 +515,8 @@ namespace Java.Interop
                 return "java/lang/Object";
             if (typeof(IList).IsAssignableFrom(type) || type.IsGenericType && type.GetGenericTypeDefinition() == typeof(IList<>))
                 return "java/util/List";
+            if (typeof(IDictionary).IsAssignableFrom(type))
+                return "java/util/Map";
             var name = type.Name.Split('`')[0];
             if (type.IsNested)
                 return JniName(type.DeclaringType) + "$" + name;

@@ -193,10 +193,18 @@ namespace Java.Lang
         }
     }
 
-    public class Throwable : System.Exception
+    /// <summary>A Java exception; thrown from the Java side it reaches managed code as it is.</summary>
+    public class Throwable : System.Exception, IJavaObject
     {
         public Throwable() { }
         public Throwable(string message) : base(message) { }
+
+        /// <summary>The exception is its own Java object.</summary>
+        public IntPtr Handle => Java.Interop.JavaVM.ToHandle(this);
+
+        public void Dispose()
+        {
+        }
     }
 
     public class Exception : Throwable

@@ -1,4 +1,4 @@
-// Stand-in for Java.Util (Mono.Android): Locale, UUID and Date as Java defines them.
+// Stand-in for Java.Util (Mono.Android): Locale, UUID, Date and HashSet as Java defines them.
 using System;
 using System.Globalization;
 
@@ -75,5 +75,17 @@ namespace Java.Util
         public Date(long time) { Time = time; }
 
         public long Time { get; set; }
+    }
+
+    /// <summary>A java.util.HashSet: a set of Java objects.</summary>
+    public class HashSet : Java.Lang.Object, System.Collections.IEnumerable
+    {
+        readonly System.Collections.Generic.HashSet<object> items = new System.Collections.Generic.HashSet<object>();
+
+        public int Size() => items.Count;
+        public bool Add(Java.Lang.Object item) => items.Add(item);
+        public bool Contains(Java.Lang.Object item) => items.Contains(item);
+        public bool Remove(Java.Lang.Object item) => items.Remove(item);
+        public System.Collections.IEnumerator GetEnumerator() => items.GetEnumerator();
     }
 }
