@@ -43,7 +43,7 @@ namespace Tests.TaltalinSdk
             // Reset sets the radio on without its broadcast; Plugin.BLE follows the broadcasts.
             SimulatedBluetooth.SetEnabled(false);
             SimulatedBluetooth.SetEnabled(true);
-            SpinWait.SpinUntil(() => Plugin.BLE.CrossBluetoothLE.Current.IsOn, 2000);
+            SpinWait.SpinUntil(() => Plugin.BLE.CrossBluetoothLE.Current.State == Plugin.BLE.Abstractions.Contracts.BluetoothState.On, 2000);
             _data.ConfigurationFile.BrandCode = (byte)EnumBrand.Telriria;
             _data.ConfigurationFile.ARCEnabled = 1;
             _data.ConfigurationFile.IntelliLookAvailable = 1;
@@ -194,7 +194,7 @@ namespace Tests.TaltalinSdk
             Assert.True(SpinWait.SpinUntil(() => !system.IsConnected && system.ConnectionState == ConnectionState.Unknown, 5000));
 
             SimulatedBluetooth.SetEnabled(true);
-            SpinWait.SpinUntil(() => Plugin.BLE.CrossBluetoothLE.Current.IsOn, 2000);
+            SpinWait.SpinUntil(() => Plugin.BLE.CrossBluetoothLE.Current.State == Plugin.BLE.Abstractions.Contracts.BluetoothState.On, 2000);
             system.Connect();
             Assert.True(SpinWait.SpinUntil(() => system.ConnectionState == ConnectionState.Connected, 5000));
         }

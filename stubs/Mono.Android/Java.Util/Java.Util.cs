@@ -1,4 +1,4 @@
-// Stand-in for Java.Util (Mono.Android): Locale and UUID as Java defines them.
+// Stand-in for Java.Util (Mono.Android): Locale, UUID, Date and HashSet as Java defines them.
 using System;
 using System.Globalization;
 
@@ -67,5 +67,25 @@ namespace Java.Util
         public override string ToString() => value.ToString("D");
         public override bool Equals(object obj) => obj is UUID u && u.value == value;
         public override int GetHashCode() => value.GetHashCode();
+    }
+
+    /// <summary>An instant, as milliseconds since 1970-01-01 UTC.</summary>
+    public class Date : Java.Lang.Object
+    {
+        public Date(long time) { Time = time; }
+
+        public long Time { get; set; }
+    }
+
+    /// <summary>A java.util.HashSet: a set of Java objects.</summary>
+    public class HashSet : Java.Lang.Object, System.Collections.IEnumerable
+    {
+        readonly System.Collections.Generic.HashSet<object> items = new System.Collections.Generic.HashSet<object>();
+
+        public int Size() => items.Count;
+        public bool Add(Java.Lang.Object item) => items.Add(item);
+        public bool Contains(Java.Lang.Object item) => items.Contains(item);
+        public bool Remove(Java.Lang.Object item) => items.Remove(item);
+        public System.Collections.IEnumerator GetEnumerator() => items.GetEnumerator();
     }
 }

@@ -15,14 +15,13 @@ namespace Plugin.BLE.Android
 {
     public class Device : IDevice
     {
-        static readonly Guid ClientConfiguration = new Guid("00002902-0000-1000-8000-00805f9b34fb");
+        internal static readonly Guid ClientConfigurationUuid = new Guid("00002902-0000-1000-8000-00805f9b34fb");
 
         readonly Adapter adapter;
         readonly BluetoothDevice native;
         readonly SemaphoreSlim requests = new SemaphoreSlim(1, 1);
         readonly Dictionary<BluetoothGattCharacteristic, Characteristic> characteristics = new Dictionary<BluetoothGattCharacteristic, Characteristic>();
         BluetoothGatt gatt;
-        GattCallback callback;
         TaskCompletionSource<bool> connecting;
         TaskCompletionSource<GattStatus> pending;
         IList<IService> services;
@@ -66,8 +65,7 @@ namespace Plugin.BLE.Android
             connecting = new TaskCompletionSource<bool>(TaskCreationOptions.RunContinuationsAsynchronously);
             disconnectRequested = false;
             State = DeviceState.Connecting;
-            callback = new GattCallback(this);
-            gatt = native.ConnectGatt(global::Android.App.Application.Context, autoConnect, callback);
+            gatt = native.ConnectGatt(global::Android.App.Application.Context, autoConnect, new GattCallback(this));
             using (cancellationToken.Register(() => connecting.TrySetCanceled()))
             {
                 try
@@ -119,7 +117,7 @@ namespace Plugin.BLE.Android
             if (disconnectRequested || !wasConnected)
                 adapter.RaiseDisconnected(this);
             else
-                adapter.RaiseConnectionLost(this, $"Connection lost with status {(int)status}");
+                adapter.RaiseConnectionLost(this);
         }
 
         /// <summary>One GATT request at a time: starts it and waits for its callback's status.</summary>
@@ -159,14 +157,6 @@ namespace Plugin.BLE.Android
         public async Task<IService> GetServiceAsync(Guid id, CancellationToken cancellationToken = default(CancellationToken))
             => (await GetServicesAsync(cancellationToken)).FirstOrDefault(s => s.Id == id);
 
-        public async Task<bool> UpdateRssiAsync() => await Request(g => g.ReadRemoteRssi()) == GattStatus.Success;
-
-        public async Task<int> RequestMtuAsync(int requestValue)
-        {
-            var status = await Request(g => g.RequestMtu(requestValue));
-            return status == GattStatus.Success ? callback.Mtu : -1;
-        }
-
         internal void Register(BluetoothGattCharacteristic native, Characteristic characteristic)
         {
             lock (characteristics)
@@ -174,10 +164,6 @@ namespace Plugin.BLE.Android
         }
 
         internal bool SetNotification(BluetoothGattCharacteristic native, bool enable) => gatt?.SetCharacteristicNotification(native, enable) ?? false;
-
-        internal static Guid ClientConfigurationUuid => ClientConfiguration;
-
-        public void Dispose() => DisconnectAsync();
 
         public override string ToString() => Name;
 
@@ -187,27 +173,11 @@ namespace Plugin.BLE.Android
 
             public GattCallback(Device device) { this.device = device; }
 
-            public int Mtu { get; private set; }
-
             public override void OnConnectionStateChange(BluetoothGatt gatt, GattStatus status, ProfileState newState) => device.ConnectionStateChanged(status, newState);
             public override void OnServicesDiscovered(BluetoothGatt gatt, GattStatus status) => device.pending?.TrySetResult(status);
             public override void OnCharacteristicRead(BluetoothGatt gatt, BluetoothGattCharacteristic characteristic, GattStatus status) => device.pending?.TrySetResult(status);
             public override void OnCharacteristicWrite(BluetoothGatt gatt, BluetoothGattCharacteristic characteristic, GattStatus status) => device.pending?.TrySetResult(status);
-            public override void OnDescriptorRead(BluetoothGatt gatt, BluetoothGattDescriptor descriptor, GattStatus status) => device.pending?.TrySetResult(status);
             public override void OnDescriptorWrite(BluetoothGatt gatt, BluetoothGattDescriptor descriptor, GattStatus status) => device.pending?.TrySetResult(status);
-
-            public override void OnReadRemoteRssi(BluetoothGatt gatt, int rssi, GattStatus status)
-            {
-                if (status == GattStatus.Success)
-                    device.Rssi = rssi;
-                device.pending?.TrySetResult(status);
-            }
-
-            public override void OnMtuChanged(BluetoothGatt gatt, int mtu, GattStatus status)
-            {
-                Mtu = mtu;
-                device.pending?.TrySetResult(status);
-            }
 
             public override void OnCharacteristicChanged(BluetoothGatt gatt, BluetoothGattCharacteristic characteristic)
             {

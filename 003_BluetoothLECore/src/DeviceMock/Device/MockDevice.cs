@@ -26,7 +26,7 @@ namespace BluetoothLE.Core.DeviceMock.Device
             Id = id;
             var isLeft = side == 0;
             Name = isLeft ? mockData.DeviceNameLeft : mockData.DeviceNameRight;
-            var isFirmware6 = mockData.FirmwareVersion != null && (mockData.FirmwareVersion.StartsWith("6.") || mockData.FirmwareVersion.StartsWith("7."));
+            var isFirmware6 = mockData.FirmwareVersion?.Split('.')[0].Trim() != "5";
             var hiService = Guid.Parse(isFirmware6 ? HiInformation.TaltalinHiServiceV6 : HiInformation.TaltalinHiServiceV5);
 
             _services = new List<IService>
@@ -63,20 +63,6 @@ namespace BluetoothLE.Core.DeviceMock.Device
         public Task<IService> GetServiceAsync(Guid id, CancellationToken cancellationToken = default(CancellationToken))
         {
             return Task.FromResult(_services.FirstOrDefault(s => s.Id == id));
-        }
-
-        public Task<bool> UpdateRssiAsync()
-        {
-            return Task.FromResult(true);
-        }
-
-        public Task<int> RequestMtuAsync(int requestValue)
-        {
-            return Task.FromResult(requestValue);
-        }
-
-        public void Dispose()
-        {
         }
     }
 }
