@@ -71,6 +71,10 @@ namespace Android.Bluetooth
         /// <summary>Null while the radio is off, as on Android.</summary>
         public Android.Bluetooth.LE.BluetoothLeScanner BluetoothLeScanner => IsEnabled ? scanner : null;
 
+        /// <summary>The devices bonded with this phone.</summary>
+        public ICollection<BluetoothDevice> BondedDevices
+            => Android.Host.SimulatedBluetooth.Peripherals.Where(p => p.BondState == Bond.Bonded).Select(p => new BluetoothDevice(p.Address)).ToList();
+
         public bool Enable()
         {
             Android.Host.SimulatedBluetooth.SetEnabled(true);

@@ -28,8 +28,18 @@ namespace Android.Host
         public byte Brand { get; set; } = 1;
         /// <summary>The company id its manufacturer data starts with (another maker's aids carry theirs).</summary>
         public ushort CompanyId { get; set; } = 0x0089;
-        /// <summary>The program types of the fitted programs in toggle order (Available Programs); none by default.</summary>
-        public byte[] AvailablePrograms { get; set; }
+        /// <summary>Available Programs: GN's program mask (P1 to P4); another maker's SDK reads its program types in toggle order here.</summary>
+        public byte[] AvailablePrograms { get; set; } = { 0x0F, 0, 0, 0 };
+        /// <summary>Fitted Programs: the programs fitted into the aid, in the same mask.</summary>
+        public byte[] FittedPrograms { get; set; } = { 0x0F, 0, 0, 0 };
+        /// <summary>Program Environment IDs of the seven presets (P1-P4, AP, SAS, BTB).</summary>
+        public uint[] ProgramEnvironmentIds { get; set; } = { 1, 2, 3, 4, 0, 0, 0 };
+        /// <summary>The input mode of each of the eleven programs.</summary>
+        public byte[] InputModes { get; set; } = new byte[11];
+        /// <summary>The product name (GN's Product ID characteristic) as 031's ProductInformation decodes it.</summary>
+        public string ProductName { get; set; } = "RS.P5.Top.BeRIE312DWHO.0.0";
+        /// <summary>The product version of the PnP ID.</summary>
+        public ushort ProductVersion { get; set; } = 1;
         /// <summary>Usage the aid has logged since its logging was last reset; none (no data logging) by default.</summary>
         public int? UsageSeconds { get; set; }
         public DateTime LoggingResetTime { get; set; } = new DateTime(2020, 1, 1, 0, 0, 0, DateTimeKind.Utc);
@@ -69,13 +79,13 @@ namespace Android.Host
         static readonly (Guid uuid, GattProperty properties)[] HearingInstrument =
         {
             (GN(0x1003), R | W | N), (GN(0x1004), R), (GN(0x1005), R), (GN(0x1006), R),
-            (GN(0x1008), R | W), (GN(0xfe2c), R), (GN(0x1009), R | W), (GN(0x100a), R | W), (GN(0x100b), R),
-            (GN(0x100c), R), (GN(0x100d), R), (GN(0x2102), R | W | N), (GN(0x2103), R), (GN(0x2104), R | W),
+            (GN(0xfe2c), R), (GN(0x1009), R | W), (GN(0x100a), R | W), (GN(0x100b), R),
+            (GN(0x2102), R | W | N), (GN(0x2103), R), (GN(0x2104), R | W),
             (GN(0x2105), R), (new Guid("78e0ff21-5c70-406a-81a3-ff901b54aa94"), R), (GN(0x2106), R | N),
             (GN(0x2107), R | N), (GN(0x3001), R | N), (GN(0x3002), R | N), (GN(0x3003), R | W | N),
             (GN(0x3004), R), (GN(0x3005), R | W), (GN(0x3006), R), (GN(0x4001), R | N), (GN(0x4002), R),
             (GN(0x4004), R), (GN(0x4005), R), (GN(0x4006), R | N), (Passcode, W), (GN(0x4008), R),
-            (GN(0x4009), R), (GN(0x400a), R), (GN(0x400b), R), (GN(0x400c), R), (GN(0x400d), R),
+            (GN(0x4009), R), (GN(0x400a), R), (GN(0x400b), R), (GN(0x400d), R),
             (GN(0x400e), R), (GN(0x400f), R | W), (GN(0x5001), R | W), (GN(0x5002), R | W), (GN(0x5003), R | N),
             (GN(0x5004), R), (GN(0x5005), R), (GN(0x5006), R | W | N), (GN(0x5007), R),
             (new Guid("ba085424-aefc-4c90-9feb-d2443bac4c6b"), R), (new Guid("12be0f0b-a198-485b-95fc-407ce1b0a900"), R | W),
@@ -95,7 +105,7 @@ namespace Android.Host
                 .Add(Standard(0x2A25), R, Encoding.UTF8.GetBytes(settings.SerialNumber))
                 .Add(Standard(0x2A27), R, Encoding.UTF8.GetBytes(settings.HardwareRevision))
                 .Add(Standard(0x2A26), R, Encoding.UTF8.GetBytes(settings.FirmwareRevision))
-                .Add(Standard(0x2A50), R, new byte[7]);
+                .Add(Standard(0x2A50), R, PnPId(settings));
             aid.AddService(BatteryService)
                 .Add(BatteryLevel, R | N, new[] { settings.BatteryLevel });
             // The P5 service marks the characteristics-based Palpatine 5 interface.
@@ -104,7 +114,11 @@ namespace Android.Host
                 .Add(CurrentActiveProgram, R | W | N, new[] { settings.CurrentProgram })
                 .Add(MicAttenuation, R | W | N, new[] { settings.MicAttenuation })
                 .Add(GN(0x4003), R, new byte[] { (byte)(settings.IsLeft ? 0 : 1) })
-                .Add(AvailablePrograms, R | N, settings.AvailablePrograms);
+                .Add(AvailablePrograms, R | N, settings.AvailablePrograms)
+                .Add(GN(0x1008), R | W, settings.FittedPrograms)
+                .Add(GN(0x100c), R, settings.ProgramEnvironmentIds.SelectMany(id => BitConverter.GetBytes(id)).ToArray())
+                .Add(GN(0x100d), R, settings.InputModes)
+                .Add(GN(0x400c), R, Encoding.UTF8.GetBytes(settings.ProductName));
             foreach (var (uuid, properties) in HearingInstrument)
                 hi.Add(uuid, properties);
             if (settings.UsageSeconds != null)
@@ -112,6 +126,11 @@ namespace Android.Host
                     .Concat(BitConverter.GetBytes(new DateTimeOffset(settings.LoggingResetTime).ToUnixTimeMilliseconds())).ToArray());
             return SimulatedBluetooth.Add(aid);
         }
+
+        /// <summary>PnP ID: the Bluetooth SIG source, the company id, the product id and version, little endian.</summary>
+        static byte[] PnPId(HearingAidSettings s)
+            => new byte[] { 1 }.Concat(BitConverter.GetBytes(s.CompanyId)).Concat(BitConverter.GetBytes((ushort)s.ProductId))
+                .Concat(BitConverter.GetBytes(s.ProductVersion)).ToArray();
 
         /// <summary>Flags, the GN service, the name and the manufacturer data in GN's layout.</summary>
         static byte[] Advertisement(HearingAidSettings s)

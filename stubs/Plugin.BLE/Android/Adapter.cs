@@ -135,7 +135,7 @@ namespace Plugin.BLE.Android
                 return new List<IDevice>();
             var manager = (BluetoothManager)global::Android.App.Application.Context.GetSystemService(global::Android.Content.Context.BluetoothService);
             var natives = manager.GetDevicesMatchingConnectionStates(ProfileType.Gatt, new[] { (int)ProfileState.Connected })
-                .Concat(global::Android.Host.SimulatedBluetooth.Peripherals.Where(p => p.BondState == Bond.Bonded).Select(p => adapter.GetRemoteDevice(p.Address)))
+                .Concat(adapter.BondedDevices)
                 .Distinct();
             return natives
                 .Where(d => services == null || (d.GetUuids() ?? new global::Android.OS.ParcelUuid[0]).Any(u => services.Any(s => string.Equals(u.ToString(), s.ToString(), StringComparison.OrdinalIgnoreCase))))
