@@ -100,6 +100,11 @@ namespace Android.OS
             this.looper = looper;
         }
 
+        protected Handler(IntPtr javaReference, Android.Runtime.JniHandleOwnership transfer) : base(javaReference, transfer)
+        {
+            looper = Looper.MyLooper() ?? Looper.MainLooper;
+        }
+
         public Looper Looper => looper;
 
         public bool Post(Action action) => PostDelayed(action, 0);

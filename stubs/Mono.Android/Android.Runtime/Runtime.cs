@@ -53,6 +53,14 @@ namespace Android.Runtime
         public bool IsApplication { get; set; }
     }
 
+    /// <summary>The member table of a class bound by Xamarin.Android's generator.</summary>
+    public class XAPeerMembers : JniPeerMembers
+    {
+        public XAPeerMembers(string jniPeerTypeName, Type managedPeerType) : base(jniPeerTypeName, managedPeerType)
+        {
+        }
+    }
+
     /// <summary>
     /// Library Resource classes call UpdateIdValues from their static constructors; the application's
     /// Resource class (the one marked IsApplication) then copies its ids into them, once.

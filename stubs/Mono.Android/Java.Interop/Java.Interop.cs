@@ -221,14 +221,6 @@ namespace Java.Interop
         }
     }
 
-    /// <summary>The member table of a class bound by Xamarin.Android's generator.</summary>
-    public class XAPeerMembers : JniPeerMembers
-    {
-        public XAPeerMembers(string jniPeerTypeName, Type managedPeerType) : base(jniPeerTypeName, managedPeerType)
-        {
-        }
-    }
-
     /// <summary>
     /// Which managed peer type wraps a Java class: the packages bindings register (their
     /// __TypeRegistrations), then the bound classes' [Register] names.
@@ -343,20 +335,13 @@ namespace Java.Interop
             public Java.Lang.Object Peer;
         }
 
-        /// <summary>A Java class as an object, as GetObjectClass hands it out.</summary>
-        sealed class JavaClass
-        {
-            public JavaClass(string name) { Name = name; }
-            public string Name { get; }
-        }
-
         const BindingFlags AnyInstance = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance;
         const BindingFlags AnyStatic = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Static | BindingFlags.FlattenHierarchy;
 
         static readonly object gate = new object();
         static readonly Dictionary<IntPtr, Entry> entries = new Dictionary<IntPtr, Entry>();
         static readonly Dictionary<object, IntPtr> handles = new Dictionary<object, IntPtr>(ReferenceEqualityComparer.Instance);
-        static readonly Dictionary<string, JavaClass> classes = new Dictionary<string, JavaClass>();
+        static readonly Dictionary<string, Java.Lang.Class> classes = new Dictionary<string, Java.Lang.Class>();
         static readonly ConditionalWeakTable<Java.Lang.Object, Dictionary<Type, object>> wrappers = new ConditionalWeakTable<Java.Lang.Object, Dictionary<Type, object>>();
         static readonly ConcurrentDictionary<(Type, string, string, bool), MethodBase> methods = new ConcurrentDictionary<(Type, string, string, bool), MethodBase>();
         static readonly ConcurrentDictionary<(Type, string, string), Delegate> connectors = new ConcurrentDictionary<(Type, string, string), Delegate>();
@@ -445,7 +430,7 @@ namespace Java.Interop
         internal static void DeleteLocal(IntPtr handle)
         {
             lock (gate)
-                if (entries.TryGetValue(handle, out var entry) && entry.Peer == null && !(entry.Java is Java.Lang.Object) && !(entry.Java is JavaClass))
+                if (entries.TryGetValue(handle, out var entry) && entry.Peer == null && !(entry.Java is Java.Lang.Object))
                 {
                     entries.Remove(handle);
                     handles.Remove(entry.Java);
@@ -492,16 +477,17 @@ namespace Java.Interop
 
         // ---- classes ----
 
+        /// <summary>A class handle: one Java.Lang.Class per class name, its own Java object.</summary>
         internal static IntPtr ClassHandle(string name)
         {
-            JavaClass javaClass;
+            Java.Lang.Class javaClass;
             lock (gate)
                 if (!classes.TryGetValue(name, out javaClass))
-                    classes[name] = javaClass = new JavaClass(name);
+                    classes[name] = javaClass = new Java.Lang.Class(name);
             return ToHandle(javaClass);
         }
 
-        internal static string ClassName(IntPtr classHandle) => ((JavaClass)ToJava(classHandle)).Name;
+        internal static string ClassName(IntPtr classHandle) => ((Java.Lang.Class)ToJava(classHandle)).JniName;
 
         /// <summary>The JNI name of the .NET type that stands for a Java class or interface.</summary>
         internal static string JniName(Type type)
@@ -656,8 +642,11 @@ namespace Java.Interop
             }
             catch (TargetInvocationException e)
             {
-                ExceptionDispatchInfo.Throw(e.InnerException);
-                throw;
+                var bound = TypeManager.GetPeerType(e.InnerException, typeof(Java.Lang.Throwable));
+                if (bound.IsInstanceOfType(e.InnerException) || bound == typeof(Java.Lang.Throwable))
+                    ExceptionDispatchInfo.Throw(e.InnerException);
+                // A Java exception of a class a binding binds reaches managed code as its peer.
+                throw (Exception)Activator.CreateInstance(bound, AnyInstance, null, new object[] { ToHandle(e.InnerException), JniHandleOwnership.DoNotTransfer }, null);
             }
         }
 

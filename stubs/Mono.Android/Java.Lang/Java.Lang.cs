@@ -20,6 +20,13 @@ namespace Java.Lang
             SetHandle(handle, transfer);
         }
 
+        /// <summary>A view of another object's handle (a throwable cast to Object) that takes no part in the handle table.</summary>
+        Object(IntPtr handle)
+        {
+            this.handle = handle;
+            disposed = true;
+        }
+
         public IntPtr Handle
         {
             get
@@ -79,6 +86,7 @@ namespace Java.Lang
         public static implicit operator Object(bool value) => new Boolean(value);
         public static implicit operator Object(int value) => new Integer(value);
         public static implicit operator Object(string value) => value == null ? null : new String(value);
+        public static explicit operator Object(Throwable value) => value == null ? null : new Object(value.Handle);
 
         /// <summary>The .NET value a boxed Java primitive stands for; other objects are themselves.</summary>
         internal virtual object ToNetValue() => this;
@@ -103,7 +111,9 @@ namespace Java.Lang
         readonly bool value;
         public Boolean(bool value) { this.value = value; }
         public static Class Type { get; } = Class.FromType(typeof(bool));
+        internal Boolean(IntPtr handle, JniHandleOwnership transfer) : base(handle, transfer) { value = (bool)Java.Interop.JavaVM.ToJava(handle); }
         public bool BooleanValue() => value;
+        public static explicit operator bool(Boolean value) => value.value;
         internal override object ToNetValue() => value;
         public override string ToString() => value ? "true" : "false";
     }
@@ -113,15 +123,29 @@ namespace Java.Lang
         readonly int value;
         public Integer(int value) { this.value = value; }
         public static Class Type { get; } = Class.FromType(typeof(int));
+        /// <summary>The peer of a boxed int the Java side returns.</summary>
+        internal Integer(IntPtr handle, JniHandleOwnership transfer) : base(handle, transfer) { value = Convert.ToInt32(Java.Interop.JavaVM.ToJava(handle)); }
         public int IntValue() => value;
+        public double DoubleValue() => value;
+        public static Integer ValueOf(int value) => new Integer(value);
+        public static explicit operator int(Integer value) => value.value;
         internal override object ToNetValue() => value;
         public override string ToString() => value.ToString();
     }
 
-    public sealed class String : Object
+    /// <summary>Text as Java hands it around (a widget's TextFormatted).</summary>
+    public interface ICharSequence : IJavaObject
+    {
+        int Length();
+        char CharAt(int index);
+    }
+
+    public sealed class String : Object, ICharSequence
     {
         readonly string value;
         public String(string value) { this.value = value; }
+        public int Length() => value.Length;
+        public char CharAt(int index) => value[index];
         internal override object ToNetValue() => value;
         public override string ToString() => value;
     }
@@ -135,13 +159,21 @@ namespace Java.Lang
     {
         const System.Reflection.BindingFlags All = System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Static;
 
-        internal System.Type Type { get; }
+        System.Type type;
+        readonly string jniName;
 
-        Class(System.Type type) { Type = type; }
+        Class(System.Type type) { this.type = type; }
+
+        /// <summary>A class of the JNI runtime by its JNI name (its class handle's object); its type is the Java side's.</summary>
+        internal Class(string jniName) { this.jniName = jniName; }
+
+        internal System.Type Type => type ?? (type = Java.Interop.JavaVM.FindJavaType(jniName) ?? throw new NoClassDefFoundError(jniName));
+
+        internal string JniName => jniName ?? Java.Interop.JavaVM.JniName(type);
 
         public static Class FromType(System.Type type) => new Class(type);
 
-        public string Name => Type.FullName;
+        public string Name => jniName?.Replace('/', '.') ?? Type.FullName;
 
         public Reflect.Method GetMethod(string name, params Class[] parameterTypes)
             => FindMethod(name, parameterTypes, All);
@@ -185,22 +217,51 @@ namespace Java.Lang
         public override string ToString() => "class " + Name;
     }
 
+    public interface IComparable : IJavaObject
+    {
+        int CompareTo(Object o);
+    }
+
     /// <summary>The managed peer of a Java enum constant; one peer per constant, so == compares constants.</summary>
     public abstract class Enum : Object
     {
         protected Enum(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer)
         {
         }
+
+        public unsafe string Name() => (string)Java.Interop.JavaVM.CallJava(Java.Interop.JavaVM.ToJava(Handle), "name", "()Ljava/lang/String;", null);
     }
 
-    /// <summary>A Java exception; thrown from the Java side it reaches managed code as it is.</summary>
+    /// <summary>
+    /// A Java exception; thrown from the Java side it reaches managed code as it is, or as the peer
+    /// of the class a binding binds it to.
+    /// </summary>
     public class Throwable : System.Exception, IJavaObject
     {
+        IntPtr handle;
+
         public Throwable() { }
         public Throwable(string message) : base(message) { }
 
-        /// <summary>The exception is its own Java object.</summary>
-        public IntPtr Handle => Java.Interop.JavaVM.ToHandle(this);
+        /// <summary>The peer of a Java-side exception, with its message.</summary>
+        public Throwable(IntPtr handle, JniHandleOwnership transfer) : base((Java.Interop.JavaVM.ToJava(handle) as System.Exception)?.Message)
+        {
+            this.handle = handle;
+        }
+
+        /// <summary>
+        /// A peer's handle is its Java exception's (none before a bound class's constructor makes
+        /// it); any other exception is its own Java object.
+        /// </summary>
+        public IntPtr Handle => handle != IntPtr.Zero || Java.Interop.JavaVM.IsBound(GetType()) ? handle : Java.Interop.JavaVM.ToHandle(this);
+
+        protected void SetHandle(IntPtr value, JniHandleOwnership transfer) => handle = value;
+
+        public virtual Java.Interop.JniPeerMembers JniPeerMembers => null;
+
+        protected virtual IntPtr ThresholdClass => IntPtr.Zero;
+
+        protected virtual System.Type ThresholdType => GetType();
 
         public void Dispose()
         {
@@ -211,12 +272,14 @@ namespace Java.Lang
     {
         public Exception() { }
         public Exception(string message) : base(message) { }
+        public Exception(IntPtr handle, JniHandleOwnership transfer) : base(handle, transfer) { }
     }
 
     public class RuntimeException : Exception
     {
         public RuntimeException() { }
         public RuntimeException(string message) : base(message) { }
+        public RuntimeException(IntPtr handle, JniHandleOwnership transfer) : base(handle, transfer) { }
     }
 
     public class ClassCastException : RuntimeException
