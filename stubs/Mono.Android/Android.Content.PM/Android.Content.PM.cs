@@ -1,7 +1,20 @@
 // Stand-in for Android.Content.PM (Mono.Android): permission results and the package's own info,
-// both as the host sets them.
+// both as the host sets them, and the manifest values an activity declares.
 namespace Android.Content.PM
 {
+    public enum ScreenOrientation
+    {
+        Unspecified = -1,
+        Portrait = 1,
+        FullSensor = 10,
+    }
+
+    [System.Flags]
+    public enum ConfigChanges
+    {
+        Orientation = 128,
+    }
+
     public enum Permission
     {
         Denied = -1,

@@ -20,6 +20,7 @@ namespace Android.Content
         public const string BluetoothService = "bluetooth";
         public const string ConnectivityService = "connectivity";
         public const string LocationService = "location";
+        public const string LayoutInflaterService = "layout_inflater";
 
         protected Context() { }
         protected Context(IntPtr handle, Android.Runtime.JniHandleOwnership transfer) : base(handle, transfer) { }
@@ -35,6 +36,8 @@ namespace Android.Content
 
         public virtual Java.Lang.Object GetSystemService(string name)
         {
+            if (name == LayoutInflaterService)
+                return Android.Views.LayoutInflater.From(this);
             lock (services)
             {
                 if (!services.TryGetValue(name, out var service) && serviceFactories.TryGetValue(name, out var create))
@@ -58,6 +61,9 @@ namespace Android.Content
 
         // Receivers registered in the process, in registration order.
         static readonly List<(BroadcastReceiver receiver, IntentFilter filter, Context context)> receivers = new List<(BroadcastReceiver, IntentFilter, Context)>();
+
+        /// <summary>Starts the activity the intent names (the host's activity stack).</summary>
+        public virtual void StartActivity(Intent intent) => Android.Host.Lifecycle.Launch(intent, null, null);
 
         public virtual Intent RegisterReceiver(BroadcastReceiver receiver, IntentFilter filter)
         {
@@ -120,12 +126,57 @@ namespace Android.Content
         public bool HasAction(string action) => actions.Contains(action);
     }
 
+    public interface IDialogInterface : Android.Runtime.IJavaObject
+    {
+        void Dismiss();
+        void Cancel();
+    }
+
+    public enum DialogButtonType
+    {
+        Positive = -1,
+        Negative = -2,
+        Neutral = -3,
+    }
+
+    public class DialogClickEventArgs : EventArgs
+    {
+        public DialogClickEventArgs(DialogButtonType which) { Which = which; }
+        public DialogButtonType Which { get; }
+    }
+
+    public class ActivityNotFoundException : Java.Lang.RuntimeException
+    {
+        public ActivityNotFoundException(string message) : base(message) { }
+    }
+
+    [Flags]
+    public enum ActivityFlags
+    {
+        SingleTop = 0x20000000,
+        NewTask = 0x10000000,
+        ClearTop = 0x04000000,
+        NoAnimation = 0x00010000,
+        ClearTask = 0x00008000,
+    }
+
     public class Intent : Java.Lang.Object
     {
         public Intent() { }
         public Intent(string action) { Action = action; }
 
+        /// <summary>An explicit intent for an activity class of the app.</summary>
+        public Intent(Context packageContext, Type type) { ComponentType = type; }
+
         public string Action { get; set; }
+
+        /// <summary>The activity class the intent names.</summary>
+        internal Type ComponentType { get; }
+
+        public ActivityFlags Flags { get; private set; }
+
+        public Intent AddFlags(ActivityFlags flags) { Flags |= flags; return this; }
+        public Intent SetFlags(ActivityFlags flags) { Flags = flags; return this; }
 
         /// <summary>Null until an extra is put, as on Android.</summary>
         public Bundle Extras { get; private set; }
@@ -135,6 +186,11 @@ namespace Android.Content
         public Intent PutExtra(string name, int value) { EnsureExtras().PutInt(name, value); return this; }
         public Intent PutExtra(string name, IParcelable value) { EnsureExtras().PutParcelable(name, value); return this; }
 
+        public Intent PutExtra(string name, string value) { EnsureExtras().PutString(name, value); return this; }
+        public Intent PutExtra(string name, bool value) { EnsureExtras().PutBoolean(name, value); return this; }
+
+        public string GetStringExtra(string name) => Extras?.GetString(name);
+        public bool GetBooleanExtra(string name, bool defaultValue) => Extras == null ? defaultValue : Extras.GetBoolean(name, defaultValue);
         public int GetIntExtra(string name, int defaultValue) => Extras == null ? defaultValue : Extras.GetInt(name, defaultValue);
         public Java.Lang.Object GetParcelableExtra(string name) => (Java.Lang.Object)Extras?.GetParcelable(name);
     }

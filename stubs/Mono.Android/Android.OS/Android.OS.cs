@@ -127,6 +127,10 @@ namespace Android.OS
         public int GetInt(string key, int defaultValue) => values.TryGetValue(key, out var v) && v is int i ? i : defaultValue;
         public void PutParcelable(string key, IParcelable value) => values[key] = value;
         public IParcelable GetParcelable(string key) => values.TryGetValue(key, out var v) ? v as IParcelable : null;
+        public void PutString(string key, string value) => values[key] = value;
+        public string GetString(string key) => values.TryGetValue(key, out var v) ? v as string : null;
+        public void PutBoolean(string key, bool value) => values[key] = value;
+        public bool GetBoolean(string key, bool defaultValue) => values.TryGetValue(key, out var v) && v is bool b ? b : defaultValue;
     }
 
     public enum BuildVersionCodes

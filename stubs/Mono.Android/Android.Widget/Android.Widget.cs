@@ -1,6 +1,12 @@
-// Stand-in for Android.Widget (Mono.Android): Toast, recorded in the host's list and written to
-// the console when shown. No drawing.
+// Stand-in for Android.Widget (Mono.Android): the widgets the app's layouts hold, keeping their
+// state (text, checked, progress…) and raising their events when it changes or when the host
+// performs a user action (a tap toggles a compound button, typing sets an EditText's text, a drag
+// sets a SeekBar's progress from the user); the layouts (LinearLayout, FrameLayout…) as plain view
+// groups; Toast, recorded in the host's list and written to the console when shown. No drawing.
+using System;
 using Android.Content;
+using Android.Util;
+using Android.Views;
 
 namespace Android.Widget
 {
@@ -23,6 +29,466 @@ namespace Android.Widget
             lock (Android.Host.HostEnvironment.Toasts)
                 Android.Host.HostEnvironment.Toasts.Add(text);
             System.Console.WriteLine("Toast: " + text);
+        }
+    }
+
+    public class TextView : View
+    {
+        Java.Lang.ICharSequence text = new Java.Lang.String("");
+
+        public TextView(Context context) : base(context) { }
+        public TextView(Context context, IAttributeSet attrs) : base(context, attrs) { }
+        public TextView(Context context, IAttributeSet attrs, int defStyleAttr) : base(context, attrs, defStyleAttr) { }
+        protected TextView(IntPtr javaReference, Android.Runtime.JniHandleOwnership transfer) : base(javaReference, transfer) { }
+
+        public event EventHandler<Android.Text.TextChangedEventArgs> TextChanged;
+        public event EventHandler<Android.Text.AfterTextChangedEventArgs> AfterTextChanged;
+        public event EventHandler<EditorActionEventArgs> EditorAction;
+
+        public string Text
+        {
+            get => text.ToString();
+            set => TextFormatted = new Java.Lang.String(value ?? "");
+        }
+
+        /// <summary>Setting the text raises TextChanged and AfterTextChanged, as the TextWatcher hears it.</summary>
+        public Java.Lang.ICharSequence TextFormatted
+        {
+            get => text;
+            set
+            {
+                var before = text.ToString();
+                text = value ?? new Java.Lang.String("");
+                if (before == text.ToString())
+                    return;
+                TextChanged?.Invoke(this, new Android.Text.TextChangedEventArgs(text, 0, before.Length, text.Length()));
+                AfterTextChanged?.Invoke(this, new Android.Text.AfterTextChangedEventArgs(text as Android.Text.IEditable));
+            }
+        }
+
+        public void SetText(string value, BufferType type) => Text = value;
+        public void SetText(int resid) => Text = Context.Resources.GetString(resid);
+
+        public string Hint { get; set; }
+        public string Error { get; set; }
+        public Android.Graphics.PaintFlags PaintFlags { get; set; }
+        public Android.Views.GravityFlags Gravity { get; set; }
+        public int CurrentTextColor { get; private set; }
+
+        public void SetTextColor(Android.Graphics.Color color) => CurrentTextColor = color.ToArgb();
+
+        /// <summary>The user presses the keyboard's action key; true when a listener handled it.</summary>
+        public bool OnEditorAction(Android.Views.InputMethods.ImeAction actionCode)
+        {
+            var args = new EditorActionEventArgs(false, actionCode, null);
+            EditorAction?.Invoke(this, args);
+            return EditorAction != null && args.Handled;
+        }
+
+        public override string ToString() => base.ToString() + " \"" + Text + "\"";
+
+        public enum BufferType
+        {
+            Normal = 0,
+            Spannable = 1,
+            Editable = 2,
+        }
+
+        public class EditorActionEventArgs : EventArgs
+        {
+            public EditorActionEventArgs(bool handled, Android.Views.InputMethods.ImeAction actionId, KeyEvent e)
+            {
+                Handled = handled;
+                ActionId = actionId;
+                Event = e;
+            }
+
+            public bool Handled { get; set; }
+            public Android.Views.InputMethods.ImeAction ActionId { get; }
+            public KeyEvent Event { get; }
+        }
+    }
+
+    public class Button : TextView
+    {
+        public Button(Context context) : base(context) { Clickable = true; }
+        public Button(Context context, IAttributeSet attrs) : base(context, attrs) { Clickable = true; }
+        protected Button(IntPtr javaReference, Android.Runtime.JniHandleOwnership transfer) : base(javaReference, transfer) { }
+    }
+
+    public class EditText : TextView
+    {
+        public EditText(Context context) : base(context) { }
+        public EditText(Context context, IAttributeSet attrs) : base(context, attrs) { }
+        protected EditText(IntPtr javaReference, Android.Runtime.JniHandleOwnership transfer) : base(javaReference, transfer) { }
+
+        public void SetSelection(int index) { SelectionStart = index; }
+        public int SelectionStart { get; private set; }
+    }
+
+    public class CompoundButton : Button
+    {
+        bool isChecked;
+
+        public CompoundButton(Context context) : base(context) { }
+        public CompoundButton(Context context, IAttributeSet attrs) : base(context, attrs) { }
+        protected CompoundButton(IntPtr javaReference, Android.Runtime.JniHandleOwnership transfer) : base(javaReference, transfer) { }
+
+        public event EventHandler<CheckedChangeEventArgs> CheckedChange;
+
+        public virtual bool Checked
+        {
+            get => isChecked;
+            set
+            {
+                if (isChecked == value)
+                    return;
+                isChecked = value;
+                CheckedChange?.Invoke(this, new CheckedChangeEventArgs(value));
+            }
+        }
+
+        public virtual void Toggle() => Checked = !Checked;
+
+        /// <summary>A tap toggles it first, as on Android.</summary>
+        public override bool PerformClick()
+        {
+            if (!Enabled || !IsShown)
+                return false;
+            Toggle();
+            base.PerformClick();
+            return true;
+        }
+
+        public class CheckedChangeEventArgs : EventArgs
+        {
+            public CheckedChangeEventArgs(bool isChecked) { IsChecked = isChecked; }
+            public bool IsChecked { get; }
+        }
+    }
+
+    public class CheckBox : CompoundButton
+    {
+        public CheckBox(Context context) : base(context) { }
+        public CheckBox(Context context, IAttributeSet attrs) : base(context, attrs) { }
+        protected CheckBox(IntPtr javaReference, Android.Runtime.JniHandleOwnership transfer) : base(javaReference, transfer) { }
+    }
+
+    public class ToggleButton : CompoundButton
+    {
+        public ToggleButton(Context context) : base(context) { }
+        public ToggleButton(Context context, IAttributeSet attrs) : base(context, attrs) { }
+        protected ToggleButton(IntPtr javaReference, Android.Runtime.JniHandleOwnership transfer) : base(javaReference, transfer) { }
+    }
+
+    public class Switch : CompoundButton
+    {
+        public Switch(Context context) : base(context) { }
+        public Switch(Context context, IAttributeSet attrs) : base(context, attrs) { }
+        protected Switch(IntPtr javaReference, Android.Runtime.JniHandleOwnership transfer) : base(javaReference, transfer) { }
+    }
+
+    /// <summary>A tap checks it; it does not uncheck itself (its group does).</summary>
+    public class RadioButton : CompoundButton
+    {
+        public RadioButton(Context context) : base(context) { }
+        public RadioButton(Context context, IAttributeSet attrs) : base(context, attrs) { }
+        protected RadioButton(IntPtr javaReference, Android.Runtime.JniHandleOwnership transfer) : base(javaReference, transfer) { }
+
+        public override void Toggle()
+        {
+            if (!Checked)
+                Checked = true;
+        }
+    }
+
+    public class ImageView : View
+    {
+        public ImageView(Context context) : base(context) { }
+        public ImageView(Context context, IAttributeSet attrs) : base(context, attrs) { }
+        protected ImageView(IntPtr javaReference, Android.Runtime.JniHandleOwnership transfer) : base(javaReference, transfer) { }
+
+        /// <summary>The drawable resource shown (what a test reads instead of pixels).</summary>
+        public int ImageResource { get; private set; }
+
+        public void SetImageResource(int resId) => ImageResource = resId;
+    }
+
+    public class ImageButton : ImageView
+    {
+        public ImageButton(Context context) : base(context) { Clickable = true; }
+        public ImageButton(Context context, IAttributeSet attrs) : base(context, attrs) { Clickable = true; }
+        protected ImageButton(IntPtr javaReference, Android.Runtime.JniHandleOwnership transfer) : base(javaReference, transfer) { }
+    }
+
+    public class ProgressBar : View
+    {
+        int progress;
+
+        public ProgressBar(Context context) : base(context) { }
+        public ProgressBar(Context context, IAttributeSet attrs) : base(context, attrs) { }
+        protected ProgressBar(IntPtr javaReference, Android.Runtime.JniHandleOwnership transfer) : base(javaReference, transfer) { }
+
+        public virtual int Max { get; set; } = 100;
+
+        /// <summary>Kept within 0..Max, as on Android.</summary>
+        public virtual int Progress
+        {
+            get => progress;
+            set => SetProgress(value, false);
+        }
+
+        internal void SetProgress(int value, bool fromUser)
+        {
+            value = Math.Max(0, Math.Min(Max, value));
+            if (value == progress)
+                return;
+            progress = value;
+            OnProgressRefresh(fromUser);
+        }
+
+        internal virtual void OnProgressRefresh(bool fromUser) { }
+    }
+
+    public class SeekBar : ProgressBar
+    {
+        public SeekBar(Context context) : base(context) { }
+        public SeekBar(Context context, IAttributeSet attrs) : base(context, attrs) { }
+        protected SeekBar(IntPtr javaReference, Android.Runtime.JniHandleOwnership transfer) : base(javaReference, transfer) { }
+
+        public event EventHandler<ProgressChangedEventArgs> ProgressChanged;
+        public event EventHandler<StartTrackingTouchEventArgs> StartTrackingTouch;
+        public event EventHandler<StopTrackingTouchEventArgs> StopTrackingTouch;
+
+        internal override void OnProgressRefresh(bool fromUser)
+            => ProgressChanged?.Invoke(this, new ProgressChangedEventArgs(this, Progress, fromUser));
+
+        /// <summary>The user drags the thumb to a value: touch starts, progress changes from the user, touch stops.</summary>
+        public void Drag(int value)
+        {
+            StartTrackingTouch?.Invoke(this, new StartTrackingTouchEventArgs(this));
+            SetProgress(value, true);
+            StopTrackingTouch?.Invoke(this, new StopTrackingTouchEventArgs(this));
+        }
+
+        public class ProgressChangedEventArgs : EventArgs
+        {
+            public ProgressChangedEventArgs(SeekBar seekBar, int progress, bool fromUser)
+            {
+                SeekBar = seekBar;
+                Progress = progress;
+                FromUser = fromUser;
+            }
+
+            public SeekBar SeekBar { get; }
+            public int Progress { get; }
+            public bool FromUser { get; }
+        }
+
+        public class StartTrackingTouchEventArgs : EventArgs
+        {
+            public StartTrackingTouchEventArgs(SeekBar seekBar) { SeekBar = seekBar; }
+            public SeekBar SeekBar { get; }
+        }
+
+        public class StopTrackingTouchEventArgs : EventArgs
+        {
+            public StopTrackingTouchEventArgs(SeekBar seekBar) { SeekBar = seekBar; }
+            public SeekBar SeekBar { get; }
+        }
+    }
+
+    public class FrameLayout : ViewGroup
+    {
+        public FrameLayout(Context context) : base(context) { }
+        public FrameLayout(Context context, IAttributeSet attrs) : base(context, attrs) { }
+        protected FrameLayout(IntPtr javaReference, Android.Runtime.JniHandleOwnership transfer) : base(javaReference, transfer) { }
+    }
+
+    public class LinearLayout : ViewGroup
+    {
+        public LinearLayout(Context context) : base(context) { }
+        public LinearLayout(Context context, IAttributeSet attrs) : base(context, attrs) { }
+        protected LinearLayout(IntPtr javaReference, Android.Runtime.JniHandleOwnership transfer) : base(javaReference, transfer) { }
+
+        public Orientation Orientation { get; set; }
+
+        public new class LayoutParams : ViewGroup.MarginLayoutParams
+        {
+            public LayoutParams(int width, int height) : base(width, height) { }
+            public float Weight { get; set; }
+        }
+    }
+
+    public enum Orientation
+    {
+        Horizontal = 0,
+        Vertical = 1,
+    }
+
+    public class RelativeLayout : ViewGroup
+    {
+        public RelativeLayout(Context context) : base(context) { }
+        public RelativeLayout(Context context, IAttributeSet attrs) : base(context, attrs) { }
+        protected RelativeLayout(IntPtr javaReference, Android.Runtime.JniHandleOwnership transfer) : base(javaReference, transfer) { }
+    }
+
+    /// <summary>A radio group: checking one of its buttons unchecks the others.</summary>
+    public class RadioGroup : LinearLayout
+    {
+        public RadioGroup(Context context) : base(context) { }
+        public RadioGroup(Context context, IAttributeSet attrs) : base(context, attrs) { }
+
+        public event EventHandler<CheckedChangeEventArgs> CheckedChange;
+
+        public int CheckedRadioButtonId { get; private set; } = NoId;
+
+        public override void AddView(View child, int index)
+        {
+            base.AddView(child, index);
+            if (child is RadioButton button)
+                button.CheckedChange += (s, e) => { if (e.IsChecked) Check(button.Id); };
+        }
+
+        public void Check(int id)
+        {
+            if (id == CheckedRadioButtonId)
+                return;
+            CheckedRadioButtonId = id;
+            for (int i = 0; i < ChildCount; i++)
+                if (GetChildAt(i) is RadioButton other && other.Id != id)
+                    other.Checked = false;
+            if (FindViewById(id) is RadioButton checkedButton)
+                checkedButton.Checked = true;
+            CheckedChange?.Invoke(this, new CheckedChangeEventArgs(id));
+        }
+
+        public class CheckedChangeEventArgs : EventArgs
+        {
+            public CheckedChangeEventArgs(int checkedId) { CheckedId = checkedId; }
+            public int CheckedId { get; }
+        }
+    }
+
+    public class ScrollView : FrameLayout
+    {
+        public ScrollView(Context context) : base(context) { }
+        public ScrollView(Context context, IAttributeSet attrs) : base(context, attrs) { }
+
+        public int ScrollY { get; private set; }
+        public void ScrollTo(int x, int y) => ScrollY = y;
+        public void SmoothScrollTo(int x, int y) => ScrollY = y;
+    }
+
+    public class Space : View
+    {
+        public Space(Context context) : base(context) { }
+        public Space(Context context, IAttributeSet attrs) : base(context, attrs) { }
+    }
+
+    /// <summary>A list adapter: the views of its items, made on demand.</summary>
+    public abstract class BaseAdapter : Java.Lang.Object
+    {
+        event EventHandler changed;
+
+        protected BaseAdapter() { }
+        protected BaseAdapter(IntPtr javaReference, Android.Runtime.JniHandleOwnership transfer) : base(javaReference, transfer) { }
+
+        public abstract int Count { get; }
+        public abstract Java.Lang.Object GetItem(int position);
+        public abstract long GetItemId(int position);
+        public abstract View GetView(int position, View convertView, ViewGroup parent);
+
+        public void NotifyDataSetChanged() => changed?.Invoke(this, EventArgs.Empty);
+
+        internal void Observe(EventHandler handler) => changed += handler;
+        internal void Unobserve(EventHandler handler) => changed -= handler;
+    }
+
+    public abstract class BaseAdapter<T> : BaseAdapter
+    {
+        protected BaseAdapter() { }
+
+        public abstract T this[int position] { get; }
+
+        public override Java.Lang.Object GetItem(int position) => this[position] as Java.Lang.Object;
+    }
+
+    /// <summary>A view showing an adapter's items: it holds the view of each item, made again when the data changes.</summary>
+    public abstract class AdapterView : ViewGroup
+    {
+        BaseAdapter adapter;
+
+        protected AdapterView(Context context) : base(context) { }
+        protected AdapterView(Context context, IAttributeSet attrs) : base(context, attrs) { }
+
+        public BaseAdapter Adapter
+        {
+            get => adapter;
+            set
+            {
+                adapter?.Unobserve(Refresh);
+                adapter = value;
+                adapter?.Observe(Refresh);
+                Refresh(this, EventArgs.Empty);
+            }
+        }
+
+        public int Count => adapter?.Count ?? 0;
+
+        void Refresh(object sender, EventArgs e)
+        {
+            var old = new System.Collections.Generic.List<View>(Children);
+            RemoveAllViews();
+            for (int position = 0; position < Count; position++)
+                AddView(adapter.GetView(position, position < old.Count ? old[position] : null, this));
+            OnDataChanged();
+        }
+
+        internal virtual void OnDataChanged() { }
+    }
+
+    public class Spinner : AdapterView
+    {
+        public Spinner(Context context) : base(context) { }
+        public Spinner(Context context, IAttributeSet attrs) : base(context, attrs) { }
+
+        public event EventHandler<ItemSelectedEventArgs> ItemSelected;
+
+        public int SelectedItemPosition { get; private set; } = -1;
+        public int DropDownWidth { get; set; }
+
+        /// <summary>Selecting another item raises ItemSelected, as the user's choice does.</summary>
+        public void SetSelection(int position)
+        {
+            if (position == SelectedItemPosition || position < 0 || position >= Count)
+                return;
+            SelectedItemPosition = position;
+            ItemSelected?.Invoke(this, new ItemSelectedEventArgs(this, GetChildAt(position), position, Adapter.GetItemId(position)));
+        }
+
+        internal override void OnDataChanged()
+        {
+            if (SelectedItemPosition >= Count)
+                SelectedItemPosition = -1;
+            if (SelectedItemPosition < 0 && Count > 0)
+                SetSelection(0);
+        }
+
+        public class ItemSelectedEventArgs : EventArgs
+        {
+            public ItemSelectedEventArgs(AdapterView parent, View view, int position, long id)
+            {
+                Parent = parent;
+                View = view;
+                Position = position;
+                Id = id;
+            }
+
+            public AdapterView Parent { get; }
+            public View View { get; }
+            public int Position { get; }
+            public long Id { get; }
         }
     }
 }

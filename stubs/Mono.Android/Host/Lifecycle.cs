@@ -1,24 +1,204 @@
-// Part of the Android stand-in, not of Android: the host's side of the application and activity
-// lifecycles, calling the callbacks in Android's order.
+// Part of the Android stand-in, not of Android: the host's side of the activity lifecycle. It keeps
+// the activity stack, starts the activity an intent names and finishes activities on the main
+// looper, calling the callbacks in Android's order (the one leaving is paused before the next is
+// created, and stopped once the next is resumed); and it performs the user's actions on the
+// current screen (tap a view, type into it, press back) on the main looper, as the input system
+// delivers them.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Threading.Tasks;
 using Android.App;
+using Android.Content;
 using Android.OS;
+using Android.Views;
 
 namespace Android.Host
 {
     public static class Lifecycle
     {
+        static readonly List<Activity> stack = new List<Activity>();
+
+        /// <summary>The alert dialogs shown, newest last.</summary>
+        public static IList<Android.Support.V7.App.AlertDialog> Dialogs { get; } = new List<Android.Support.V7.App.AlertDialog>();
+
+        /// <summary>The user presses a button of the newest dialog.</summary>
+        public static void Press(DialogButtonType which) => Run(() => Dialogs.Last().Press(which));
+
+        /// <summary>The activity on top (the one the user sees); null when none is open.</summary>
+        public static Activity Current { get { lock (stack) return stack.LastOrDefault(); } }
+
+        /// <summary>The open activities, the bottom one first.</summary>
+        public static IList<Activity> Activities { get { lock (stack) return stack.ToList(); } }
+
+        /// <summary>Creates, starts and resumes an activity the host made itself (it joins the stack).</summary>
         public static void Create(Activity activity, Bundle state = null)
         {
+            lock (stack)
+                stack.Add(activity);
             activity.PerformCreate(state);
-            activity.PerformStart();
-            activity.PerformResume();
+            if (!activity.IsFinishing)
+                MoveTo(activity, ActivityState.Resumed);
         }
 
         public static void Destroy(Activity activity)
         {
-            activity.PerformPause();
-            activity.PerformStop();
-            activity.PerformDestroy();
+            lock (stack)
+                stack.Remove(activity);
+            MoveTo(activity, ActivityState.Destroyed);
+        }
+
+        /// <summary>The host launches an activity (the launcher) and waits until the main looper has run it.</summary>
+        public static T Start<T>(Intent intent = null) where T : Activity
+        {
+            Launch(new Intent(Application.Context, typeof(T)) { Action = intent?.Action }, null, null);
+            Idle();
+            return Activities.OfType<T>().LastOrDefault();
+        }
+
+        /// <summary>Starts the activity an intent names, on the main looper, as ActivityManager does.</summary>
+        internal static void Launch(Intent intent, Activity caller, int? requestCode)
+        {
+            var type = intent.ComponentType ?? throw new ActivityNotFoundException("No Activity found to handle " + intent.Action);
+            Post(() =>
+            {
+                var open = Activities;
+                var existing = open.LastOrDefault(a => a.GetType() == type && !a.IsFinishing);
+                if ((intent.Flags & ActivityFlags.ClearTask) != 0 && (intent.Flags & ActivityFlags.NewTask) != 0)
+                    foreach (var a in open)
+                        a.Finish();
+                else if ((intent.Flags & ActivityFlags.ClearTop) != 0 && existing != null)
+                {
+                    foreach (var above in open.SkipWhile(a => a != existing).Skip(1))
+                        above.Finish();
+                    if ((intent.Flags & ActivityFlags.SingleTop) != 0)
+                    {
+                        existing.Intent = intent;
+                        existing.PerformNewIntent(intent);
+                        return;
+                    }
+                    existing.Finish();
+                }
+                var previous = Current;
+                if (previous != null)
+                    MoveTo(previous, ActivityState.Paused);
+                var activity = (Activity)Activator.CreateInstance(type);
+                activity.Intent = intent;
+                activity.Caller = caller;
+                activity.RequestCode = requestCode;
+                Create(activity);
+                if (previous != null && !previous.IsDestroyed)
+                    MoveTo(previous, ActivityState.Stopped);
+            });
+        }
+
+        /// <summary>A finishing activity leaves the stack; the one below comes back, then it is destroyed and its result delivered.</summary>
+        internal static void Finished(Activity activity)
+        {
+            Post(() =>
+            {
+                if (!Activities.Contains(activity))
+                    return;
+                bool wasTop = Current == activity;
+                if (wasTop)
+                    MoveTo(activity, ActivityState.Paused);
+                lock (stack)
+                    stack.Remove(activity);
+                var below = Current;
+                if (wasTop && below != null)
+                    MoveTo(below, ActivityState.Resumed);
+                MoveTo(activity, ActivityState.Destroyed);
+                if (activity.RequestCode is int requestCode && activity.Caller != null)
+                    activity.Caller.DeliverResult(requestCode, activity.ResultCode, activity.ResultData);
+            });
+        }
+
+        /// <summary>Calls the callbacks that take the activity from its state to the wanted one, in order.</summary>
+        static void MoveTo(Activity activity, ActivityState target)
+        {
+            var state = activity.State;
+            if (target == ActivityState.Resumed)
+            {
+                if (state == ActivityState.Stopped)
+                    activity.PerformRestart();
+                if (state == ActivityState.Created || state == ActivityState.Stopped)
+                    activity.PerformStart();
+                if (state != ActivityState.Resumed)
+                    activity.PerformResume();
+                return;
+            }
+            if (state == ActivityState.Resumed)
+                activity.PerformPause();
+            if (target == ActivityState.Paused)
+                return;
+            if (activity.State == ActivityState.Paused || activity.State == ActivityState.Started)
+                activity.PerformStop();
+            if (target == ActivityState.Destroyed && activity.State != ActivityState.Destroyed)
+                activity.PerformDestroy();
+        }
+
+        static void Post(Action work) => new Handler(Looper.MainLooper).Post(work);
+
+        /// <summary>Runs the work on the main looper and waits for it and for the work it posts that is due at once.</summary>
+        public static void Run(Action work)
+        {
+            var done = new TaskCompletionSource<Exception>();
+            Post(() =>
+            {
+                try { work(); done.SetResult(null); }
+                catch (Exception e) { done.SetResult(e); }
+            });
+            if (done.Task.Result is Exception error)
+                throw new InvalidOperationException(error.Message, error);
+            Idle();
+        }
+
+        /// <summary>Waits until the main looper has run what is due now (twice, for work that work posted).</summary>
+        public static void Idle()
+        {
+            for (int i = 0; i < 2; i++)
+            {
+                var marker = new TaskCompletionSource<bool>();
+                Post(() => marker.SetResult(true));
+                marker.Task.Wait();
+            }
+        }
+
+        /// <summary>The shown view of the current activity with the id of that name (the top-most where several have it).</summary>
+        public static View Find(string idName)
+        {
+            int id = Android.Content.Res.Resources.Identifier("Id", idName);
+            return Current?.Content?.Descendants().LastOrDefault(v => v.Id == id && id != 0 && v.IsShown)
+                ?? throw new InvalidOperationException("No view \"" + idName + "\" is shown on " + Current);
+        }
+
+        /// <summary>The user taps the view.</summary>
+        public static void Tap(string idName) => Run(() => Find(idName).PerformClick());
+
+        /// <summary>The user types the text into the view (replacing what it held).</summary>
+        public static void Type(string idName, string text) => Run(() => ((Android.Widget.TextView)Find(idName)).Text = text);
+
+        /// <summary>The user presses back.</summary>
+        public static void Back() => Run(() => Current?.OnBackPressed());
+
+        /// <summary>The current activity, its fragments and its shown views with their text, one a line.</summary>
+        public static string Describe()
+        {
+            var activity = Current;
+            if (activity == null)
+                return "(no activity)";
+            var lines = new List<string> { activity.GetType().Name };
+            if (activity is Android.Support.V4.App.FragmentActivity fragments)
+                lines.AddRange(fragments.SupportFragmentManager.Describe().Select(f => "  fragment " + f));
+            foreach (var view in activity.Content?.Descendants() ?? Enumerable.Empty<View>())
+                if (view.IsShown && view.Id > 0 && view.Id != Activity.ContentId)
+                    lines.Add("  " + (Android.Content.Res.Resources.EntryName("Id", view.Id) ?? view.Id.ToString()) + ": " + view.GetType().Name
+                        + (view is Android.Widget.TextView text && text.Text.Length > 0 ? " \"" + text.Text + "\"" : "")
+                        + (view is Android.Widget.CompoundButton button && button.Checked ? " checked" : "")
+                        + (view.Enabled ? "" : " disabled"));
+            lock (Dialogs)
+                lines.AddRange(Dialogs.Select(d => "  " + d));
+            return string.Join(System.Environment.NewLine, lines);
         }
     }
 }

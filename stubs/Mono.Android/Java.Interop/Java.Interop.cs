@@ -28,6 +28,15 @@ namespace Java.Interop
         public string AssemblyName { get; }
     }
 
+    /// <summary>Exposes a managed method to Java under its name (here: callable by reflection as it is).</summary>
+    [AttributeUsage(AttributeTargets.Method | AttributeTargets.Constructor)]
+    public sealed class ExportAttribute : Attribute
+    {
+        public ExportAttribute() { }
+        public ExportAttribute(string name) { Name = name; }
+        public string Name { get; }
+    }
+
     public struct JniObjectReference
     {
         public JniObjectReference(IntPtr handle) { Handle = handle; }

@@ -1,0 +1,205 @@
+// Stand-in for Android.Support.V7.Widget (the support library's widgets): Toolbar, whose
+// navigation button the host taps through PerformNavigationClick, and RecyclerView, which holds a
+// view for every item of its adapter (nothing is drawn, so nothing is recycled): each time the
+// adapter's data changes it asks the adapter again for holders and binds them.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Android.Content;
+using Android.Util;
+using Android.Views;
+
+namespace Android.Support.V7.Widget
+{
+    public class Toolbar : ViewGroup
+    {
+        View.IOnClickListener navigationListener;
+
+        public Toolbar(Context context) : base(context) { }
+        public Toolbar(Context context, IAttributeSet attrs) : base(context, attrs) { }
+
+        public string Title { get; set; }
+        public int NavigationIcon { get; private set; }
+
+        public event EventHandler NavigationClick;
+
+        public void SetNavigationIcon(int resId) => NavigationIcon = resId;
+
+        public void SetNavigationOnClickListener(View.IOnClickListener listener) => navigationListener = listener;
+
+        /// <summary>The user taps the navigation (up) button.</summary>
+        public void PerformNavigationClick()
+        {
+            navigationListener?.OnClick(this);
+            NavigationClick?.Invoke(this, EventArgs.Empty);
+        }
+    }
+
+    public class RecyclerView : ViewGroup
+    {
+        Adapter adapter;
+        LayoutManager layoutManager;
+        readonly List<ViewHolder> holders = new List<ViewHolder>();
+        readonly List<OnScrollListener> scrollListeners = new List<OnScrollListener>();
+
+        public const int NoPosition = -1;
+
+        public RecyclerView(Context context) : base(context) { }
+        public RecyclerView(Context context, IAttributeSet attrs) : base(context, attrs) { }
+
+        public Adapter GetAdapter() => adapter;
+
+        public void SetAdapter(Adapter value)
+        {
+            adapter?.Detached(this);
+            adapter = value;
+            adapter?.Attached(this);
+            Rebind();
+        }
+
+        public LayoutManager GetLayoutManager() => layoutManager;
+
+        public void SetLayoutManager(LayoutManager layout)
+        {
+            layoutManager = layout;
+            if (layout != null)
+                layout.RecyclerView = this;
+        }
+
+        public void AddOnScrollListener(OnScrollListener listener) => scrollListeners.Add(listener);
+
+        public void ScrollToPosition(int position) => Scrolled(position);
+
+        public void SmoothScrollToPosition(int position) => Scrolled(position);
+
+        void Scrolled(int position)
+        {
+            FirstVisiblePosition = Math.Max(0, Math.Min(position, (adapter?.ItemCount ?? 1) - 1));
+            foreach (var listener in scrollListeners.ToList())
+                listener.OnScrolled(this, 0, 0);
+        }
+
+        internal int FirstVisiblePosition { get; private set; }
+
+        public ViewHolder FindViewHolderForAdapterPosition(int position) => holders.FirstOrDefault(h => h.AdapterPosition == position);
+
+        /// <summary>Every item gets a holder of its view type, bound to its position.</summary>
+        internal void Rebind()
+        {
+            RemoveAllViews();
+            holders.Clear();
+            if (adapter == null)
+                return;
+            for (int position = 0; position < adapter.ItemCount; position++)
+            {
+                var holder = adapter.OnCreateViewHolder(this, adapter.GetItemViewType(position));
+                holder.AdapterPosition = position;
+                holder.ItemViewType = adapter.GetItemViewType(position);
+                adapter.OnBindViewHolder(holder, position);
+                holders.Add(holder);
+                AddView(holder.ItemView);
+            }
+        }
+
+        internal void Rebind(int position)
+        {
+            var holder = FindViewHolderForAdapterPosition(position);
+            if (holder == null || adapter.GetItemViewType(position) != holder.ItemViewType)
+                Rebind();
+            else
+                adapter.OnBindViewHolder(holder, position);
+        }
+
+        public abstract class Adapter : Java.Lang.Object
+        {
+            readonly List<RecyclerView> views = new List<RecyclerView>();
+
+            protected Adapter() { }
+            protected Adapter(IntPtr javaReference, Android.Runtime.JniHandleOwnership transfer) : base(javaReference, transfer) { }
+
+            public abstract int ItemCount { get; }
+            public abstract ViewHolder OnCreateViewHolder(ViewGroup parent, int viewType);
+            public abstract void OnBindViewHolder(ViewHolder holder, int position);
+            public virtual int GetItemViewType(int position) => 0;
+            public virtual long GetItemId(int position) => -1;
+            public bool HasStableIds { get; set; }
+            public virtual void OnAttachedToRecyclerView(RecyclerView recyclerView) { }
+            public virtual void OnDetachedFromRecyclerView(RecyclerView recyclerView) { }
+
+            internal void Attached(RecyclerView view)
+            {
+                views.Add(view);
+                OnAttachedToRecyclerView(view);
+            }
+
+            internal void Detached(RecyclerView view)
+            {
+                views.Remove(view);
+                OnDetachedFromRecyclerView(view);
+            }
+
+            public void NotifyDataSetChanged() => views.ForEach(v => v.Rebind());
+            public void NotifyItemChanged(int position) => views.ForEach(v => v.Rebind(position));
+            public void NotifyItemRangeChanged(int positionStart, int itemCount) => views.ForEach(v => v.Rebind());
+            public void NotifyItemInserted(int position) => views.ForEach(v => v.Rebind());
+            public void NotifyItemRemoved(int position) => views.ForEach(v => v.Rebind());
+        }
+
+        public abstract class ViewHolder : Java.Lang.Object
+        {
+            protected ViewHolder(View itemView) { ItemView = itemView; }
+
+            public View ItemView { get; }
+            public int AdapterPosition { get; internal set; } = NoPosition;
+            public int LayoutPosition => AdapterPosition;
+            public int ItemViewType { get; internal set; }
+        }
+
+        public abstract class LayoutManager : Java.Lang.Object
+        {
+            internal RecyclerView RecyclerView { get; set; }
+
+            public View FindViewByPosition(int position) => RecyclerView?.FindViewHolderForAdapterPosition(position)?.ItemView;
+
+            public int ItemCount => RecyclerView?.GetAdapter()?.ItemCount ?? 0;
+        }
+
+        public class State : Java.Lang.Object
+        {
+        }
+
+        public abstract class OnScrollListener : Java.Lang.Object
+        {
+            public virtual void OnScrolled(RecyclerView recyclerView, int dx, int dy) { }
+            public virtual void OnScrollStateChanged(RecyclerView recyclerView, int newState) { }
+        }
+    }
+
+    public class LinearLayoutManager : RecyclerView.LayoutManager
+    {
+        public const int Horizontal = 0;
+        public const int Vertical = 1;
+
+        public LinearLayoutManager(Context context) : this(context, Vertical, false) { }
+
+        public LinearLayoutManager(Context context, int orientation, bool reverseLayout)
+        {
+            Orientation = orientation;
+            ReverseLayout = reverseLayout;
+        }
+
+        public int Orientation { get; set; }
+        public bool ReverseLayout { get; set; }
+
+        public int FindFirstVisibleItemPosition() => ItemCount == 0 ? -1 : RecyclerView.FirstVisiblePosition;
+
+        public virtual void SmoothScrollToPosition(RecyclerView recyclerView, RecyclerView.State state, int position) => recyclerView.ScrollToPosition(position);
+    }
+
+    public class GridLayoutManager : LinearLayoutManager
+    {
+        public GridLayoutManager(Context context, int spanCount) : base(context) { SpanCount = spanCount; }
+
+        public int SpanCount { get; set; }
+    }
+}
