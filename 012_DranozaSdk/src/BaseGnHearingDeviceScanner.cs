@@ -5,6 +5,7 @@ using BLE;
 using Common;
 using Model;
 using SdkManager;
+using IHearingSystem = SdkManager.IHearingSystem;
 
 namespace Dranoza.Sdk
 {
@@ -48,7 +49,7 @@ namespace Dranoza.Sdk
                 LogUtils.SdkLog(this, $"PRE-BleManger state: {BLEManager.State}");
                 OnPreStart();
                 LogUtils.SdkLog(this, $"POST-BleManger state: {BLEManager.State}");
-                if (!IsScanning && BLEManager.State == BLEState.Blestatepoweredon)
+                if (!IsScanning && BLEManager.State == BLEState.On)
                 {
                     // Clearing on each real start lets earlier devices be rediscovered.
                     Devices.Clear();
@@ -78,7 +79,7 @@ namespace Dranoza.Sdk
         {
             string deviceId = bleDevice.UUID.ToString();
 
-            // Each device id is handled once per scan. Results marked None are not recorded, so
+            // Each device id is handled once per scan. Results marked Undecided are not recorded, so
             // they are retried on later advertisements.
             if (DevicesByResult.Contains(deviceId))
             {
@@ -93,7 +94,7 @@ namespace Dranoza.Sdk
             LogAdvertisementPackage(advertismentData);
 
             var pairingType = await OnHearingAidFound(bleDevice, advertismentData, deviceId);
-            if (pairingType == PairingType.None)
+            if (pairingType == PairingType.Undecided)
             {
                 return;
             }

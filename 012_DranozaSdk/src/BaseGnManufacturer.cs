@@ -7,10 +7,10 @@ using Common.ErrorHandling;
 using SdkManager;
 using BLE;
 using BLE.GATT;
-using BLE.Shared.DeviceManagement;
 using BLE.HI;
 using Model;
 using Newtonsoft.Json;
+using IHearingSystem = SdkManager.IHearingSystem;
 
 
 namespace Dranoza.Sdk
@@ -29,6 +29,8 @@ namespace Dranoza.Sdk
         internal IHearingModel HearingModel;
         internal IConnectionManager ConnectionManager;
         IHearingDeviceScanner _DeviceScanner = null;
+
+        protected BaseGnManufacturer() : base(NAME) { }
 
 
         /// <summary>
@@ -82,7 +84,7 @@ namespace Dranoza.Sdk
                 return new ConnectionManagerConfiguration();
             }));
 
-            Singleton.Set<IConnectionManager>(new ConnectionManagerFactory(runningInDevice: true));
+            Singleton.Set<IConnectionManager>(new ConnectionManagerFactory());
             Singleton.Set<IGATTDescriptionManager>(new BLENameManagerFactory());
             Singleton.Set<IHIPlatformDeviceManager>(new HIPlatformDeviceManagerFactory());
             Singleton.Set<LogManager>(new LazySingletonFactory(() =>

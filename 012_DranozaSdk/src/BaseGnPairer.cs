@@ -7,27 +7,28 @@ using BLE;
 using Model;
 using System.Threading;
 using SdkManager;
+using IHearingSystem = SdkManager.IHearingSystem;
 
 namespace Dranoza.Sdk
 {
     public abstract class BaseGnPairer : IDevicePairer
     {
         /// <summary>
-        /// Idle statuses that end pairing as failed. Any other status except Success leaves the
+        /// Idle statuses that end pairing as failed. Any other status except OkCompleteSystem leaves the
         /// handlers attached and the state unchanged.
         /// </summary>
         internal static readonly ConnectionManagerDiscoverIdleStatus[] FailedStatuses =
                 {
-                      ConnectionManagerDiscoverIdleStatus.BondingTimeout
-                    , ConnectionManagerDiscoverIdleStatus.BondingFailed
-                    , ConnectionManagerDiscoverIdleStatus.ConnectionFailedControlPoint
-                    , ConnectionManagerDiscoverIdleStatus.ConnectionFailedStartTransfer
-                    , ConnectionManagerDiscoverIdleStatus.HIAccessoryNotBonded
-                    , ConnectionManagerDiscoverIdleStatus.HIAccessoryNotConnected
-                    , ConnectionManagerDiscoverIdleStatus.ProtocolError
-                    , ConnectionManagerDiscoverIdleStatus.VulkanHandShakeFailed
-                    , ConnectionManagerDiscoverIdleStatus.VulkanUnknownError
-                    , ConnectionManagerDiscoverIdleStatus.VulkanNotTimeTrusted
+                      ConnectionManagerDiscoverIdleStatus.FailedBluetoothOff
+                    , ConnectionManagerDiscoverIdleStatus.FailedNoPairedHIs
+                    , ConnectionManagerDiscoverIdleStatus.FailedUnsupportedHIs
+                    , ConnectionManagerDiscoverIdleStatus.FailedIncompleteSystem
+                    , ConnectionManagerDiscoverIdleStatus.FailedTrustedBondCreation
+                    , ConnectionManagerDiscoverIdleStatus.FailedNoTrustedBondInformation
+                    , ConnectionManagerDiscoverIdleStatus.FailedTrustedBondEstablishment
+                    , ConnectionManagerDiscoverIdleStatus.FailedTrustedBondAborted
+                    , ConnectionManagerDiscoverIdleStatus.FailedUnexpectedError
+                    , ConnectionManagerDiscoverIdleStatus.FailedTimeout
                 };
 
         /// <summary>
@@ -96,9 +97,8 @@ namespace Dranoza.Sdk
 
             State = PairingState.Discovering;
 
-            // Only an Unknown radio state triggers the wait. Any other state that is not PoweredOn
-            // continues straight to OnPrePair.
-            if (BLEManager.State == BLEState.Unknown)
+            // Only an Off radio state triggers the wait; On continues straight to OnPrePair.
+            if (BLEManager.State == BLEState.Off)
             {
                 LogUtils.SdkLog(this, "Waiting for Ble Activation");
                 var waitForActivation = await WaitForBleActivation();
@@ -111,8 +111,8 @@ namespace Dranoza.Sdk
             }
 
 
-            // Success is not set here. It arrives later through DiscoverStateChanged with a
-            // Success idle status.
+            // Success is not set here. It arrives later through DiscoverStateChanged with an
+            // OkCompleteSystem idle status.
             var initPrepair = await OnPrePair(HearingDevice);
 
             if (!initPrepair)
@@ -126,7 +126,7 @@ namespace Dranoza.Sdk
 
         protected Task<bool> WaitForBleActivation()
         {
-            if (BLEManager.State == BLEState.PoweredOn) return Task.FromResult(true);
+            if (BLEManager.State == BLEState.On) return Task.FromResult(true);
 
             // The blocking wait runs on a pool thread so the caller's thread is not held. The
             // handler is removed afterwards whether or not the event was signaled.
@@ -134,7 +134,7 @@ namespace Dranoza.Sdk
             {
                 Mre = new ManualResetEvent(false);
                 BLEManager.OnStateChanged += BLEManager_OnStateChanged;
-                // Waits at most 2000 ms for a PoweredOn notification. The result of the wait does
+                // Waits at most 2000 ms for an On notification. The result of the wait does
                 // not change the value returned.
                 var signaled = Mre.WaitOne(2000);
                 BLEManager.OnStateChanged -= BLEManager_OnStateChanged;
@@ -145,8 +145,8 @@ namespace Dranoza.Sdk
         private void BLEManager_OnStateChanged(BLEState state)
         {
             LogUtils.SdkLog(this, $"BLEManager State: {state}");
-            // Only PoweredOn releases the waiter, so other transitions are just logged.
-            if (state != BLEState.PoweredOn) return;
+            // Only On releases the waiter, so other transitions are just logged.
+            if (state != BLEState.On) return;
             Mre?.Set();
         }
 
@@ -161,7 +161,7 @@ namespace Dranoza.Sdk
                 ConnectionManager.TrustedBondPhaseChanged -= ConnectionManager_TrustedBondPhaseChanged;
                 State = PairingState.PairingFailed;
             }
-            else if (discoverIdleStatus == ConnectionManagerDiscoverIdleStatus.Success)
+            else if (discoverIdleStatus == ConnectionManagerDiscoverIdleStatus.OkCompleteSystem)
             {
                 ConnectionManager.DiscoverStateChanged -= ConnectionManager_DiscoverStateChanged;
                 ConnectionManager.TrustedBondPhaseChanged -= ConnectionManager_TrustedBondPhaseChanged;
@@ -177,14 +177,9 @@ namespace Dranoza.Sdk
         private void ConnectionManager_TrustedBondPhaseChanged(ConnectionManagerTrustedBondPhase trustedBondPhase)
         {
             LogUtils.SdkLog(this, $"TrustedBondPhase: {trustedBondPhase}");
-            // A failed trusted bond sets BondingFailed but keeps the handlers attached. A
-            // completed bond returns the state to Discovering while discovery finishes.
-            if (trustedBondPhase == ConnectionManagerTrustedBondPhase.Failed)
-            {
-                State = PairingState.BondingFailed;
-            }
-
-            else if (trustedBondPhase == ConnectionManagerTrustedBondPhase.Completed)
+            // A failed trusted bond ends discovery with one of FailedStatuses. A completed bond
+            // returns the state to Discovering while discovery finishes.
+            if (trustedBondPhase == ConnectionManagerTrustedBondPhase.TrustedConnected)
             {
                 State = PairingState.Discovering;
             }

@@ -11,8 +11,8 @@ namespace Dranoza.Sdk
         {
             switch (side)
             {
-                case Model.HearingInstrumentSide.left: return HearingAidSide.Left;
-                case Model.HearingInstrumentSide.right: return HearingAidSide.Right;
+                case Model.HearingInstrumentSide.Left: return HearingAidSide.Left;
+                case Model.HearingInstrumentSide.Right: return HearingAidSide.Right;
                 default: return HearingAidSide.None;
             }
         }
@@ -24,10 +24,10 @@ namespace Dranoza.Sdk
         {
             switch (state)
             {
-                case Model.FirmwareUpdateManagerState.UsingHIServices: return FirmwareUpdateManagerState.UsingHIServices;
-                case Model.FirmwareUpdateManagerState.FirmwareUpdateOngoing: return FirmwareUpdateManagerState.FirmwareUpdateOngoing;
+                case Model.FirmwareUpdateManagerState.Initialising: return FirmwareUpdateManagerState.Initialising;
+                case Model.FirmwareUpdateManagerState.AwaitingRecovery: return FirmwareUpdateManagerState.AwaitingRecovery;
                 case Model.FirmwareUpdateManagerState.Idle: return FirmwareUpdateManagerState.Idle;
-                case Model.FirmwareUpdateManagerState.NotInitialized: return FirmwareUpdateManagerState.NotInitialized;
+                case Model.FirmwareUpdateManagerState.ApplyingFirmwareUpdate: return FirmwareUpdateManagerState.ApplyingFirmwareUpdate;
                 default: return FirmwareUpdateManagerState.Unknown;
             }
         }
@@ -38,19 +38,19 @@ namespace Dranoza.Sdk
         }
 
         /// <summary>
-        /// Unlisted phases become None, which differs from the explicit Unknown mapping.
+        /// Unlisted phases become None.
         /// </summary>
         internal static FirmwareUpdateManagerFirmwareUpdatePhase ToSdkManagerModel(this Model.FirmwareUpdateManagerFirmwareUpdatePhase phase)
         {
             switch (phase)
             {
-                case Model.FirmwareUpdateManagerFirmwareUpdatePhase.Unknown: return FirmwareUpdateManagerFirmwareUpdatePhase.Unknown;
-                case Model.FirmwareUpdateManagerFirmwareUpdatePhase.Preparing: return FirmwareUpdateManagerFirmwareUpdatePhase.Preparing;
-                case Model.FirmwareUpdateManagerFirmwareUpdatePhase.Starting: return FirmwareUpdateManagerFirmwareUpdatePhase.Starting;
-                case Model.FirmwareUpdateManagerFirmwareUpdatePhase.Transferring: return FirmwareUpdateManagerFirmwareUpdatePhase.Transferring;
-                case Model.FirmwareUpdateManagerFirmwareUpdatePhase.Stopping: return FirmwareUpdateManagerFirmwareUpdatePhase.Stopping;
-                case Model.FirmwareUpdateManagerFirmwareUpdatePhase.Finishing: return FirmwareUpdateManagerFirmwareUpdatePhase.Finishing;
-                case Model.FirmwareUpdateManagerFirmwareUpdatePhase.Resetting: return FirmwareUpdateManagerFirmwareUpdatePhase.Resetting;
+                case Model.FirmwareUpdateManagerFirmwareUpdatePhase.Idle: return FirmwareUpdateManagerFirmwareUpdatePhase.Idle;
+                case Model.FirmwareUpdateManagerFirmwareUpdatePhase.Initialising: return FirmwareUpdateManagerFirmwareUpdatePhase.Initialising;
+                case Model.FirmwareUpdateManagerFirmwareUpdatePhase.SwitchingToDFUMode: return FirmwareUpdateManagerFirmwareUpdatePhase.SwitchingToDFUMode;
+                case Model.FirmwareUpdateManagerFirmwareUpdatePhase.WritingCertificate: return FirmwareUpdateManagerFirmwareUpdatePhase.WritingCertificate;
+                case Model.FirmwareUpdateManagerFirmwareUpdatePhase.WritingChunks: return FirmwareUpdateManagerFirmwareUpdatePhase.WritingChunks;
+                case Model.FirmwareUpdateManagerFirmwareUpdatePhase.CompletingUpdate: return FirmwareUpdateManagerFirmwareUpdatePhase.CompletingUpdate;
+                case Model.FirmwareUpdateManagerFirmwareUpdatePhase.SwitchingToNormalMode: return FirmwareUpdateManagerFirmwareUpdatePhase.SwitchingToNormalMode;
                 default: return FirmwareUpdateManagerFirmwareUpdatePhase.None;
             }
         }
@@ -82,9 +82,9 @@ namespace Dranoza.Sdk
         {
             switch (mode)
             {
-                case Model.FirmwareUpdateManagerHIMode.DFU: return FirmwareUpdateManagerHIMode.DFU;
-                case Model.FirmwareUpdateManagerHIMode.Recovery: return FirmwareUpdateManagerHIMode.Recovery;
-                case Model.FirmwareUpdateManagerHIMode.Normal: return FirmwareUpdateManagerHIMode.Normal;
+                case Model.FirmwareUpdateManagerHIMode.HIFoundInDFUMode: return FirmwareUpdateManagerHIMode.HIFoundInDFUMode;
+                case Model.FirmwareUpdateManagerHIMode.HIFoundInNormalMode: return FirmwareUpdateManagerHIMode.HIFoundInNormalMode;
+                case Model.FirmwareUpdateManagerHIMode.HINotFound: return FirmwareUpdateManagerHIMode.HINotFound;
                 default: return FirmwareUpdateManagerHIMode.UnknownAssumedNormal;
             }
         }
@@ -97,38 +97,38 @@ namespace Dranoza.Sdk
         {
             switch (status)
             {
-                case Model.FirmwareUpdateManagerFirmwareUpdateIdleStatus.CompletedSuccessfully:
-                    return FirmwareUpdateManagerFirmwareUpdateIdleStatus.CompletedSuccessfully;
-                case Model.FirmwareUpdateManagerFirmwareUpdateIdleStatus.CompletedUnknown:
-                    return FirmwareUpdateManagerFirmwareUpdateIdleStatus.CompletedUnknown;
-                case Model.FirmwareUpdateManagerFirmwareUpdateIdleStatus.CriticalError:
-                    return FirmwareUpdateManagerFirmwareUpdateIdleStatus.CriticalError;
-                case Model.FirmwareUpdateManagerFirmwareUpdateIdleStatus.ErrorImageVerificationFailed:
-                    return FirmwareUpdateManagerFirmwareUpdateIdleStatus.ErrorImageVerificationFailed;
-                case Model.FirmwareUpdateManagerFirmwareUpdateIdleStatus.ErrorTimeout:
-                    return FirmwareUpdateManagerFirmwareUpdateIdleStatus.ErrorTimeout;
-                case Model.FirmwareUpdateManagerFirmwareUpdateIdleStatus.ErrorLinkLoss:
-                    return FirmwareUpdateManagerFirmwareUpdateIdleStatus.ErrorLinkLoss;
-                case Model.FirmwareUpdateManagerFirmwareUpdateIdleStatus.ErrorDisabledBluetooth:
-                    return FirmwareUpdateManagerFirmwareUpdateIdleStatus.ErrorDisabledBluetooth;
-                case Model.FirmwareUpdateManagerFirmwareUpdateIdleStatus.ErrorCannotWriteToDebugPort:
-                    return FirmwareUpdateManagerFirmwareUpdateIdleStatus.ErrorCannotWriteToDebugPort;
-                case Model.FirmwareUpdateManagerFirmwareUpdateIdleStatus.ErrorCannotWriteToDebugPortRecovery:
-                    return FirmwareUpdateManagerFirmwareUpdateIdleStatus.ErrorCannotWriteToDebugPortRecovery;
-                case Model.FirmwareUpdateManagerFirmwareUpdateIdleStatus.RecoveryRequired:
-                    return FirmwareUpdateManagerFirmwareUpdateIdleStatus.RecoveryRequired;
-                case Model.FirmwareUpdateManagerFirmwareUpdateIdleStatus.WaitingForIncomingConnection:
-                    return FirmwareUpdateManagerFirmwareUpdateIdleStatus.WaitingForIncomingConnection;
-                case Model.FirmwareUpdateManagerFirmwareUpdateIdleStatus.Error:
-                    return FirmwareUpdateManagerFirmwareUpdateIdleStatus.Error;
-                case Model.FirmwareUpdateManagerFirmwareUpdateIdleStatus.ErrorLowBattery:
-                    return FirmwareUpdateManagerFirmwareUpdateIdleStatus.ErrorLowBattery;
-                case Model.FirmwareUpdateManagerFirmwareUpdateIdleStatus.ErrorUnsupportedFirmware:
-                    return FirmwareUpdateManagerFirmwareUpdateIdleStatus.ErrorUnsupportedFirmware;
-                case Model.FirmwareUpdateManagerFirmwareUpdateIdleStatus.ErrorCanceled:
-                    return FirmwareUpdateManagerFirmwareUpdateIdleStatus.ErrorCanceled;
-                case Model.FirmwareUpdateManagerFirmwareUpdateIdleStatus.ErrorNotAllowed:
-                    return FirmwareUpdateManagerFirmwareUpdateIdleStatus.ErrorNotAllowed;
+                case Model.FirmwareUpdateManagerFirmwareUpdateIdleStatus.NotIdle:
+                    return FirmwareUpdateManagerFirmwareUpdateIdleStatus.NotIdle;
+                case Model.FirmwareUpdateManagerFirmwareUpdateIdleStatus.FailedWrongArgument:
+                    return FirmwareUpdateManagerFirmwareUpdateIdleStatus.FailedWrongArgument;
+                case Model.FirmwareUpdateManagerFirmwareUpdateIdleStatus.FailedInvalidOperation:
+                    return FirmwareUpdateManagerFirmwareUpdateIdleStatus.FailedInvalidOperation;
+                case Model.FirmwareUpdateManagerFirmwareUpdateIdleStatus.FailedInvalidState:
+                    return FirmwareUpdateManagerFirmwareUpdateIdleStatus.FailedInvalidState;
+                case Model.FirmwareUpdateManagerFirmwareUpdateIdleStatus.FailedWrongRFUPackage:
+                    return FirmwareUpdateManagerFirmwareUpdateIdleStatus.FailedWrongRFUPackage;
+                case Model.FirmwareUpdateManagerFirmwareUpdateIdleStatus.FailedBluetoothOff:
+                    return FirmwareUpdateManagerFirmwareUpdateIdleStatus.FailedBluetoothOff;
+                case Model.FirmwareUpdateManagerFirmwareUpdateIdleStatus.FailedHINotFoundInDFUMode:
+                    return FirmwareUpdateManagerFirmwareUpdateIdleStatus.FailedHINotFoundInDFUMode;
+                case Model.FirmwareUpdateManagerFirmwareUpdateIdleStatus.FailedHIDisconnected:
+                    return FirmwareUpdateManagerFirmwareUpdateIdleStatus.FailedHIDisconnected;
+                case Model.FirmwareUpdateManagerFirmwareUpdateIdleStatus.FailedTrustedBondEstablishment:
+                    return FirmwareUpdateManagerFirmwareUpdateIdleStatus.FailedTrustedBondEstablishment;
+                case Model.FirmwareUpdateManagerFirmwareUpdateIdleStatus.FailedCertificateError:
+                    return FirmwareUpdateManagerFirmwareUpdateIdleStatus.FailedCertificateError;
+                case Model.FirmwareUpdateManagerFirmwareUpdateIdleStatus.FailedChunkError:
+                    return FirmwareUpdateManagerFirmwareUpdateIdleStatus.FailedChunkError;
+                case Model.FirmwareUpdateManagerFirmwareUpdateIdleStatus.FailedUpdateCompleteError:
+                    return FirmwareUpdateManagerFirmwareUpdateIdleStatus.FailedUpdateCompleteError;
+                case Model.FirmwareUpdateManagerFirmwareUpdateIdleStatus.FailedRebootError:
+                    return FirmwareUpdateManagerFirmwareUpdateIdleStatus.FailedRebootError;
+                case Model.FirmwareUpdateManagerFirmwareUpdateIdleStatus.FailedUnexpectedError:
+                    return FirmwareUpdateManagerFirmwareUpdateIdleStatus.FailedUnexpectedError;
+                case Model.FirmwareUpdateManagerFirmwareUpdateIdleStatus.FailedTimeout:
+                    return FirmwareUpdateManagerFirmwareUpdateIdleStatus.FailedTimeout;
+                case Model.FirmwareUpdateManagerFirmwareUpdateIdleStatus.Ok:
+                    return FirmwareUpdateManagerFirmwareUpdateIdleStatus.Ok;
                 default:
                     return FirmwareUpdateManagerFirmwareUpdateIdleStatus.None;
             }

@@ -4,6 +4,7 @@ using Common;
 using BLE;
 using BLE.HI;
 using Model;
+using Nito.AsyncEx;
 
 namespace Dranoza.Sdk
 {

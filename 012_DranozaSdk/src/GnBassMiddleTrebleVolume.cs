@@ -1,4 +1,3 @@
-using Dranoza.Sdk.Extensions;
 using Model;
 using SdkManager;
 

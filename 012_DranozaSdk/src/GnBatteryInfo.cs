@@ -1,5 +1,4 @@
 using System.ComponentModel;
-using Dranoza.Sdk.Extensions;
 using Model;
 using SdkManager;
 

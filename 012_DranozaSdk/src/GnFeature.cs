@@ -4,6 +4,7 @@ using System.Linq;
 
 using Model;
 using SdkManager;
+using IProgram = Model.IProgram;
 
 namespace Dranoza.Sdk
 {

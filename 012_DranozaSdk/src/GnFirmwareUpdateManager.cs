@@ -5,6 +5,7 @@ using Model;
 using Newtonsoft.Json;
 using SdkManager;
 using SdkManager.FirmwareUpdate;
+using FirmwareUpdateManager = SdkManager.FirmwareUpdate.FirmwareUpdateManager;
 
 namespace Dranoza.Sdk
 {
@@ -27,7 +28,7 @@ namespace Dranoza.Sdk
 
         private IHearingInstrument GetHearingInstrument(HearingAidSide side)
         {
-            var hearingInstrumentSide = side == HearingAidSide.Left ? HearingInstrumentSide.left : HearingInstrumentSide.right;
+            var hearingInstrumentSide = side == HearingAidSide.Left ? HearingInstrumentSide.Left : HearingInstrumentSide.Right;
             IHearingInstrument hearingInstrument = HearingModel.LiveHearingSystem.GetHearingInstrumentForSide(hearingInstrumentSide);
             return hearingInstrument;
         }
@@ -83,7 +84,7 @@ namespace Dranoza.Sdk
 
         public override async Task<byte[]> GetDeviceHistoryRecordAsync(HearingAidSide side, byte[] challenge)
         {
-            var hearingInstrumentSide = side == HearingAidSide.Left ? HearingInstrumentSide.left : HearingInstrumentSide.right;
+            var hearingInstrumentSide = side == HearingAidSide.Left ? HearingInstrumentSide.Left : HearingInstrumentSide.Right;
             IHearingInstrument hearingInstrument = HearingModel.LiveHearingSystem.GetHearingInstrumentForSide(hearingInstrumentSide);
             byte[] result = await hearingInstrument.GetDeviceHistoryRecordAsync(challenge);
             return result;

@@ -13,7 +13,7 @@ namespace Dranoza.Sdk
     /// Decides how a found advertisement is paired, reading side, network ids and model over GATT
     /// when the advertisement carries no network ids.
     /// </summary>
-    [Android.Runtime.Preserve]
+    [global::Android.Runtime.Preserve]
     public class GnHearingDeviceScanner : BaseGnHearingDeviceScanner
     {
         private static Guid GNServiceGuid = new Guid("0000fefe-0000-1000-8000-00805F9B34FB");
@@ -63,7 +63,7 @@ namespace Dranoza.Sdk
             var isP4P5 = false;
 
             // Devices that already advertise a network id skip GATT reads and end up as
-            // Monitoring.
+            // ConnectionManagerOnly.
             if ((advertismentData.OwnNetworkId == 0) && (advertismentData.OtherNetworkId == 0))
             {
                 if (advertismentData?.CompleteLocalName?.Trim().ToUpper() != "GN")
@@ -110,7 +110,7 @@ namespace Dranoza.Sdk
 
                             var result = await characteristic.Read();
 
-                            if (result == BLEStatusCode.BLE_NO_ERROR)
+                            if (result == BLEStatusCode.SUCCESS)
                             {
                                 byte[] data = characteristic.Data;
                                 if (data != null && data.Length > 0)
@@ -126,7 +126,7 @@ namespace Dranoza.Sdk
 
                             var result = await characteristic.Read();
 
-                            if (result == BLEStatusCode.BLE_NO_ERROR)
+                            if (result == BLEStatusCode.SUCCESS)
                             {
                                 byte[] data = characteristic.Data ?? new byte[0];
                                 // Ids shorter than 8 bytes are zero-padded and longer ones cut to
@@ -144,7 +144,7 @@ namespace Dranoza.Sdk
 
                             var result = await characteristic.Read();
 
-                            if (result == BLEStatusCode.BLE_NO_ERROR)
+                            if (result == BLEStatusCode.SUCCESS)
                             {
                                 byte[] data = characteristic.Data ?? new byte[0];
                                 var numArray = new byte[8];
@@ -159,7 +159,7 @@ namespace Dranoza.Sdk
 
                             var result = await characteristic.Read();
 
-                            if (result == BLEStatusCode.BLE_NO_ERROR)
+                            if (result == BLEStatusCode.SUCCESS)
                             {
                                 // Model text overwrites the shortened local name.
                                 advertismentData.ShortenedLocalName = System.Text.Encoding.UTF8.GetString(characteristic.Data, 0, characteristic.Data.Count());
@@ -171,7 +171,7 @@ namespace Dranoza.Sdk
 
                             var result = await characteristic.Read();
 
-                            if (result == BLEStatusCode.BLE_NO_ERROR)
+                            if (result == BLEStatusCode.SUCCESS)
                             {
                                 var tmp = System.Text.Encoding.UTF8.GetString(characteristic.Data, 0, characteristic.Data.Count());
                                 LogUtils.SdkLog(this, $"converted FirmwareVersion {tmp}");
@@ -183,8 +183,8 @@ namespace Dranoza.Sdk
 
           
             IsConnected = false;
-            // Bond when GATT services were found, otherwise Monitoring.
-            return isP4P5 ? PairingType.Bond : PairingType.Monitoring;
+            // BondFirst when GATT services were found, otherwise ConnectionManagerOnly.
+            return isP4P5 ? PairingType.BondFirst : PairingType.ConnectionManagerOnly;
         }
 
         public override void OnPreStart()

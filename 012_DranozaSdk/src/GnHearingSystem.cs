@@ -8,6 +8,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
 using IProgram = SdkManager.IProgram;
+using IHearingSystem = Model.IHearingSystem;
 using Mvvm = SdkManager.Mvvm;
 
 namespace Dranoza.Sdk
@@ -67,7 +68,7 @@ namespace Dranoza.Sdk
                 if (_LeftBatteryInfo == null)
                 {
                     if (HasLeft)
-                        _LeftBatteryInfo = new GnBatteryInfo(side: true);
+                        _LeftBatteryInfo = new GnBatteryInfo(isLeft: true);
                     else
                         _LeftBatteryInfo = new EmptyBatteryInfo();
                 }
@@ -82,7 +83,7 @@ namespace Dranoza.Sdk
                 if (_RightBatteryInfo == null)
                 {
                     if (HasRight)
-                        _RightBatteryInfo = new GnBatteryInfo(side: false);
+                        _RightBatteryInfo = new GnBatteryInfo(isLeft: false);
                     else
                         _RightBatteryInfo = new EmptyBatteryInfo();
                 }
@@ -331,7 +332,7 @@ namespace Dranoza.Sdk
         /// For Storage and Undecided pairing, the scanner's MFi configuration decides. For other
         /// pairing types only Mfi itself counts.
         /// </summary>
-        public override bool IsMfi => (PairingType == PairingType.Storage || PairingType == PairingType.Undecided) ? BaseSDKManager.Instance.ManufacturerScanner.MfiConfiguration != MfiConfiguration.None : PairingType == PairingType.Mfi;
+        public override bool IsMfi => (PairingType == PairingType.Storage || PairingType == PairingType.Undecided) ? BaseSDKManager.Instance.ManufacturerScanner.MfiConfiguration != MfiPairingConfiguration.None : PairingType == PairingType.Mfi;
 
         /// <summary>
         /// Accepts a scan result as the opposite side only when the side already held names this
@@ -438,7 +439,7 @@ namespace Dranoza.Sdk
                 return false;
             }
 
-            var selectedProgram = MainInstrument?.AvailablePrograms?.FirstOrDefault(x => x.Index == value.Id);
+            var selectedProgram = MainInstrument?.AvailablePrograms?.FirstOrDefault(x => (int)x.Index == value.Id);
             if (selectedProgram != null && MainInstrument.SelectedProgramIndex != selectedProgram.Index)
             {
                 this.SdkLog($"[GN] setting program {selectedProgram.Name} at {selectedProgram.Index}");
@@ -582,7 +583,7 @@ namespace Dranoza.Sdk
                 {
                     switch (hi.State)
                     {
-                        case HearingInstrumentState.Disconnected:
+                        case HearingInstrumentState.Paired:
                             connectionState = ConnectionState.Discovered;
                             break;
                         case HearingInstrumentState.Connecting:
@@ -610,15 +611,15 @@ namespace Dranoza.Sdk
                     // right Connected gives BondedNotOneSide.
                     switch (left.State)
                     {
-                        case HearingInstrumentState.NotPaired:
+                        case HearingInstrumentState.NotUsed:
                             switch (right.State)
                             {
-                                case HearingInstrumentState.NotPaired:
+                                case HearingInstrumentState.NotUsed:
                                     // When both sides are unpaired, the result is the enum's
                                     // default value, not null.
                                     connectionState = default(ConnectionState);
                                     break;
-                                case HearingInstrumentState.Disconnected:
+                                case HearingInstrumentState.Paired:
                                     connectionState = ConnectionState.Discovered;
                                     break;
                                 case HearingInstrumentState.Connecting:
@@ -629,13 +630,13 @@ namespace Dranoza.Sdk
                                     break;
                             }
                             break;
-                        case HearingInstrumentState.Disconnected:
+                        case HearingInstrumentState.Paired:
                             switch (right.State)
                             {
-                                case HearingInstrumentState.NotPaired:
+                                case HearingInstrumentState.NotUsed:
                                     connectionState = ConnectionState.Discovered;
                                     break;
-                                case HearingInstrumentState.Disconnected:
+                                case HearingInstrumentState.Paired:
                                     connectionState = ConnectionState.Discovered;
                                     break;
                                 case HearingInstrumentState.Connecting:
@@ -652,10 +653,10 @@ namespace Dranoza.Sdk
                         case HearingInstrumentState.Connected:
                             switch (right.State)
                             {
-                                case HearingInstrumentState.NotPaired:
+                                case HearingInstrumentState.NotUsed:
                                     connectionState = ConnectionState.Idle;
                                     break;
-                                case HearingInstrumentState.Disconnected:
+                                case HearingInstrumentState.Paired:
                                     connectionState = ConnectionState.DiscoveredNotOneSide;
                                     break;
                                 case HearingInstrumentState.Connecting:
@@ -692,7 +693,7 @@ namespace Dranoza.Sdk
             // removing a handler that was never added has no effect.
             foreach (var hiSide in new[] { system.HILeft, system.HIRight })
             {
-                if (hiSide.State == HearingInstrumentState.NotPaired)
+                if (hiSide.State == HearingInstrumentState.NotUsed)
                     continue;
                 hiSide.PropertyChanged += InstrumentProperty_Changed;
             }
@@ -778,11 +779,11 @@ namespace Dranoza.Sdk
                 case nameof(IHearingInstrument.GainInfo):
                     this.RaisePropertyChanged(nameof(BassMiddleTrebleVolume));
                     break;
-                case nameof(IHearingInstrument.CurrentFeatureValuesChanged):
+                case nameof(IAdvancedFeatures.CurrentFeatureValuesChanged):
                     LogAdvancedFeatureValue(instrument, FeatureType.NoiseCanceler);
                     LogAdvancedFeatureValue(instrument, FeatureType.Scene);
                     LogAdvancedFeatureValue(instrument, FeatureType.Soundscape);
-                    this.RaisePropertyChanged(nameof(Features));
+                    this.RaisePropertyChanged(nameof(IProgram.Features));
                     break;
                 case nameof(IHearingInstrument.SelectedProgramIndex):
                     RaiseActiveProgramChangedFromHA();
@@ -836,14 +837,14 @@ namespace Dranoza.Sdk
             if (this.ActiveProgram == null)
                 return;
 
-            // On means TvStreamer and Auto means BluetoothStreamerAuto. Off depends on the program
+            // BTB mix-in means TvStreamer and iPhone mix-in means BluetoothStreamerAuto. No mix-in depends on the program
             // type, and a program that is neither streaming nor phone gives None.
             switch (this.MainInstrument.MixInState)
             {
-                case HIMixInState.On:
+                case HIMixInState.BTBMixIn:
                     this.CurrentStreamingSource = StreamingSource.TvStreamer;
                     break;
-                case HIMixInState.Off:
+                case HIMixInState.NoMixIn:
                     if (this.ActiveProgram.ProgramType == ProgramType.BluetoothStreamMix)
                         this.CurrentStreamingSource = StreamingSource.BluetoothStreaming;
                     else if (this.ActiveProgram.ProgramType == ProgramType.Phone)
@@ -851,7 +852,7 @@ namespace Dranoza.Sdk
                     else
                         this.CurrentStreamingSource = StreamingSource.None;
                     break;
-                case HIMixInState.Auto:
+                case HIMixInState.iPhoneMixIn:
                     this.CurrentStreamingSource = StreamingSource.BluetoothStreamerAuto;
                     break;
             }

@@ -9,6 +9,7 @@ using Model;
 using Common;
 using SdkManager;
 using BLE;
+using IHearingSystem = Model.IHearingSystem;
 
 namespace Dranoza.Sdk
 {

@@ -53,41 +53,41 @@ namespace Dranoza.Sdk
                     // through to Undefined.
                     switch (Instrument?.Info.ProductInfo.PricePoint)
                     {
-                        case Model.ProductInformationPricePoint.PREMIUM:
-                            _PricePoint = PricePoint.Premium;
+                        case Model.ProductInformationPricePoint.TopSegment:
+                            _PricePoint = PricePoint.TopSegment;
                             break;
-                        case Model.ProductInformationPricePoint.BUDGET:
-                            _PricePoint = PricePoint.Budget;
+                        case Model.ProductInformationPricePoint.PlusSegment:
+                            _PricePoint = PricePoint.PlusSegment;
                             break;
-                        case Model.ProductInformationPricePoint.ULTRA_PREMIUM:
-                            _PricePoint = PricePoint.UltraPremium;
+                        case Model.ProductInformationPricePoint.BasicSegment:
+                            _PricePoint = PricePoint.BasicSegment;
                             break;
-                        case Model.ProductInformationPricePoint.ESSENTIAL:
-                            _PricePoint = PricePoint.Essentail;
+                        case Model.ProductInformationPricePoint.BasicTop:
+                            _PricePoint = PricePoint.BasicTop;
                             break;
-                        case Model.ProductInformationPricePoint.ADVANCE_FIT:
-                            _PricePoint = PricePoint.AdvanceFit;
+                        case Model.ProductInformationPricePoint.BasicPlus:
+                            _PricePoint = PricePoint.BasicPlus;
                             break;
-                        case Model.ProductInformationPricePoint.BOOST:
-                            _PricePoint = PricePoint.Boost;
+                        case Model.ProductInformationPricePoint.BasicLow:
+                            _PricePoint = PricePoint.BasicLow;
                             break;
-                        case Model.ProductInformationPricePoint.PERFORM:
-                            _PricePoint = PricePoint.Perform;
+                        case Model.ProductInformationPricePoint.BasicBudget:
+                            _PricePoint = PricePoint.BasicBudget;
                             break;
-                        case Model.ProductInformationPricePoint.FINETUNE:
-                            _PricePoint = PricePoint.Finetune;
+                        case Model.ProductInformationPricePoint.BudgetSegment:
+                            _PricePoint = PricePoint.BudgetSegment;
                             break;
-                        case Model.ProductInformationPricePoint.CRAFT:
-                            _PricePoint = PricePoint.Craft;
+                        case Model.ProductInformationPricePoint.BudgetTop:
+                            _PricePoint = PricePoint.BudgetTop;
                             break;
-                        case Model.ProductInformationPricePoint.IDO:
-                            _PricePoint = PricePoint.IDoIt;
+                        case Model.ProductInformationPricePoint.BudgetPlus:
+                            _PricePoint = PricePoint.BudgetPlus;
                             break;
-                        case Model.ProductInformationPricePoint.STRIVE:
-                            _PricePoint = PricePoint.Strive;
+                        case Model.ProductInformationPricePoint.BudgetBasic:
+                            _PricePoint = PricePoint.BudgetBasic;
                             break;
-                        case Model.ProductInformationPricePoint.MYND:
-                            _PricePoint = PricePoint.Mynd;
+                        case Model.ProductInformationPricePoint.BudgetBudgetLow:
+                            _PricePoint = PricePoint.BudgetBudgetLow;
                             break;
                         default:
                             _PricePoint = PricePoint.Undefined;
@@ -111,47 +111,47 @@ namespace Dranoza.Sdk
                     // Undefined.
                     switch (Instrument?.Info.ProductInfo.FormFactor)
                     {
-                        case Model.ProductInformationFormFactor.BTE_CLASSIC:
-                            _HearingAidType = HearingAidType.BTE_CLASSIC;
+                        case Model.ProductInformationFormFactor.BTE:
+                            _HearingAidType = HearingAidType.BTE;
                             break;
-                        case Model.ProductInformationFormFactor.BTE_RECEIVER_IN_THE_CANNAL:
-                            _HearingAidType = HearingAidType.BTE_RECEIVER_IN_THE_CANNAL;
+                        case Model.ProductInformationFormFactor.RIE:
+                            _HearingAidType = HearingAidType.RIE;
                             break;
-                        case Model.ProductInformationFormFactor.BTE_DOME:
-                            _HearingAidType = HearingAidType.BTE_DOME;
+                        case Model.ProductInformationFormFactor.ITE:
+                            _HearingAidType = HearingAidType.ITE;
                             break;
-                        case Model.ProductInformationFormFactor.BTE_RECEIVER_IN_THE_EAR:
-                            _HearingAidType = HearingAidType.BTE_RECEIVER_IN_THE_EAR;
+                        case Model.ProductInformationFormFactor.ITC:
+                            _HearingAidType = HearingAidType.ITC;
                             break;
-                        case Model.ProductInformationFormFactor.BTE_HYBRID:
-                            _HearingAidType = HearingAidType.BTE_HYBRID;
+                        case Model.ProductInformationFormFactor.CIC:
+                            _HearingAidType = HearingAidType.CIC;
                             break;
-                        case Model.ProductInformationFormFactor.CIC_MICRO:
-                            _HearingAidType = HearingAidType.CIC_MICRO;
+                        case Model.ProductInformationFormFactor.IIC:
+                            _HearingAidType = HearingAidType.IIC;
                             break;
-                        case Model.ProductInformationFormFactor.ITC_MICRO:
-                            _HearingAidType = HearingAidType.ITC_MICRO;
+                        case Model.ProductInformationFormFactor.MITE:
+                            _HearingAidType = HearingAidType.MITE;
                             break;
-                        case Model.ProductInformationFormFactor.ITC_GENERIC:
-                            _HearingAidType = HearingAidType.ITC_GENERIC;
+                        case Model.ProductInformationFormFactor.MITC:
+                            _HearingAidType = HearingAidType.MITC;
                             break;
-                        case Model.ProductInformationFormFactor.ITE_GENERIC:
-                            _HearingAidType = HearingAidType.ITE_GENERIC;
+                        case Model.ProductInformationFormFactor.MCIC:
+                            _HearingAidType = HearingAidType.MCIC;
                             break;
-                        case Model.ProductInformationFormFactor.ITE_SMALL:
-                            _HearingAidType = HearingAidType.ITE_SMALL;
+                        case Model.ProductInformationFormFactor.MIH:
+                            _HearingAidType = HearingAidType.MIH;
                             break;
-                        case Model.ProductInformationFormFactor.ITH_MICRO:
-                            _HearingAidType = HearingAidType.ITH_MICRO;
+                        case Model.ProductInformationFormFactor.PBTE:
+                            _HearingAidType = HearingAidType.PBTE;
                             break;
-                        case Model.ProductInformationFormFactor.ITH_GENERIC:
-                            _HearingAidType = HearingAidType.ITH_GENERIC;
+                        case Model.ProductInformationFormFactor.MBTE:
+                            _HearingAidType = HearingAidType.MBTE;
                             break;
-                        case Model.ProductInformationFormFactor.ITC_TWIN:
-                            _HearingAidType = HearingAidType.ITC_TWIN;
+                        case Model.ProductInformationFormFactor.MRIE:
+                            _HearingAidType = HearingAidType.MRIE;
                             break;
-                        case Model.ProductInformationFormFactor.ITE_TWIN:
-                            _HearingAidType = HearingAidType.ITE_TWIN;
+                        case Model.ProductInformationFormFactor.HBTE:
+                            _HearingAidType = HearingAidType.HBTE;
                             break;
                         default:
                             _HearingAidType = HearingAidType.Undefined;
@@ -173,29 +173,29 @@ namespace Dranoza.Sdk
                 {
                     switch (Instrument?.Info.ProductInfo.DeviceConfiguration)
                     {
-                        case Model.ProductInformationDeviceConfiguration.MONO:
-                            _DeviceConfiguration = DeviceConfiguration.Mono;
+                        case Model.ProductInformationDeviceConfiguration.HighClosed:
+                            _DeviceConfiguration = DeviceConfiguration.HighClosed;
                             break;
-                        case Model.ProductInformationDeviceConfiguration.MONO_STREAM:
-                            _DeviceConfiguration = DeviceConfiguration.Mono_Stream;
+                        case Model.ProductInformationDeviceConfiguration.HighOpen:
+                            _DeviceConfiguration = DeviceConfiguration.HighOpen;
                             break;
-                        case Model.ProductInformationDeviceConfiguration.MONO_HEARING_ONLY:
-                            _DeviceConfiguration = DeviceConfiguration.Mono_Hearing_Only;
+                        case Model.ProductInformationDeviceConfiguration.NormalClosed:
+                            _DeviceConfiguration = DeviceConfiguration.NormalClosed;
                             break;
-                        case Model.ProductInformationDeviceConfiguration.BINAURAL_DUAL:
-                            _DeviceConfiguration = DeviceConfiguration.Binaural_Dual;
+                        case Model.ProductInformationDeviceConfiguration.NormalOpen:
+                            _DeviceConfiguration = DeviceConfiguration.NormalOpen;
                             break;
-                        case Model.ProductInformationDeviceConfiguration.BINAURAL_DUAL_STEREO_ASSISTANT:
-                            _DeviceConfiguration = DeviceConfiguration.Binaural_Dual_Stereo_Assistant;
+                        case Model.ProductInformationDeviceConfiguration.LowClosed:
+                            _DeviceConfiguration = DeviceConfiguration.LowClosed;
                             break;
-                        case Model.ProductInformationDeviceConfiguration.BINAURAL_DUAL_MONO_ASSISTANT:
-                            _DeviceConfiguration = DeviceConfiguration.Binaural_Dual_Mono_Assistant;
+                        case Model.ProductInformationDeviceConfiguration.LowOpen:
+                            _DeviceConfiguration = DeviceConfiguration.LowOpen;
                             break;
-                        case Model.ProductInformationDeviceConfiguration.BINAURAL_SINGLE:
-                            _DeviceConfiguration = DeviceConfiguration.Binaural_Single;
+                        case Model.ProductInformationDeviceConfiguration.ExtendedClosed:
+                            _DeviceConfiguration = DeviceConfiguration.ExtendedClosed;
                             break;
-                        case Model.ProductInformationDeviceConfiguration.BINAURAL_SINGLE_HYBRID:
-                            _DeviceConfiguration = DeviceConfiguration.Binaural_Single_Hybrid;
+                        case Model.ProductInformationDeviceConfiguration.ExtendedOpen:
+                            _DeviceConfiguration = DeviceConfiguration.ExtendedOpen;
                             break;
                         default:
                             _DeviceConfiguration = DeviceConfiguration.Undefined;

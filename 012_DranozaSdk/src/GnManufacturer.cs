@@ -12,7 +12,7 @@ namespace Dranoza.Sdk
     /// <summary>
     /// Registers the platform factories and the hearing model used by the rest of the SDK.
     /// </summary>
-    [Android.Runtime.Preserve]
+    [global::Android.Runtime.Preserve]
     public class GnManufacturer : BaseGnManufacturer
     {
         private IDevicePairer _Pairer;
@@ -50,7 +50,7 @@ namespace Dranoza.Sdk
         /// </summary>
         public override IDevicePairer DevicePairer => _Pairer ?? (_Pairer = new GnPairer());
 
-        [Android.Runtime.Preserve]
+        [global::Android.Runtime.Preserve]
         public static new void Register() => Manufacturer.Register(new GnManufacturer());
     }
 }

@@ -8,7 +8,7 @@ using BLE;
 
 namespace Dranoza.Sdk
 {
-    [Android.Runtime.Preserve]
+    [global::Android.Runtime.Preserve]
     public class GnPairer : BaseGnPairer
     {
         /// <summary>

@@ -194,10 +194,10 @@ namespace Dranoza.Sdk
             get
             {
                 // This is false only when all three hold: the instrument is P6, the program is the
-                // REMOTE one, and gain info is not enabled. Any one of them failing makes it true.
+                // NotUsed one, and gain info is not enabled. Any one of them failing makes it true.
                 // A null chain compares as not equal, so it also counts toward true.
-                return GnSystem?.MainInstrument?.Info?.IsP6 == false
-                    || NativeProgram?.Index != Model.ProgramIndex.REMOTE
+                return GnSystem?.MainInstrument?.Info.IsP6 == false
+                    || NativeProgram?.Index != Model.ProgramIndex.NotUsed
                     || GnSystem?.MainInstrument?.GainInfoEnabled == true;
             }
         }

@@ -10,7 +10,7 @@ namespace Dranoza.Sdk
     /// </summary>
     class GnSdkPairingProvider : IPairingProvider
     {
-        public PairingConfiguration Configuration => PairingConfiguration.BondOnly;
+        public PairingConfiguration Configuration => PairingConfiguration.None;
 
 #pragma warning disable 0067
         public event EventHandler OnPairingChanged;

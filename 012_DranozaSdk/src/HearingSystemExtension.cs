@@ -3,6 +3,7 @@ using System.Text;
 using Model;
 using SdkManager;
 using SdkManager.FirmwareUpdate;
+using IHearingSystem = Model.IHearingSystem;
 
 namespace Dranoza.Sdk
 {
@@ -11,12 +12,12 @@ namespace Dranoza.Sdk
         public static bool HasLeft(this IHearingSystem hearingSystem)
         {
             // Null-safe on the system itself. A disconnected instrument counts as absent.
-            return hearingSystem?.HILeft != null && hearingSystem.HILeft.State != HearingInstrumentState.Disconnected;
+            return hearingSystem?.HILeft != null && hearingSystem.HILeft.State != HearingInstrumentState.NotUsed;
         }
 
         public static bool HasRight(this IHearingSystem hearingSystem)
         {
-            return hearingSystem?.HIRight != null && hearingSystem.HIRight.State != HearingInstrumentState.Disconnected;
+            return hearingSystem?.HIRight != null && hearingSystem.HIRight.State != HearingInstrumentState.NotUsed;
         }
 
         public static bool IsP4P5(this IHearingSystem hearingSystem)
@@ -65,7 +66,7 @@ namespace Dranoza.Sdk
         {
             switch (batteryChargerState)
             {
-                case HIBatteryChargerState.Idle:
+                case HIBatteryChargerState.NotCharging:
                     return ChargingState.IDLE;
                 case HIBatteryChargerState.Charging:
                     return ChargingState.CHARGING;

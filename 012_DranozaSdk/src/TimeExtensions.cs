@@ -18,5 +18,10 @@ namespace Dranoza.Sdk
             var timestamp = LastFittedIDUtility.ExtractTimestampFromLastFittedID(lastFittingId);
             return FromUniversalTime(timestamp).DateTime;
         }
+
+        /// <summary>
+        /// Seconds since the Unix epoch, as a UTC offset date.
+        /// </summary>
+        static DateTimeOffset FromUniversalTime(uint seconds) => new DateTimeOffset(epoch.AddSeconds(seconds));
     }
 }

@@ -14,7 +14,7 @@ namespace SdkManager
     /// Process-wide singleton that folds the left and right instrument states into one observable
     /// ConnectionState; raises change notifications through SetProperty.
     /// </summary>
-    [Android.Runtime.Preserve]
+    [global::Android.Runtime.Preserve]
     public class GnConnectionManager : SdkObservableObject
     {
         private static Lazy<GnConnectionManager> LazyInstance =
@@ -108,7 +108,7 @@ namespace SdkManager
         }
 
         /// <summary>
-        /// Instruments that are Disconnected at attach time get no handler, so their later state
+        /// Instruments that are NotUsed at attach time get no handler, so their later state
         /// changes do not update ConnectionState until the system is set again.
         /// </summary>
         private void AttachListeners(Model.IHearingSystem system)
@@ -120,7 +120,7 @@ namespace SdkManager
 
             foreach (var instrument in new[] { system.HILeft, system.HIRight })
             {
-                if (instrument.State != HearingInstrumentState.Disconnected)
+                if (instrument.State != HearingInstrumentState.NotUsed)
                 {
                     instrument.PropertyChanged += InstrumentProperty_Changed;
                 }
@@ -202,16 +202,16 @@ namespace SdkManager
 
                 switch (instrumentFitted.State)
                 {
-                    case HearingInstrumentState.Searching:
+                    case HearingInstrumentState.Paired:
                         {
                             return ConnectionState.Connecting;
                         }
-                    case HearingInstrumentState.Connected:
+                    case HearingInstrumentState.Connecting:
                         {
                             return ConnectionState.Found;
                         }
-                    // Applying counts as fully Connected, while Connected alone only means Found.
-                    case HearingInstrumentState.Applying:
+                    // Connected counts as fully Connected, while Connecting alone only means Found.
+                    case HearingInstrumentState.Connected:
                         {
                             return ConnectionState.Connected;
                         }
@@ -231,50 +231,50 @@ namespace SdkManager
                 }
 
                 // Binaural table: left state picks the row, right state the column. For example,
-                // left Applying and right Searching gives ConnectionLost, but left Searching and
-                // right Applying gives PartiallyConnected.
+                // left Connected and right Paired gives ConnectionLost, but left Paired and
+                // right Connected gives PartiallyConnected.
                 switch (leftInstrument.State)
                 {
-                    case HearingInstrumentState.Disconnected:
+                    case HearingInstrumentState.NotUsed:
                         {
                             switch (rightInstrument.State)
                             {
-                                case HearingInstrumentState.Disconnected:
+                                case HearingInstrumentState.NotUsed:
                                     {
                                         return ConnectionState.Unknown;
                                     }
-                                case HearingInstrumentState.Searching:
+                                case HearingInstrumentState.Paired:
                                     {
                                         return ConnectionState.Connecting;
                                     }
-                                case HearingInstrumentState.Connected:
+                                case HearingInstrumentState.Connecting:
                                     {
                                         return ConnectionState.Found;
                                     }
-                                case HearingInstrumentState.Applying:
+                                case HearingInstrumentState.Connected:
                                     {
                                         return ConnectionState.Connected;
                                     }
                             }
                             break;
                         }
-                    case HearingInstrumentState.Searching:
+                    case HearingInstrumentState.Paired:
                         {
                             switch (rightInstrument.State)
                             {
-                                case HearingInstrumentState.Disconnected:
+                                case HearingInstrumentState.NotUsed:
                                     {
                                         return ConnectionState.Connecting;
                                     }
-                                case HearingInstrumentState.Searching:
+                                case HearingInstrumentState.Paired:
                                     {
                                         return ConnectionState.Connecting;
                                     }
-                                case HearingInstrumentState.Connected:
+                                case HearingInstrumentState.Connecting:
                                     {
                                         return ConnectionState.Found;
                                     }
-                                case HearingInstrumentState.Applying:
+                                case HearingInstrumentState.Connected:
                                     {
                                         return ConnectionState.PartiallyConnected;
                                     }
@@ -283,46 +283,46 @@ namespace SdkManager
                         }
                     // Whenever left is Connected the result is Found, whatever the right side
                     // reports.
-                    case HearingInstrumentState.Connected:
+                    case HearingInstrumentState.Connecting:
                         {
                             switch (rightInstrument.State)
                             {
-                                case HearingInstrumentState.Disconnected:
+                                case HearingInstrumentState.NotUsed:
                                     {
                                         return ConnectionState.Found;
                                     }
-                                case HearingInstrumentState.Searching:
+                                case HearingInstrumentState.Paired:
+                                    {
+                                        return ConnectionState.Found;
+                                    }
+                                case HearingInstrumentState.Connecting:
                                     {
                                         return ConnectionState.Found;
                                     }
                                 case HearingInstrumentState.Connected:
-                                    {
-                                        return ConnectionState.Found;
-                                    }
-                                case HearingInstrumentState.Applying:
                                     {
                                         return ConnectionState.Found;
                                     }
                             }
                             break;
                         }
-                    case HearingInstrumentState.Applying:
+                    case HearingInstrumentState.Connected:
                         {
                             switch (rightInstrument.State)
                             {
-                                case HearingInstrumentState.Disconnected:
+                                case HearingInstrumentState.NotUsed:
                                     {
                                         return ConnectionState.Connected;
                                     }
-                                case HearingInstrumentState.Searching:
+                                case HearingInstrumentState.Paired:
                                     {
                                         return ConnectionState.ConnectionLost;
                                     }
-                                case HearingInstrumentState.Connected:
+                                case HearingInstrumentState.Connecting:
                                     {
                                         return ConnectionState.Found;
                                     }
-                                case HearingInstrumentState.Applying:
+                                case HearingInstrumentState.Connected:
                                     {
                                         return ConnectionState.Connected;
                                     }
