@@ -23,7 +23,7 @@ namespace Dranoza.Sdk
     public abstract class BaseGnManufacturer : Manufacturer
     {
         internal static string NAME = "GN";
-        public override ManufacturerNameType Name => ManufacturerNameType.GN;
+        public override ManufacturerNameType Name => ManufacturerNameType.Gn;
 
         private List<Guid> _ServiceUuids = null;
         internal IHearingModel HearingModel;

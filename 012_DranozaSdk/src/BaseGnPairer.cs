@@ -57,7 +57,7 @@ namespace Dranoza.Sdk
         /// </summary>
         bool IDevicePairer.IsPairingInProcess { get; }
 
-        PairingState _State = PairingState.NotInPairingProcess;
+        PairingState _State = PairingState.NotPairing;
         public event Action<PairingState> OnPairingStateChanged;
         public PairingState State
         {
@@ -95,7 +95,7 @@ namespace Dranoza.Sdk
 
             HearingDevice = hearingDevice as GnHearingSystem;
 
-            State = PairingState.Discovering;
+            State = PairingState.Pairing;
 
             // Only an Off radio state triggers the wait; On continues straight to OnPrePair.
             if (BLEManager.State == BLEState.Off)
@@ -168,7 +168,7 @@ namespace Dranoza.Sdk
                 // If the device passed to Pair was not a GnHearingSystem, a new Mfi-type system is
                 // recorded as the paired device instead.
                 BaseSDKManager.Instance.PairedDevice = HearingDevice ?? new GnHearingSystem(PairingType.Mfi);
-                State = PairingState.PairingSucceded;
+                State = PairingState.PairingCompleted;
             }
         }
 
@@ -178,10 +178,10 @@ namespace Dranoza.Sdk
         {
             LogUtils.SdkLog(this, $"TrustedBondPhase: {trustedBondPhase}");
             // A failed trusted bond ends discovery with one of FailedStatuses. A completed bond
-            // returns the state to Discovering while discovery finishes.
+            // returns the state to Pairing while discovery finishes.
             if (trustedBondPhase == ConnectionManagerTrustedBondPhase.TrustedConnected)
             {
-                State = PairingState.Discovering;
+                State = PairingState.Pairing;
             }
 
         }

@@ -22,7 +22,7 @@ namespace Dranoza.Sdk
         /// <summary>
         /// Support for charging decides the type; there is no third kind.
         /// </summary>
-        public override BatteryType Type => Instrument.BatteryChargingSupported ? BatteryType.RechargeableBattery : BatteryType.DisposableBattery;
+        public override BatteryType Type => Instrument.BatteryChargingSupported ? BatteryType.Rechargeable : BatteryType.Replaceable;
 
         /// <summary>
         /// Disposable batteries always report NotCharging, whatever charger state the instrument

@@ -498,7 +498,7 @@ namespace Dranoza.Sdk
             // only from the manufacturer system from here on.
             LeftAdv = RightAdv = null;
 
-            ConnectionState = ConnectionState.Bonding;
+            ConnectionState = ConnectionState.Connecting;
 
             // Unsubscribing before subscribing keeps exactly one handler across repeated Connect
             // calls.
@@ -514,9 +514,9 @@ namespace Dranoza.Sdk
             HearingSystem = newHearingSystem;
 
             // Only a state that is already connected is applied immediately. Every other outcome
-            // leaves Bonding until an instrument or system event recomputes it.
+            // leaves Connecting until an instrument or system event recomputes it.
             var connectionState = GetConnectionState();
-            if (connectionState == ConnectionState.Idle)
+            if (connectionState == ConnectionState.Connected)
                 ConnectionState = connectionState.Value;
         }
 
@@ -540,9 +540,9 @@ namespace Dranoza.Sdk
             // Clearing the system detaches the instrument listeners before the final state is set.
             HearingSystem = null;
             Singleton.Get<IHearingModel>().Result.CurrentHearingSystemChanged-= HearingModel_CurrentHearingSystemChanged;
-            // Disconnect ends in Discovered even while the asynchronous disconnect may still be
+            // Disconnect ends in Disconnected even while the asynchronous disconnect may still be
             // running.
-            ConnectionState = ConnectionState.Discovered;
+            ConnectionState = ConnectionState.Disconnected;
         }
         public override void AbortConnection()
         {
@@ -556,7 +556,7 @@ namespace Dranoza.Sdk
             // Other statuses are only logged.
             if (BaseGnPairer.FailedStatuses.Contains(discoverIdleStatus))
             {
-                ConnectionState = ConnectionState.ConnectionError;
+                ConnectionState = ConnectionState.Failed;
             }
         }
 
@@ -570,27 +570,27 @@ namespace Dranoza.Sdk
 
             this.SdkLog($"FittingConfiguration: {this.FittingConfiguration}");
             // A one-sided fitting looks only at the fitted instrument and ignores the other side.
-            if (this.FittingConfiguration == HearingSystemFittingConfiguration.Left || this.FittingConfiguration == HearingSystemFittingConfiguration.Right)
+            if (this.FittingConfiguration == HearingSystemFittingConfiguration.SingleLeft || this.FittingConfiguration == HearingSystemFittingConfiguration.SingleRight)
             {
-                var hi = this.FittingConfiguration == HearingSystemFittingConfiguration.Left ? this.HearingSystem.HILeft : this.HearingSystem.HIRight;
+                var hi = this.FittingConfiguration == HearingSystemFittingConfiguration.SingleLeft ? this.HearingSystem.HILeft : this.HearingSystem.HIRight;
                 this.SdkLog($"instrument {hi.Side} : {hi.State} BatteryChargerState: {hi.BatteryChargerState}");
 
                 // Charging overrides the state table: if either considered side is connected while
                 // charging, fitting is reported as unavailable.
                 if (hi.IsConnectedWhileCharging())
-                    connectionState = ConnectionState.FittingUnavailableWhileCharging;
+                    connectionState = ConnectionState.ConnectedWhileCharging;
                 else
                 {
                     switch (hi.State)
                     {
                         case HearingInstrumentState.Paired:
-                            connectionState = ConnectionState.Discovered;
+                            connectionState = ConnectionState.Disconnected;
                             break;
                         case HearingInstrumentState.Connecting:
-                            connectionState = ConnectionState.Bonding;
+                            connectionState = ConnectionState.Connecting;
                             break;
                         case HearingInstrumentState.Connected:
-                            connectionState = ConnectionState.Idle;
+                            connectionState = ConnectionState.Connected;
                             break;
                     }
                 }
@@ -603,12 +603,12 @@ namespace Dranoza.Sdk
                 this.SdkLog($"instrument {right.Side} : {right.State} BatteryChargerState: {right.BatteryChargerState}");
 
                 if (left.IsConnectedWhileCharging() || right.IsConnectedWhileCharging())
-                    connectionState = ConnectionState.FittingUnavailableWhileCharging;
+                    connectionState = ConnectionState.ConnectedWhileCharging;
                 else
                 {
-                    // For a pair, one side connecting gives Bonding. Example: left Connected with
-                    // right Disconnected gives DiscoveredNotOneSide, while left Disconnected with
-                    // right Connected gives BondedNotOneSide.
+                    // For a pair, one side connecting gives Connecting. Example: left Connected with
+                    // right Paired gives ConnectedLeft, while left Paired with right Connected
+                    // gives ConnectedRight.
                     switch (left.State)
                     {
                         case HearingInstrumentState.NotUsed:
@@ -620,13 +620,13 @@ namespace Dranoza.Sdk
                                     connectionState = default(ConnectionState);
                                     break;
                                 case HearingInstrumentState.Paired:
-                                    connectionState = ConnectionState.Discovered;
+                                    connectionState = ConnectionState.Disconnected;
                                     break;
                                 case HearingInstrumentState.Connecting:
-                                    connectionState = ConnectionState.Bonding;
+                                    connectionState = ConnectionState.Connecting;
                                     break;
                                 case HearingInstrumentState.Connected:
-                                    connectionState = ConnectionState.Idle;
+                                    connectionState = ConnectionState.Connected;
                                     break;
                             }
                             break;
@@ -634,36 +634,36 @@ namespace Dranoza.Sdk
                             switch (right.State)
                             {
                                 case HearingInstrumentState.NotUsed:
-                                    connectionState = ConnectionState.Discovered;
+                                    connectionState = ConnectionState.Disconnected;
                                     break;
                                 case HearingInstrumentState.Paired:
-                                    connectionState = ConnectionState.Discovered;
+                                    connectionState = ConnectionState.Disconnected;
                                     break;
                                 case HearingInstrumentState.Connecting:
-                                    connectionState = ConnectionState.Bonding;
+                                    connectionState = ConnectionState.Connecting;
                                     break;
                                 case HearingInstrumentState.Connected:
-                                    connectionState = ConnectionState.BondedNotOneSide;
+                                    connectionState = ConnectionState.ConnectedRight;
                                     break;
                             }
                             break;
                         case HearingInstrumentState.Connecting:
-                            connectionState = ConnectionState.Bonding;
+                            connectionState = ConnectionState.Connecting;
                             break;
                         case HearingInstrumentState.Connected:
                             switch (right.State)
                             {
                                 case HearingInstrumentState.NotUsed:
-                                    connectionState = ConnectionState.Idle;
+                                    connectionState = ConnectionState.Connected;
                                     break;
                                 case HearingInstrumentState.Paired:
-                                    connectionState = ConnectionState.DiscoveredNotOneSide;
+                                    connectionState = ConnectionState.ConnectedLeft;
                                     break;
                                 case HearingInstrumentState.Connecting:
-                                    connectionState = ConnectionState.Bonding;
+                                    connectionState = ConnectionState.Connecting;
                                     break;
                                 case HearingInstrumentState.Connected:
-                                    connectionState = ConnectionState.Idle;
+                                    connectionState = ConnectionState.Connected;
                                     break;
                             }
                             break;

@@ -189,15 +189,15 @@ namespace Dranoza.Sdk
 
                 switch (System.FittingConfiguration)
                 {
-                    case HearingSystemFittingConfiguration.Left:
+                    case HearingSystemFittingConfiguration.SingleLeft:
                         hearingAidUsageTime = HearingAidUsageTimeLeft.Value;
                         break;
 
-                    case HearingSystemFittingConfiguration.Right:
+                    case HearingSystemFittingConfiguration.SingleRight:
                         hearingAidUsageTime = HearingAidUsageTimeRight.Value;
                         break;
 
-                    case HearingSystemFittingConfiguration.Binaural:
+                    case HearingSystemFittingConfiguration.Pair:
                         // For two sides the result is the mean of both, and it stays 0 when either
                         // side has not been read yet, even if the other has data.
                         if (AdlPropertiesLeft != null && AdlPropertiesRight != null)

@@ -67,13 +67,13 @@ namespace Dranoza.Sdk
             switch (batteryChargerState)
             {
                 case HIBatteryChargerState.NotCharging:
-                    return ChargingState.IDLE;
+                    return ChargingState.NotCharging;
                 case HIBatteryChargerState.Charging:
-                    return ChargingState.CHARGING;
+                    return ChargingState.Charging;
             }
 
-            // Every charger state other than Idle and Charging is reported as NotKnown.
-            return ChargingState.NotKnown;
+            // Every charger state other than Idle and Charging is reported as Unknown.
+            return ChargingState.Unknown;
         }
 
         public static bool IsConnectedWhileCharging(this IHearingInstrument instrument)

@@ -179,11 +179,11 @@ namespace SdkManager
 
             // With one side fitted, only that instrument decides the status and the unfitted side
             // is ignored.
-            if (FittingConfiguration != HearingSystemFittingConfiguration.Binaural)
+            if (FittingConfiguration != HearingSystemFittingConfiguration.Pair)
             {
                 IHearingInstrument instrumentFitted;
 
-                if (FittingConfiguration == HearingSystemFittingConfiguration.UniLeft)
+                if (FittingConfiguration == HearingSystemFittingConfiguration.SingleLeft)
                 {
                     instrumentFitted = HearingSystem.HILeft;
                 }
@@ -348,24 +348,24 @@ namespace SdkManager
         public bool HasRight => HearingSystem.HasRight();
 
         /// <summary>
-        /// Exactly one side present gives UniLeft or UniRight; both sides or neither count as
-        /// Binaural.
+        /// Exactly one side present gives SingleLeft or SingleRight; both sides or neither count as
+        /// Pair.
         /// </summary>
         private HearingSystemFittingConfiguration FittingConfiguration
         {
             get
             {
-                var fittingConfiguration = HearingSystemFittingConfiguration.Binaural;
+                var fittingConfiguration = HearingSystemFittingConfiguration.Pair;
 
                 if (HasLeft ^ HasRight)
                 {
                     if (HasLeft)
                     {
-                        fittingConfiguration = HearingSystemFittingConfiguration.UniLeft;
+                        fittingConfiguration = HearingSystemFittingConfiguration.SingleLeft;
                     }
                     else
                     {
-                        fittingConfiguration = HearingSystemFittingConfiguration.UniRight;
+                        fittingConfiguration = HearingSystemFittingConfiguration.SingleRight;
                     }
                 }
 
