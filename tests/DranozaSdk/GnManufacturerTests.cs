@@ -1,0 +1,171 @@
+using System;
+using System.Linq;
+using System.Threading.Tasks;
+using Android.Host;
+using Dranoza.Sdk;
+using SdkManager;
+using SdkManager.FirmwareUpdate;
+using Tests.SdkManager;
+using Xunit;
+
+namespace Tests.DranozaSdk
+{
+    [Collection("Android host")]
+    public class GnManufacturerTests : IAsyncLifetime
+    {
+        private static SDKManager Sdk => SDKManager.Instance;
+
+        public Task InitializeAsync() => Task.CompletedTask;
+
+        /// <summary>The GN connection manager lives on with the manufacturer: it lets go of the hearing aid,
+        /// and the radio is left on for later tests.</summary>
+        public async Task DisposeAsync()
+        {
+            if (SimulatedBluetooth.AdapterState != Android.Bluetooth.State.On)
+                SimulatedBluetooth.SetEnabled(true);
+            var connections = await global::Common.Singleton.Get<global::Model.IConnectionManager>();
+            await connections.DisconnectAsync();
+        }
+
+        static readonly Guid DataArea = new Guid("3e251569-9a5e-4b05-8e97-d6420ae28be4");
+
+        /// <summary>What a fitted P5 instrument holds beyond the simulated aid's own values: a GN PnP ID, its
+        /// private label and product name, four fitted programs and their environments.</summary>
+        static readonly (string uuid, byte[] value)[] Holds =
+        {
+            ("00002a50-0000-1000-8000-00805f9b34fb", new byte[] { 1, 0x89, 0, 0, 0, 0, 0 }),
+            ("df21400b-2515-4fdb-8886-f12c4d67927c", new byte[2]),
+            ("df21400c-2515-4fdb-8886-f12c4d67927c", System.Text.Encoding.UTF8.GetBytes("RS.P5.Top.BeRIE312DWHO.0.0")),
+            ("df211007-2515-4fdb-8886-f12c4d67927c", new byte[] { 0x0F, 0, 0, 0 }),
+            ("df211008-2515-4fdb-8886-f12c4d67927c", new byte[] { 0x0F, 0, 0, 0 }),
+            ("df21100c-2515-4fdb-8886-f12c4d67927c", new byte[28]),
+            ("df21100d-2515-4fdb-8886-f12c4d67927c", new byte[11]),
+        };
+
+        /// <summary>A fitted GN hearing aid in range and the GN manufacturer registered, selected and started.</summary>
+        static async Task<(Manufacturer gn, SimulatedPeripheral aid)> Start(HearingAidSettings settings)
+        {
+            SimulatedBluetooth.Reset();
+            var aid = SimulatedHearingAid.Add(settings);
+            foreach (var (uuid, value) in Holds)
+                aid.Find(new Guid(uuid)).Value = value;
+            Sdk.PairedDevice = null;
+            Sdk.KeyValueStorageHandler = new MemoryStorage();
+            GnManufacturer.Register();
+            var gn = Manufacturer.GetManufacturer("GN");
+            await Sdk.SelectManufacturer(gn);
+            return (gn, aid);
+        }
+
+        static async Task<IHearingSystem> Scan(Manufacturer gn)
+        {
+            var found = new TaskCompletionSource<IHearingSystem>();
+            Action<IHearingSystem> onFound = s => found.TrySetResult(s);
+            gn.DeviceScanner.OnHearingSystemDiscovered += onFound;
+            gn.DeviceScanner.Start();
+            var system = await found.Task.WaitAsync(TimeSpan.FromSeconds(10));
+            gn.DeviceScanner.Stop();
+            gn.DeviceScanner.OnHearingSystemDiscovered -= onFound;
+            return system;
+        }
+
+        static async Task<PairingState> Pair(Manufacturer gn, IHearingSystem system)
+        {
+            var done = new TaskCompletionSource<PairingState>();
+            Action<PairingState> onState = s => { if (s == PairingState.PairingCompleted || s == PairingState.PairingFailed) done.TrySetResult(s); };
+            gn.DevicePairer.OnPairingStateChanged += onState;
+            gn.DevicePairer.Pair(system);
+            var result = await done.Task.WaitAsync(TimeSpan.FromSeconds(30));
+            gn.DevicePairer.OnPairingStateChanged -= onState;
+            return result;
+        }
+
+        /// <summary>Scans, pairs and connects the hearing aid; the system is connected once its programs are read.</summary>
+        static async Task<(IHearingSystem system, SimulatedPeripheral aid)> Connected(HearingAidSettings settings, byte[] usageDataArea = null)
+        {
+            var (gn, aid) = await Start(settings);
+            if (usageDataArea != null)
+                aid.Services.First(s => s.Uuid == SimulatedHearingAid.GNService).Add(DataArea, Android.Bluetooth.GattProperty.Read, usageDataArea);
+            var system = await Scan(gn);
+            Assert.Equal(PairingState.PairingCompleted, await Pair(gn, system));
+            var connected = new TaskCompletionSource<bool>();
+            system.PropertyChanged += (s, e) => { if (system.ConnectionState == ConnectionState.Connected) connected.TrySetResult(true); };
+            system.Connect();
+            await connected.Task.WaitAsync(TimeSpan.FromSeconds(10));
+            return (system, aid);
+        }
+
+        static async Task<byte[]> Written(SimulatedPeripheral aid, Guid characteristic, Action write)
+        {
+            var written = new TaskCompletionSource<byte[]>();
+            aid.Written += (c, value) => { if (c.Uuid == characteristic) written.TrySetResult(value); };
+            write();
+            return await written.Task.WaitAsync(TimeSpan.FromSeconds(5));
+        }
+
+        [Fact]
+        public async Task RegisteredGnScansAndPairsTheSimulatedHearingAid()
+        {
+            var (gn, aid) = await Start(new HearingAidSettings());
+
+            var system = await Scan(gn);
+
+            Assert.Equal(PairingState.PairingCompleted, await Pair(gn, system));
+            Assert.IsType<GnManufacturer>(gn);
+            Assert.Same(system, Sdk.PairedDevice);
+            Assert.True(system.HasLeft);
+            Assert.False(system.HasRight);
+        }
+        [Fact]
+        public async Task ProgramAndVolumeChangesReachTheHearingAid()
+        {
+            var (system, aid) = await Connected(new HearingAidSettings { CurrentProgram = 1, MicAttenuation = 4 });
+
+            Assert.Equal(4, system.Programs.Count);
+            Assert.Equal(1, system.ActiveProgram.Id);
+            Assert.Equal(new byte[] { 3 }, await Written(aid, SimulatedHearingAid.CurrentActiveProgram, () => system.ActiveProgram = system.Programs[3]));
+            var volume = system.LeftVolume;
+            var written = await Written(aid, SimulatedHearingAid.MicAttenuation, () => system.LeftVolume = volume + 10);
+            Assert.NotEqual(4, written[0]);
+        }
+
+        [Fact]
+        public async Task BatteryAndUsageAreReadFromTheHearingAid()
+        {
+            // The data area's first four bytes hold the wearing time in 5-second counts, 16-bit halves swapped: 720 counts.
+            var (system, _) = await Connected(new HearingAidSettings { BatteryLevel = 7 }, new byte[] { 0, 0, 0xD0, 0x02 });
+
+            Assert.Equal(70, system.LeftBatteryInfo.LevelPercentage);
+            // The first read starts the refresh; a later read shows the hearing aid's value.
+            for (var i = 0; i < 50 && system.Usage.HearingAidUsageTimeLeft.IsDefault; i++)
+                await Task.Delay(100);
+            Assert.Equal(720 * 4.99968, system.Usage.HearingAidUsageTimeLeft.Value, 3);
+            Assert.Equal(system.Usage.HearingAidUsageTimeLeft.Value, system.Usage.HearingAidUsageTime, 3);
+        }
+
+        [Fact]
+        public async Task FirmwareUpdateIsRefusedWhileRemoteUpdateIsOff()
+        {
+            await Connected(new HearingAidSettings());
+            var updates = Sdk.Manufacturer.FirmwareUpdateManager;
+            var package = updates.ParsePackageData(@"{ ""FirmwareData"": { ""FirmwareVersion"": ""2.0.0"", ""FirmwareCertificate"": ""AQID"" } }");
+
+            Assert.Equal("2.0.0", package.FirmwareVersion);
+            Assert.Equal(FirmwareUpdateManagerHIMode.HIFoundInNormalMode, await updates.GetFirmwareUpdateHIModeAsync(HearingAidSide.Left));
+            Assert.False(await updates.ApplyFirmwareUpdate(HearingAidSide.Left, package));
+            Assert.Equal(FirmwareUpdateManagerState.Idle, updates.FirmwareUpdateManagerState);
+            Assert.Null(updates.GetFirmwareUpdateRecoveryInfo());
+        }
+
+        [Fact]
+        public async Task PairingFailsWhenBluetoothIsTurnedOff()
+        {
+            var (gn, _) = await Start(new HearingAidSettings());
+            var system = await Scan(gn);
+            SimulatedBluetooth.SetEnabled(false);
+
+            Assert.Equal(PairingState.PairingFailed, await Pair(gn, system));
+            Assert.Null(Sdk.PairedDevice);
+        }
+    }
+}
