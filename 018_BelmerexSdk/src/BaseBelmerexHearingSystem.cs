@@ -1,20 +1,15 @@
 using Com.Belmerex.Blegenericmodule.Ble;
-using Com.Belmerex.Manufacturer;
-using Com.Belmerex.Sdk.Constants;
-using Com.Belmerex.Sdk.Extensions;
 using Com.Belmerex.Sdk.Listeners;
 using Com.Belmerex.Sdk.Modules;
-using Java.Text;
 using SdkManager;
-using SdkManager.Logging;
 using SdkManager.Mvvm;
-using SdkManager.PluginAA.Eacomm.Sysmon.Objects;
 using System;
 using System.Diagnostics.CodeAnalysis;
 using System.Linq;
 using System.Threading.Tasks;
 using static SdkManager.HearingSystemUsage;
 using static Com.Belmerex.Sdk.Modules.ScanningState;
+using ConnectionState = SdkManager.ConnectionState;
 
 namespace Belmerex.Sdk
 {

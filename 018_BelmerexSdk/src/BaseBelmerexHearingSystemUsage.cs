@@ -1,8 +1,7 @@
 using Com.Belmerex.Sdk.Modules;
-using Java.Net;
 using SdkManager;
-using SdkManager.Logging;
 using System.Threading.Tasks;
+using ConnectionState = SdkManager.ConnectionState;
 
 namespace Belmerex.Sdk
 {

@@ -8,6 +8,7 @@ using Com.Belmerex.Sdk.Modules;
 using SdkManager;
 using HearingAidSide = Com.Belmerex.Sdk.Modules.HearingAidSide;
 using ConnectionState = SdkManager.ConnectionState;
+using PairingState = Com.Belmerex.Sdk.Modules.PairingState;
 
 namespace Belmerex.Sdk
 {

@@ -1,7 +1,7 @@
 using Com.Belmerex.Sdk.Modules;
 using SdkManager;
-using SdkManager.Logging;
 using System;
+using ConnectionState = SdkManager.ConnectionState;
 
 namespace Belmerex.Sdk
 {

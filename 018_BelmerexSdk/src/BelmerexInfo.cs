@@ -1,7 +1,5 @@
-using Com.Belmerex.Manufacturer;
 using Com.Belmerex.Sdk.Modules;
 using SdkManager;
-using SdkManager.Logging;
 
 namespace Belmerex.Sdk
 {

@@ -1,7 +1,6 @@
 using Com.Belmerex.Blegenericmodule.Ble;
 using Com.Belmerex.Sdk.Modules;
 using SdkManager;
-using SdkManager.Logging;
 using System;
 using static Com.Belmerex.Sdk.Modules.ScanningState;
 

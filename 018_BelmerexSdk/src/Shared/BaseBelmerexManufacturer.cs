@@ -23,6 +23,14 @@ namespace Belmerex.Sdk.Shared
         private Lazy<FirmwareUpdateManager> LazyFirmwareUpdateManager = new Lazy<FirmwareUpdateManager>(() =>
             new EmptyFirmwareUpdateManager());
 
+        /// <summary>
+        /// Registered under NAME; the alternative service UUID is the one the SDK names.
+        /// </summary>
+        protected BaseBelmerexManufacturer() : base(NAME)
+        {
+            _ServiceUuids = new List<Guid> { new Guid(Com.Belmerex.Sdk.SDK.ServiceUuid) };
+        }
+
         public override ManufacturerNameType Name => ManufacturerNameType.BELMEREX;
 
         internal override async Task Init()

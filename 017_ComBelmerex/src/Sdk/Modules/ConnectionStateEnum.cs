@@ -9,5 +9,8 @@ namespace Com.Belmerex.Sdk.Modules
 		Connecting = 2,
 		Connected = 3,
 		Disconnecting = 4,
+		NotConnected = 5,
+		Failed = 6,
+		BluetoothNotApplicable = 7,
 	}
 }

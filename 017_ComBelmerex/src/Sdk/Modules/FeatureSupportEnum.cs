@@ -8,5 +8,8 @@ namespace Com.Belmerex.Sdk.Modules
 		Unsupported = 1,
 		Disabled = 2,
 		Enabled = 3,
+		Supported = 4,
+		NotSupported = 5,
+		Unknown = 6,
 	}
 }

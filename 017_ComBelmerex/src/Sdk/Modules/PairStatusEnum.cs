@@ -10,5 +10,10 @@ namespace Com.Belmerex.Sdk.Modules
 		MissingLeft = 3,
 		MissingRight = 4,
 		MatchingPair = 5,
+		Unpaired = 6,
+		LeftPaired = 7,
+		RightPaired = 8,
+		ChildlockActive = 9,
+		LeftAndRightAssigned = 10,
 	}
 }

@@ -7,5 +7,7 @@ namespace Com.Belmerex.Sdk.Modules
 		Pairing = 0,
 		Paired = 1,
 		PairingError = 2,
+		None = 3,
+		Failed = 4,
 	}
 }

@@ -6,5 +6,6 @@ namespace Com.Belmerex.Sdk.Modules
 	public enum ScanningStateEnum {
 		Stopped = 0,
 		Started = 1,
+		Scanning = 2,
 	}
 }

@@ -8,5 +8,7 @@ namespace Com.Belmerex.Sdk.Modules
 		AppleStreaming = 1,
 		Searching = 2,
 		Streaming = 3,
+		Stopping = 4,
+		TvEdge = 5,
 	}
 }
