@@ -956,7 +956,8 @@ public enum PairingState
 
     PairingFailedFirmwareUnsupported = 9,
     Aborted = 10,
-    Bonded = 11,
+    // The brands end a pairing with Bonded where their callers wait for PairingCompleted.
+    Bonded = PairingCompleted,
     BondingFailed = 12,
     Canceled = 13,
     Discovering = 14,
