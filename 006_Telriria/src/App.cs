@@ -19,9 +19,7 @@ using BluetoothHelperComponent;
 using LogTracker;
 using MockManager;
 using SdkManager;
-using SdkManager.Exceptions;
 using SQLite;
-using Storage = WelriLin.Storage;
 
 namespace Telriria
 {

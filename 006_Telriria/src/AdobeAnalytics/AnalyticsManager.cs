@@ -1,6 +1,5 @@
 using System;
 using Telriria.Helpers;
-using Telriria.Providers.PageExceptions;
 using Newtonsoft.Json;
 using Com.Adobe.Mobile;
 using Telriria.NavigationModel;

@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using WelriLin;
-using WelriLin.CloudException;
+using static WelriLin.CloudException;
 using WelriLin.Model;
 using Telriria.Connect.Requests;
 using Telriria.Models;
@@ -14,11 +14,10 @@ using SdkManager;
 using SdkManager.FirmwareUpdate;
 using static SdkManager.SDKManager;
 using Newtonsoft.Json;
-using Taltalin.DataReaderLib;
 using UrlFactoryLib.Models;
 using System.Net.Http.Headers;
 using Telriria.Connect;
-using WelriLin.CloudException;
+using static WelriLin.CloudException;
 
 using CloudHelperHIDataModel = SdkManager.FirmwareUpdate.CloudHelperHIDataModel;
 

@@ -7,7 +7,6 @@ using Telriria.LogTracker.Entities.Stats;
 using SdkManager;
 using UsageStatistics;
 using UsageStatistics.Models;
-using SdkManager.HearingSystemUsage;
 using Telriria.Providers;
 using Telriria.Models;
 using Telriria.LogTracker.Entities.Cloud;

@@ -1,4 +1,3 @@
-using DomainServices.RemoteFirmwareUpdateService;
 using SdkManager;
 
 namespace Telriria.Helpers

@@ -3,7 +3,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq.Expressions;
 using System.Runtime.CompilerServices;
-using Telriria.Tracker;
 using SdkManager;
 
 namespace Telriria.Helpers

@@ -1,7 +1,6 @@
 using System;
 using System.Threading.Tasks;
 using System.Timers;
-using Telriria.Tracker;
 using LocationManager;
 using SdkManager;
 

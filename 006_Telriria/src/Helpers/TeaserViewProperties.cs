@@ -1,3 +1,4 @@
+using MvvmHelpers;
 using System.Collections.Generic;
 using Telriria.Models;
 

@@ -7,6 +7,11 @@ namespace Telriria.Models
     /// </summary>
     public class AnimatorDescriptor 
     {
+        /// <summary>
+        /// Repeat counts by name: an infinite animation loops, a standard one plays once.
+        /// </summary>
+        public enum AnimationTypes { Infinite = 0, Standard = 1 }
+
         #region properties
 
         private string _BaseImageName;

@@ -1,5 +1,4 @@
 using System.Net.Http;
-using Telriria.Interfaces;
 using Telriria.Models;
 using Newtonsoft.Json;
 

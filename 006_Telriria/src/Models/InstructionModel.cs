@@ -1,4 +1,3 @@
-using Telriria.Fragments;
 using Newtonsoft.Json;
 using System;
 using System.Collections.Generic;

@@ -262,8 +262,8 @@ namespace Telriria.Models
 			{
 				return PageType switch
 				{
-					"multi_country_loading" => new AnimatorDescriptor("animation_waves_color_", 8.0, AnimatorDescriptor.AnimationTypes.Infinite),
-					"multi_country_language_set" => new AnimatorDescriptor("animation_success_", 1.8, AnimatorDescriptor.AnimationTypes.Standard),
+					"multi_country_loading" => new MC_AnimationType("animation_waves_color_", 8.0, AnimatorDescriptor.AnimationTypes.Infinite),
+					"multi_country_language_set" => new MC_AnimationType("animation_success_", 1.8, AnimatorDescriptor.AnimationTypes.Standard),
 					_ => null,
 				};
 			}

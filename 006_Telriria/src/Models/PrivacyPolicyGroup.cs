@@ -1,5 +1,4 @@
 using System;
-using Telriria.Fragments;
 using Newtonsoft.Json;
 using Telriria.Providers;
 using Telriria.LogTracker.Entities.Dwh;

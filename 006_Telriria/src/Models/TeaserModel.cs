@@ -7,7 +7,6 @@ using Android.OS;
 using Java.Lang;
 using Newtonsoft.Json;
 using System.Collections.Generic;
-using Telriria.Providers.AppSettings;
 
 namespace Telriria.Models
 {

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Threading.Tasks;
 using Telriria.Helpers;
 using Telriria.Providers.FileVersioning;
-using Telriria.Services;
 using Newtonsoft.Json;
 
 namespace Telriria.Models

@@ -1,7 +1,6 @@
 namespace Telriria.Providers
 {
     using SdkManager;
-    using UrlFactory;
 
 
     /// <summary>

@@ -2,9 +2,7 @@ using System.Collections.Generic;
 using System.Linq;
 using Telriria.Helpers;
 using Telriria.Models;
-using Telriria.Services;
 using Telriria.ViewModels;
-using Telriria.Views.Device;
 using SettingsProviderLib;
 
 namespace Telriria.Providers

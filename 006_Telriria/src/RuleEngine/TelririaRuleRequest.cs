@@ -1,6 +1,5 @@
 using System;
 using Telriria.Helpers;
-using Telriria.UsageStatistics;
 using RuleEngine;
 
 using JsonPropertyAttribute = Newtonsoft.Json.JsonPropertyAttribute;

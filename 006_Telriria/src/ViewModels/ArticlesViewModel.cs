@@ -1,3 +1,4 @@
+using MvvmHelpers;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -1,3 +1,4 @@
+using MvvmHelpers;
 using Telriria.Helpers;
 using System.Collections.Generic;
 

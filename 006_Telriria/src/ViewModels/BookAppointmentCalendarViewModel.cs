@@ -27,9 +27,9 @@ namespace Telriria.ViewModels
 
         public event Action<string, string> ShouldPresentNetworkErrorAlert;
 
-        public event Action SlotsUpdateWillStart;
+        public event System.Action SlotsUpdateWillStart;
 
-        public event Action SlotsUpdateDidEnd;
+        public event System.Action SlotsUpdateDidEnd;
 
         #region Private Things
 

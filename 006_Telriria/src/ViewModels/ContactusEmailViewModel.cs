@@ -3,13 +3,11 @@ using System.Collections.Generic;
 using System.Threading.Tasks;
 using Telriria.Models;
 using Telriria.Connect.Requests;
-using Telriria.Services.ConnectService;
 using Telriria.Providers;
 using Telriria.NavigationModel;
 using SdkManager;
-using Connect.Responses;
 using Telriria.Helpers;
-using Telriria.AdobeAnalytics.Action;
+using static Telriria.AdobeAnalytics.Action;
 
 namespace Telriria.ViewModels
 {

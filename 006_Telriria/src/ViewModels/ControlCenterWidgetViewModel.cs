@@ -12,7 +12,6 @@ using Telriria.LogTracker.Entities.Dwh;
 using Telriria.RuleEngine;
 using Telriria.Providers;
 using Telriria.NavigationModel;
-using Telriria.NavigationProvider;
 
 namespace Telriria.ViewModels
 {

@@ -1,10 +1,9 @@
+using MvvmHelpers;
 using System;
 using System.Collections.Generic;
-using ApiLayer1.MyModels;
 using Telriria.Helpers;
 using Telriria.Models;
 using Telriria.Providers;
-using Telriria.Views;
 
 namespace Telriria.ViewModels
 {

@@ -1,6 +1,5 @@
 using System;
 using SdkManager;
-using Telriria.CommunicatorAndBluetoothHelper;
 
 namespace Telriria.ViewModels
 {

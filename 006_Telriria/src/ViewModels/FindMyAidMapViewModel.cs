@@ -1,12 +1,9 @@
-using TelririaCommon;
-using ApiLayer1.MyModels;
 using LocationManager;
 using GalaSoft.MvvmLight.Command;
 using Telriria.Helpers;
 using Telriria.Models;
 using Telriria.NavigationModel;
 using Telriria.Providers;
-using Telriria.Views;
 using System;
 using System.Globalization;
 using System.Linq;

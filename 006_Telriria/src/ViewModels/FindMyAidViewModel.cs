@@ -1,14 +1,11 @@
 using Telriria.AdobeAnalytics;
-using Telriria.CommonData.Extensions;
 using Telriria.Helpers;
 using Telriria.Models;
 using Telriria.NavigationModel;
 using Telriria.Providers;
-using Telriria.Singletons;
 using BluetoothHelperComponent;
 using GalaSoft.MvvmLight.Command;
 using GalaSoft.MvvmLight.Helpers;
-using Providers;
 using SdkManager;
 using System;
 using System.Linq;

@@ -1,10 +1,9 @@
+using MvvmHelpers;
 using System;
 using System.Collections.Generic;
-using TelririaCommon;
-using ApiLayer1.MyModels;
+using System.Linq;
 using GalaSoft.MvvmLight.Command;
 using SdkManager;
-using Overlay;
 using Telriria.Helpers;
 using Telriria.Models;
 using Telriria.Providers;
@@ -39,6 +38,23 @@ namespace Telriria.ViewModels
         }
 
         public string TitlePage => LabelProvider.Get("SER_10");
+
+        /// <summary>
+        /// Fills the list from the hearing-aid information saved at pairing, in display order,
+        /// with the manufacturer shown by its label; nothing saved leaves it empty.
+        /// </summary>
+        private void listPopulationTest()
+        {
+            HearingAidInfoList.Clear();
+            var infos = MyStorageManager.RetrieveSavedHearingAidInfo();
+            if (infos == null)
+                return;
+            HearingAidInfoList.AddRange(infos.OrderBy(i => i.Key, new HearingAidInfoComparer()).Select(i => new HearingAidInfo
+            {
+                Name = i.Key.ToString(),
+                Info = i.Key == InfoKey.Manufacturer ? GetManufacturerLabelString(i.Value) : i.Value
+            }));
+        }
         
         /// <summary>
         /// Known manufacturer keys map to localised labels; any other value is shown as given, and

@@ -8,7 +8,6 @@ using Telriria.Helpers;
 using Telriria.Models;
 using Telriria.NavigationModel;
 using Telriria.Providers;
-using Telriria.Views;
 using Adobe_Action = Telriria.AdobeAnalytics.Action;
 
 namespace Telriria.ViewModels

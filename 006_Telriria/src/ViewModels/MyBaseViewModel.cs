@@ -12,7 +12,6 @@ using Telriria.NavigationModel;
 using GalaSoft.MvvmLight;
 using SdkManager;
 using Telriria.AdobeAnalytics;
-using BluetoothHelper;
 
 namespace Telriria.ViewModels
 {

@@ -137,8 +137,8 @@ namespace Telriria.ViewModels
 
         #region Events
 
-        public event Action ShowConfirmationAlert;
-        public event Action ShowPairing;
+        public event System.Action ShowConfirmationAlert;
+        public event System.Action ShowPairing;
 
         #endregion
 

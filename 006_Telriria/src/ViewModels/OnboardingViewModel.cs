@@ -1,7 +1,6 @@
 using Telriria.AdobeAnalytics;
 using Telriria.Helpers;
 using Telriria.Models;
-using Telriria.Models.Calendar;
 using Telriria.NavigationModel;
 using Telriria.RuleEngine;
 using Telriria.ViewModels;

@@ -1,7 +1,7 @@
 using System;
 using System.Linq;
 using System.Timers;
-using Telriria.AdobeAnalytics.Action;
+using static Telriria.AdobeAnalytics.Action;
 using Telriria.Helpers;
 using Telriria.LogTracker.Entities.Cloud;
 using Telriria.Models;

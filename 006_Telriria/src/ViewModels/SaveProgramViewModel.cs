@@ -1,9 +1,9 @@
+using MvvmHelpers;
 using System;
 using System.Linq;
 using GalaSoft.MvvmLight.Command;
 using Telriria.NavigationModel;
 using Xamarin.Essentials;
-using static Telriria.ViewModels.SettingsViewModel;
 using Telriria.Models;
 using SdkManager;
 using System.Collections.Generic;
@@ -13,9 +13,8 @@ using Telriria.LogTracker.Entities.Dwh;
 using Telriria.Helpers;
 using GalaSoft.MvvmLight;
 using Nito.AsyncEx.Synchronous;
-using GalaSoft.MvvmLight.Threading;
 using Telriria.AdobeAnalytics;
-using Telriria.AdobeAnalytics.Action;
+using static Telriria.AdobeAnalytics.Action;
 
 namespace Telriria.ViewModels
 {

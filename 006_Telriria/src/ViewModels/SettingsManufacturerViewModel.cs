@@ -1,7 +1,6 @@
 using GalaSoft.MvvmLight.Command;
 using Telriria.NavigationModel;
 using Xamarin.Essentials;
-using static Telriria.ViewModels.SettingsViewModel;
 using Telriria.Models;
 
 namespace Telriria.ViewModels

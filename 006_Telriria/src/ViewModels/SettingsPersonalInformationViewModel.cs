@@ -2,8 +2,6 @@ using System;
 using Telriria.Helpers;
 using Telriria.Models;
 using Telriria.NavigationModel;
-using WelriLin.DataModels.MyStorageModels;
-using WelriLin.LabelsManager;
 using GalaSoft.MvvmLight.Command;
 using Xamarin.Essentials;
 

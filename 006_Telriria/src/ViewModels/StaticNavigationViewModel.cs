@@ -1,3 +1,4 @@
+using MvvmHelpers;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -19,9 +20,9 @@ namespace Telriria.ViewModels
     public class StaticNavigationViewModel : MyBaseViewModel
     {
         #region Public Event
-        public event Action MenuItemListChanged;
-        public event Action ItemsRefreshWillStart;
-        public event Action ItemsRefreshDidEnd;
+        public event System.Action MenuItemListChanged;
+        public event System.Action ItemsRefreshWillStart;
+        public event System.Action ItemsRefreshDidEnd;
         #endregion
         #region Public Properties
 

@@ -5,7 +5,6 @@ using GalaSoft.MvvmLight;
 using GalaSoft.MvvmLight.Command;
 using Xamarin.Essentials;
 using GalaSoft.MvvmLight.Ioc;
-using Telriria.DataProviders;
 using System.Globalization;
 using System.Linq;
 using System.Collections.Generic;

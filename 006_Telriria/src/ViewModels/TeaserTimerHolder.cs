@@ -22,7 +22,7 @@ namespace Telriria.ViewModels
         public event Action ForceCloseTeaserAction;
 
         public Models.TeaserModel Teaser { get; set; }
-        public RuleEngine.Model.RuleResponse Response { get; set; }
+        public global::RuleEngine.Model.RuleResponse Response { get; set; }
 
         public void StopTimerForCloseTeaser()
         {
@@ -34,7 +34,7 @@ namespace Telriria.ViewModels
             Response = null;
         }
 
-        public void StartTimerForCloseTeaser(Models.TeaserModel teaser, RuleEngine.Model.RuleResponse response)
+        public void StartTimerForCloseTeaser(Models.TeaserModel teaser, global::RuleEngine.Model.RuleResponse response)
         {
             // Any earlier timer is disposed first, so only the latest teaser can be force-closed.
             StopTimerForCloseTeaser();

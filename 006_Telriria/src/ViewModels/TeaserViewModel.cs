@@ -1,12 +1,11 @@
+using MvvmHelpers;
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Telriria.DataProviders;
 using Telriria.Helpers;
 using Telriria.Models;
 using Telriria.NavigationModel;
 using Telriria.Providers;
-using Telriria.Services;
 using GalaSoft.MvvmLight;
 using RuleEngine;
 using RuleEngine.Model;

@@ -1,4 +1,3 @@
-using Telriria.Pages.HomePage;
 using System.Linq;
 
 namespace Telriria.ViewModels

@@ -4,7 +4,6 @@ using System.IO;
 using System.Threading.Tasks;
 using Telriria.Droid.Helpers;
 using Telriria.Helpers;
-using Telriria.Managers;
 using Android.OS;
 using Android.Provider;
 

@@ -15,7 +15,7 @@ namespace Telriria.ViewModels.HomePage
     public class HomePageReconnectViewModel : MyBaseViewModel
     {
 
-        public event Action ShouldPresentBluetoothScreen;
+        public event System.Action ShouldPresentBluetoothScreen;
 
         public event System.Action TriggerHomeStateAndroid;
 

@@ -1,7 +1,6 @@
 using System;
 using Telriria.AdobeAnalytics;
 using Telriria.Helpers;
-using Telriria.LogTracker.Core;
 using Telriria.LogTracker.Entities.Cloud;
 using Telriria.MVVM;
 using Telriria.NavigationModel;
@@ -16,8 +15,8 @@ namespace Telriria.ViewModels.HomePage
     /// </summary>
     public class RatingAppViewModel : MyBaseViewModel
     {
-        public event Action GoToStore;
-        public event Action GoToContactUS;
+        public event System.Action GoToStore;
+        public event System.Action GoToContactUS;
 
         public string TitleString
         {

@@ -2,7 +2,6 @@ using System;
 using System.Globalization;
 using Telriria.Helpers;
 using Telriria.Providers;
-using Telriria.Services;
 using SdkManager;
 
 namespace Telriria.LogTracker.Entities.Cloud

@@ -1,4 +1,3 @@
-using Telriria.LogTracker.Services;
 
 namespace Telriria.LogTracker.Entities.Dwh
 {
