@@ -527,7 +527,7 @@ namespace Telriria
             {
                 //register to busines logic
                 SDKManager.Instance.KeyValueStorageHandler = this;
-                Taltalin.Sdk.TaltalinManufacturer.Register(ConditionalLogicProvider.Logics.SdkManagerBrand);
+                Taltalin.Sdk.TaltalinManufacturer.Register(Enum.TryParse(ConditionalLogicProvider.Logics.SdkManagerBrand.ToString(), out Taltalin.Core.Devices.Brand taltalinBrand) ? taltalinBrand : Taltalin.Core.Devices.Brand.None);
 
                 if (ConditionalLogicProvider.Logics.SdkManagerBrand != Brand.elroto)
                 {
@@ -573,7 +573,7 @@ namespace Telriria
                 Account account = MyStorageManager.RetrieveAccount();
                 if (account != null && account.FavouriteStore != null)
                 {
-                    Store storeDetails = null;
+                    Models.Store storeDetails = null;
                     try
                     {
                         storeDetails = await ConnectionHandler.GetStoreDetails(account.FavouriteStore.Type, account.FavouriteStore.ShopNumber);

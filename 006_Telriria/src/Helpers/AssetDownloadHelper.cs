@@ -40,7 +40,8 @@ namespace Telriria.Helpers
         {
             AssetIncomplete,
             AssetComplete,
-            AssetDownloading
+            AssetDownloading,
+            AssetNone
         }
 
         private AssetDownloadState _downloadState;

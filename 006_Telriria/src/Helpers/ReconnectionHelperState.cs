@@ -13,6 +13,9 @@ namespace Telriria.Helpers
         Failed,
         Forbidden,
         ConnectedWhileCharging,
-        Unusable
+        Unusable,
+        PairedBeforeDFURestart,
+        PairedAfterDFURestart,
+        DisconnectedFromCharger
     }
 }

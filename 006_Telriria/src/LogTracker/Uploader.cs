@@ -13,6 +13,11 @@ using System.Net.Http;
 using System.Threading.Tasks;
 using Telriria.Helpers;
 using Newtonsoft.Json;
+using Store = Telriria.LogTracker.Entities.Dwh.Store;
+using ControlCenterEvent = Telriria.LogTracker.Entities.Dwh.ControlCenterEvent;
+using Connection = Telriria.LogTracker.Entities.Dwh.Connection;
+using HttpFailure = Telriria.LogTracker.Entities.Dwh.HttpFailure;
+using PrivacyPolicy = Telriria.LogTracker.Entities.Dwh.PrivacyPolicy;
 
 namespace Telriria.LogTracker
 {

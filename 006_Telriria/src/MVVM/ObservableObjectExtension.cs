@@ -48,7 +48,7 @@ namespace Telriria.MVVM
         }
 
         public static bool SetProperty<T>(this INotifyPropertyChanged source, ref T backingStore, T value,
-            string propertyName, Action onChanged = null)
+            [System.Runtime.CompilerServices.CallerMemberName] string propertyName = "", Action onChanged = null)
         {
             // Equal values return false with no callback or event. onChanged runs after the store
             // and before PropertyChanged.

@@ -180,7 +180,7 @@ namespace Telriria.ViewModels
 
         public void Reconnect()
         {
-            SDKManagerReconnectionHelper.Instance.Reconnect(showErrorPopUp: true);
+            SDKManagerReconnectionHelper.Instance.Reconnect(true);
         }
 
         public string TextBluetoothAlert { get { return LabelProvider.Get("AL_01"); } }
@@ -197,7 +197,7 @@ namespace Telriria.ViewModels
         {
             var currentPageDestination = this.NavigationViewModel?.NavigationStack?.LastOrDefault();
 
-            Telriria.AdobeAnalytics.Action.Controlcenter_Close.Track(currentPageDestination, additionalData: GetStateAction(currentPageDestination));
+            Telriria.AdobeAnalytics.Action.Controlcenter_Close.Track(currentPageDestination, parameters: GetStateAction(currentPageDestination));
         }
 
         public override void OnDestroy()

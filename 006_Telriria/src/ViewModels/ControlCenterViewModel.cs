@@ -130,7 +130,7 @@ namespace Telriria.ViewModels
             if (obj != oldState)
             {
                 var navigationType = oldState == ReconnectionHelperState.Connected ?
-                    NavigationType.Push : NavigationType.BackWithRefresh;
+                    NavigationType.Push : NavigationType.Pop;
 
                 oldState = obj;
                 switch (obj)

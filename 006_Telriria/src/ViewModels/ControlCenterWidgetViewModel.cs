@@ -164,7 +164,7 @@ namespace Telriria.ViewModels
         public void SetTrackActionClosePage()
         {
             NavigationDescriptor navigationDescriptor = NavigationViewModel?.NavigationStack?.LastOrDefault();
-            AdobeAnalytics.Action.Controlcenter_Close.Track(navigationDescriptor, use_state: GetStateAction(navigationDescriptor));
+            AdobeAnalytics.Action.Controlcenter_Close.Track(navigationDescriptor, parameters: GetStateAction(navigationDescriptor));
         }
 
         string[] GetStateAction(NavigationDescriptor navigationDescriptor)

@@ -9,6 +9,7 @@ namespace Telriria.ViewModels
         Narrow,
         Medium,
         Wide,
-        Auto
+        Auto,
+        Unknown
     }
 }

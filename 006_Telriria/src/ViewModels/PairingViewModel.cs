@@ -74,8 +74,8 @@ namespace Telriria.ViewModels
             // the MFi state.
             if (PageType == Constants.PairingViewModelScreenHandler.BatteryTypeWaitingForMfiConnected)
             {
-                LogSDKSelection(start, undefined);
-                LogSDKSelection(MfiPairedNotConnected, undefined);
+                LogSDKSelection(start, LogTracker.Entities.Dwh.FittingConfiguration.undefined);
+                LogSDKSelection(MfiPairedNotConnected, LogTracker.Entities.Dwh.FittingConfiguration.undefined);
                 SDKManagerPairingHelper.Instance.StartScanForMfiConnectedDevices();
             }
         }

@@ -113,7 +113,7 @@ namespace Telriria.ViewModels
             {
                 // Each field setter writes its answer into PrivacyGroup before raising the change,
                 // so PrivacyGroup.Save() always stores what the switches show.
-                PrivacyGroup.SensitiveData.Answer = value ? AnswerType.Accepted : AnswerType.Denied;
+                PrivacyGroup.SensitiveData.Answer = value ? AnswerType.Accepted : AnswerType.Declined;
                 Set(ref _FirstFieldAccepted, value);
             }
         }
@@ -125,7 +125,7 @@ namespace Telriria.ViewModels
                 // Every assignment shows a toast, including those made while Init sets up the
                 // page. The button label reads SET_69 while the field is accepted and PF_06 while
                 // it is denied.
-                PrivacyGroup.PromotionalInformation.Answer = value ? AnswerType.Accepted : AnswerType.Denied;
+                PrivacyGroup.PromotionalInformation.Answer = value ? AnswerType.Accepted : AnswerType.Declined;
                 ToastMessage = value ? LabelProvider.Get("SET_94") : LabelProvider.Get("SET_93");
                 SecondFieldButtonText = value ? LabelProvider.Get("SET_69") : LabelProvider.Get("PF_06");
                 ShowToast?.Invoke();
@@ -139,7 +139,7 @@ namespace Telriria.ViewModels
             {
                 // This follows the same pattern as SecondFieldAccepted: answer first, then toast
                 // text, label and toast, then the change notification.
-                PrivacyGroup.CommercialProfiling.Answer = value ? AnswerType.Accepted : AnswerType.Denied;
+                PrivacyGroup.CommercialProfiling.Answer = value ? AnswerType.Accepted : AnswerType.Declined;
                 ToastMessage = value ? LabelProvider.Get("SET_94") : LabelProvider.Get("SET_93");
                 ThirdFieldButtonText = value ? LabelProvider.Get("SET_69") : LabelProvider.Get("PF_06");
                 ShowToast?.Invoke();

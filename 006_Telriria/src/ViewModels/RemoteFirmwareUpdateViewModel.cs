@@ -200,7 +200,7 @@ namespace Telriria.ViewModels
         private void UpdateDBLog(RFUStatusDetailed RFULogItem)
         {
             var side = RFULogItem.Side == RFUStatusDetailed.HASide.Left ? SideType.left : SideType.right;
-            var enable = RFULogItem.FirmwareAvailability == RFUStatusDetailed.Availability.Available ? EnableType.enabled : EnableType.disabled;
+            var enable = RFULogItem.FirmwareAvailability == RFUStatusDetailed.Availability.Available ? EnableType.available : EnableType.notAvailable;
             // Only cloud check and download items are logged; other log types are ignored.
             switch (RFULogItem.Type)
             {

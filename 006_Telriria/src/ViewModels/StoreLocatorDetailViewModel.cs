@@ -532,22 +532,22 @@ namespace Telriria.ViewModels
         public void TrackBookAppointmentAction()
         {
             Action.BookAnAppointmentDetailButtons.Track(NavigationViewModel.NavigationStack.LastOrDefault(),
-                additionalItems: "Calendar");
+                parameters: "Calendar");
         }
 
         public void TrackTelephoneButtonAction()
         {
-            Action.BookAnAppointmentDetailButtons.Track(NavigationViewModel.NavigationStack.LastOrDefault(), additionalItems: "Phone");
+            Action.BookAnAppointmentDetailButtons.Track(NavigationViewModel.NavigationStack.LastOrDefault(), parameters: "Phone");
         }
 
         public void TrackMailButtonAction()
         {
-            Action.BookAnAppointmentDetailButtons.Track(NavigationViewModel.NavigationStack.LastOrDefault(), additionalItems: "email");
+            Action.BookAnAppointmentDetailButtons.Track(NavigationViewModel.NavigationStack.LastOrDefault(), parameters: "email");
         }
 
         public void TrackDirectionButtonAction()
         {
-            Action.BookAnAppointmentDetailButtons.Track(NavigationViewModel.NavigationStack.LastOrDefault(), additionalItems: "Directions");
+            Action.BookAnAppointmentDetailButtons.Track(NavigationViewModel.NavigationStack.LastOrDefault(), parameters: "Directions");
         }
     }
 }

@@ -49,7 +49,7 @@ namespace Telriria.ViewModels
 
             // A fresh request each time, so a date or usage left blank now does not keep the value
             // from an earlier run.
-            Request = new RuleEngine.RuleRequest();
+            Request = new global::RuleEngine.RuleRequest();
 
             if (!String.IsNullOrWhiteSpace(todayDateTextTMP))
             {

@@ -109,7 +109,7 @@ namespace Telriria.ViewModels
         /// </summary>
         public void Init(TypeWarning identifier)
         {
-            if (identifier == TypeWarning.None)
+            if (identifier == TypeWarning.NoWarning)
             {
                 // The cast needs a non-null value; an empty stack or missing parameter makes it
                 // throw instead of keeping None.

@@ -97,7 +97,7 @@ namespace Telriria.Providers.FileVersioning
 
                     try
                     {
-                        retval = conn.CreateTable<T>();
+                        retval = (int)conn.CreateTable<T>();
                     }
                     catch (Exception)
                     {

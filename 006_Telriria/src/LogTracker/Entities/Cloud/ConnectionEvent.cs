@@ -112,7 +112,9 @@ namespace Telriria.LogTracker.Entities.Cloud
 	{
 		undefined,
 		left,
-		right
+		right,
+		none,
+		binaural
 	}
 
 }
