@@ -18,6 +18,29 @@ namespace CloudServer
             new Route("GET", "api/device/token", Token),
             new Route("POST", "api/telekey/getclientlicense", r => Error(HttpStatusCode.BadRequest, "SEC_07", "No client licence is issued.")),
             new Route("POST", "api/telekey/renew", r => Error(HttpStatusCode.BadRequest, "SEC_07", "No client licence is renewed.")),
+
+            // The app's own backend: content (AppContent), stores and appointments (AppStores),
+            // places (AppPlaces), marketing console (AppConsole)
+            new Route("GET", "cms/{**path}", AppContent.Content),
+            new Route("GET", "api/stores", AppStores.Stores),
+            new Route("GET", "api/stores/{type}/{shop}", AppStores.StoreDetails),
+            new Route("GET", "api/stores/{type}/{shop}/slots", AppStores.Slots),
+            new Route("POST", "api/appointments", AppStores.Book),
+            new Route("PUT", "api/appointments/{id}", AppStores.Update),
+            new Route("DELETE", "api/appointments/{id}", AppStores.Cancel),
+            new Route("POST", "api/callbacks", AppStores.Callback),
+            new Route("POST", "api/contact", AppStores.Contact),
+            new Route("GET", "maps/api/place/autocomplete/json", AppPlaces.Autocomplete),
+            new Route("GET", "maps/api/place/details/json", AppPlaces.Details),
+            new Route("POST", "mc/installations", AppConsole.AppStart),
+            new Route("PUT", "mc/installations/devices", AppConsole.Devices),
+            new Route("POST", "mc/consents", AppConsole.Consent),
+            new Route("POST", "mc/logs/cloud", AppConsole.Upload("cloud")),
+            new Route("POST", "mc/logs/dwh", AppConsole.Upload("dwh")),
+            new Route("POST", "mc/usage", AppConsole.Upload("usage")),
+            new Route("POST", "mc/rfu/status", AppConsole.RfuStatus),
+            new Route("GET", "mc/usage/target", AppConsole.TargetUsage),
+            new Route("GET", "mc/usage/matrix", AppConsole.UsageMatrix),
         };
 
         /// <summary>
