@@ -23,8 +23,7 @@ namespace StorageManager
 
         TelririaStorageManager()
         {
-            var folder = Environment.GetFolderPath(Environment.SpecialFolder.MyDocuments);
-            Directory.CreateDirectory(folder);
+            var folder = Environment.GetFolderPath(Environment.SpecialFolder.MyDocuments, Environment.SpecialFolderOption.Create);
             filePath = Path.Combine(folder, "TelririaStorage.json");
             values = File.Exists(filePath)
                 ? JsonConvert.DeserializeObject<Dictionary<string, string>>(File.ReadAllText(filePath)) ?? new Dictionary<string, string>()
