@@ -2,7 +2,6 @@ using System;
 using System.Net.Http;
 using System.Threading.Tasks;
 using Android.Runtime;
-using Android.Views;
 using Android.Content;
 using Android.OS;
 using Android.Widget;

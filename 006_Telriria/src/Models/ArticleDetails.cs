@@ -1,5 +1,3 @@
-using Android.Graphics;
-using Android.Text;
 using GalaSoft.MvvmLight.Helpers;
 using Newtonsoft.Json;
 using System;

@@ -5,7 +5,6 @@ using System.Threading.Tasks;
 using Telriria.Droid.Helpers;
 using Telriria.Helpers;
 using Android.OS;
-using Android.Provider;
 
 namespace Telriria.Providers.FileVersioning
 {

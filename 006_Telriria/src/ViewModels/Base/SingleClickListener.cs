@@ -1,6 +1,5 @@
 using System;
 using Android.OS;
-using Android.Views;
 
 namespace Telriria.ViewModels.Base
 {

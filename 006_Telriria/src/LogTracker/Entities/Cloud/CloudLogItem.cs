@@ -3,7 +3,6 @@ using System.Linq;
 using System.Xml.Serialization;
 using SdkManager;
 using Xamarin.Essentials;
-using Android.Graphics;
 using LogTracker;
 using SQLite;
 using Newtonsoft.Json;
