@@ -40,6 +40,11 @@ namespace CloudServer
         /// </summary>
         public static AppBackendState State(HttpRequest r) => States.GetValue(r.HttpContext.RequestServices.GetRequiredService<IServer>(), _ => new AppBackendState());
 
+        /// <summary>
+        /// The state of a running server instance.
+        /// </summary>
+        public static AppBackendState StateOf(Microsoft.AspNetCore.Builder.WebApplication app) => States.GetValue(app.Services.GetRequiredService<IServer>(), _ => new AppBackendState());
+
         public static string DataFolder => Path.Combine(AppContext.BaseDirectory, "Data");
 
         /// <summary>

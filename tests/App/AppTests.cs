@@ -1,0 +1,157 @@
+using System;
+using System.Linq;
+using System.Threading.Tasks;
+using Android.Host;
+using CloudServer;
+using LocationManager;
+using RuleEngine;
+using Telriria;
+using Telriria.Helpers;
+using Telriria.LogTracker;
+using Telriria.Models;
+using Telriria.Providers;
+using Telriria.ViewModels;
+using Xunit;
+
+namespace Tests.App
+{
+    /// <summary>
+    /// The app's jobs through its view models against the local backend. The app's providers and
+    /// the simulated location are static, so these tests run one after another with the host's.
+    /// </summary>
+    [Collection("Android host")]
+    public class AppTests : IClassFixture<AppBackendFixture>
+    {
+        private readonly AppBackendFixture backend;
+
+        public AppTests(AppBackendFixture backend)
+        {
+            this.backend = backend;
+        }
+
+        private static async Task Until(Func<bool> condition)
+        {
+            for (var i = 0; i < 200 && !condition(); i++)
+                await Task.Delay(50);
+            Assert.True(condition());
+        }
+
+        [Fact]
+        public async Task TheLabelsAndTheConfigurationComeFromTheBackend()
+        {
+            AssetDownloadHelper.Instance.DownloadCountryRelatedAsync();
+            await Until(() => AssetDownloadHelper.Instance.DownloadState != AssetDownloadHelper.AssetDownloadState.AssetDownloading);
+
+            Assert.Equal("Contact us today", Telriria.App.LabelProvider.Get(LabelKeys.SER_22));
+            Assert.Equal("50", AppConfigurationProvider.Instance.Get(AppConfigurationItemKey.GetStoreSearchRadius));
+        }
+
+        /// <summary>
+        /// The store locator opened with the phone at the location, location allowed.
+        /// </summary>
+        private static async Task<StoreLocatorHomeViewModel> StoreLocatorAt(double latitude, double longitude, Action<string> networkError = null)
+        {
+            SimulatedLocation.Reset();
+            SimulatedLocation.MoveTo(latitude, longitude);
+            HostEnvironment.GrantedPermissions.Add(Android.Manifest.Permission.AccessCoarseLocation);
+            HostEnvironment.GrantedPermissions.Add(Android.Manifest.Permission.AccessFineLocation);
+            TelririaLocationManager.Instance.Activity = new Android.App.Activity();
+            await TelririaLocationManager.Instance.GetLocationAsync();
+            var vm = new StoreLocatorHomeViewModel();
+            vm.MustShowResults += shown => { };
+            vm.ShouldPresentNetworkErrorAlert += (title, text) => networkError?.Invoke(title);
+            vm.Initialize();
+            return vm;
+        }
+
+        [Fact]
+        public async Task TheStoresNearTheLocationAreListedNearestFirst()
+        {
+            var vm = await StoreLocatorAt(51.5390, -0.1426);
+
+            await Until(() => vm.ListOfStores.Count > 0);
+            Assert.Equal(new[] { "1002", "1001" }, vm.ListOfStores.Select(s => s.ShopNumber));
+        }
+
+        [Fact]
+        public async Task WithTheBackendUnreachableTheStoreSearchReportsANetworkError()
+        {
+            var unreachable = CloudServerApp.Create(new[] { "--CloudServer:Port=0" });
+            await unreachable.StartAsync();
+            var port = new Uri(unreachable.Urls.First()).Port;
+            await unreachable.StopAsync();
+            Telriria.App.UrlFactory.SetConfig(new FileProviderLib.FileProvider().Load("region-emea/country-cross/urls/config.urls.json").Replace(":" + backend.Port, ":" + port));
+            try
+            {
+                string alert = null;
+                await StoreLocatorAt(51.5, -0.12, title => alert = title);
+
+                await Until(() => alert != null);
+                Assert.Equal(Telriria.App.LabelProvider.Get("AL_15"), alert);
+            }
+            finally
+            {
+                Telriria.App.RefreshUrlFactory();
+            }
+        }
+
+        [Fact]
+        public async Task AnAppointmentIsBookedItsSlotTakenAndOnCancellingFreedAgain()
+        {
+            var flow = AppointmentFlow.Instance;
+            flow.Store = await Telriria.App.ConnectionHandler.GetStoreDetails("store", "2001");
+            var day = DateTime.Today.AddDays(1);
+            var slots = await Telriria.App.ConnectionHandler.GetSlots(flow, day, "2001");
+            flow.Employee = slots.Availability.Keys.First(e => !e.Equals(Employee.NoPreference));
+            flow.Slot = slots.Availability[flow.Employee].SlotsByDate.Values.First(d => d.Slots.Any()).Slots.First();
+            flow.Account = new Account { FirstName = "Ann", LastName = "Lee", Email = "ann@example.com", PhoneNumber = "0123456789" };
+            flow.ConfirmationHash = null;
+            int FreeAt() => Telriria.App.ConnectionHandler.GetSlots(flow, day, "2001").Result
+                .Availability[Employee.NoPreference].SlotsByDate.Values.Sum(d => d.Slots.Count(s => s.ServerStartTime == flow.Slot.ServerStartTime));
+
+            new MyAppointmentSummaryViewModel().ConfirmButtonPressed();
+            await Until(() => flow.ConfirmationHash != null);
+            Assert.Equal(0, FreeAt());
+
+            var cancelled = false;
+            var confirmation = new MyAppointmentConfirmationViewModel();
+            confirmation.AppointmentCanceledSuccessful += choice => cancelled = true;
+            confirmation.CancelButtonPressed(CancelConfirmationChoice.Cancel);
+            await Until(() => cancelled);
+            Assert.Equal(1, FreeAt());
+        }
+
+        [Fact]
+        public void TheRuleEngineChoosesTheTeaserForTheDailyUsage()
+        {
+            var vm = new TeaserViewModel();
+            vm.LoadTeaser();
+
+            Assert.Equal("T-usage", vm.GetTeaser(new RuleRequest { MeanDailyUsage = 6m }).TeaserCode);
+            Assert.Equal("T-welcome", vm.GetTeaser(new RuleRequest { MeanDailyUsage = 1m }).TeaserCode);
+        }
+
+        [Fact]
+        public async Task TheContactFormIsSentOnlyWithEveryFieldFilled()
+        {
+            var vm = new ContactUsEmailViewModel { FirstName = "Ann", LastName = "Lee", Email = "ann@example.com", PhoneNumber = "0123456789", PostalCode = "SW1A 1AA" };
+            Assert.False(vm.ButtonEnabled);
+
+            vm.Message = "Please call me back.";
+            Assert.True(vm.ButtonEnabled);
+            await vm.SendContactAsync(null);
+            Assert.Contains(AppBackend.StateOf(backend.Server).ContactRequests, c => (string)c["message"] == "Please call me back.");
+        }
+
+        [Fact]
+        public async Task TheLogItemsAreUploadedToTheConsole()
+        {
+            await Telriria.App.ConnectionHandler.RegisterAppStart();
+            Telriria.LogTracker.Entities.Dwh.Store.LogBookAppointment(DateTime.Today.AddDays(2), "2001");
+
+            await Uploader.FlushAsync();
+
+            Assert.Contains(AppBackend.StateOf(backend.Server).Received["dwh"], item => item.ToJsonString().Contains("2001"));
+        }
+    }
+}
