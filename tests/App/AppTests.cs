@@ -132,6 +132,21 @@ namespace Tests.App
         }
 
         [Fact]
+        public void TheConsentGivenIsKept()
+        {
+            var vm = new PrivacyPolicyViewModel();
+            vm.Init();
+            vm.FirstFieldAccepted = true;
+
+            vm.optionalButtonPressed(ButtonPressed.Second);
+
+            var kept = PrivacyPolicyGroup.GetFromStorage();
+            Assert.Equal(AnswerType.Accepted, kept.SensitiveData.Answer);
+            Assert.Equal(AnswerType.Accepted, kept.PromotionalInformation.Answer);
+            Assert.Equal(AnswerType.Declined, kept.CommercialProfiling.Answer);
+        }
+
+        [Fact]
         public async Task TheContactFormIsSentOnlyWithEveryFieldFilled()
         {
             var vm = new ContactUsEmailViewModel { FirstName = "Ann", LastName = "Lee", Email = "ann@example.com", PhoneNumber = "0123456789", PostalCode = "SW1A 1AA" };
