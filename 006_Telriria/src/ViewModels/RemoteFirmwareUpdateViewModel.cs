@@ -1,7 +1,7 @@
 using System;
 using System.Linq;
 using System.Timers;
-using Telriria.AdobeAnalytics.Action;
+using static Telriria.AdobeAnalytics.Action;
 using Telriria.Helpers;
 using Telriria.LogTracker.Entities.Cloud;
 using Telriria.Models;
@@ -200,7 +200,7 @@ namespace Telriria.ViewModels
         private void UpdateDBLog(RFUStatusDetailed RFULogItem)
         {
             var side = RFULogItem.Side == RFUStatusDetailed.HASide.Left ? SideType.left : SideType.right;
-            var enable = RFULogItem.FirmwareAvailability == RFUStatusDetailed.Availability.Available ? EnableType.enabled : EnableType.disabled;
+            var enable = RFULogItem.FirmwareAvailability == RFUStatusDetailed.Availability.Available ? EnableType.available : EnableType.notAvailable;
             // Only cloud check and download items are logged; other log types are ignored.
             switch (RFULogItem.Type)
             {
