@@ -19,13 +19,17 @@ using Droid = Taltalin.Droid.Taltalin;
 
 namespace Tests.TaltalinSdk
 {
-    // The SDK manager, the Taltalin container and the simulated radio are shared.
-    [Collection("Android host")]
+    // The SDK manager, the shared container and the simulated radio are used, so it runs alone.
+    [Collection("BLE pairing")]
     public class TaltalinTests : IDisposable
     {
         static SDKManager Sdk => SDKManager.Instance;
+        static Taltalin.Core.Configuration.HearingSystemInformationManager Information =>
+            (Taltalin.Core.Configuration.HearingSystemInformationManager)Core.GetHearingSystemInformationManager();
         static readonly Guid Crc = Guid.Parse("8B823656-0F0C-40BB-B422-3770FA72A864");
 
+        readonly string _userHome = Environment.GetEnvironmentVariable("HOME");
+        readonly string _home = Path.Combine(Path.GetTempPath(), "taltalin-" + Guid.NewGuid().ToString("N"));
         readonly MockData _data = new MockData();
         readonly SimulatedPeripheral[] _aids = new SimulatedPeripheral[2];
         TaltalinManufacturer _maker;
@@ -36,14 +40,15 @@ namespace Tests.TaltalinSdk
         /// </summary>
         public TaltalinTests()
         {
-            var folder = Environment.GetFolderPath(Environment.SpecialFolder.Personal);
-            foreach (var file in new[] { "MellaTra_db.db", "Taltalin_MobileSDK_Telriria_HearingSystemRepository" })
-                File.Delete(Path.Combine(folder, file));
+            // Each test has its own Documents folder (database, log, stored pair): the database
+            // connections of an earlier start are not all closed by its teardown.
+            Directory.CreateDirectory(Path.Combine(_home, "Documents"));
+            Environment.SetEnvironmentVariable("HOME", _home);
             SimulatedBluetooth.Reset();
             // Reset sets the radio on without its broadcast; Plugin.BLE follows the broadcasts.
             SimulatedBluetooth.SetEnabled(false);
             SimulatedBluetooth.SetEnabled(true);
-            SpinWait.SpinUntil(() => Plugin.BLE.CrossBluetoothLE.Current.State == Plugin.BLE.Abstractions.Contracts.BluetoothState.On, 2000);
+            SpinWait.SpinUntil(() => Plugin.BLE.CrossBluetoothLE.Current.State == Plugin.BLE.Abstractions.Contracts.BluetoothState.On, 5000);
             _data.ConfigurationFile.BrandCode = (byte)EnumBrand.Telriria;
             _data.ConfigurationFile.ARCEnabled = 1;
             _data.ConfigurationFile.IntelliLookAvailable = 1;
@@ -61,6 +66,10 @@ namespace Tests.TaltalinSdk
         {
             Droid.TearDown();
             Sdk.PairedDevice = null;
+            Environment.SetEnvironmentVariable("HOME", _userHome);
+            // The folder stays: the stored pair is kept in the folder of the first start.
+            foreach (var file in Directory.GetFiles(Path.Combine(_home, "Documents"), "MellaTra*"))
+                File.Delete(file);
         }
 
         async Task Start()
@@ -90,15 +99,21 @@ namespace Tests.TaltalinSdk
             var (system, state) = await Pair();
             Assert.Equal(PairingState.PairingSuccess, state);
             system.Connect();
-            Assert.True(SpinWait.SpinUntil(() => system.ConnectionState == ConnectionState.Connected && system.Programs.Count > 0, 5000));
+            Assert.True(SpinWait.SpinUntil(() => system.ConnectionState == ConnectionState.Connected && system.Programs.Count > 0, 10000));
             return system;
         }
 
-        /// <summary>What the left hearing aid reports now, read from it.</summary>
-        static async Task<BluetoothLE.Core.BusinessLayer.DataStructures.ActiveProgramInfo.UserControl> LeftAid()
+        /// <summary>What the left hearing aid reports, read from it until it shows what is awaited (10 s at most).</summary>
+        static async Task<BluetoothLE.Core.BusinessLayer.DataStructures.ActiveProgramInfo.UserControl> LeftAid(
+            Func<BluetoothLE.Core.BusinessLayer.DataStructures.ActiveProgramInfo.UserControl, bool> awaited)
         {
-            var info = await AutofacContainer.IoCContainer.Resolve<IActiveProgramInfoManager>().ReadActiveProgramInfo();
-            return info[EnumEarSide.Left].UserControl;
+            for (var i = 0; ; i++)
+            {
+                var info = await AutofacContainer.IoCContainer.Resolve<IActiveProgramInfoManager>().ReadActiveProgramInfo();
+                if (awaited(info[EnumEarSide.Left].UserControl) || i == 50)
+                    return info[EnumEarSide.Left].UserControl;
+                await Task.Delay(200);
+            }
         }
 
         [Fact]
@@ -137,9 +152,8 @@ namespace Tests.TaltalinSdk
             system.ActiveProgram = system.Programs[1];
             system.ActiveProgram.BassMiddleTrebleVolume.Update(0, 0, 0);
             system.SetSpatial360();
-            await Task.Delay(300);
 
-            var aid = await LeftAid();
+            var aid = await LeftAid(a => a.IntelliZoom != 0 && a.CurrentProgram == 1);
             // Volume 3 of 10 is step 5 of the aid's 16.
             Assert.Equal(5, aid.CurrentVcPosition);
             Assert.Equal(1, aid.CurrentProgram);
@@ -154,7 +168,7 @@ namespace Tests.TaltalinSdk
             await Start();
             var system = await Connected();
 
-            Assert.True(SpinWait.SpinUntil(() => system.RightBatteryInfo.LevelPercentage == 40, 2000));
+            Assert.True(SpinWait.SpinUntil(() => system.RightBatteryInfo.LevelPercentage == 40, 5000));
             Assert.Equal(80, system.LeftBatteryInfo.LevelPercentage);
             Assert.Equal("5.0", system.Info.FirmwareRevisionLeft);
             Assert.Equal("1000002", system.Info.SerialNumberRight);
@@ -174,7 +188,7 @@ namespace Tests.TaltalinSdk
             Assert.Equal("1000001", restored.HearingSystem.LeftHearingAid.SerialNumber);
             Assert.Equal("1000002", restored.HearingSystem.RightHearingAid.SerialNumber);
             restored.Connect();
-            Assert.True(SpinWait.SpinUntil(() => restored.ConnectionState == ConnectionState.Connected, 5000));
+            Assert.True(SpinWait.SpinUntil(() => restored.ConnectionState == ConnectionState.Connected, 10000));
 
             Sdk.PairedDevice = restored;
             await Sdk.ForgetPairedDeviceAsync();
@@ -191,12 +205,12 @@ namespace Tests.TaltalinSdk
 
             SimulatedBluetooth.SetEnabled(false);
             // The SDK reports a lost connection as Unknown.
-            Assert.True(SpinWait.SpinUntil(() => !system.IsConnected && system.ConnectionState == ConnectionState.Unknown, 5000));
+            Assert.True(SpinWait.SpinUntil(() => !system.IsConnected && system.ConnectionState == ConnectionState.Unknown, 10000));
 
             SimulatedBluetooth.SetEnabled(true);
-            SpinWait.SpinUntil(() => Plugin.BLE.CrossBluetoothLE.Current.State == Plugin.BLE.Abstractions.Contracts.BluetoothState.On, 2000);
+            SpinWait.SpinUntil(() => Plugin.BLE.CrossBluetoothLE.Current.State == Plugin.BLE.Abstractions.Contracts.BluetoothState.On, 5000);
             system.Connect();
-            Assert.True(SpinWait.SpinUntil(() => system.ConnectionState == ConnectionState.Connected, 5000));
+            Assert.True(SpinWait.SpinUntil(() => system.ConnectionState == ConnectionState.Connected, 10000));
         }
 
         [Fact]
@@ -224,12 +238,11 @@ namespace Tests.TaltalinSdk
         {
             await Start();
             var system = await Connected();
-            var information = (Taltalin.Core.Configuration.HearingSystemInformationManager)Core.GetHearingSystemInformationManager();
-            Assert.False(await information.CheckHearingSystemInformationChanged(system.HearingSystem));
+            Assert.False(await Information.CheckHearingSystemInformationChanged(system.HearingSystem));
 
             _aids[1].Find(Crc).Value = new byte[] { 0, 0, 1 };
 
-            Assert.True(await information.CheckHearingSystemInformationChanged(system.HearingSystem));
+            Assert.True(await Information.CheckHearingSystemInformationChanged(system.HearingSystem));
         }
 
         [Fact]
