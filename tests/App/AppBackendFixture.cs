@@ -21,15 +21,23 @@ namespace Tests.App
         {
             Server = CloudServerApp.Create(new[] { "--CloudServer:Port=0" });
             Server.StartAsync().GetAwaiter().GetResult();
-            var port = Port = new Uri(Server.Urls.First()).Port;
-            const string file = "config.urls.json";
-            var provider = new DownloadedCopy("region-emea/country-cross/urls");
-            provider.Save(file, provider.LoadFromStaticAsset(file).Replace("127.0.0.1:5080", "127.0.0.1:" + port));
+            Port = new Uri(Server.Urls.First()).Port;
+            urls.Save(File, urls.LoadFromStaticAsset(File).Replace("127.0.0.1:5080", "127.0.0.1:" + Port));
             Telriria.App.RefreshUrlFactory();
             Telriria.App.RefreshConnectionHandler();
         }
 
-        public void Dispose() => Server.StopAsync().GetAwaiter().GetResult();
+        const string File = "config.urls.json";
+        private readonly DownloadedCopy urls = new DownloadedCopy("region-emea/country-cross/urls");
+
+        /// <summary>
+        /// The app goes back to the shipped configuration.
+        /// </summary>
+        public void Dispose()
+        {
+            urls.Clear(File);
+            Server.StopAsync().GetAwaiter().GetResult();
+        }
 
         /// <summary>
         /// Writes over the shipped file, as a download does.
