@@ -7,10 +7,10 @@ using Common.ErrorHandling;
 using SdkManager;
 using BLE;
 using BLE.GATT;
-using BLE.Shared.DeviceManagement;
 using BLE.HI;
 using Model;
 using Newtonsoft.Json;
+using IHearingSystem = SdkManager.IHearingSystem;
 
 
 namespace Dranoza.Sdk
@@ -23,12 +23,14 @@ namespace Dranoza.Sdk
     public abstract class BaseGnManufacturer : Manufacturer
     {
         internal static string NAME = "GN";
-        public override ManufacturerNameType Name => ManufacturerNameType.GN;
+        public override ManufacturerNameType Name => ManufacturerNameType.Gn;
 
         private List<Guid> _ServiceUuids = null;
         internal IHearingModel HearingModel;
         internal IConnectionManager ConnectionManager;
         IHearingDeviceScanner _DeviceScanner = null;
+
+        protected BaseGnManufacturer() : base(NAME) { }
 
 
         /// <summary>
@@ -82,7 +84,7 @@ namespace Dranoza.Sdk
                 return new ConnectionManagerConfiguration();
             }));
 
-            Singleton.Set<IConnectionManager>(new ConnectionManagerFactory(runningInDevice: true));
+            Singleton.Set<IConnectionManager>(new ConnectionManagerFactory());
             Singleton.Set<IGATTDescriptionManager>(new BLENameManagerFactory());
             Singleton.Set<IHIPlatformDeviceManager>(new HIPlatformDeviceManagerFactory());
             Singleton.Set<LogManager>(new LazySingletonFactory(() =>

@@ -8,6 +8,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
 using IProgram = SdkManager.IProgram;
+using IHearingSystem = Model.IHearingSystem;
 using Mvvm = SdkManager.Mvvm;
 
 namespace Dranoza.Sdk
@@ -67,7 +68,7 @@ namespace Dranoza.Sdk
                 if (_LeftBatteryInfo == null)
                 {
                     if (HasLeft)
-                        _LeftBatteryInfo = new GnBatteryInfo(side: true);
+                        _LeftBatteryInfo = new GnBatteryInfo(isLeft: true);
                     else
                         _LeftBatteryInfo = new EmptyBatteryInfo();
                 }
@@ -82,7 +83,7 @@ namespace Dranoza.Sdk
                 if (_RightBatteryInfo == null)
                 {
                     if (HasRight)
-                        _RightBatteryInfo = new GnBatteryInfo(side: false);
+                        _RightBatteryInfo = new GnBatteryInfo(isLeft: false);
                     else
                         _RightBatteryInfo = new EmptyBatteryInfo();
                 }
@@ -331,7 +332,7 @@ namespace Dranoza.Sdk
         /// For Storage and Undecided pairing, the scanner's MFi configuration decides. For other
         /// pairing types only Mfi itself counts.
         /// </summary>
-        public override bool IsMfi => (PairingType == PairingType.Storage || PairingType == PairingType.Undecided) ? BaseSDKManager.Instance.ManufacturerScanner.MfiConfiguration != MfiConfiguration.None : PairingType == PairingType.Mfi;
+        public override bool IsMfi => (PairingType == PairingType.Storage || PairingType == PairingType.Undecided) ? BaseSDKManager.Instance.ManufacturerScanner.MfiConfiguration != MfiPairingConfiguration.None : PairingType == PairingType.Mfi;
 
         /// <summary>
         /// Accepts a scan result as the opposite side only when the side already held names this
@@ -438,7 +439,7 @@ namespace Dranoza.Sdk
                 return false;
             }
 
-            var selectedProgram = MainInstrument?.AvailablePrograms?.FirstOrDefault(x => x.Index == value.Id);
+            var selectedProgram = MainInstrument?.AvailablePrograms?.FirstOrDefault(x => (int)x.Index == value.Id);
             if (selectedProgram != null && MainInstrument.SelectedProgramIndex != selectedProgram.Index)
             {
                 this.SdkLog($"[GN] setting program {selectedProgram.Name} at {selectedProgram.Index}");
@@ -497,7 +498,7 @@ namespace Dranoza.Sdk
             // only from the manufacturer system from here on.
             LeftAdv = RightAdv = null;
 
-            ConnectionState = ConnectionState.Bonding;
+            ConnectionState = ConnectionState.Connecting;
 
             // Unsubscribing before subscribing keeps exactly one handler across repeated Connect
             // calls.
@@ -513,9 +514,9 @@ namespace Dranoza.Sdk
             HearingSystem = newHearingSystem;
 
             // Only a state that is already connected is applied immediately. Every other outcome
-            // leaves Bonding until an instrument or system event recomputes it.
+            // leaves Connecting until an instrument or system event recomputes it.
             var connectionState = GetConnectionState();
-            if (connectionState == ConnectionState.Idle)
+            if (connectionState == ConnectionState.Connected)
                 ConnectionState = connectionState.Value;
         }
 
@@ -539,9 +540,9 @@ namespace Dranoza.Sdk
             // Clearing the system detaches the instrument listeners before the final state is set.
             HearingSystem = null;
             Singleton.Get<IHearingModel>().Result.CurrentHearingSystemChanged-= HearingModel_CurrentHearingSystemChanged;
-            // Disconnect ends in Discovered even while the asynchronous disconnect may still be
+            // Disconnect ends in Disconnected even while the asynchronous disconnect may still be
             // running.
-            ConnectionState = ConnectionState.Discovered;
+            ConnectionState = ConnectionState.Disconnected;
         }
         public override void AbortConnection()
         {
@@ -555,7 +556,7 @@ namespace Dranoza.Sdk
             // Other statuses are only logged.
             if (BaseGnPairer.FailedStatuses.Contains(discoverIdleStatus))
             {
-                ConnectionState = ConnectionState.ConnectionError;
+                ConnectionState = ConnectionState.Failed;
             }
         }
 
@@ -569,27 +570,27 @@ namespace Dranoza.Sdk
 
             this.SdkLog($"FittingConfiguration: {this.FittingConfiguration}");
             // A one-sided fitting looks only at the fitted instrument and ignores the other side.
-            if (this.FittingConfiguration == HearingSystemFittingConfiguration.Left || this.FittingConfiguration == HearingSystemFittingConfiguration.Right)
+            if (this.FittingConfiguration == HearingSystemFittingConfiguration.SingleLeft || this.FittingConfiguration == HearingSystemFittingConfiguration.SingleRight)
             {
-                var hi = this.FittingConfiguration == HearingSystemFittingConfiguration.Left ? this.HearingSystem.HILeft : this.HearingSystem.HIRight;
+                var hi = this.FittingConfiguration == HearingSystemFittingConfiguration.SingleLeft ? this.HearingSystem.HILeft : this.HearingSystem.HIRight;
                 this.SdkLog($"instrument {hi.Side} : {hi.State} BatteryChargerState: {hi.BatteryChargerState}");
 
                 // Charging overrides the state table: if either considered side is connected while
                 // charging, fitting is reported as unavailable.
                 if (hi.IsConnectedWhileCharging())
-                    connectionState = ConnectionState.FittingUnavailableWhileCharging;
+                    connectionState = ConnectionState.ConnectedWhileCharging;
                 else
                 {
                     switch (hi.State)
                     {
-                        case HearingInstrumentState.Disconnected:
-                            connectionState = ConnectionState.Discovered;
+                        case HearingInstrumentState.Paired:
+                            connectionState = ConnectionState.Disconnected;
                             break;
                         case HearingInstrumentState.Connecting:
-                            connectionState = ConnectionState.Bonding;
+                            connectionState = ConnectionState.Connecting;
                             break;
                         case HearingInstrumentState.Connected:
-                            connectionState = ConnectionState.Idle;
+                            connectionState = ConnectionState.Connected;
                             break;
                     }
                 }
@@ -602,67 +603,67 @@ namespace Dranoza.Sdk
                 this.SdkLog($"instrument {right.Side} : {right.State} BatteryChargerState: {right.BatteryChargerState}");
 
                 if (left.IsConnectedWhileCharging() || right.IsConnectedWhileCharging())
-                    connectionState = ConnectionState.FittingUnavailableWhileCharging;
+                    connectionState = ConnectionState.ConnectedWhileCharging;
                 else
                 {
-                    // For a pair, one side connecting gives Bonding. Example: left Connected with
-                    // right Disconnected gives DiscoveredNotOneSide, while left Disconnected with
-                    // right Connected gives BondedNotOneSide.
+                    // For a pair, one side connecting gives Connecting. Example: left Connected with
+                    // right Paired gives ConnectedLeft, while left Paired with right Connected
+                    // gives ConnectedRight.
                     switch (left.State)
                     {
-                        case HearingInstrumentState.NotPaired:
+                        case HearingInstrumentState.NotUsed:
                             switch (right.State)
                             {
-                                case HearingInstrumentState.NotPaired:
+                                case HearingInstrumentState.NotUsed:
                                     // When both sides are unpaired, the result is the enum's
                                     // default value, not null.
                                     connectionState = default(ConnectionState);
                                     break;
-                                case HearingInstrumentState.Disconnected:
-                                    connectionState = ConnectionState.Discovered;
+                                case HearingInstrumentState.Paired:
+                                    connectionState = ConnectionState.Disconnected;
                                     break;
                                 case HearingInstrumentState.Connecting:
-                                    connectionState = ConnectionState.Bonding;
+                                    connectionState = ConnectionState.Connecting;
                                     break;
                                 case HearingInstrumentState.Connected:
-                                    connectionState = ConnectionState.Idle;
+                                    connectionState = ConnectionState.Connected;
                                     break;
                             }
                             break;
-                        case HearingInstrumentState.Disconnected:
+                        case HearingInstrumentState.Paired:
                             switch (right.State)
                             {
-                                case HearingInstrumentState.NotPaired:
-                                    connectionState = ConnectionState.Discovered;
+                                case HearingInstrumentState.NotUsed:
+                                    connectionState = ConnectionState.Disconnected;
                                     break;
-                                case HearingInstrumentState.Disconnected:
-                                    connectionState = ConnectionState.Discovered;
+                                case HearingInstrumentState.Paired:
+                                    connectionState = ConnectionState.Disconnected;
                                     break;
                                 case HearingInstrumentState.Connecting:
-                                    connectionState = ConnectionState.Bonding;
+                                    connectionState = ConnectionState.Connecting;
                                     break;
                                 case HearingInstrumentState.Connected:
-                                    connectionState = ConnectionState.BondedNotOneSide;
+                                    connectionState = ConnectionState.ConnectedRight;
                                     break;
                             }
                             break;
                         case HearingInstrumentState.Connecting:
-                            connectionState = ConnectionState.Bonding;
+                            connectionState = ConnectionState.Connecting;
                             break;
                         case HearingInstrumentState.Connected:
                             switch (right.State)
                             {
-                                case HearingInstrumentState.NotPaired:
-                                    connectionState = ConnectionState.Idle;
+                                case HearingInstrumentState.NotUsed:
+                                    connectionState = ConnectionState.Connected;
                                     break;
-                                case HearingInstrumentState.Disconnected:
-                                    connectionState = ConnectionState.DiscoveredNotOneSide;
+                                case HearingInstrumentState.Paired:
+                                    connectionState = ConnectionState.ConnectedLeft;
                                     break;
                                 case HearingInstrumentState.Connecting:
-                                    connectionState = ConnectionState.Bonding;
+                                    connectionState = ConnectionState.Connecting;
                                     break;
                                 case HearingInstrumentState.Connected:
-                                    connectionState = ConnectionState.Idle;
+                                    connectionState = ConnectionState.Connected;
                                     break;
                             }
                             break;
@@ -692,7 +693,7 @@ namespace Dranoza.Sdk
             // removing a handler that was never added has no effect.
             foreach (var hiSide in new[] { system.HILeft, system.HIRight })
             {
-                if (hiSide.State == HearingInstrumentState.NotPaired)
+                if (hiSide.State == HearingInstrumentState.NotUsed)
                     continue;
                 hiSide.PropertyChanged += InstrumentProperty_Changed;
             }
@@ -778,11 +779,11 @@ namespace Dranoza.Sdk
                 case nameof(IHearingInstrument.GainInfo):
                     this.RaisePropertyChanged(nameof(BassMiddleTrebleVolume));
                     break;
-                case nameof(IHearingInstrument.CurrentFeatureValuesChanged):
+                case nameof(IAdvancedFeatures.CurrentFeatureValuesChanged):
                     LogAdvancedFeatureValue(instrument, FeatureType.NoiseCanceler);
                     LogAdvancedFeatureValue(instrument, FeatureType.Scene);
                     LogAdvancedFeatureValue(instrument, FeatureType.Soundscape);
-                    this.RaisePropertyChanged(nameof(Features));
+                    this.RaisePropertyChanged(nameof(IProgram.Features));
                     break;
                 case nameof(IHearingInstrument.SelectedProgramIndex):
                     RaiseActiveProgramChangedFromHA();
@@ -836,14 +837,14 @@ namespace Dranoza.Sdk
             if (this.ActiveProgram == null)
                 return;
 
-            // On means TvStreamer and Auto means BluetoothStreamerAuto. Off depends on the program
+            // BTB mix-in means TvStreamer and iPhone mix-in means BluetoothStreamerAuto. No mix-in depends on the program
             // type, and a program that is neither streaming nor phone gives None.
             switch (this.MainInstrument.MixInState)
             {
-                case HIMixInState.On:
+                case HIMixInState.BTBMixIn:
                     this.CurrentStreamingSource = StreamingSource.TvStreamer;
                     break;
-                case HIMixInState.Off:
+                case HIMixInState.NoMixIn:
                     if (this.ActiveProgram.ProgramType == ProgramType.BluetoothStreamMix)
                         this.CurrentStreamingSource = StreamingSource.BluetoothStreaming;
                     else if (this.ActiveProgram.ProgramType == ProgramType.Phone)
@@ -851,7 +852,7 @@ namespace Dranoza.Sdk
                     else
                         this.CurrentStreamingSource = StreamingSource.None;
                     break;
-                case HIMixInState.Auto:
+                case HIMixInState.iPhoneMixIn:
                     this.CurrentStreamingSource = StreamingSource.BluetoothStreamerAuto;
                     break;
             }
