@@ -526,7 +526,7 @@ namespace Telriria
             {
                 //register to busines logic
                 SDKManager.Instance.KeyValueStorageHandler = this;
-                Taltalin.Sdk.TaltalinManufacturer.Register(Enum.TryParse(ConditionalLogicProvider.Logics.SdkManagerBrand.ToString(), out Taltalin.Core.Devices.Brand taltalinBrand) ? taltalinBrand : Taltalin.Core.Devices.Brand.None);
+                Taltalin.Sdk.TaltalinManufacturer.Register(ConditionalLogicProvider.Logics.SdkManagerBrand);
 
                 if (ConditionalLogicProvider.Logics.SdkManagerBrand != Brand.elroto)
                 {
