@@ -154,7 +154,7 @@ public enum FeatureAvailability
     Enabled = 3,
     Available = 4,
     CloudAnalysisUnavailable = 5,
-    EnabledWithUsageTime = 6,
+    EnabledWithUsageTime = Enabled,
     NoDeviceSelected = 7,
     NotAvailable = 8,
     NotDetected = 9,
