@@ -2,7 +2,6 @@ using System;
 using System.Net.Http;
 using System.Threading.Tasks;
 using Android.Runtime;
-using Android.Views;
 using Android.Content;
 using Android.OS;
 using Android.Widget;
@@ -19,9 +18,7 @@ using BluetoothHelperComponent;
 using LogTracker;
 using MockManager;
 using SdkManager;
-using SdkManager.Exceptions;
 using SQLite;
-using Storage = WelriLin.Storage;
 
 namespace Telriria
 {
@@ -575,7 +572,7 @@ namespace Telriria
                 Account account = MyStorageManager.RetrieveAccount();
                 if (account != null && account.FavouriteStore != null)
                 {
-                    Store storeDetails = null;
+                    Models.Store storeDetails = null;
                     try
                     {
                         storeDetails = await ConnectionHandler.GetStoreDetails(account.FavouriteStore.Type, account.FavouriteStore.ShopNumber);

@@ -1,5 +1,4 @@
 using System.ComponentModel;
-using Dranoza.Sdk.Extensions;
 using Model;
 using SdkManager;
 
@@ -23,7 +22,7 @@ namespace Dranoza.Sdk
         /// <summary>
         /// Support for charging decides the type; there is no third kind.
         /// </summary>
-        public override BatteryType Type => Instrument.BatteryChargingSupported ? BatteryType.RechargeableBattery : BatteryType.DisposableBattery;
+        public override BatteryType Type => Instrument.BatteryChargingSupported ? BatteryType.Rechargeable : BatteryType.Replaceable;
 
         /// <summary>
         /// Disposable batteries always report NotCharging, whatever charger state the instrument

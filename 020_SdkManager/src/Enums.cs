@@ -154,7 +154,7 @@ public enum FeatureAvailability
     Enabled = 3,
     Available = 4,
     CloudAnalysisUnavailable = 5,
-    EnabledWithUsageTime = 6,
+    EnabledWithUsageTime = Enabled,
     NoDeviceSelected = 7,
     NotAvailable = 8,
     NotDetected = 9,
@@ -956,7 +956,8 @@ public enum PairingState
 
     PairingFailedFirmwareUnsupported = 9,
     Aborted = 10,
-    Bonded = 11,
+    // The brands end a pairing with Bonded where their callers wait for PairingCompleted.
+    Bonded = PairingCompleted,
     BondingFailed = 12,
     Canceled = 13,
     Discovering = 14,
