@@ -1,7 +1,6 @@
 using Telriria.AdobeAnalytics;
 using Telriria.Droid.Activities;
 using Telriria.Droid.Base;
-using Telriria.Droid.Commons;
 using Telriria.Droid.Fragments;
 using Telriria.Droid.Fragments.Main;
 using Telriria.Models;

@@ -11,7 +11,6 @@ using GalaSoft.MvvmLight.Ioc;
 using GalaSoft.MvvmLight.Views;
 using GalaSoft.MvvmLight;
 using Android.Views;
-using Org.Xmlpull.V1;
 using Android.Graphics;
 using Android.Widget;
 using Square.Picasso;

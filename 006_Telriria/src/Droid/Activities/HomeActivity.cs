@@ -22,14 +22,12 @@ using Android.Support.V4.Content;
 using Android.Support.Design.Internal;
 using Android.Text;
 using Telriria.Droid.Helpers;
-using SdkManager.Helpers;
 using Android.Widget;
 using Android.Support.V4.View;
 using Telriria.Droid.Fragments.RemoteFirmwareUpdate;
 using Telriria.Droid.Base;
 using Telriria.Droid.Activities.RemoteFirmware;
 using Android.Runtime;
-using SdkManager.Utility;
 using Fragment = Android.Support.V4.App.Fragment;
 using FragmentTransaction = Android.Support.V4.App.FragmentTransaction;
 

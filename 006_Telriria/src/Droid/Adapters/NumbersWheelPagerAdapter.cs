@@ -8,7 +8,6 @@ using Android.Support.V4.View;
 using Android.Util;
 using Android.Views;
 using Android.Widget;
-using Telriria.Droid.Activity;
 using Telriria.Droid.Helpers;
 using SdkManager;
 

@@ -3,7 +3,6 @@ using Android.Support.V4.View;
 using Android.Text;
 using Android.Views;
 using Android.Widget;
-using Telriria.Droid.Activity;
 using Telriria.Droid.Base;
 using Telriria.Droid.Helpers;
 using Telriria.Models;

@@ -1,10 +1,8 @@
 using Android.OS;
-using Android.Support.Constraint;
 using Android.Support.V4.Widget;
 using Android.Views;
 using Android.Widget;
 using Telriria.AdobeAnalytics;
-using Telriria.Base;
 using Telriria.NavigationModel;
 using Telriria.ViewModels;
 using System;

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
-using WelriLin.Extensions;
 using Telriria.Droid.Activities;
 using Telriria.Droid.Activities.RemoteFirmware;
 using Telriria.Droid.Fragments;
@@ -947,13 +946,13 @@ namespace Telriria.Droid.Base
                         var arg1 = new Bundle();
                         // Defaults to false when there is no appointment flow, no store, or no
                         // stored status.
-                        arg1.PutBoolean("OnLineBookingStatus", AppointmentFlow.Instance?.Store?.OnLineBookingStatus.GetValueOrDefault() ?? false);
+                        arg1.PutBoolean("OnLineBookingStatus", AppointmentFlow.Instance?.Store?.OnLineBookingStatus ?? false);
                         fragment.Arguments = arg1;
                     }
                     break;
                 case "book_appointment_details":
                     {
-                        fragment = PersonalDetailsFragmentBookAppointment.NewInstance(AppointmentFlow.Instance?.Store?.OnLineBookingStatus.GetValueOrDefault() ?? false);
+                        fragment = PersonalDetailsFragmentBookAppointment.NewInstance(AppointmentFlow.Instance?.Store?.OnLineBookingStatus ?? false);
                     }
                     break;
                 case "store_locator_nearby_stores_list":

@@ -5,8 +5,6 @@ using Android.Support.V4.App;
 using Android.Views;
 using GalaSoft.MvvmLight.Helpers;
 using GalaSoft.MvvmLight.Ioc;
-using Telriria.Droid.Utils;
-using Telriria.Utils;
 using Telriria.Droid.Base;
 using static Android.Support.V4.App.FragmentManager;
 using Android.Views.Animations;

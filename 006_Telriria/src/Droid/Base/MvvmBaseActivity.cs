@@ -5,7 +5,6 @@ using GalaSoft.MvvmLight.Helpers;
 using System.Linq.Expressions;
 using Android.Support.V7.App;
 using Android.Views;
-using Android.Opengl;
 
 using Android.Text;
 using Java.Lang;
@@ -25,11 +24,8 @@ using Android.Support.V4.App;
 using Android.Support.V7.Widget;
 using Android.Gms.Maps.Model;
 using Telriria.Models;
-using Telriria.UIControls;
 using File = System.IO.File;
-using Android.Support.V4.Graphics.Drawable;
 using Android.Widget;
-using Android.Webkit;
 
 using Telriria.Helpers;
 

@@ -12,7 +12,6 @@ using Android.Support.Constraints;
 using Android.Views;
 using Android.Runtime;
 using Android.OS;
-using WelriLin.Models;
 using GalaSoft.MvvmLight.Helpers;
 
 namespace Telriria.Droid.Controllers {
@@ -236,12 +235,12 @@ namespace Telriria.Droid.Controllers {
 
             // Two-way bindings: the view model's values move the bars, and the values committed on
             // release flow back to the view model.
-            this.AddBinding(() => this.Vm.BassValue, () => this.Bass, BindingMode.TwoWay, fallBackValue: 0, targetNullValue: 0);
-            this.AddBinding(() => this.Vm.MiddleValue, () => this.Middle, BindingMode.TwoWay, fallBackValue: 0, targetNullValue: 0);
-            this.AddBinding(() => this.Vm.TrebleValue, () => this.Treble, BindingMode.TwoWay, fallBackValue: 0, targetNullValue: 0);
+            this.AddBinding(() => this.Vm.BassValue, () => this.Bass, BindingMode.TwoWay, fallbackValue: 0, targetNullValue: 0);
+            this.AddBinding(() => this.Vm.MiddleValue, () => this.Middle, BindingMode.TwoWay, fallbackValue: 0, targetNullValue: 0);
+            this.AddBinding(() => this.Vm.TrebleValue, () => this.Treble, BindingMode.TwoWay, fallbackValue: 0, targetNullValue: 0);
             // One-way only, because the band count comes from the view model and the controller
             // never changes it.
-            this.AddBinding(() => this.Vm.HasMiddleBand, () => this.HasMiddle, BindingMode.OneWay, fallBackValue: false, targetNullValue: false);
+            this.AddBinding(() => this.Vm.HasMiddleBand, () => this.HasMiddle, BindingMode.OneWay, fallbackValue: false, targetNullValue: false);
 
             this.AddBinding(() => this.Vm.LabelBass, this.TextBass, () => this.TextBass.TextFormatted, BindingMode.OneTime).ConvertSourceToTarget(MvvmConverters.HtmlToTextConverter);
             this.AddBinding(() => this.Vm.LabelMiddle, this.TextMiddle, () => this.TextMiddle.TextFormatted, BindingMode.OneTime).ConvertSourceToTarget(MvvmConverters.HtmlToTextConverter);
@@ -249,7 +248,7 @@ namespace Telriria.Droid.Controllers {
 
             // Only the source is watched here. The enabled state and text colours are applied by
             // hand each time it changes.
-            this.AddBinding(() => this.Vm.IsControlCenterEnabled, BindingMode.OneWay, fallBackValue: false, targetNullValue: false).WhenSourceChanges(() => {
+            this.AddBinding(() => this.Vm.IsControlCenterEnabled, BindingMode.OneWay, fallbackValue: false, targetNullValue: false).WhenSourceChanges(() => {
                 this.IsEnabled = this.Vm.IsControlCenterEnabled;
                 var color = this.IsEnabled ? this.Color10 : this.Color13;
                 this.TextMiddle.SetTextColor(color);

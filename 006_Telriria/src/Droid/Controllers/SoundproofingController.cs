@@ -1,6 +1,5 @@
 using Android.Views;
 using Android.Widget;
-using Gn.Telriria.Droid;
 using Telriria.Droid.Helpers;
 using Telriria.Droid.Views;
 using Telriria.Helpers;

@@ -6,7 +6,6 @@ using Android.Support.V4.Content;
 using Android.Views;
 using Android.Views.Animations;
 using Android.Widget;
-using Gn.Telriria.Droid;
 using Telriria.Droid.Adapters;
 using Telriria.Droid.Helpers;
 using Telriria.Droid.Views;

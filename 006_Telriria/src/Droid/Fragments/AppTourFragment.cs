@@ -1,4 +1,3 @@
-using Telriria.Base;
 using Telriria.Droid.Adapters;
 using Telriria.Droid.Base;
 using Telriria.ViewModels;

@@ -25,7 +25,6 @@ namespace Telriria.Droid.Fragments
     using GalaSoft.MvvmLight.Command;
     using GalaSoft.MvvmLight.Helpers;
     using Java.Lang;
-    using Java.Text;
     using Java.Util;
     using LocationManager;
 

@@ -17,7 +17,6 @@ using Android.Views;
 using Android.Widget;
 using Telriria.Droid.Base;
 using Telriria.Droid.Helpers;
-using Telriria.Droid.ViewModelViews;
 using Telriria.Helpers;
 using Telriria.Models;
 using Telriria.ViewModels;

@@ -6,13 +6,11 @@ using Android.Support.V7.App;
 using Android.Views;
 using Android.Widget;
 using Telriria.Droid.Base;
-using Telriria.Resources.Strings;
 using Telriria.ViewModels;
 using Telriria.ViewModels.Base;
 using GalaSoft.MvvmLight.Helpers;
 using GalaSoft.MvvmLight.Views;
 using Java.Lang;
-using LogTrackerLib;
 
 namespace Telriria.Droid.Fragments
 {

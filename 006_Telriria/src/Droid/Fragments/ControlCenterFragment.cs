@@ -1,6 +1,4 @@
 using System;
-using Telriria.ApiLibrary.Models;
-using Telriria.Core.Helpers;
 using Telriria.Droid.Adapters;
 using Telriria.Droid.Base;
 using Telriria.Droid.Fragments.ControlCenter;
@@ -10,6 +8,7 @@ using Telriria.Helpers;
 using Telriria.Models;
 using Telriria.NavigationModel;
 using Telriria.ViewModels;
+using Page = Telriria.ViewModels.Page;
 using Android.Content;
 using Android.OS;
 using Android.Support.V4.App;
@@ -371,7 +370,7 @@ namespace Telriria.Droid.Fragments
             Activity.HideSoftKeyboard();
             ParentMainFragment.ImageButtonToolbar.Visibility = ViewStates.Gone;
             ParentMainFragment.ImageButtonToolbar.Click -= Cancel_Click;
-            Pop(isSilent: true);
+            Pop(triggerBack: false);
             return true;
         }
 
@@ -387,7 +386,7 @@ namespace Telriria.Droid.Fragments
             
             Vm.SaveProgram(edit);
            
-            Pop(isSilent:edit);
+            Pop(triggerBack: !edit);
             (ParentFragment as IToastHandlerHolder)?.ShowToast(Vm.ToastMessageProgramSaved);
         }
 

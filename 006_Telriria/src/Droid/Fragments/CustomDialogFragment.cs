@@ -5,6 +5,7 @@ using Android.Widget;
 using Android.Views;
 using Android.Support.V7.Widget;
 using Telriria.Droid;
+using Telriria.Droid.Helpers;
 using GalaSoft.MvvmLight.Helpers;
 using Telriria.Models;
 using SdkManager;

@@ -74,9 +74,9 @@ namespace Telriria.Droid.Fragments
         public override bool OnBackPressed()
         {
             // Returns to the bottom grid when it is on the stack, skipping any pages in between.
-            if (FragmentManager.FindFragmentByTag(nameof(Main.StaticNavigationBottomGridFragment)) != null)
+            if (FragmentManager.FindFragmentByTag(nameof(StaticNavigationBottomGridFragment)) != null)
             {
-                Pop(nameof(Main.StaticNavigationBottomGridFragment), 0, true);
+                Pop(nameof(StaticNavigationBottomGridFragment), 0, true);
                 return true;
             }
 

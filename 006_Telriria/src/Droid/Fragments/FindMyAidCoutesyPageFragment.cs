@@ -1,5 +1,4 @@
 using Telriria.Droid.Base;
-using Telriria.Resources;
 using Telriria.ViewModels;
 using Android.App;
 using Android.Content;

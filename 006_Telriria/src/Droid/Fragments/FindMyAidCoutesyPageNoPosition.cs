@@ -81,9 +81,9 @@ namespace Telriria.Droid.Fragments
                 Pop(nameof(PairingFragmentConnectionIssue), 0, true);
                 return true;
             }
-            else if (FragmentManager.FindFragmentByTag(nameof(Main.StaticNavigationBottomGridFragment)) != null)
+            else if (FragmentManager.FindFragmentByTag(nameof(StaticNavigationBottomGridFragment)) != null)
             {
-                Pop(nameof(Main.StaticNavigationBottomGridFragment), 0, true);
+                Pop(nameof(StaticNavigationBottomGridFragment), 0, true);
                 return true;
             }
 

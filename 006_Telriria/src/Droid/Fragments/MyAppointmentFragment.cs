@@ -8,7 +8,6 @@ using Android.OS;
 using Android.Support.V7.Widget;
 using Android.Views;
 using Android.Widget;
-using CloudRestClient;
 using Telriria.Droid.Base;
 
 namespace Telriria.Droid.Fragments

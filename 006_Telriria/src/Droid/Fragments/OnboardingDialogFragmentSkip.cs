@@ -1,5 +1,6 @@
 using Telriria.ViewModels;
 using Telriria.Droid.Base;
+using GalaSoft.MvvmLight.Helpers;
 using Telriria.Droid.Fragments.CustomDialog;
 
 namespace Telriria.Droid.Fragments

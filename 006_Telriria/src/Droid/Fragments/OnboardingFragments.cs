@@ -68,18 +68,18 @@ namespace Telriria.Droid.Fragments
 
             // Title, button and skip texts come from the view model as HTML and go through the
             // HTML converter into formatted text.
-            this.AddBinding(this.Vm, () => this.Vm.TitleString, () => TitleTextView.TextFormatted, BindingMode.OneWay).ConvertSourceToTarget(HtmlToTextConverter);
+            this.AddBinding(() => this.Vm.TitleString, () => TitleTextView.TextFormatted, BindingMode.OneWay).ConvertSourceToTarget(HtmlToTextConverter);
 
-            this.AddBinding(this.Vm, () => this.Vm.Onboarding_personaldetails_firstname_placeholder, () => fistname_textinputlayout.Hint, BindingMode.OneWay);
-            this.AddBinding(this.Vm, () => this.Vm.Onboarding_personaldetails_lastname_placeholder, () => lastname_textinputlayout.Hint, BindingMode.OneWay);
+            this.AddBinding(() => this.Vm.Onboarding_personaldetails_firstname_placeholder, () => fistname_textinputlayout.Hint, BindingMode.OneWay);
+            this.AddBinding(() => this.Vm.Onboarding_personaldetails_lastname_placeholder, () => lastname_textinputlayout.Hint, BindingMode.OneWay);
 
-            this.AddBinding(this.Vm, () => this.Vm.ButtonTextString, () => continue_btn.TextFormatted, BindingMode.OneWay).ConvertSourceToTarget(HtmlToTextConverter);
-            this.AddBinding(this.Vm, () => this.Vm.Button2TextString, () => skip_textview.TextFormatted, BindingMode.OneWay).ConvertSourceToTarget(HtmlToTextConverter);
+            this.AddBinding(() => this.Vm.ButtonTextString, () => continue_btn.TextFormatted, BindingMode.OneWay).ConvertSourceToTarget(HtmlToTextConverter);
+            this.AddBinding(() => this.Vm.Button2TextString, () => skip_textview.TextFormatted, BindingMode.OneWay).ConvertSourceToTarget(HtmlToTextConverter);
 
             // Two-way bindings write user input straight into Vm.Name and Vm.Surname, so the view
             // model always holds the current text.
-            this.AddBinding(this.Vm, () => this.Vm.Name, () => firstname_edittext.Text, BindingMode.TwoWay);
-            this.AddBinding(this.Vm, () => this.Vm.Surname, () => lastname_edittext.Text, BindingMode.TwoWay);
+            this.AddBinding(() => this.Vm.Name, () => firstname_edittext.Text, BindingMode.TwoWay);
+            this.AddBinding(() => this.Vm.Surname, () => lastname_edittext.Text, BindingMode.TwoWay);
 
             continue_btn.Click += Continue_btn_Click;
             // A tap anywhere on the background moves focus to the button and closes the keyboard.
@@ -181,10 +181,10 @@ namespace Telriria.Droid.Fragments
                                 ResultClick);
             Recycler.SetAdapter(adapter);
 
-            this.AddBinding(this.Vm, () => this.Vm.TitleString, () => TitleTextView.TextFormatted, BindingMode.OneWay).ConvertSourceToTarget(HtmlToTextConverter);
+            this.AddBinding(() => this.Vm.TitleString, () => TitleTextView.TextFormatted, BindingMode.OneWay).ConvertSourceToTarget(HtmlToTextConverter);
 
             
-            this.AddBinding(this.Vm, () => this.Vm.Button2TextString, () => skip_textview.TextFormatted, BindingMode.OneWay).ConvertSourceToTarget(HtmlToTextConverter);
+            this.AddBinding(() => this.Vm.Button2TextString, () => skip_textview.TextFormatted, BindingMode.OneWay).ConvertSourceToTarget(HtmlToTextConverter);
             skip_textview.SetCommand("Click", Vm.OpenSkipDialog);
 
             skip_textview.PaintFlags |= PaintFlags.UnderlineText;
@@ -262,11 +262,11 @@ namespace Telriria.Droid.Fragments
             enable_btn = view.FindViewById<Button>(Resource.Id.enable_btn);
 
 
-            this.AddBinding(this.Vm, () => this.Vm.TitleString, () => TitleTextView.TextFormatted, BindingMode.OneWay).ConvertSourceToTarget(HtmlToTextConverter);
-            this.AddBinding(this.Vm, () => this.Vm.TextString, () => TextTextView.TextFormatted, BindingMode.OneWay).ConvertSourceToTarget(HtmlToTextConverter);
+            this.AddBinding(() => this.Vm.TitleString, () => TitleTextView.TextFormatted, BindingMode.OneWay).ConvertSourceToTarget(HtmlToTextConverter);
+            this.AddBinding(() => this.Vm.TextString, () => TextTextView.TextFormatted, BindingMode.OneWay).ConvertSourceToTarget(HtmlToTextConverter);
 
-            this.AddBinding(this.Vm, () => this.Vm.ButtonTextString, () => enable_btn.TextFormatted, BindingMode.OneWay).ConvertSourceToTarget(HtmlToTextConverter);
-            this.AddBinding(this.Vm, () => this.Vm.Button2TextString, () => skip_textview.TextFormatted, BindingMode.OneWay).ConvertSourceToTarget(HtmlToTextConverter);
+            this.AddBinding(() => this.Vm.ButtonTextString, () => enable_btn.TextFormatted, BindingMode.OneWay).ConvertSourceToTarget(HtmlToTextConverter);
+            this.AddBinding(() => this.Vm.Button2TextString, () => skip_textview.TextFormatted, BindingMode.OneWay).ConvertSourceToTarget(HtmlToTextConverter);
 
             skip_textview.SetCommand("Click", Vm.OpenSkipDialog);
 
@@ -349,10 +349,10 @@ namespace Telriria.Droid.Fragments
 
             launch_app_btn = view.FindViewById<Button>(Resource.Id.launch_app_btn);
 
-            this.AddBinding(this.Vm, () => this.Vm.TitleString, () => TitleTextView.TextFormatted, BindingMode.OneWay).ConvertSourceToTarget(HtmlToTextConverter);
-            this.AddBinding(this.Vm, () => this.Vm.TextString, () => TextTextView.TextFormatted, BindingMode.OneWay).ConvertSourceToTarget(HtmlToTextConverter);
+            this.AddBinding(() => this.Vm.TitleString, () => TitleTextView.TextFormatted, BindingMode.OneWay).ConvertSourceToTarget(HtmlToTextConverter);
+            this.AddBinding(() => this.Vm.TextString, () => TextTextView.TextFormatted, BindingMode.OneWay).ConvertSourceToTarget(HtmlToTextConverter);
 
-            this.AddBinding(this.Vm, () => this.Vm.ButtonTextString, () => launch_app_btn.TextFormatted, BindingMode.OneWay).ConvertSourceToTarget(HtmlToTextConverter);
+            this.AddBinding(() => this.Vm.ButtonTextString, () => launch_app_btn.TextFormatted, BindingMode.OneWay).ConvertSourceToTarget(HtmlToTextConverter);
 
             launch_app_btn.Click += Launch_app_btn_Click;
 

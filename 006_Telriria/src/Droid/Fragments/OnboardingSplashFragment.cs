@@ -8,7 +8,6 @@ using Android.Media;
 using Android.Runtime;
 using Android.Views;
 using Android.Widget;
-using Telriria.Core.Helpers;
 using GalaSoft.MvvmLight.Helpers;
 
 namespace Telriria.Droid.Fragments

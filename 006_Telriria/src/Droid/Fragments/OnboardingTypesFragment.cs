@@ -6,6 +6,7 @@ using Android.Support.V7.Widget;
 using Android.Views;
 using Android.Widget;
 using GalaSoft.MvvmLight.Helpers;
+using Telriria.Droid.Helpers;
 using SdkManager;
 using Android.Support.V4.App;
 using Telriria.Models;

@@ -5,7 +5,6 @@ using Android.OS;
 using Android.Support.Constraints;
 using Android.Text;
 using Android.Text.Method;
-using Android.Text.Util;
 using Android.Views;
 using Android.Widget;
 
@@ -18,9 +17,6 @@ using Nito.AsyncEx;
 
 using SdkManager;
 
-using static Telriria.Analytics;
-using static Telriria.Models.PairingWrapper;
-using static Telriria.NavigationModel;
 using static Telriria.ViewModels.PairingViewModel;
 
 namespace Telriria.Droid.Fragments

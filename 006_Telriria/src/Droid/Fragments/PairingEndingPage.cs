@@ -91,7 +91,7 @@ namespace Telriria.Droid.Fragments
         {
             // Track button tap on ending pairing page
             if (Vm.PageType == "pairing_successfully_connected")
-                Telriria.AdobeAnalytics.Action.PairingFlow_DeviceTypeTYPContinue.Track(Vm.NavigationViewModel?.NavigationStack?.LastOrDefault(), stateParameters: Vm.GetStateParameters());
+                Telriria.AdobeAnalytics.Action.PairingFlow_DeviceTypeTYPContinue.Track(Vm.NavigationViewModel?.NavigationStack?.LastOrDefault(), parameters: Vm.GetStateParameters());
 
             // Assumes the host activity is PairingActivity; any other host makes this cast throw.
             // When not started from onboarding, the back press closes this screen and nothing else

@@ -1,7 +1,6 @@
 using System;
 using Telriria.Droid.Helpers;
 using Telriria.NavigationModel;
-using Telriria.Resources;
 using Telriria.ViewModels;
 using Android.App;
 using Android.Bluetooth;

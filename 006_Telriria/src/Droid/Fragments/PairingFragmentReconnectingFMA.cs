@@ -2,7 +2,6 @@ using Telriria.Droid.Base;
 using Telriria.Droid.Helpers;
 using Telriria.Helpers;
 using Telriria.Models;
-using Telriria.Resources;
 using Telriria.ViewModels;
 using Android.OS;
 using Android.Views;

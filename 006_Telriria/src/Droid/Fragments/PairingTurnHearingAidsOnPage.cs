@@ -5,7 +5,6 @@ using Android.Graphics;
 using Android.OS;
 using Android.Runtime;
 using Android.Text.Method;
-using Android.Text.Util;
 using Android.Views;
 using Android.Widget;
 
@@ -18,9 +17,6 @@ using Nito.AsyncEx;
 
 using SdkManager;
 
-using static Telriria.Analytics;
-using static Telriria.Models.PairingWrapper;
-using static Telriria.NavigationModel;
 using static Telriria.ViewModels.PairingViewModel;
 
 namespace Telriria.Droid.Fragments

@@ -12,28 +12,19 @@ using Telriria.Droid.Helpers;
 using Android.Support.V7.Widget;
 using Android.Text.Method;
 using Telriria.Models;
-using Telriria.Resources;
-using Telriria.Utility;
 using Telriria.ViewModels.Base;
 using GalaSoft.MvvmLight.Helpers;
 using Android.Net;
 using Android.Views.InputMethods;
 using Telriria.Droid.Base;
-using Telriria.Identity.Model;
-using Telriria.Models.Base;
-using Telriria.NavigationModel.Navigator;
 using Android.Content;
 using Android.Graphics;
 using Android.Support.V7.App;
 using Android.Text.Style;
 using Android.Util;
-using Telriria.Models.Token;
-using WelriLin.API;
-using WelriLin.API.BookAppointment;
 using Xamarin.Essentials;
 using Application = Android.App.Application;
 using SQLite;
-using Telriria.ViewModels.Base.SMACS;
 
 namespace Telriria.Droid.Fragments
 {

@@ -1,4 +1,3 @@
-using Telriria.Resources;
 using Android.OS;
 using Android.Support.V4.App;
 using Android.Views;

@@ -1,17 +1,13 @@
 using System;
 using Android.OS;
 using Android.Views;
-using Android.Webkit;
 using Android.Widget;
 using Telriria.Droid.Base;
-using Telriria.Droid.Dialog;
 using Telriria.NavigationModel;
-using Telriria.Resources.Strings;
 using Telriria.ViewModels;
 using Telriria.Models;
 using GalaSoft.MvvmLight.Helpers;
 using Java.Lang;
-using LogTrackerLib;
 using Telriria.Droid.Activities;
 
 namespace Telriria.Droid.Fragments

@@ -168,7 +168,7 @@ namespace Telriria.Droid.Fragments
 
             this.AddBinding(() => Vm.DistanceTitle,
                             () => DistanceTitleText.TextFormatted,
-                            bindingMode: BindingMode.OneTime).
+                            mode: BindingMode.OneTime).
                             ConvertSourceToTarget(HtmlToTextConverter);
 
             this.AddBinding(() => Vm.DistanceFromHere,
@@ -178,7 +178,7 @@ namespace Telriria.Droid.Fragments
 
             this.AddBinding(() => Vm.OpeningTimesTitle,
                             () => OpeningTimesTitleText.TextFormatted,
-                            bindingMode: BindingMode.OneTime).
+                            mode: BindingMode.OneTime).
                             ConvertSourceToTarget(HtmlToTextConverter);
 
             this.AddBinding(() => Vm.OpeningTimes,
@@ -188,7 +188,7 @@ namespace Telriria.Droid.Fragments
 
             this.AddBinding(() => Vm.DescriptionTitle,
                             () => DescriptionTitleText.TextFormatted,
-                            bindingMode: BindingMode.OneTime).
+                            mode: BindingMode.OneTime).
                             ConvertSourceToTarget(HtmlToTextConverter);
 
             this.AddBinding(() => Vm.Description,
@@ -198,12 +198,12 @@ namespace Telriria.Droid.Fragments
 
             this.AddBinding(() => Vm.GoToWebsite,
                             () => GoToWebsiteText.TextFormatted,
-                            bindingMode: BindingMode.OneTime)
+                            mode: BindingMode.OneTime)
                             .ConvertSourceToTarget(HtmlToTextConverter);
 
             this.AddBinding(() => Vm.ChangeButtonTitle,
                             () => ChangeStoreBtn.TextFormatted,
-                            bindingMode: BindingMode.OneTime)
+                            mode: BindingMode.OneTime)
                             .ConvertSourceToTarget(HtmlToTextConverter);
 
             this.AddBinding(() => Vm.HasTelephone,

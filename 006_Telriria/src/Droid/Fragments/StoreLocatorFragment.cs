@@ -266,7 +266,7 @@ namespace Telriria.Droid.Fragments
             //MVVM Bindablings
             this.AddBinding(() => Vm.SearchTerm, () => SearchLocationText.Text);
             this.AddBinding(() => Vm.PlaceholderLabel, () => SearchLocationText.Hint,
-                            bindingMode: BindingMode.OneTime);
+                            mode: BindingMode.OneTime);
             this.AddBinding(() => Vm.SettingsLabel1,
                             () => SettingsLabel1.TextFormatted).ConvertSourceToTarget(HtmlToTextConverter);
             
@@ -275,15 +275,15 @@ namespace Telriria.Droid.Fragments
 
             this.AddBinding(() => Vm.NearbyStoresLabel,
                             () => NearByStoresLabel.TextFormatted,
-                            bindingMode: BindingMode.OneTime).ConvertSourceToTarget(HtmlToTextConverter);
+                            mode: BindingMode.OneTime).ConvertSourceToTarget(HtmlToTextConverter);
 
             this.AddBinding(() => Vm.GeoLocationButtonTitle,
                              () => BtnGeocode.TextFormatted,
-                             bindingMode: BindingMode.OneTime).ConvertSourceToTarget(HtmlToTextConverter);
+                             mode: BindingMode.OneTime).ConvertSourceToTarget(HtmlToTextConverter);
 
             this.AddBinding(() => Vm.LegendIsHidden,
                             () => LegendsContainer.Visibility,
-                            bindingMode: BindingMode.OneTime).ConvertSourceToTarget(InvertedBoolToVisibilityConverter);
+                            mode: BindingMode.OneTime).ConvertSourceToTarget(InvertedBoolToVisibilityConverter);
 
             this.AddBinding(() => Vm.LegendStoreText,
                              () => TvStore.TextFormatted).ConvertSourceToTarget(HtmlToTextConverter);
@@ -423,10 +423,10 @@ namespace Telriria.Droid.Fragments
             distance.Text = String.Format("{0:0.00}", distanceDouble) + Vm.DistanceMeasureUnit;
 
             holder.AddBinding(store, () => store.DisplayStoreName,
-                              () => shop.Text);
+                              shop, () => shop.Text);
             
             holder.AddBinding(store, () => store.DisplayAddressForListOfStores,
-                              () => addressShop.Text);
+                              addressShop, () => addressShop.Text);
 
             // The divider under the last row is hidden. Recycled holders need it set again in both
             // branches.

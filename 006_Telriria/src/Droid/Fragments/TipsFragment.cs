@@ -2,6 +2,7 @@ using Telriria.Droid.Adapters;
 using Telriria.Droid.Base;
 using Telriria.NavigationModel;
 using Telriria.ViewModels;
+using Page = Telriria.Droid.Adapters.Page;
 using Android.OS;
 using Android.Views;
 using System.Collections.Generic;

@@ -7,7 +7,6 @@ using Android.Graphics.Drawables;
 using Android.Widget;
 using Android.Views;
 using Telriria.Models;
-using static Java.Text.Normalizer;
 using Telriria.Helpers;
 
 namespace Telriria.Droid.Helpers

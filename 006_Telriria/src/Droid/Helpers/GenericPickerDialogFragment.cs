@@ -11,9 +11,9 @@ namespace Telriria.Droid.Helpers
     public class GenericPickerDialogFragment : DialogFragment, NumberPicker.IOnValueChangeListener
     {
         /// <summary>
-        /// This is a remoting Context, not an Android Context, and is only stored.
+        /// The Android Context the picker was made for; only stored.
         /// </summary>
-        private readonly System.Runtime.Remoting.Contexts.Context _context;
+        private readonly Android.Content.Context _context;
         private readonly int _min;
         private readonly int _max;
         private readonly int _current;
@@ -27,7 +27,7 @@ namespace Telriria.Droid.Helpers
         /// <param name="max">Maximum range value</param>
         /// <param name="current">Prefered value during the initial view</param>
         /// <param name="listener">Value change handler</param>
-        public GenericPickerDialogFragment(System.Runtime.Remoting.Contexts.Context context, int min, int max, int current, NumberPicker.IOnValueChangeListener listener)
+        public GenericPickerDialogFragment(Android.Content.Context context, int min, int max, int current, NumberPicker.IOnValueChangeListener listener)
         {
             _context = context;
             _min = min;

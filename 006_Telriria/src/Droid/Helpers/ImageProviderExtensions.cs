@@ -14,10 +14,8 @@ using Telriria.Models;
 using Java.IO;
 using static Android.Graphics.BitmapFactory;
 using Android.Media;
-using Android.Webkit;
 using Android.Content;
 using static Android.Support.V7.Widget.RecyclerView;
-using static Android.Widget.AbsListView;
 using Android.Support.V7.Widget;
 using Telriria.Helpers;
 

@@ -7,10 +7,8 @@ using Android.Views;
 using Android.Widget;
 using Telriria.Helpers;
 using Telriria.Droid.Controllers;
-using Telriria.Droid.Controllers.HearingTests;
 using System;
 using System.Linq;
-using Xamarin.Android.Camera2Basic;
 
 
 namespace Telriria.Droid.Views

@@ -1,10 +1,8 @@
-using Android.Accounts;
 using Android.App;
 using Android.Content;
 using Android.Graphics;
 using Android.OS;
 using Android.Runtime;
-using Android.Support.V7.Media;
 using Android.Util;
 using Android.Views;
 using Android.Widget;

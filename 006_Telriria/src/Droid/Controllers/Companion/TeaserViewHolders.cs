@@ -9,7 +9,6 @@ using Android.App;
 using Telriria.Models;
 using Telriria.Droid.Helpers;
 using Android.Content;
-using Telriria.Droid.Helpers.CustomViews;
 using Telriria.ViewModels;
 using Telriria.Helpers;
 

@@ -1,4 +1,3 @@
-using Telriria.Background;
 using Telriria.Droid.Fragments.ControlCenter;
 using Telriria.Droid.Helpers;
 using Telriria.Droid.Views;

@@ -15,7 +15,6 @@ using Android.Widget;
 using Telriria.Helpers;
 using Telriria.Models;
 using Telriria.ViewModels;
-using WelriLin.Extensions;
 using GalaSoft.MvvmLight.Helpers;
 
 namespace Telriria.Droid.Fragments.ControlCenter
@@ -120,7 +119,8 @@ namespace Telriria.Droid.Fragments.ControlCenter
                 Vm.LabelHearingAidVolumeTitle,
                 Vm.HearingAidMaxVolume,
                 Vm.CurrentFittingConfiguration,
-                volumeState: Vm.VolumeState);
+                false,
+                initialState: Vm.VolumeState);
 
             this.AddBinding(()
                      => Vm.LabelMainVolumeControlTitle, labelMainVolumeControlTitle, ()
@@ -142,7 +142,8 @@ namespace Telriria.Droid.Fragments.ControlCenter
                 Vm.LabelStreamerVolumeTitle,
                 Vm.StreamerMaxVolume,
                 Vm.CurrentFittingConfiguration,
-                volumeState: Vm.StreamerVolumeState);
+                false,
+                initialState: Vm.StreamerVolumeState);
 
             StreamerSwitchController = new VolumeSwitchController(streamerSwitchContainer, this);
             StreamerVolumeController.Init(Vm);

@@ -9,7 +9,6 @@ using Android.Support.Constraints;
 using Android.Runtime;
 using Android.Views;
 using Android.Widget;
-using Telriria.Droid.Extensions;
 using GalaSoft.MvvmLight.Helpers;
 
 namespace Telriria.Droid.Fragments.Home

@@ -3,7 +3,6 @@ using Android.App;
 using Android.Content;
 using Android.Graphics;
 using Android.OS;
-using Android.Security;
 using Android.Support.V4.Content;
 using Android.Support.V4.View;
 using Android.Support.V7.Widget;
@@ -20,7 +19,6 @@ using GalaSoft.MvvmLight.Command;
 using GalaSoft.MvvmLight.Helpers;
 using Newtonsoft.Json;
 using SdkManager;
-using SdkManager.Helpers;
 using Telriria.NavigationModel;
 using System;
 using System.Linq;
@@ -198,7 +196,7 @@ namespace Telriria.Droid.Fragments.Home
                isMainParentTrackingEnabled &&
                IsTrackingEnabled)
             {
-                AdobeAnalytics.Action.Home_ProgramName_.Track(navigationDescriptor: Vm.NavigationViewModel?.NavigationStack?.LastOrDefault(), localizationParameters: Vm.CurrentProgram.GetDisplayName());
+                AdobeAnalytics.Action.Home_ProgramName_.Track(navigationDescriptor: Vm.NavigationViewModel?.NavigationStack?.LastOrDefault(), parameters: Vm.CurrentProgram.GetDisplayName());
             }
         }
 
@@ -491,7 +489,7 @@ namespace Telriria.Droid.Fragments.Home
             // The popup is marked as shown before being displayed, so it will not be triggered
             // again.
             PopupHelper.Instance.SetShowedPopup();
-            (Activity as HomeActivity)?.ShowPopup(popupWindow);
+            (Activity as HomeActivity)?.ShowPopup(popupWindow, 0);
         }
 
         /// <summary>

@@ -87,13 +87,13 @@ namespace Telriria.Droid.Fragments.Home
                 return;
             }
             var vm = GenericModalMainFragment.NewInstance("HomeCheckBluetoothPage");
-            activity.OpenModal(vm, askConfirmation: false);
+            activity.OpenModal(vm, usePushAnimation: false);
         }
 
         void ReconnectAfterFiveTimes_Click(object sender, EventArgs e)
         {
             var controlCenterFragment = ControlCenterMainFragment.NewInstance();
-            (Activity as HomeActivity).OpenModal(controlCenterFragment, askConfirmation: false);
+            (Activity as HomeActivity).OpenModal(controlCenterFragment, usePushAnimation: false);
         }
 
         public override void OnDetach()

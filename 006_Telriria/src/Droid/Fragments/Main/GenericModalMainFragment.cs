@@ -4,10 +4,7 @@ using System.Timers;
 using Telriria.Droid.Fragments.Companion;
 using Telriria.Helpers;
 using Telriria.Models;
-using Telriria.Services;
-using Telriria.Services.Dispatcher;
 using Telriria.ViewModels;
-using GalaSoft.MvvmLight.Platform;
 using Android.Views;
 using Android.Widget;
 using Android.Support.V4.Content;
@@ -15,7 +12,6 @@ using Android.Support.V4.App;
 using Newtonsoft.Json;
 using RuleEngine;
 using RuleEngine.Model;
-using static Telriria.Droid.Helpers.GeneralHelper;
 
 namespace Telriria.Droid.Fragments.Main
 {

@@ -1,8 +1,4 @@
-using Telriria.Data.Dao.Devices;
-using Telriria.Data.Dao.User;
-using Telriria.Data.Model;
 using Telriria.Droid.Base;
-using Telriria.Droid.Fragments.Onboarding;
 using Telriria.Droid.Helpers;
 using Telriria.ViewModels;
 using Android.Content;

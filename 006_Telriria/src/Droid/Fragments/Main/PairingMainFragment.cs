@@ -1,17 +1,12 @@
 using System;
 using Android.Content;
-using Telriria.Data.Model;
 using Telriria.Droid.Activities;
 using Telriria.Droid.Base;
-using Telriria.Droid.Fragments.MyPage;
-using Telriria.Droid.Fragments.UserProfile;
-using Telriria.Droid.Fragments.Pairing;
 using Telriria.Droid.Helpers;
 using Telriria.NavigationModel;
 using Telriria.ViewModels;
 using GalaSoft.MvvmLight.Helpers;
 using Newtonsoft.Json;
-using static Telriria.Droid.Helpers.GeneralHelper;
 using Android.OS;
 using Android.Support.V7.Widget;
 using Android.Support.V4.Content;
@@ -19,7 +14,6 @@ using Android.Support.V4.App;
 using Android.Views;
 using Android.Widget;
 using Telriria.Helpers;
-using Telriria.Services.Dispatcher;
 
 namespace Telriria.Droid.Fragments.Main
 {

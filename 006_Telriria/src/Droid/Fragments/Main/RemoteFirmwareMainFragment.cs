@@ -1,18 +1,14 @@
 using System;
 using System.Linq.Expressions;
-using Telriria.Data.Model;
 using Telriria.Droid.Activities;
 using Telriria.Droid.Base;
 using Telriria.Droid.Helpers;
 using Telriria.NavigationModel;
-using Telriria.Services;
-using Telriria.Services.Dispatcher;
 using Telriria.ViewModels;
 using Android.OS;
 using Android.Views;
 using Android.Support.V4.Content;
 using GalaSoft.MvvmLight.Helpers;
-using static Telriria.Droid.Helpers.GeneralHelper;
 using Binding = GalaSoft.MvvmLight.Helpers.Binding;
 
 namespace Telriria.Droid.Fragments.Main

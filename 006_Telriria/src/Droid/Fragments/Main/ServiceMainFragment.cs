@@ -1,10 +1,7 @@
 using Telriria.Droid.Base;
 using Telriria.Helpers;
 using System.Linq.Expressions;
-using Telriria.Droid.Fragments.Services;
 using Telriria.NavigationModel;
-using Telriria.Services;
-using Telriria.Services.Dispatcher;
 using Telriria.ViewModels;
 using Android.Graphics;
 using Android.Views;

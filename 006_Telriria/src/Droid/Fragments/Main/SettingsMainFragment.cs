@@ -1,10 +1,6 @@
-using Telriria.Droid.Application.Fragments;
 using Telriria.Droid.Base;
 using Telriria.Helpers;
 using System.Linq.Expressions;
-using Telriria.Droid.Fragments.Settings;
-using Telriria.Services;
-using Telriria.Services.Dispatcher;
 using Telriria.ViewModels;
 using Android.OS;
 using Android.Views;

@@ -1,6 +1,5 @@
 using System.Linq.Expressions;
 using Telriria.Droid.Base;
-using Telriria.Services;
 
 namespace Telriria.Droid.Fragments.Main
 {

@@ -7,7 +7,6 @@ using Telriria.Droid.Fragments.StaticNavigation;
 using Telriria.Models;
 using Telriria.ViewModels;
 using GalaSoft.MvvmLight.Helpers;
-using static Telriria.Droid.Helpers.AnimationExtensions;
 using static Telriria.Droid.Helpers.AndroidExtensions;
 using static Telriria.Droid.Helpers.DeserializeExtensions;
 

@@ -1,10 +1,6 @@
 using System;
 using Telriria.Droid.Base;
-using Telriria.Droid.Fragments.Dashboard;
-using Telriria.Droid.Fragments.DevicesFragments;
-using Telriria.Droid.Fragments.WebviewCustomerCare;
 using Telriria.Droid.Helpers;
-using Telriria.Droid.Shared;
 using Telriria.Helpers;
 using Telriria.Models;
 using Telriria.NavigationModel;

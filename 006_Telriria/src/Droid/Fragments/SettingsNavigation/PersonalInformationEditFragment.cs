@@ -24,7 +24,6 @@ using Calligraphy;
 using GalaSoft.MvvmLight.Helpers;
 
 using Android.Content;
-using UrlFactory;
 using Telriria.Droid.Base;
 using Android.Util;
 using Android.Views.InputMethods;

@@ -1,4 +1,5 @@
 using System;
+using MvvmHelpers;
 using System.Collections.Generic;
 using System.Collections.Specialized;
 using Telriria.Helpers;

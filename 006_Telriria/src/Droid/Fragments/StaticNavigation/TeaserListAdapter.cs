@@ -1,4 +1,5 @@
 using System;
+using MvvmHelpers;
 using Android.Support.V7.Widget;
 using Telriria.Helpers;
 using Telriria.Models;
