@@ -3,6 +3,8 @@
 // answered as the host says, and activity results. Android.Host.Lifecycle drives the callbacks and
 // keeps the activity stack.
 using System;
+using System.Collections.Generic;
+using System.Linq;
 using Android.Content;
 using Android.Content.PM;
 using Android.OS;
@@ -174,7 +176,12 @@ namespace Android.App
             Content.AddView(view);
         }
 
-        Android.Widget.FrameLayout EnsureContent() => Content ?? (Content = new Android.Widget.FrameLayout(this) { Id = ContentId });
+        Android.Widget.FrameLayout EnsureContent() => Content ?? (Content = new Android.Widget.FrameLayout(this) { Id = ContentId, windowToken = new Binder() });
+
+        public Android.Views.Window Window { get; } = new Android.Views.Window();
+
+        /// <summary>The view of the content that has the focus.</summary>
+        public Android.Views.View CurrentFocus => Content?.Descendants().FirstOrDefault(v => v.IsFocused);
 
         /// <summary>android.R.id.content.</summary>
         internal const int ContentId = 0x01020002;
@@ -255,5 +262,112 @@ namespace Android.App
         /// <summary>A result for a request this activity started, delivered on the main thread.</summary>
         internal void DeliverResult(int requestCode, Result resultCode, Intent data)
             => new Handler(Looper.MainLooper).Post(() => OnActivityResult(requestCode, resultCode, data));
+    }
+
+    /// <summary>
+    /// A dialog: while shown the host lists it (Android.Host.Lifecycle.Dialogs) so that a runner or
+    /// a test reads it and presses its buttons; its content view, if any, is searched like the screen's.
+    /// </summary>
+    public class Dialog : Java.Lang.Object, IDialogInterface
+    {
+        readonly Dictionary<DialogButtonType, (string text, EventHandler<DialogClickEventArgs> handler)> buttons
+            = new Dictionary<DialogButtonType, (string, EventHandler<DialogClickEventArgs>)>();
+
+        public Dialog(Context context)
+        {
+            Context = context;
+            Window = new Android.Views.Window();
+        }
+
+        public Context Context { get; }
+        public Android.Views.Window Window { get; }
+        public bool IsShowing { get; private set; }
+        public bool Cancelable { get; private set; } = true;
+        internal string Title { get; set; }
+        internal string Message { get; set; }
+        internal Android.Views.View ContentView { get; private set; }
+
+        public event EventHandler DismissEvent;
+
+        public void SetCancelable(bool flag) => Cancelable = flag;
+
+        public void SetContentView(Android.Views.View view) => ContentView = view;
+
+        internal void SetButton(DialogButtonType which, string text, EventHandler<DialogClickEventArgs> handler) => buttons[which] = (text, handler);
+
+        public void Show()
+        {
+            if (IsShowing)
+                return;
+            IsShowing = true;
+            lock (Android.Host.Lifecycle.Dialogs)
+                Android.Host.Lifecycle.Dialogs.Add(this);
+        }
+
+        public void Dismiss()
+        {
+            if (!IsShowing)
+                return;
+            IsShowing = false;
+            lock (Android.Host.Lifecycle.Dialogs)
+                Android.Host.Lifecycle.Dialogs.Remove(this);
+            DismissEvent?.Invoke(this, EventArgs.Empty);
+        }
+
+        /// <summary>Back or a tap outside: only a cancelable dialog closes.</summary>
+        public void Cancel()
+        {
+            if (Cancelable)
+                Dismiss();
+        }
+
+        /// <summary>The user presses a button: the dialog closes and the button's handler runs.</summary>
+        public void Press(DialogButtonType which)
+        {
+            if (!buttons.TryGetValue(which, out var button))
+                throw new InvalidOperationException("The dialog has no " + which + " button");
+            Dismiss();
+            button.handler?.Invoke(this, new DialogClickEventArgs(which));
+        }
+
+        public override string ToString() => "dialog \"" + Title + "\": " + Message
+            + string.Concat(buttons.Select(b => " [" + b.Key + ": " + b.Value.text + "]"));
+    }
+
+    public class AlertDialog : Dialog
+    {
+        AlertDialog(Context context) : base(context) { }
+
+        public class Builder : Java.Lang.Object
+        {
+            readonly AlertDialog dialog;
+
+            public Builder(Context context) { dialog = new AlertDialog(context); }
+
+            public Builder SetTitle(string title) { dialog.Title = title; return this; }
+            public Builder SetMessage(string message) { dialog.Message = message; return this; }
+            public Builder SetView(Android.Views.View view) { dialog.SetContentView(view); return this; }
+            public Builder SetCancelable(bool cancelable) { dialog.SetCancelable(cancelable); return this; }
+
+            public Builder SetPositiveButton(string text, EventHandler<DialogClickEventArgs> handler)
+            {
+                dialog.SetButton(DialogButtonType.Positive, text, handler);
+                return this;
+            }
+
+            public Builder SetNegativeButton(string text, EventHandler<DialogClickEventArgs> handler)
+            {
+                dialog.SetButton(DialogButtonType.Negative, text, handler);
+                return this;
+            }
+
+            public AlertDialog Create() => dialog;
+
+            public AlertDialog Show()
+            {
+                dialog.Show();
+                return dialog;
+            }
+        }
     }
 }

@@ -21,6 +21,7 @@ namespace Android.Content
         public const string ConnectivityService = "connectivity";
         public const string LocationService = "location";
         public const string LayoutInflaterService = "layout_inflater";
+        public const string InputMethodService = "input_method";
 
         protected Context() { }
         protected Context(IntPtr handle, Android.Runtime.JniHandleOwnership transfer) : base(handle, transfer) { }
@@ -31,6 +32,7 @@ namespace Android.Content
             { BluetoothService, () => new Android.Bluetooth.BluetoothManager() },
             { ConnectivityService, () => new Android.Net.ConnectivityManager() },
             { LocationService, () => new Android.Locations.LocationManager() },
+            { InputMethodService, () => new Android.Views.InputMethods.InputMethodManager() },
         };
         static readonly Dictionary<string, Java.Lang.Object> services = new Dictionary<string, Java.Lang.Object>();
 
@@ -145,11 +147,6 @@ namespace Android.Content
         public DialogButtonType Which { get; }
     }
 
-    public class ActivityNotFoundException : Java.Lang.RuntimeException
-    {
-        public ActivityNotFoundException(string message) : base(message) { }
-    }
-
     [Flags]
     public enum ActivityFlags
     {
@@ -165,6 +162,13 @@ namespace Android.Content
         public Intent() { }
         public Intent(string action) { Action = action; }
 
+        public const string ActionView = "android.intent.action.VIEW";
+        public const string ActionDial = "android.intent.action.DIAL";
+        public const string ActionSendto = "android.intent.action.SENDTO";
+        public const string ActionInsert = "android.intent.action.INSERT";
+
+        public Intent(string action, Android.Net.Uri uri) : this(action) { Data = uri; }
+
         /// <summary>An explicit intent for an activity class of the app.</summary>
         public Intent(Context packageContext, Type type) { ComponentType = type; }
 
@@ -174,6 +178,15 @@ namespace Android.Content
         internal Type ComponentType { get; }
 
         public ActivityFlags Flags { get; private set; }
+
+        public Android.Net.Uri Data { get; private set; }
+        public string Type { get; private set; }
+
+        public Intent SetData(Android.Net.Uri data) { Data = data; return this; }
+        public Intent SetType(string type) { Type = type; return this; }
+
+        public override string ToString() => "Intent { " + (Action != null ? "act=" + Action + " " : "") + (Data != null ? "dat=" + Data + " " : "")
+            + (Type != null ? "typ=" + Type + " " : "") + (ComponentType != null ? "cmp=" + ComponentType.Name + " " : "") + "}";
 
         public Intent AddFlags(ActivityFlags flags) { Flags |= flags; return this; }
         public Intent SetFlags(ActivityFlags flags) { Flags = flags; return this; }
@@ -188,6 +201,7 @@ namespace Android.Content
 
         public Intent PutExtra(string name, string value) { EnsureExtras().PutString(name, value); return this; }
         public Intent PutExtra(string name, bool value) { EnsureExtras().PutBoolean(name, value); return this; }
+        public Intent PutExtra(string name, long value) { EnsureExtras().PutLong(name, value); return this; }
 
         public string GetStringExtra(string name) => Extras?.GetString(name);
         public bool GetBooleanExtra(string name, bool defaultValue) => Extras == null ? defaultValue : Extras.GetBoolean(name, defaultValue);

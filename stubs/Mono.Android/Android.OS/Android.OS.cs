@@ -11,6 +11,14 @@ namespace Android.OS
     {
     }
 
+    public interface IBinder : Android.Runtime.IJavaObject
+    {
+    }
+
+    public class Binder : Java.Lang.Object, IBinder
+    {
+    }
+
     public sealed class Looper : Java.Lang.Object
     {
         static readonly Lazy<Looper> main = new Lazy<Looper>(() => new Looper("main"));
@@ -130,6 +138,8 @@ namespace Android.OS
         public void PutString(string key, string value) => values[key] = value;
         public string GetString(string key) => values.TryGetValue(key, out var v) ? v as string : null;
         public void PutBoolean(string key, bool value) => values[key] = value;
+        public void PutLong(string key, long value) => values[key] = value;
+        public long GetLong(string key, long defaultValue) => values.TryGetValue(key, out var v) && v is long l ? l : defaultValue;
         public bool GetBoolean(string key, bool defaultValue) => values.TryGetValue(key, out var v) && v is bool b ? b : defaultValue;
     }
 

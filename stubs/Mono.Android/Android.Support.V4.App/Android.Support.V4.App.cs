@@ -68,9 +68,12 @@ namespace Android.Support.V4.App
         public void RequestPermissions(string[] permissions, int requestCode) => Activity.RequestPermissions(permissions, requestCode);
 
         /// <summary>Creates the fragment's view and puts it in the container, then takes it up to the host's state.</summary>
+        internal virtual void Attached() { }
+
         internal void Attach(ViewGroup container)
         {
             OnAttach(Context);
+            Attached();
             OnCreate(null);
             State = FragmentState.Created;
             var inflater = LayoutInflater.From(Context);
@@ -146,6 +149,13 @@ namespace Android.Support.V4.App
         protected DialogFragment(IntPtr javaReference, Android.Runtime.JniHandleOwnership transfer) : base(javaReference, transfer) { }
 
         public bool Cancelable { get; set; } = true;
+
+        /// <summary>The dialog the fragment's view is shown in, made when the fragment is attached.</summary>
+        public Android.App.Dialog Dialog { get; private set; }
+
+        public virtual Android.App.Dialog OnCreateDialog(Bundle savedInstanceState) => new Android.App.Dialog(Activity);
+
+        internal override void Attached() => Dialog = OnCreateDialog(null);
 
         /// <summary>Shown as a fragment of the manager, its view over the activity's content.</summary>
         public void Show(FragmentManager manager, string tag) => manager.BeginTransaction().Add(this, tag).Commit();

@@ -1,6 +1,6 @@
 // Stand-in for Android.Support.V7.App (the support library's app compat): AppCompatActivity with
-// its support action bar, and AlertDialog, which the host lists while it is shown
-// (Android.Host.Lifecycle.Dialogs) so that a runner or a test presses its buttons.
+// its support action bar, and AlertDialog, a dialog of the host (Android.App.Dialog) built with
+// its title, message and buttons.
 using System;
 using Android.Content;
 using Android.Views;
@@ -36,76 +36,32 @@ namespace Android.Support.V7.App
         public void Hide() => Toolbar.Visibility = ViewStates.Gone;
     }
 
-    public class AlertDialog : Java.Lang.Object, IDialogInterface
+    /// <summary>The app compat alert dialog: a dialog of the host with title, message and buttons.</summary>
+    public class AlertDialog : Android.App.Dialog
     {
-        EventHandler<DialogClickEventArgs> positive, negative;
-
-        AlertDialog() { }
-
-        public string Title { get; private set; }
-        public string Message { get; private set; }
-        public string PositiveText { get; private set; }
-        public string NegativeText { get; private set; }
-        public View View { get; private set; }
-        public bool Cancelable { get; private set; } = true;
-        public bool IsShowing { get; private set; }
-
-        public event EventHandler DismissEvent;
-
-        public void Show()
-        {
-            if (IsShowing)
-                return;
-            IsShowing = true;
-            lock (Android.Host.Lifecycle.Dialogs)
-                Android.Host.Lifecycle.Dialogs.Add(this);
-        }
-
-        public void Dismiss()
-        {
-            if (!IsShowing)
-                return;
-            IsShowing = false;
-            lock (Android.Host.Lifecycle.Dialogs)
-                Android.Host.Lifecycle.Dialogs.Remove(this);
-            DismissEvent?.Invoke(this, EventArgs.Empty);
-        }
-
-        public void Cancel() => Dismiss();
-
-        /// <summary>The user presses a button: its handler runs and the dialog closes.</summary>
-        public void Press(DialogButtonType which)
-        {
-            var handler = which == DialogButtonType.Positive ? positive : negative;
-            Dismiss();
-            handler?.Invoke(this, new DialogClickEventArgs(which));
-        }
-
-        public override string ToString() => "dialog \"" + Title + "\": " + Message + " [" + NegativeText + "|" + PositiveText + "]";
+        AlertDialog(Context context) : base(context) { }
 
         public class Builder : Java.Lang.Object
         {
-            readonly AlertDialog dialog = new AlertDialog();
+            readonly AlertDialog dialog;
 
-            public Builder(Context context) { }
-            public Builder(Context context, int themeResId) { }
+            public Builder(Context context) { dialog = new AlertDialog(context); }
+            public Builder(Context context, int themeResId) : this(context) { }
 
             public Builder SetTitle(string title) { dialog.Title = title; return this; }
             public Builder SetMessage(string message) { dialog.Message = message; return this; }
-            public Builder SetView(View view) { dialog.View = view; return this; }
-            public Builder SetCancelable(bool cancelable) { dialog.Cancelable = cancelable; return this; }
+            public Builder SetView(View view) { dialog.SetContentView(view); return this; }
+            public Builder SetCancelable(bool cancelable) { dialog.SetCancelable(cancelable); return this; }
 
             public Builder SetPositiveButton(string text, EventHandler<DialogClickEventArgs> handler)
             {
-                dialog.PositiveText = text;
-                dialog.positive = handler;
+                dialog.SetButton(DialogButtonType.Positive, text, handler);
                 return this;
             }
 
             public Builder SetNegativeButton(string text, EventHandler<DialogClickEventArgs> handler)
             {
-                dialog.NegativeText = text;
-                dialog.negative = handler;
+                dialog.SetButton(DialogButtonType.Negative, text, handler);
                 return this;
             }
 

@@ -1,5 +1,6 @@
 // Stand-in for Android.Support.V7.Widget (the support library's widgets): Toolbar, whose
-// navigation button the host taps through PerformNavigationClick, and RecyclerView, which holds a
+// navigation button the host taps through PerformNavigationClick, the app compat text view, check
+// box and switch (the framework widgets), and RecyclerView, which holds a
 // view for every item of its adapter (nothing is drawn, so nothing is recycled): each time the
 // adapter's data changes it asks the adapter again for holders and binds them.
 using System;
@@ -33,6 +34,24 @@ namespace Android.Support.V7.Widget
             navigationListener?.OnClick(this);
             NavigationClick?.Invoke(this, EventArgs.Empty);
         }
+    }
+
+    public class AppCompatTextView : Android.Widget.TextView
+    {
+        public AppCompatTextView(Context context) : base(context) { }
+        public AppCompatTextView(Context context, IAttributeSet attrs) : base(context, attrs) { }
+    }
+
+    public class AppCompatCheckBox : Android.Widget.CheckBox
+    {
+        public AppCompatCheckBox(Context context) : base(context) { }
+        public AppCompatCheckBox(Context context, IAttributeSet attrs) : base(context, attrs) { }
+    }
+
+    public class SwitchCompat : Android.Widget.CompoundButton
+    {
+        public SwitchCompat(Context context) : base(context) { }
+        public SwitchCompat(Context context, IAttributeSet attrs) : base(context, attrs) { }
     }
 
     public class RecyclerView : ViewGroup

@@ -1,4 +1,4 @@
-// Stand-in for Android.Util (Mono.Android): DisplayMetrics, only as the type callers pass, Pair,
+// Stand-in for Android.Util (Mono.Android): DisplayMetrics of the simulated display, Pair,
 // and IAttributeSet (a layout element's attributes, handed to a view's constructor).
 namespace Android.Util
 {
@@ -8,8 +8,12 @@ namespace Android.Util
         string GetAttributeValue(string namespaceUri, string name);
     }
 
+    /// <summary>The simulated display: a medium-density (mdpi) screen.</summary>
     public class DisplayMetrics : Java.Lang.Object
     {
+        public float Density { get; set; } = 1f;
+        public int WidthPixels { get; set; } = 360;
+        public int HeightPixels { get; set; } = 640;
     }
 
     public class Pair : Java.Lang.Object

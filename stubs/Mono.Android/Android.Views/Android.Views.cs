@@ -95,6 +95,10 @@ namespace Android.Views
 
         public View RootView => Root;
 
+        /// <summary>The token of the window the view is attached to (an activity's content root holds one); null while detached.</summary>
+        public Android.OS.IBinder WindowToken => Root.windowToken;
+        internal Android.OS.IBinder windowToken;
+
         View Root => Parent is View parent ? parent.Root : this;
 
         public virtual T FindViewById<T>(int id) where T : View => (T)FindViewById(id);
@@ -116,10 +120,65 @@ namespace Android.Views
         public bool Post(Action action) => new Android.OS.Handler(Android.OS.Looper.MainLooper).Post(action);
         public bool PostDelayed(Action action, long delayMillis) => new Android.OS.Handler(Android.OS.Looper.MainLooper).PostDelayed(action, delayMillis);
 
-        public virtual void SetBackgroundResource(int resid) { BackgroundResource = resid; }
-        public virtual void SetBackgroundColor(Android.Graphics.Color color) { }
-        public int BackgroundResource { get; private set; }
-        public void SetPadding(int left, int top, int right, int bottom) { }
+        public virtual void SetBackgroundResource(int resid) => Background = resid == 0 ? null : new Android.Graphics.Drawables.ResourceDrawable(resid);
+        public virtual void SetBackgroundColor(Android.Graphics.Color color) => Background = new Android.Graphics.Drawables.ColorDrawable(color);
+        public Android.Graphics.Drawables.Drawable Background { get; set; }
+        public void SetBackgroundDrawable(Android.Graphics.Drawables.Drawable background) => Background = background;
+        public void SetPadding(int left, int top, int right, int bottom)
+        {
+            PaddingLeft = left;
+            PaddingTop = top;
+            PaddingRight = right;
+            PaddingBottom = bottom;
+        }
+
+        public int PaddingLeft { get; private set; }
+        public int PaddingTop { get; private set; }
+        public int PaddingRight { get; private set; }
+        public int PaddingBottom { get; private set; }
+        public int PaddingStart => PaddingLeft;
+        public int PaddingEnd => PaddingRight;
+
+        // Nothing is laid out: a view's bounds are empty unless its layout parameters give a size.
+        public int Width => Math.Max(0, LayoutParameters?.Width ?? 0);
+        public int Height => Math.Max(0, LayoutParameters?.Height ?? 0);
+        public int MeasuredWidth => Width;
+        public int MeasuredHeight => Height;
+        public int Left => 0;
+        public int Top => 0;
+        public int Right => Left + Width;
+        public int Bottom => Top + Height;
+        public float X { get => Left + TranslationX; set => TranslationX = value - Left; }
+        public float Y { get => Top + TranslationY; set => TranslationY = value - Top; }
+        public float TranslationX { get; set; }
+        public float TranslationY { get; set; }
+        public float ScaleX { get; set; } = 1;
+        public float ScaleY { get; set; } = 1;
+        public float Rotation { get; set; }
+
+        /// <summary>The view animation running (run to its end at once, on the main looper).</summary>
+        public Android.Views.Animations.Animation Animation { get; private set; }
+
+        public void StartAnimation(Android.Views.Animations.Animation animation)
+        {
+            Animation = animation;
+            Post(() =>
+            {
+                if (Animation == animation)
+                    animation.Run();
+            });
+        }
+
+        public void ClearAnimation()
+        {
+            Animation?.Cancel();
+            Animation = null;
+        }
+
+        public ViewPropertyAnimator Animate() => new ViewPropertyAnimator(this);
+
+        public ViewTreeObserver ViewTreeObserver => viewTreeObserver ?? (viewTreeObserver = new ViewTreeObserver(this));
+        ViewTreeObserver viewTreeObserver;
         public void RequestLayout() { }
         public void Invalidate() { }
 
@@ -162,6 +221,236 @@ namespace Android.Views
     {
     }
 
+    /// <summary>Animates view properties: Start sets them to their targets on the main looper, the listener hearing start and end.</summary>
+    public sealed class ViewPropertyAnimator : Java.Lang.Object
+    {
+        readonly View view;
+        readonly List<Action> changes = new List<Action>();
+        readonly Android.Animation.ValueAnimator animator = Android.Animation.ValueAnimator.OfFloat(0f, 1f);
+        Action endAction;
+
+        internal ViewPropertyAnimator(View view)
+        {
+            this.view = view;
+            animator.AnimationEnd += (s, e) => endAction?.Invoke();
+        }
+
+        ViewPropertyAnimator Change(Action change)
+        {
+            changes.Add(change);
+            return this;
+        }
+
+        public ViewPropertyAnimator Alpha(float value) => Change(() => view.Alpha = value);
+        public ViewPropertyAnimator TranslationX(float value) => Change(() => view.TranslationX = value);
+        public ViewPropertyAnimator TranslationY(float value) => Change(() => view.TranslationY = value);
+        public ViewPropertyAnimator ScaleX(float value) => Change(() => view.ScaleX = value);
+        public ViewPropertyAnimator ScaleY(float value) => Change(() => view.ScaleY = value);
+        public ViewPropertyAnimator Rotation(float value) => Change(() => view.Rotation = value);
+
+        public ViewPropertyAnimator SetDuration(long duration)
+        {
+            animator.SetDuration(duration);
+            return this;
+        }
+
+        public ViewPropertyAnimator SetStartDelay(long startDelay)
+        {
+            animator.StartDelay = startDelay;
+            return this;
+        }
+
+        public ViewPropertyAnimator SetInterpolator(Android.Animation.ITimeInterpolator interpolator) => this;
+
+        public ViewPropertyAnimator SetListener(Android.Animation.Animator.IAnimatorListener listener)
+        {
+            animator.RemoveAllListeners();
+            if (listener != null)
+                animator.AddListener(listener);
+            return this;
+        }
+
+        public ViewPropertyAnimator WithEndAction(Action action)
+        {
+            endAction = action;
+            return this;
+        }
+
+        public void Start()
+        {
+            animator.Update += (s, e) => changes.ForEach(c => c());
+            animator.Start();
+        }
+    }
+
+    /// <summary>Layout listeners hear of a layout pass: the host lays a view out once it is attached (on the main looper).</summary>
+    public sealed class ViewTreeObserver : Java.Lang.Object
+    {
+        readonly View view;
+        EventHandler globalLayout;
+
+        internal ViewTreeObserver(View view) { this.view = view; }
+
+        public bool IsAlive => true;
+
+        public event EventHandler GlobalLayout
+        {
+            add
+            {
+                globalLayout += value;
+                view.Post(() => globalLayout?.Invoke(this, EventArgs.Empty));
+            }
+            remove => globalLayout -= value;
+        }
+    }
+
+    public interface IMenu : Android.Runtime.IJavaObject
+    {
+        IMenuItem FindItem(int id);
+        IMenuItem GetItem(int index);
+        int Size();
+    }
+
+    public interface IMenuItem : Android.Runtime.IJavaObject
+    {
+        int ItemId { get; }
+        string Title { get; }
+        Java.Lang.ICharSequence TitleFormatted { get; }
+        bool IsChecked { get; }
+        bool IsVisible { get; }
+        IMenuItem SetTitle(string title);
+        IMenuItem SetTitle(Java.Lang.ICharSequence title);
+        IMenuItem SetChecked(bool @checked);
+        IMenuItem SetVisible(bool visible);
+        IMenuItem SetIcon(int iconRes);
+    }
+
+    /// <summary>A menu read from res/menu/&lt;name&gt;.xml: its items with their ids and titles.</summary>
+    internal sealed class Menu : Java.Lang.Object, IMenu
+    {
+        readonly List<MenuItem> items = new List<MenuItem>();
+
+        internal Menu(Context context, int menuRes)
+        {
+            var name = Android.Content.Res.Resources.EntryName("Menu", menuRes);
+            var file = Path.Combine(Android.Host.HostEnvironment.ResourcesDirectory, "menu", name + ".xml");
+            if (name == null || !File.Exists(file))
+                throw new Android.Content.Res.Resources.NotFoundException("Resource ID #0x" + menuRes.ToString("x"));
+            XNamespace android = "http://schemas.android.com/apk/res/android";
+            foreach (var item in XDocument.Load(file).Root.Elements("item"))
+            {
+                var id = ((string)item.Attribute(android + "id") ?? "").Split('/').Last();
+                var title = (string)item.Attribute(android + "title") ?? "";
+                items.Add(new MenuItem(Android.Content.Res.Resources.Identifier("Id", id),
+                    title.StartsWith("@string/") ? context.Resources.GetString(Android.Content.Res.Resources.Identifier("String", title.Substring(8))) : title));
+            }
+        }
+
+        internal IList<MenuItem> Items => items;
+
+        public IMenuItem FindItem(int id) => items.FirstOrDefault(i => i.ItemId == id);
+        public IMenuItem GetItem(int index) => items[index];
+        public int Size() => items.Count;
+    }
+
+    internal sealed class MenuItem : Java.Lang.Object, IMenuItem
+    {
+        internal MenuItem(int id, string title)
+        {
+            ItemId = id;
+            SetTitle(title);
+        }
+
+        public int ItemId { get; }
+        public string Title => TitleFormatted.ToString();
+        public Java.Lang.ICharSequence TitleFormatted { get; private set; }
+        public bool IsChecked { get; private set; }
+        public bool IsVisible { get; private set; } = true;
+        public int Icon { get; private set; }
+
+        public IMenuItem SetTitle(string title) => SetTitle(new Java.Lang.String(title ?? ""));
+        public IMenuItem SetTitle(Java.Lang.ICharSequence title) { TitleFormatted = title; return this; }
+        public IMenuItem SetChecked(bool @checked) { IsChecked = @checked; return this; }
+        public IMenuItem SetVisible(bool visible) { IsVisible = visible; return this; }
+        public IMenuItem SetIcon(int iconRes) { Icon = iconRes; return this; }
+    }
+
+    public enum WindowFeatures
+    {
+        NoTitle = 1,
+    }
+
+    [Flags]
+    public enum WindowManagerFlags
+    {
+        KeepScreenOn = 128,
+        Fullscreen = 1024,
+    }
+
+    /// <summary>An activity's or dialog's window: the features, flags and soft input mode asked of it.</summary>
+    public class Window : Java.Lang.Object
+    {
+        public WindowManagerFlags Flags { get; private set; }
+        public SoftInput SoftInputMode { get; private set; }
+
+        public bool RequestFeature(WindowFeatures featureId) => true;
+        public void AddFlags(WindowManagerFlags flags) => Flags |= flags;
+        public void ClearFlags(WindowManagerFlags flags) => Flags &= ~flags;
+        public void SetSoftInputMode(SoftInput mode) => SoftInputMode = mode;
+    }
+
+    /// <summary>A surface a player draws to (nothing is drawn here).</summary>
+    public class Surface : Java.Lang.Object
+    {
+        public Surface(Android.Graphics.SurfaceTexture surfaceTexture) { }
+    }
+
+    public interface ISurfaceHolder : Android.Runtime.IJavaObject
+    {
+    }
+
+    public interface ISurfaceHolderCallback : Android.Runtime.IJavaObject
+    {
+        void SurfaceChanged(ISurfaceHolder holder, Android.Graphics.Format format, int width, int height);
+        void SurfaceCreated(ISurfaceHolder holder);
+        void SurfaceDestroyed(ISurfaceHolder holder);
+    }
+
+    /// <summary>A view showing a stream of images: once a listener is set, the host makes its surface available (on the main looper).</summary>
+    public class TextureView : View
+    {
+        ISurfaceTextureListener listener;
+
+        public TextureView(Context context) : base(context) { }
+        public TextureView(Context context, IAttributeSet attrs) : base(context, attrs) { }
+
+        public Android.Graphics.SurfaceTexture SurfaceTexture { get; private set; }
+
+        public ISurfaceTextureListener SurfaceTextureListener
+        {
+            get => listener;
+            set
+            {
+                listener = value;
+                Post(() =>
+                {
+                    if (SurfaceTexture != null || listener == null)
+                        return;
+                    SurfaceTexture = new Android.Graphics.SurfaceTexture(0);
+                    listener.OnSurfaceTextureAvailable(SurfaceTexture, Width, Height);
+                });
+            }
+        }
+
+        public interface ISurfaceTextureListener : Android.Runtime.IJavaObject
+        {
+            void OnSurfaceTextureAvailable(Android.Graphics.SurfaceTexture surface, int width, int height);
+            bool OnSurfaceTextureDestroyed(Android.Graphics.SurfaceTexture surface);
+            void OnSurfaceTextureSizeChanged(Android.Graphics.SurfaceTexture surface, int width, int height);
+            void OnSurfaceTextureUpdated(Android.Graphics.SurfaceTexture surface);
+        }
+    }
+
     public interface IViewParent : Android.Runtime.IJavaObject
     {
     }
@@ -191,11 +480,13 @@ namespace Android.Views
             AddView(child, -1);
         }
 
-        /// <summary>A view has one parent, as on Android.</summary>
+        /// <summary>A view has one parent, as on Android; it gets the parent's kind of layout parameters.</summary>
         public virtual void AddView(View child, int index)
         {
             if (child.Parent != null)
                 throw new Java.Lang.IllegalStateException("The specified child already has a parent. You must call removeView() on the child's parent first.");
+            if (child.LayoutParameters == null)
+                child.LayoutParameters = GenerateLayoutParams(LayoutParams.WrapContent, LayoutParams.WrapContent);
             children.Insert(index < 0 ? children.Count : index, child);
             child.Parent = this;
         }
@@ -212,6 +503,9 @@ namespace Android.Views
                 child.Parent = null;
             children.Clear();
         }
+
+        /// <summary>The layout parameters of this kind of group, for a child of that size.</summary>
+        protected internal virtual LayoutParams GenerateLayoutParams(int width, int height) => new MarginLayoutParams(width, height);
 
         public class LayoutParams : Java.Lang.Object
         {
@@ -284,6 +578,8 @@ namespace Android.Views
                 return root;
             }
             var view = Create(element);
+            if (root != null)
+                Sized(view, element, root);
             if (root != null && attachToRoot)
             {
                 root.AddView(view);
@@ -321,8 +617,25 @@ namespace Android.Views
                 if (child.Name.LocalName == "merge")
                     InflateChildren(child, group);
                 else if (child.Name.LocalName != "requestFocus")
-                    group.AddView(Create(child));
+                    group.AddView(Sized(Create(child), child, group));
             }
+        }
+
+        /// <summary>The parent's kind of layout parameters with the element's layout_width and layout_height.</summary>
+        View Sized(View view, XElement element, ViewGroup parent)
+        {
+            int Size(string name)
+            {
+                var value = (string)element.Attribute(AndroidNs + name) ?? "wrap_content";
+                if (value == "match_parent" || value == "fill_parent")
+                    return ViewGroup.LayoutParams.MatchParent;
+                if (value == "wrap_content" || value.StartsWith("@"))
+                    return ViewGroup.LayoutParams.WrapContent;
+                var number = float.Parse(new string(value.TakeWhile(c => char.IsDigit(c) || c == '.' || c == '-').ToArray()), System.Globalization.CultureInfo.InvariantCulture);
+                return (int)(value.EndsWith("px") ? number : number * context.Resources.DisplayMetrics.Density);
+            }
+            view.LayoutParameters = parent.GenerateLayoutParams(Size("layout_width"), Size("layout_height"));
+            return view;
         }
 
         static Type ViewType(XElement element)

@@ -62,11 +62,13 @@ namespace Android.Widget
                 if (before == text.ToString())
                     return;
                 TextChanged?.Invoke(this, new Android.Text.TextChangedEventArgs(text, 0, before.Length, text.Length()));
-                AfterTextChanged?.Invoke(this, new Android.Text.AfterTextChangedEventArgs(text as Android.Text.IEditable));
+                AfterTextChanged?.Invoke(this, new Android.Text.AfterTextChangedEventArgs(text as Android.Text.IEditable ?? new Android.Text.SpannableStringBuilder(text.ToString())));
             }
         }
 
         public void SetText(string value, BufferType type) => Text = value;
+        public void SetText(Java.Lang.ICharSequence text, BufferType type) => TextFormatted = text;
+        public Android.Text.Method.IMovementMethod MovementMethod { get; set; }
         public void SetText(int resid) => Text = Context.Resources.GetString(resid);
 
         public string Hint { get; set; }
@@ -208,10 +210,31 @@ namespace Android.Widget
         public ImageView(Context context, IAttributeSet attrs) : base(context, attrs) { }
         protected ImageView(IntPtr javaReference, Android.Runtime.JniHandleOwnership transfer) : base(javaReference, transfer) { }
 
-        /// <summary>The drawable resource shown (what a test reads instead of pixels).</summary>
-        public int ImageResource { get; private set; }
+        Android.Graphics.Drawables.Drawable drawable;
+        Android.Graphics.ColorFilter colorFilter;
 
-        public void SetImageResource(int resId) => ImageResource = resId;
+        /// <summary>The drawable shown (what a runner or test reads instead of pixels), with the view's colour filter.</summary>
+        public Android.Graphics.Drawables.Drawable Drawable
+        {
+            get => drawable;
+            private set
+            {
+                drawable = value;
+                if (colorFilter != null)
+                    drawable?.SetColorFilter(colorFilter);
+            }
+        }
+
+        public void SetImageResource(int resId) => Drawable = resId == 0 ? null : new Android.Graphics.Drawables.ResourceDrawable(resId);
+        public void SetImageDrawable(Android.Graphics.Drawables.Drawable drawable) => Drawable = drawable;
+
+        public void SetColorFilter(Android.Graphics.ColorFilter cf)
+        {
+            colorFilter = cf;
+            drawable?.SetColorFilter(cf);
+        }
+
+        public void SetColorFilter(Android.Graphics.Color color, Android.Graphics.PorterDuff.Mode mode) => SetColorFilter(new Android.Graphics.PorterDuffColorFilter(color, mode));
     }
 
     public class ImageButton : ImageView
@@ -312,6 +335,8 @@ namespace Android.Widget
         protected LinearLayout(IntPtr javaReference, Android.Runtime.JniHandleOwnership transfer) : base(javaReference, transfer) { }
 
         public Orientation Orientation { get; set; }
+
+        protected internal override ViewGroup.LayoutParams GenerateLayoutParams(int width, int height) => new LayoutParams(width, height);
 
         public new class LayoutParams : ViewGroup.MarginLayoutParams
         {
@@ -490,5 +515,221 @@ namespace Android.Widget
             public int Position { get; }
             public long Id { get; }
         }
+    }
+
+    /// <summary>Stars the user sets (Rating, within NumStars, in steps of StepSize).</summary>
+    public class RatingBar : ProgressBar
+    {
+        public RatingBar(Context context) : base(context) { }
+        public RatingBar(Context context, IAttributeSet attrs) : base(context, attrs) { }
+
+        public event EventHandler<RatingBarChangeEventArgs> RatingBarChange;
+
+        public int NumStars { get; set; } = 5;
+        public float StepSize { get; set; } = 0.5f;
+
+        float rating;
+
+        public float Rating
+        {
+            get => rating;
+            set
+            {
+                if (value == rating)
+                    return;
+                rating = value;
+                RatingBarChange?.Invoke(this, new RatingBarChangeEventArgs(this, value, false));
+            }
+        }
+
+        public class RatingBarChangeEventArgs : EventArgs
+        {
+            public RatingBarChangeEventArgs(RatingBar ratingBar, float rating, bool fromUser)
+            {
+                RatingBar = ratingBar;
+                Rating = rating;
+                FromUser = fromUser;
+            }
+
+            public RatingBar RatingBar { get; }
+            public float Rating { get; }
+            public bool FromUser { get; }
+        }
+    }
+
+    /// <summary>A number the user picks between MinValue and MaxValue, shown through the displayed values or the formatter.</summary>
+    public class NumberPicker : LinearLayout
+    {
+        int value;
+
+        public NumberPicker(Context context) : base(context) { }
+        public NumberPicker(Context context, IAttributeSet attrs) : base(context, attrs) { }
+
+        public event EventHandler<ValueChangeEventArgs> ValueChanged;
+
+        public int MinValue { get; set; }
+        public int MaxValue { get; set; }
+        public bool WrapSelectorWheel { get; set; } = true;
+        public string[] DisplayedValues { get; private set; }
+        IFormatter formatter;
+
+        public void SetDisplayedValues(string[] displayedValues) => DisplayedValues = displayedValues;
+        public void SetFormatter(IFormatter formatter) => this.formatter = formatter;
+
+        public int Value
+        {
+            get => value;
+            set => this.value = Math.Max(MinValue, Math.Min(MaxValue, value));
+        }
+
+        /// <summary>The text shown for the current value.</summary>
+        public string DisplayedValue => DisplayedValues != null && value - MinValue < DisplayedValues.Length ? DisplayedValues[value - MinValue]
+            : formatter?.Format(value) ?? value.ToString();
+
+        /// <summary>The user scrolls to a value: ValueChanged is raised.</summary>
+        public void Pick(int newValue)
+        {
+            int old = value;
+            Value = newValue;
+            if (old != value)
+                ValueChanged?.Invoke(this, new ValueChangeEventArgs(old, value));
+        }
+
+        public interface IFormatter : Android.Runtime.IJavaObject
+        {
+            string Format(int value);
+        }
+
+        public class ValueChangeEventArgs : EventArgs
+        {
+            public ValueChangeEventArgs(int oldVal, int newVal)
+            {
+                OldVal = oldVal;
+                NewVal = newVal;
+            }
+
+            public int OldVal { get; }
+            public int NewVal { get; }
+        }
+    }
+
+    public abstract class BaseExpandableListAdapter : Java.Lang.Object
+    {
+        event EventHandler changed;
+
+        public abstract int GroupCount { get; }
+        public abstract int GetChildrenCount(int groupPosition);
+        public abstract Java.Lang.Object GetGroup(int groupPosition);
+        public abstract Java.Lang.Object GetChild(int groupPosition, int childPosition);
+        public abstract long GetGroupId(int groupPosition);
+        public abstract long GetChildId(int groupPosition, int childPosition);
+        public abstract bool HasStableIds { get; }
+        public abstract View GetGroupView(int groupPosition, bool isExpanded, View convertView, ViewGroup parent);
+        public abstract View GetChildView(int groupPosition, int childPosition, bool isLastChild, View convertView, ViewGroup parent);
+        public abstract bool IsChildSelectable(int groupPosition, int childPosition);
+
+        public void NotifyDataSetChanged() => changed?.Invoke(this, EventArgs.Empty);
+
+        internal void Observe(EventHandler handler) => changed += handler;
+    }
+
+    /// <summary>Groups with their children shown while the group is expanded; a tap on a group toggles it.</summary>
+    public class ExpandableListView : ViewGroup
+    {
+        BaseExpandableListAdapter adapter;
+        readonly System.Collections.Generic.HashSet<int> expanded = new System.Collections.Generic.HashSet<int>();
+
+        public ExpandableListView(Context context) : base(context) { }
+        public ExpandableListView(Context context, IAttributeSet attrs) : base(context, attrs) { }
+
+        public event EventHandler<ChildClickEventArgs> ChildClick;
+        public event EventHandler<GroupExpandEventArgs> GroupExpand;
+        public event EventHandler<GroupCollapseEventArgs> GroupCollapse;
+
+        public void SetAdapter(BaseExpandableListAdapter value)
+        {
+            adapter = value;
+            adapter.Observe((s, e) => Refresh());
+            Refresh();
+        }
+
+        public bool IsGroupExpanded(int groupPosition) => expanded.Contains(groupPosition);
+
+        public bool ExpandGroup(int groupPosition)
+        {
+            if (!expanded.Add(groupPosition))
+                return false;
+            Refresh();
+            GroupExpand?.Invoke(this, new GroupExpandEventArgs(groupPosition));
+            return true;
+        }
+
+        public bool CollapseGroup(int groupPosition)
+        {
+            if (!expanded.Remove(groupPosition))
+                return false;
+            Refresh();
+            GroupCollapse?.Invoke(this, new GroupCollapseEventArgs(groupPosition));
+            return true;
+        }
+
+        void Refresh()
+        {
+            RemoveAllViews();
+            for (int group = 0; group < adapter.GroupCount; group++)
+            {
+                int g = group;
+                var groupView = adapter.GetGroupView(group, expanded.Contains(group), null, this);
+                groupView.Click += (s, e) => { if (!CollapseGroup(g)) ExpandGroup(g); };
+                AddView(groupView);
+                if (!expanded.Contains(group))
+                    continue;
+                int count = adapter.GetChildrenCount(group);
+                for (int child = 0; child < count; child++)
+                {
+                    int c = child;
+                    var childView = adapter.GetChildView(group, child, child == count - 1, null, this);
+                    childView.Click += (s, e) => ChildClick?.Invoke(this, new ChildClickEventArgs(this, childView, g, c, adapter.GetChildId(g, c)));
+                    AddView(childView);
+                }
+            }
+        }
+
+        public class ChildClickEventArgs : EventArgs
+        {
+            public ChildClickEventArgs(ExpandableListView parent, View clickedView, int groupPosition, int childPosition, long id)
+            {
+                Parent = parent;
+                ClickedView = clickedView;
+                GroupPosition = groupPosition;
+                ChildPosition = childPosition;
+                Id = id;
+            }
+
+            public bool Handled { get; set; }
+            public ExpandableListView Parent { get; }
+            public View ClickedView { get; }
+            public int GroupPosition { get; }
+            public int ChildPosition { get; }
+            public long Id { get; }
+        }
+
+        public class GroupExpandEventArgs : EventArgs
+        {
+            public GroupExpandEventArgs(int groupPosition) { GroupPosition = groupPosition; }
+            public int GroupPosition { get; }
+        }
+
+        public class GroupCollapseEventArgs : EventArgs
+        {
+            public GroupCollapseEventArgs(int groupPosition) { GroupPosition = groupPosition; }
+            public int GroupPosition { get; }
+        }
+    }
+
+    public class VideoView : View
+    {
+        public VideoView(Context context) : base(context) { }
+        public VideoView(Context context, IAttributeSet attrs) : base(context, attrs) { }
     }
 }

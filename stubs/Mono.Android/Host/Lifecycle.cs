@@ -19,8 +19,11 @@ namespace Android.Host
     {
         static readonly List<Activity> stack = new List<Activity>();
 
+        /// <summary>The intents the app handed to other apps (to view a page, dial, write a mail…), newest last.</summary>
+        public static IList<Intent> OtherApps { get; } = new List<Intent>();
+
         /// <summary>The alert dialogs shown, newest last.</summary>
-        public static IList<Android.Support.V7.App.AlertDialog> Dialogs { get; } = new List<Android.Support.V7.App.AlertDialog>();
+        public static IList<Dialog> Dialogs { get; } = new List<Dialog>();
 
         /// <summary>The user presses a button of the newest dialog.</summary>
         public static void Press(DialogButtonType which) => Run(() => Dialogs.Last().Press(which));
@@ -59,9 +62,16 @@ namespace Android.Host
         /// <summary>Starts the activity an intent names, on the main looper, as ActivityManager does.</summary>
         internal static void Launch(Intent intent, Activity caller, int? requestCode)
         {
-            var type = intent.ComponentType ?? throw new ActivityNotFoundException("No Activity found to handle " + intent.Action);
+            var type = intent.ComponentType;
             Post(() =>
             {
+                // An intent naming no activity of the app goes to another app (browser, dialer, mail, settings).
+                if (type == null)
+                {
+                    lock (OtherApps)
+                        OtherApps.Add(intent);
+                    return;
+                }
                 var open = Activities;
                 var existing = open.LastOrDefault(a => a.GetType() == type && !a.IsFinishing);
                 if ((intent.Flags & ActivityFlags.ClearTask) != 0 && (intent.Flags & ActivityFlags.NewTask) != 0)
@@ -168,7 +178,12 @@ namespace Android.Host
         public static View Find(string idName)
         {
             int id = Android.Content.Res.Resources.Identifier("Id", idName);
-            return Current?.Content?.Descendants().LastOrDefault(v => v.Id == id && id != 0 && v.IsShown)
+            List<Dialog> dialogs;
+            lock (Dialogs)
+                dialogs = Dialogs.ToList();
+            var shown = (Current?.Content?.Descendants() ?? Enumerable.Empty<View>())
+                .Concat(dialogs.Where(d => d.ContentView != null).SelectMany(d => d.ContentView.Descendants()));
+            return shown.LastOrDefault(v => v.Id == id && id != 0 && v.IsShown)
                 ?? throw new InvalidOperationException("No view \"" + idName + "\" is shown on " + Current);
         }
 

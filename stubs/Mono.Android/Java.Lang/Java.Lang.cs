@@ -87,6 +87,7 @@ namespace Java.Lang
         public static implicit operator Object(int value) => new Integer(value);
         public static implicit operator Object(string value) => value == null ? null : new String(value);
         public static explicit operator Object(Throwable value) => value == null ? null : new Object(value.Handle);
+        public static explicit operator string(Object value) => value?.ToString();
 
         /// <summary>The .NET value a boxed Java primitive stands for; other objects are themselves.</summary>
         internal virtual object ToNetValue() => this;
@@ -300,6 +301,11 @@ namespace Java.Lang
     public class NoSuchFieldException : Exception
     {
         public NoSuchFieldException(string message) : base(message) { }
+    }
+
+    public class IndexOutOfBoundsException : RuntimeException
+    {
+        public IndexOutOfBoundsException(string message) : base(message) { }
     }
 
     public class NullPointerException : RuntimeException
