@@ -127,6 +127,11 @@ namespace Android.App
 
         internal ActivityState State { get; private set; }
 
+        FragmentManager fragmentManager;
+
+        /// <summary>The framework fragments of the activity.</summary>
+        public FragmentManager FragmentManager => fragmentManager ?? (fragmentManager = new FragmentManager(this));
+
         internal virtual void PerformCreate(Bundle state)
         {
             AttachBaseContext(Application.Context);
@@ -137,6 +142,7 @@ namespace Android.App
         {
             OnStart();
             State = ActivityState.Started;
+            fragmentManager?.DispatchState(Android.Support.V4.App.FragmentState.Started);
             Android.Arch.Lifecycle.ProcessLifecycleOwner.ActivityStarted();
         }
         internal void PerformRestart() => OnRestart();
@@ -144,20 +150,24 @@ namespace Android.App
         {
             OnResume();
             State = ActivityState.Resumed;
+            fragmentManager?.DispatchState(Android.Support.V4.App.FragmentState.Resumed);
         }
         internal virtual void PerformPause()
         {
+            fragmentManager?.DispatchState(Android.Support.V4.App.FragmentState.Started);
             OnPause();
             State = ActivityState.Paused;
         }
         internal virtual void PerformStop()
         {
+            fragmentManager?.DispatchState(Android.Support.V4.App.FragmentState.ActivityCreated);
             OnStop();
             State = ActivityState.Stopped;
             Android.Arch.Lifecycle.ProcessLifecycleOwner.ActivityStopped();
         }
         internal virtual void PerformDestroy()
         {
+            fragmentManager?.DestroyAll();
             IsDestroyed = true;
             OnDestroy();
             State = ActivityState.Destroyed;
@@ -167,7 +177,11 @@ namespace Android.App
         public virtual void SetContentView(int layoutResID)
         {
             EnsureContent().RemoveAllViews();
-            LayoutInflater.Inflate(layoutResID, Content, true);
+            var inflater = LayoutInflater;
+            var fragments = (this as Android.Support.V4.App.FragmentActivity)?.SupportFragmentManager;
+            inflater.Fragments = fragments;
+            inflater.Inflate(layoutResID, Content, true);
+            fragments?.AddInflated();
         }
 
         public virtual void SetContentView(Android.Views.View view)
@@ -259,9 +273,18 @@ namespace Android.App
             });
         }
 
-        /// <summary>A result for a request this activity started, delivered on the main thread.</summary>
+        /// <summary>Fragments waiting for the result of an activity they started, by request code.</summary>
+        internal Dictionary<int, Android.Support.V4.App.Fragment> ResultTargets { get; } = new Dictionary<int, Android.Support.V4.App.Fragment>();
+
+        /// <summary>A result for a request this activity (or one of its fragments) started, delivered on the main thread.</summary>
         internal void DeliverResult(int requestCode, Result resultCode, Intent data)
-            => new Handler(Looper.MainLooper).Post(() => OnActivityResult(requestCode, resultCode, data));
+            => new Handler(Looper.MainLooper).Post(() =>
+            {
+                if (ResultTargets.Remove(requestCode, out var fragment))
+                    fragment.OnActivityResult(requestCode, (int)resultCode, data);
+                else
+                    OnActivityResult(requestCode, resultCode, data);
+            });
     }
 
     /// <summary>
@@ -369,5 +392,19 @@ namespace Android.App
                 return dialog;
             }
         }
+    }
+
+    /// <summary>The framework's fragments, run by the same engine as the support library's.</summary>
+    public class FragmentManager : Android.Support.V4.App.FragmentManager
+    {
+        internal FragmentManager(Activity activity) : base(() => activity, null) { }
+    }
+
+    public class Fragment : Android.Support.V4.App.Fragment
+    {
+    }
+
+    public class DialogFragment : Android.Support.V4.App.DialogFragment
+    {
     }
 }

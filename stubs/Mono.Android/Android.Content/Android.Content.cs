@@ -59,6 +59,8 @@ namespace Android.Content
 
         public virtual Android.Content.Res.AssetManager Assets { get; } = new Android.Content.Res.AssetManager();
 
+        public ContentResolver ContentResolver { get; } = new ContentResolver();
+
         public virtual ISharedPreferences GetSharedPreferences(string name, FileCreationMode mode) => SharedPreferences.Open(name);
 
         // Receivers registered in the process, in registration order.
@@ -92,6 +94,57 @@ namespace Android.Content
             var handler = new Handler(Looper.MainLooper);
             foreach (var r in matching)
                 handler.Post(() => r.receiver.OnReceive(r.context, intent));
+        }
+    }
+
+    public static class ContentUris
+    {
+        public static Android.Net.Uri WithAppendedId(Android.Net.Uri contentUri, long id) => Android.Net.Uri.Parse(contentUri.ToString().TrimEnd('/') + "/" + id);
+    }
+
+    /// <summary>
+    /// The content providers the app reaches: the calendar's events (Android.Host.SimulatedCalendar),
+    /// readable only with the calendar permissions. Columns are "_id" or "MAX(_id) as &lt;alias&gt;";
+    /// a selection is "_id = ?".
+    /// </summary>
+    public class ContentResolver : Java.Lang.Object
+    {
+        const string ReadCalendar = "android.permission.READ_CALENDAR", WriteCalendar = "android.permission.WRITE_CALENDAR";
+
+        static IList<long> Events(Android.Net.Uri uri, string permission, out long? id)
+        {
+            var events = Android.Provider.CalendarContract.Events.ContentUri.ToString();
+            var text = uri.ToString();
+            if (!text.StartsWith(events))
+                throw new Java.Lang.IllegalArgumentException("Unknown URL " + uri);
+            lock (Android.Host.HostEnvironment.GrantedPermissions)
+                if (!Android.Host.HostEnvironment.GrantedPermissions.Contains(permission))
+                    throw new Java.Lang.SecurityException("Permission Denial: requires " + permission);
+            id = text.Length > events.Length ? long.Parse(text.Substring(events.Length + 1)) : (long?)null;
+            return Android.Host.SimulatedCalendar.EventIds;
+        }
+
+        public Android.Database.ICursor Query(Android.Net.Uri uri, string[] projection, string selection, string[] selectionArgs, string sortOrder)
+        {
+            long? id;
+            List<long> ids;
+            var events = Events(uri, ReadCalendar, out id);
+            lock (events)
+                ids = events.Where(e => id == null || e == id).ToList();
+            if (selection == "_id = ?")
+                ids = ids.Where(e => e.ToString() == selectionArgs[0]).ToList();
+            var columns = projection.Select(p => p.Contains(" as ") ? p.Substring(p.IndexOf(" as ") + 4).Trim() : p).ToArray();
+            if (projection.All(p => p.StartsWith("MAX(")))
+                return new Android.Database.RowCursor(columns, new List<long?[]> { projection.Select(p => ids.Count == 0 ? null : (long?)ids.Max()).ToArray() });
+            return new Android.Database.RowCursor(columns, ids.Select(e => projection.Select(p => (long?)e).ToArray()).ToList());
+        }
+
+        public int Delete(Android.Net.Uri url, string where, string[] selectionArgs)
+        {
+            long? id;
+            var events = Events(url, WriteCalendar, out id);
+            lock (events)
+                return id == null ? 0 : events.Remove(id.Value) ? 1 : 0;
         }
     }
 

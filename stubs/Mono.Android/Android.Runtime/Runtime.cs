@@ -24,6 +24,14 @@ namespace Android.Runtime
         IntPtr Handle { get; }
     }
 
+    /// <summary>Keeps a member from the linker; nothing is linked here.</summary>
+    [AttributeUsage(AttributeTargets.All)]
+    public sealed class PreserveAttribute : Attribute
+    {
+        public bool AllMembers { get; set; }
+        public bool Conditional { get; set; }
+    }
+
     [AttributeUsage(AttributeTargets.Parameter | AttributeTargets.ReturnValue)]
     public sealed class GeneratedEnumAttribute : Attribute
     {

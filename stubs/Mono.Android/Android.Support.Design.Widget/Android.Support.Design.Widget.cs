@@ -17,7 +17,7 @@ namespace Android.Support.Design.Widget
     {
         const string AppNs = "http://schemas.android.com/apk/res-auto";
 
-        Menu menu;
+        ResourceMenu menu;
         int selectedItemId = View.NoId;
 
         public BottomNavigationView(Context context) : base(context) { }
@@ -35,7 +35,7 @@ namespace Android.Support.Design.Widget
 
         public void InflateMenu(int resId)
         {
-            menu = new Menu(Context, resId);
+            menu = new ResourceMenu(Context, resId);
             RemoveAllViews();
             foreach (var item in menu.Items)
             {

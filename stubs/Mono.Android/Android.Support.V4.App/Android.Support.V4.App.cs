@@ -23,8 +23,8 @@ namespace Android.Support.V4.App
         internal FragmentState State { get; set; }
         FragmentManager childFragmentManager;
 
-        public FragmentActivity Activity => FragmentManager?.HostActivity;
-        public Context Context => Activity;
+        public FragmentActivity Activity => FragmentManager?.HostActivity as FragmentActivity;
+        public Context Context => FragmentManager?.HostActivity;
         public Android.Content.Res.Resources Resources => (Context ?? Android.App.Application.Context).Resources;
         public View View { get; private set; }
         public Bundle Arguments { get; set; }
@@ -42,7 +42,7 @@ namespace Android.Support.V4.App
         public virtual bool UserVisibleHint { get; set; } = true;
 
         /// <summary>The fragments this fragment holds in its own views.</summary>
-        public FragmentManager ChildFragmentManager => childFragmentManager ?? (childFragmentManager = new FragmentManager(() => Activity, this));
+        public FragmentManager ChildFragmentManager => childFragmentManager ?? (childFragmentManager = new FragmentManager(() => FragmentManager?.HostActivity, this));
 
         public string GetString(int resId) => Resources.GetString(resId);
 
@@ -59,13 +59,26 @@ namespace Android.Support.V4.App
         public virtual void OnDestroy() { }
         public virtual void OnDetach() { }
         public virtual void OnSaveInstanceState(Bundle outState) { }
+        public virtual void OnCreateOptionsMenu(IMenu menu, MenuInflater inflater) { }
+        public virtual bool OnOptionsItemSelected(IMenuItem item) => false;
+
+        /// <summary>A fragment with an options menu adds its items to the screen's menu when it is created.</summary>
+        public bool HasOptionsMenu { get; set; }
+        internal IMenu OptionsMenu { get; private set; }
         public virtual void OnHiddenChanged(bool hidden) { }
         public virtual void OnActivityResult(int requestCode, int resultCode, Intent data) { }
         public virtual void OnRequestPermissionsResult(int requestCode, string[] permissions, Android.Content.PM.Permission[] grantResults) { }
 
-        public void StartActivity(Intent intent) => Activity.StartActivity(intent);
+        public void StartActivity(Intent intent) => FragmentManager.HostActivity.StartActivity(intent);
 
-        public void RequestPermissions(string[] permissions, int requestCode) => Activity.RequestPermissions(permissions, requestCode);
+        /// <summary>The result comes back to this fragment's OnActivityResult.</summary>
+        public void StartActivityForResult(Intent intent, int requestCode)
+        {
+            FragmentManager.HostActivity.ResultTargets[requestCode] = this;
+            FragmentManager.HostActivity.StartActivityForResult(intent, requestCode);
+        }
+
+        public void RequestPermissions(string[] permissions, int requestCode) => FragmentManager.HostActivity.RequestPermissions(permissions, requestCode);
 
         /// <summary>Creates the fragment's view and puts it in the container, then takes it up to the host's state.</summary>
         internal virtual void Attached() { }
@@ -77,14 +90,21 @@ namespace Android.Support.V4.App
             OnCreate(null);
             State = FragmentState.Created;
             var inflater = LayoutInflater.From(Context);
+            inflater.Fragments = ChildFragmentManager;
             View = OnCreateView(inflater, container, null);
             if (View != null)
             {
                 container?.AddView(View);
+                ChildFragmentManager.AddInflated();
                 OnViewCreated(View, null);
             }
             OnActivityCreated(null);
             State = FragmentState.ActivityCreated;
+            if (HasOptionsMenu)
+            {
+                OptionsMenu = new ResourceMenu(Context);
+                OnCreateOptionsMenu(OptionsMenu, new MenuInflater(Context));
+            }
         }
 
         internal void MoveTo(FragmentState target)
@@ -153,7 +173,7 @@ namespace Android.Support.V4.App
         /// <summary>The dialog the fragment's view is shown in, made when the fragment is attached.</summary>
         public Android.App.Dialog Dialog { get; private set; }
 
-        public virtual Android.App.Dialog OnCreateDialog(Bundle savedInstanceState) => new Android.App.Dialog(Activity);
+        public virtual Android.App.Dialog OnCreateDialog(Bundle savedInstanceState) => new Android.App.Dialog(Context);
 
         internal override void Attached() => Dialog = OnCreateDialog(null);
 
@@ -249,18 +269,19 @@ namespace Android.Support.V4.App
 
     public class FragmentManager : Java.Lang.Object
     {
-        readonly Func<FragmentActivity> host;
+        readonly Func<Android.App.Activity> host;
         readonly List<Fragment> added = new List<Fragment>();
         readonly List<BackStackRecord> backStack = new List<BackStackRecord>();
         int nextId;
 
-        internal FragmentManager(Func<FragmentActivity> host, Fragment parent)
+        /// <summary>The fragments of an activity (its host) or of a parent fragment.</summary>
+        internal FragmentManager(Func<Android.App.Activity> host, Fragment parent)
         {
             this.host = host;
             Parent = parent;
         }
 
-        internal FragmentActivity HostActivity => host();
+        internal Android.App.Activity HostActivity => host();
         internal Fragment Parent { get; }
 
         public event EventHandler BackStackChanged;
@@ -304,6 +325,19 @@ namespace Android.Support.V4.App
             added.Add(fragment);
             fragment.Attach(Container(containerId));
             fragment.MoveTo(HostState);
+        }
+
+        readonly List<(Type type, int id)> inflated = new List<(Type, int)>();
+
+        /// <summary>A &lt;fragment&gt; of a layout being inflated: made and added once the layout's view is in place.</summary>
+        internal void AddOnInflate(Type type, int id) => inflated.Add((type, id));
+
+        internal void AddInflated()
+        {
+            var pending = inflated.ToList();
+            inflated.Clear();
+            foreach (var (type, id) in pending)
+                AddFragment((Fragment)Activator.CreateInstance(type), id, null);
         }
 
         internal void RemoveFragment(Fragment fragment)
@@ -405,6 +439,10 @@ namespace Android.Support.V4.App
             BackStackChanged?.Invoke(this, EventArgs.Empty);
             return true;
         }
+
+        /// <summary>The added fragments and those they hold, depth first.</summary>
+        internal IEnumerable<Fragment> All()
+            => added.ToList().SelectMany(f => new[] { f }.Concat(f.ChildFragmentManager.All()));
 
         /// <summary>Each added fragment and those it holds, indented by depth.</summary>
         internal IEnumerable<string> Describe()

@@ -93,7 +93,9 @@ namespace Android.Support.V7.Widget
 
         void Scrolled(int position)
         {
+            int old = FirstVisiblePosition;
             FirstVisiblePosition = Math.Max(0, Math.Min(position, (adapter?.ItemCount ?? 1) - 1));
+            OnScrollChanged(0, FirstVisiblePosition, 0, old);
             foreach (var listener in scrollListeners.ToList())
                 listener.OnScrolled(this, 0, 0);
         }
@@ -187,6 +189,11 @@ namespace Android.Support.V7.Widget
         {
         }
 
+        public abstract class SmoothScroller : Java.Lang.Object
+        {
+            public int TargetPosition { get; set; } = NoPosition;
+        }
+
         public abstract class OnScrollListener : Java.Lang.Object
         {
             public virtual void OnScrolled(RecyclerView recyclerView, int dx, int dy) { }
@@ -213,6 +220,25 @@ namespace Android.Support.V7.Widget
         public int FindFirstVisibleItemPosition() => ItemCount == 0 ? -1 : RecyclerView.FirstVisiblePosition;
 
         public virtual void SmoothScrollToPosition(RecyclerView recyclerView, RecyclerView.State state, int position) => recyclerView.ScrollToPosition(position);
+
+        /// <summary>The scroller runs to its target at once.</summary>
+        public void StartSmoothScroll(RecyclerView.SmoothScroller smoothScroller) => RecyclerView?.ScrollToPosition(smoothScroller.TargetPosition);
+
+        /// <summary>The direction to the target position: forward along the orientation, or back.</summary>
+        public Android.Graphics.PointF ComputeScrollVectorForPosition(int targetPosition)
+        {
+            float direction = targetPosition < (RecyclerView?.FirstVisiblePosition ?? 0) ? -1 : 1;
+            return Orientation == Horizontal ? new Android.Graphics.PointF(direction, 0) : new Android.Graphics.PointF(0, direction);
+        }
+    }
+
+    public class LinearSmoothScroller : RecyclerView.SmoothScroller
+    {
+        public LinearSmoothScroller(Context context) { }
+
+        public virtual Android.Graphics.PointF ComputeScrollVectorForPosition(int targetPosition) => null;
+
+        protected virtual int VerticalSnapPreference => 0;
     }
 
     public class GridLayoutManager : LinearLayoutManager

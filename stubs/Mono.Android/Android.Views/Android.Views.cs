@@ -48,6 +48,39 @@ namespace Android.Views
 
         public event EventHandler Click;
         public event EventHandler<FocusChangeEventArgs> FocusChange;
+        public event EventHandler<TouchEventArgs> Touch;
+        public event EventHandler<ScrollChangeEventArgs> ScrollChange;
+
+        IOnTouchListener touchListener;
+
+        public void SetOnTouchListener(IOnTouchListener l) => touchListener = l;
+
+        /// <summary>A touch reaches the view: its touch listener or Touch handlers first, then OnTouchEvent unless they handled it.</summary>
+        public virtual bool DispatchTouchEvent(MotionEvent e)
+        {
+            if (touchListener != null && Enabled && touchListener.OnTouch(this, e))
+                return true;
+            if (Touch != null && Enabled)
+            {
+                var args = new TouchEventArgs(true, e);
+                Touch(this, args);
+                if (args.Handled)
+                    return true;
+            }
+            return OnTouchEvent(e);
+        }
+
+        public virtual bool OnTouchEvent(MotionEvent e)
+        {
+            if (!Enabled || !Clickable)
+                return false;
+            if (e.Action == MotionEventActions.Up)
+                PerformClick();
+            return true;
+        }
+
+        /// <summary>The view scrolled (a scroll view or a list moved its content).</summary>
+        protected void OnScrollChanged(int l, int t, int oldl, int oldt) => ScrollChange?.Invoke(this, new ScrollChangeEventArgs(this, l, t, oldl, oldt));
 
         /// <summary>True when the view has a Click handler (as a listener answers on Android).</summary>
         public bool HasOnClickListeners => Click != null;
@@ -187,6 +220,41 @@ namespace Android.Views
 
         public override string ToString() => GetType().Name + (Id == NoId ? "" : "#" + Id);
 
+        public class TouchEventArgs : EventArgs
+        {
+            public TouchEventArgs(bool handled, MotionEvent e)
+            {
+                Handled = handled;
+                Event = e;
+            }
+
+            public bool Handled { get; set; }
+            public MotionEvent Event { get; }
+        }
+
+        public class ScrollChangeEventArgs : EventArgs
+        {
+            public ScrollChangeEventArgs(View v, int scrollX, int scrollY, int oldScrollX, int oldScrollY)
+            {
+                V = v;
+                ScrollX = scrollX;
+                ScrollY = scrollY;
+                OldScrollX = oldScrollX;
+                OldScrollY = oldScrollY;
+            }
+
+            public View V { get; }
+            public int ScrollX { get; }
+            public int ScrollY { get; }
+            public int OldScrollX { get; }
+            public int OldScrollY { get; }
+        }
+
+        public interface IOnTouchListener : Android.Runtime.IJavaObject
+        {
+            bool OnTouch(View v, MotionEvent e);
+        }
+
         public class FocusChangeEventArgs : EventArgs
         {
             public FocusChangeEventArgs(bool hasFocus) { HasFocus = hasFocus; }
@@ -208,6 +276,62 @@ namespace Android.Views
         Right = 5,
         Top = 48,
         Bottom = 80,
+    }
+
+    [Flags]
+    public enum MotionEventActions
+    {
+        Down = 0,
+        Up = 1,
+        Move = 2,
+        Cancel = 3,
+        PointerUp = 6,
+        Mask = 255,
+    }
+
+    /// <summary>A touch as the host performs it: an action at a point, at a time.</summary>
+    public sealed class MotionEvent : Java.Lang.Object
+    {
+        MotionEvent(MotionEventActions action, float x, float y, long downTime, long eventTime)
+        {
+            Action = action;
+            X = x;
+            Y = y;
+            DownTime = downTime;
+            EventTime = eventTime;
+        }
+
+        public static MotionEvent Obtain(long downTime, long eventTime, MotionEventActions action, float x, float y, int metaState)
+            => new MotionEvent(action, x, y, downTime, eventTime);
+
+        public MotionEventActions Action { get; private set; }
+        public MotionEventActions ActionMasked => Action & MotionEventActions.Mask;
+        public float X { get; private set; }
+        public float Y { get; private set; }
+        public long DownTime { get; }
+        public long EventTime { get; }
+        public int PointerCount => 1;
+
+        public float GetX() => X;
+        public float GetY() => Y;
+
+        public void SetLocation(float x, float y)
+        {
+            X = x;
+            Y = y;
+        }
+
+        public void Recycle() { }
+    }
+
+    /// <summary>Inflates a menu resource into a menu (the options menu).</summary>
+    public class MenuInflater : Java.Lang.Object
+    {
+        readonly Context context;
+
+        internal MenuInflater(Context context) { this.context = context; }
+
+        public void Inflate(int menuRes, IMenu menu) => ((ResourceMenu)menu).Inflate(menuRes);
     }
 
     [Flags]
@@ -304,8 +428,17 @@ namespace Android.Views
         }
     }
 
+    [Flags]
+    public enum ShowAsAction
+    {
+        Never = 0,
+        IfRoom = 1,
+        Always = 2,
+    }
+
     public interface IMenu : Android.Runtime.IJavaObject
     {
+        IMenuItem Add(int groupId, int itemId, int order, int titleRes);
         IMenuItem FindItem(int id);
         IMenuItem GetItem(int index);
         int Size();
@@ -323,14 +456,28 @@ namespace Android.Views
         IMenuItem SetChecked(bool @checked);
         IMenuItem SetVisible(bool visible);
         IMenuItem SetIcon(int iconRes);
+        IMenuItem SetIcon(Android.Graphics.Drawables.Drawable icon);
+        void SetShowAsAction(ShowAsAction actionEnum);
     }
 
-    /// <summary>A menu read from res/menu/&lt;name&gt;.xml: its items with their ids and titles.</summary>
-    internal sealed class Menu : Java.Lang.Object, IMenu
+    /// <summary>A menu: its items with their ids and titles, added or read from res/menu/&lt;name&gt;.xml.</summary>
+    internal sealed class ResourceMenu : Java.Lang.Object, IMenu
     {
-        readonly List<MenuItem> items = new List<MenuItem>();
+        readonly List<ResourceMenuItem> items = new List<ResourceMenuItem>();
+        readonly Context context;
 
-        internal Menu(Context context, int menuRes)
+        internal ResourceMenu(Context context) { this.context = context; }
+
+        internal ResourceMenu(Context context, int menuRes) : this(context) => Inflate(menuRes);
+
+        public IMenuItem Add(int groupId, int itemId, int order, int titleRes)
+        {
+            var item = new ResourceMenuItem(itemId, context.Resources.GetString(titleRes));
+            items.Add(item);
+            return item;
+        }
+
+        internal void Inflate(int menuRes)
         {
             var name = Android.Content.Res.Resources.EntryName("Menu", menuRes);
             var file = Path.Combine(Android.Host.HostEnvironment.ResourcesDirectory, "menu", name + ".xml");
@@ -341,21 +488,21 @@ namespace Android.Views
             {
                 var id = ((string)item.Attribute(android + "id") ?? "").Split('/').Last();
                 var title = (string)item.Attribute(android + "title") ?? "";
-                items.Add(new MenuItem(Android.Content.Res.Resources.Identifier("Id", id),
+                items.Add(new ResourceMenuItem(Android.Content.Res.Resources.Identifier("Id", id),
                     title.StartsWith("@string/") ? context.Resources.GetString(Android.Content.Res.Resources.Identifier("String", title.Substring(8))) : title));
             }
         }
 
-        internal IList<MenuItem> Items => items;
+        internal IList<ResourceMenuItem> Items => items;
 
         public IMenuItem FindItem(int id) => items.FirstOrDefault(i => i.ItemId == id);
         public IMenuItem GetItem(int index) => items[index];
         public int Size() => items.Count;
     }
 
-    internal sealed class MenuItem : Java.Lang.Object, IMenuItem
+    internal sealed class ResourceMenuItem : Java.Lang.Object, IMenuItem
     {
-        internal MenuItem(int id, string title)
+        internal ResourceMenuItem(int id, string title)
         {
             ItemId = id;
             SetTitle(title);
@@ -366,13 +513,15 @@ namespace Android.Views
         public Java.Lang.ICharSequence TitleFormatted { get; private set; }
         public bool IsChecked { get; private set; }
         public bool IsVisible { get; private set; } = true;
-        public int Icon { get; private set; }
+        public Android.Graphics.Drawables.Drawable Icon { get; private set; }
 
         public IMenuItem SetTitle(string title) => SetTitle(new Java.Lang.String(title ?? ""));
         public IMenuItem SetTitle(Java.Lang.ICharSequence title) { TitleFormatted = title; return this; }
         public IMenuItem SetChecked(bool @checked) { IsChecked = @checked; return this; }
         public IMenuItem SetVisible(bool visible) { IsVisible = visible; return this; }
-        public IMenuItem SetIcon(int iconRes) { Icon = iconRes; return this; }
+        public IMenuItem SetIcon(int iconRes) => SetIcon(iconRes == 0 ? null : new Android.Graphics.Drawables.ResourceDrawable(iconRes));
+        public IMenuItem SetIcon(Android.Graphics.Drawables.Drawable icon) { Icon = icon; return this; }
+        public void SetShowAsAction(ShowAsAction actionEnum) { }
     }
 
     public enum WindowFeatures
@@ -465,6 +614,8 @@ namespace Android.Views
         protected ViewGroup(IntPtr javaReference, Android.Runtime.JniHandleOwnership transfer) : base(javaReference, transfer) { }
 
         internal IList<View> Children => children;
+
+        public virtual bool OnInterceptTouchEvent(MotionEvent ev) => false;
 
         public int ChildCount => children.Count;
 
@@ -560,6 +711,9 @@ namespace Android.Views
 
         public Context Context => context;
 
+        /// <summary>The fragments the layout's &lt;fragment&gt; elements join (the activity's or the inflating fragment's children).</summary>
+        internal Android.Support.V4.App.FragmentManager Fragments { get; set; }
+
         public View Inflate(int resource, ViewGroup root) => Inflate(resource, root, root != null);
 
         public View Inflate(int resource, ViewGroup root, bool attachToRoot)
@@ -597,6 +751,14 @@ namespace Android.Views
                 if (includeId != null)
                     included.Id = ResourceId(includeId);
                 return included;
+            }
+            if (element.Name.LocalName == "fragment")
+            {
+                var holder = new Android.Widget.FrameLayout(context);
+                Apply(holder, element);
+                var name = (string)element.Attribute(AndroidNs + "name") ?? (string)element.Attribute("class");
+                Fragments?.AddOnInflate(ViewType(name, typeof(Android.Support.V4.App.Fragment)), holder.Id);
+                return holder;
             }
             var attrs = new AttributeSet(element);
             var type = ViewType(element);
@@ -643,8 +805,12 @@ namespace Android.Views
             var name = element.Name.LocalName;
             if (name == "view")
                 name = (string)element.Attribute("class");
-            if (name == "fragment")
-                return typeof(Android.Widget.FrameLayout);
+            return ViewType(name, typeof(View));
+        }
+
+        /// <summary>The class a layout names: a framework view by its short name, else by its full name, ignoring case.</summary>
+        static Type ViewType(string name, Type kind)
+        {
             lock (types)
             {
                 if (types.TryGetValue(name, out var known))
@@ -652,9 +818,9 @@ namespace Android.Views
                 var candidates = name.Contains('.') ? new[] { name } : FrameworkNamespaces.Select(ns => ns + "." + name).ToArray();
                 var type = AppDomain.CurrentDomain.GetAssemblies()
                     .SelectMany(a => { try { return a.GetTypes(); } catch (ReflectionTypeLoadException e) { return e.Types.Where(t => t != null); } })
-                    .Where(t => typeof(View).IsAssignableFrom(t) && !t.IsAbstract)
+                    .Where(t => kind.IsAssignableFrom(t) && !t.IsAbstract)
                     .FirstOrDefault(t => candidates.Any(c => string.Equals(t.FullName?.Replace('+', '.'), c, StringComparison.OrdinalIgnoreCase)))
-                    ?? (element.HasElements ? typeof(ViewGroup) : typeof(View));
+                    ?? (kind == typeof(View) ? typeof(ViewGroup) : throw new InflateException("Error inflating class " + name));
                 types[name] = type;
                 return type;
             }

@@ -401,8 +401,15 @@ namespace Android.Widget
         public ScrollView(Context context, IAttributeSet attrs) : base(context, attrs) { }
 
         public int ScrollY { get; private set; }
-        public void ScrollTo(int x, int y) => ScrollY = y;
-        public void SmoothScrollTo(int x, int y) => ScrollY = y;
+        public void SmoothScrollTo(int x, int y) => ScrollTo(x, y);
+
+        public void ScrollTo(int x, int y)
+        {
+            int old = ScrollY;
+            ScrollY = y;
+            if (old != y)
+                OnScrollChanged(x, y, x, old);
+        }
     }
 
     public class Space : View
@@ -574,6 +581,8 @@ namespace Android.Widget
         IFormatter formatter;
 
         public void SetDisplayedValues(string[] displayedValues) => DisplayedValues = displayedValues;
+        public void SetOnValueChangedListener(IOnValueChangeListener onValueChangedListener) => valueListener = onValueChangedListener;
+        IOnValueChangeListener valueListener;
         public void SetFormatter(IFormatter formatter) => this.formatter = formatter;
 
         public int Value
@@ -591,8 +600,15 @@ namespace Android.Widget
         {
             int old = value;
             Value = newValue;
-            if (old != value)
-                ValueChanged?.Invoke(this, new ValueChangeEventArgs(old, value));
+            if (old == value)
+                return;
+            valueListener?.OnValueChange(this, old, value);
+            ValueChanged?.Invoke(this, new ValueChangeEventArgs(old, value));
+        }
+
+        public interface IOnValueChangeListener : Android.Runtime.IJavaObject
+        {
+            void OnValueChange(NumberPicker picker, int oldVal, int newVal);
         }
 
         public interface IFormatter : Android.Runtime.IJavaObject
@@ -731,5 +747,29 @@ namespace Android.Widget
     {
         public VideoView(Context context) : base(context) { }
         public VideoView(Context context, IAttributeSet attrs) : base(context, attrs) { }
+    }
+
+    /// <summary>A window over the screen holding a view; shown, its view is searched like the screen's.</summary>
+    public class PopupWindow : Java.Lang.Object
+    {
+        public PopupWindow(View contentView, int width, int height)
+        {
+            ContentView = contentView;
+        }
+
+        public View ContentView { get; }
+        public bool IsShowing { get; private set; }
+
+        public void ShowAtLocation(View parent, GravityFlags gravity, int x, int y)
+        {
+            IsShowing = true;
+            (parent?.RootView as ViewGroup)?.AddView(ContentView);
+        }
+
+        public void Dismiss()
+        {
+            IsShowing = false;
+            (ContentView.Parent as ViewGroup)?.RemoveView(ContentView);
+        }
     }
 }

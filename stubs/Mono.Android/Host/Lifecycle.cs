@@ -70,6 +70,8 @@ namespace Android.Host
                 {
                     lock (OtherApps)
                         OtherApps.Add(intent);
+                    if (SimulatedCalendar.Handles(intent, out var result) && requestCode is int code && caller != null)
+                        caller.DeliverResult(code, result, null);
                     return;
                 }
                 var open = Activities;
@@ -190,8 +192,26 @@ namespace Android.Host
         /// <summary>The user taps the view.</summary>
         public static void Tap(string idName) => Run(() => Find(idName).PerformClick());
 
+        /// <summary>The user touches the view: a press and a release at its origin.</summary>
+        public static void Touch(string idName) => Run(() =>
+        {
+            var view = Find(idName);
+            long now = System.Environment.TickCount64;
+            view.DispatchTouchEvent(MotionEvent.Obtain(now, now, MotionEventActions.Down, 0, 0, 0));
+            view.DispatchTouchEvent(MotionEvent.Obtain(now, now + 100, MotionEventActions.Up, 0, 0, 0));
+        });
+
         /// <summary>The user types the text into the view (replacing what it held).</summary>
         public static void Type(string idName, string text) => Run(() => ((Android.Widget.TextView)Find(idName)).Text = text);
+
+        /// <summary>The user picks an item of the options menu the screen's fragments made.</summary>
+        public static void SelectMenuItem(int id) => Run(() =>
+        {
+            var fragments = (Current as Android.Support.V4.App.FragmentActivity)?.SupportFragmentManager.All() ?? Enumerable.Empty<Android.Support.V4.App.Fragment>();
+            var owner = fragments.LastOrDefault(f => f.OptionsMenu?.FindItem(id)?.IsVisible == true)
+                ?? throw new InvalidOperationException("No menu item " + id + " is shown on " + Current);
+            owner.OnOptionsItemSelected(owner.OptionsMenu.FindItem(id));
+        });
 
         /// <summary>The user presses back.</summary>
         public static void Back() => Run(() => Current?.OnBackPressed());

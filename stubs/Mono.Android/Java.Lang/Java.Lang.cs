@@ -303,6 +303,11 @@ namespace Java.Lang
         public NoSuchFieldException(string message) : base(message) { }
     }
 
+    public class SecurityException : RuntimeException
+    {
+        public SecurityException(string message) : base(message) { }
+    }
+
     public class IndexOutOfBoundsException : RuntimeException
     {
         public IndexOutOfBoundsException(string message) : base(message) { }

@@ -1,4 +1,4 @@
-// Stand-in for Java.Util (Mono.Android): Locale, UUID, Date and HashSet as Java defines them.
+// Stand-in for Java.Util (Mono.Android): Locale, UUID, Calendar, Date and HashSet as Java defines them.
 using System;
 using System.Globalization;
 
@@ -70,6 +70,50 @@ namespace Java.Util
     }
 
     /// <summary>An instant, as milliseconds since 1970-01-01 UTC.</summary>
+    public enum CalendarField
+    {
+        Year = 1,
+        Month = 2,
+        DayOfMonth = 5,
+        HourOfDay = 11,
+        Minute = 12,
+        Second = 13,
+        Millisecond = 14,
+    }
+
+    /// <summary>A point in time read and set by field in the host's time zone; months count from 0.</summary>
+    public class Calendar : Java.Lang.Object
+    {
+        DateTime local;
+
+        Calendar(DateTime local) { this.local = local; }
+
+        public static Calendar Instance => new Calendar(DateTime.Now);
+
+        public long TimeInMillis
+        {
+            get => new DateTimeOffset(local).ToUnixTimeMilliseconds();
+            set => local = DateTimeOffset.FromUnixTimeMilliseconds(value).LocalDateTime;
+        }
+
+        public Date Time => new Date(TimeInMillis);
+
+        /// <summary>Out-of-range values roll over into the next field, as a lenient calendar does.</summary>
+        public void Set(CalendarField field, int value)
+        {
+            switch (field)
+            {
+                case CalendarField.Year: local = local.AddYears(value - local.Year); break;
+                case CalendarField.Month: local = local.AddMonths(value - (local.Month - 1)); break;
+                case CalendarField.DayOfMonth: local = local.AddDays(value - local.Day); break;
+                case CalendarField.HourOfDay: local = local.AddHours(value - local.Hour); break;
+                case CalendarField.Minute: local = local.AddMinutes(value - local.Minute); break;
+                case CalendarField.Second: local = local.AddSeconds(value - local.Second); break;
+                case CalendarField.Millisecond: local = local.AddMilliseconds(value - local.Millisecond); break;
+            }
+        }
+    }
+
     public class Date : Java.Lang.Object
     {
         public Date(long time) { Time = time; }
