@@ -1,6 +1,5 @@
 using Android.Content;
 using Android.Util;
-using Taltalin.Bluetooth;
 using Taltalin.Core.Common;
 using Taltalin.Core.Connection;
 using Taltalin.Core.Devices;
@@ -9,8 +8,8 @@ using Taltalin.Core;
 using Taltalin.Droid;
 using SdkManager;
 using Taltalin.Sdk.Shared;
-using TaltalinSDK.Func;
 using Task = System.Threading.Tasks.Task;
+using Brand = SdkManager.Brand;
 
 // ReSharper disable once CheckNamespace
 namespace Taltalin.Sdk
