@@ -81,6 +81,11 @@ namespace Android.Animation
 
         public event EventHandler<AnimatorUpdateEventArgs> Update;
 
+        public void SetInterpolator(ITimeInterpolator value) => Interpolator = value as Android.Views.Animations.IInterpolator;
+
+        /// <summary>Ran to its end already: nothing is left to pause.</summary>
+        public void Pause() { }
+
         public static ValueAnimator OfInt(params int[] values) => new ValueAnimator { values = values.Cast<object>().ToArray(), AnimatedValue = values.FirstOrDefault() };
         public static ValueAnimator OfFloat(params float[] values) => new ValueAnimator { values = values.Cast<object>().ToArray(), AnimatedValue = values.FirstOrDefault() };
 

@@ -121,6 +121,7 @@ namespace Android.App
         protected virtual void OnStop() { }
         protected virtual void OnDestroy() { }
         protected virtual void OnNewIntent(Intent intent) { }
+        protected virtual void OnSaveInstanceState(Bundle outState) { }
         protected virtual void OnActivityResult(int requestCode, Result resultCode, Intent data) { }
         protected virtual void AttachBaseContext(Context @base) { }
         public virtual void OnRequestPermissionsResult(int requestCode, string[] permissions, Permission[] grantResults) { }
@@ -194,6 +195,11 @@ namespace Android.App
 
         public Android.Views.Window Window { get; } = new Android.Views.Window();
 
+        public Android.Views.IWindowManager WindowManager { get; } = new Android.Views.WindowManagerImpl();
+
+        /// <summary>The transition of the last start or finish (nothing is animated).</summary>
+        public void OverridePendingTransition(int enterAnim, int exitAnim) { }
+
         /// <summary>The view of the content that has the focus.</summary>
         public Android.Views.View CurrentFocus => Content?.Descendants().FirstOrDefault(v => v.IsFocused);
 
@@ -239,11 +245,6 @@ namespace Android.App
                 new Handler(Looper.MainLooper).Post(action);
         }
 
-        public Permission CheckSelfPermission(string permission)
-        {
-            lock (Android.Host.HostEnvironment.GrantedPermissions)
-                return Android.Host.HostEnvironment.GrantedPermissions.Contains(permission) ? Permission.Granted : Permission.Denied;
-        }
 
         /// <summary>True once the user has refused the permission.</summary>
         public bool ShouldShowRequestPermissionRationale(string permission)
@@ -316,6 +317,21 @@ namespace Android.App
 
         public void SetContentView(Android.Views.View view) => ContentView = view;
 
+        public void SetContentView(int layoutResID) => ContentView = Android.Views.LayoutInflater.From(Context).Inflate(layoutResID, null);
+
+        public Android.Views.View FindViewById(int id) => ContentView?.FindViewById(id);
+
+        public void SetTitle(string title) => Title = title;
+
+        public T FindViewById<T>(int id) where T : Android.Views.View => (T)ContentView?.FindViewById(id);
+
+        /// <summary>Hidden, the dialog stays but is not shown.</summary>
+        public void Hide()
+        {
+            lock (Android.Host.Lifecycle.Dialogs)
+                Android.Host.Lifecycle.Dialogs.Remove(this);
+        }
+
         internal void SetButton(DialogButtonType which, string text, EventHandler<DialogClickEventArgs> handler) => buttons[which] = (text, handler);
 
         public void Show()
@@ -384,6 +400,12 @@ namespace Android.App
                 return this;
             }
 
+            public Builder SetNeutralButton(string text, EventHandler<DialogClickEventArgs> handler)
+            {
+                dialog.SetButton(DialogButtonType.Neutral, text, handler);
+                return this;
+            }
+
             public AlertDialog Create() => dialog;
 
             public AlertDialog Show()
@@ -406,5 +428,39 @@ namespace Android.App
 
     public class DialogFragment : Android.Support.V4.App.DialogFragment
     {
+    }
+
+    public enum FragmentTransit
+    {
+        None = 0,
+        FragmentOpen = 4097,
+        FragmentClose = 8194,
+        FragmentFade = 4099,
+    }
+
+    /// <summary>A date picker dialog; the user picks a date with PickDate, which raises DateSet.</summary>
+    public class DatePickerDialog : Dialog
+    {
+        readonly EventHandler<DateSetEventArgs> callBack;
+
+        public DatePickerDialog(Context context, EventHandler<DateSetEventArgs> callBack, int year, int monthOfYear, int dayOfMonth) : base(context)
+        {
+            this.callBack = callBack;
+            DatePicker = new Android.Widget.DatePicker(context) { Year = year, Month = monthOfYear, DayOfMonth = dayOfMonth };
+        }
+
+        public Android.Widget.DatePicker DatePicker { get; }
+
+        public void PickDate(int year, int monthOfYear, int dayOfMonth)
+        {
+            Dismiss();
+            callBack?.Invoke(this, new DateSetEventArgs(new DateTime(year, monthOfYear + 1, dayOfMonth)));
+        }
+
+        public class DateSetEventArgs : EventArgs
+        {
+            public DateSetEventArgs(DateTime date) { Date = date; }
+            public DateTime Date { get; }
+        }
     }
 }

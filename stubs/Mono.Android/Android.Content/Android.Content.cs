@@ -61,6 +61,18 @@ namespace Android.Content
 
         public ContentResolver ContentResolver { get; } = new ContentResolver();
 
+        public Android.Graphics.Color GetColor(int id) => Resources.GetColor(id);
+
+        /// <summary>The attributes of a styleable as the layout element gives them.</summary>
+        public Android.Content.Res.TypedArray ObtainStyledAttributes(Android.Util.IAttributeSet set, int[] attrs, int defStyleAttr, int defStyleRes)
+            => new Android.Content.Res.TypedArray(this, set, attrs);
+
+        public Android.Content.PM.Permission CheckSelfPermission(string permission)
+        {
+            lock (Android.Host.HostEnvironment.GrantedPermissions)
+                return Android.Host.HostEnvironment.GrantedPermissions.Contains(permission) ? Android.Content.PM.Permission.Granted : Android.Content.PM.Permission.Denied;
+        }
+
         public virtual ISharedPreferences GetSharedPreferences(string name, FileCreationMode mode) => SharedPreferences.Open(name);
 
         // Receivers registered in the process, in registration order.
@@ -255,6 +267,7 @@ namespace Android.Content
         public Intent PutExtra(string name, string value) { EnsureExtras().PutString(name, value); return this; }
         public Intent PutExtra(string name, bool value) { EnsureExtras().PutBoolean(name, value); return this; }
         public Intent PutExtra(string name, long value) { EnsureExtras().PutLong(name, value); return this; }
+        public Intent PutExtras(Bundle extras) { EnsureExtras().PutAll(extras); return this; }
 
         public string GetStringExtra(string name) => Extras?.GetString(name);
         public bool GetBooleanExtra(string name, bool defaultValue) => Extras == null ? defaultValue : Extras.GetBoolean(name, defaultValue);

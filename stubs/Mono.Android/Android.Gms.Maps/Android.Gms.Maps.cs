@@ -95,6 +95,9 @@ namespace Android.Gms.Maps
                 CameraZoom = Math.Min(zoom, MaxZoomPreference);
         }
 
+        /// <summary>Animated, the camera arrives at once.</summary>
+        public void AnimateCamera(CameraUpdate update) => MoveCamera(update);
+
         public void SetMaxZoomPreference(float maxZoomPreference) => MaxZoomPreference = maxZoomPreference;
 
         public void SetPadding(int left, int top, int right, int bottom) { }

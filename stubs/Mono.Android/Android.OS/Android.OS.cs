@@ -139,6 +139,15 @@ namespace Android.OS
         public string GetString(string key) => values.TryGetValue(key, out var v) ? v as string : null;
         public void PutBoolean(string key, bool value) => values[key] = value;
         public void PutLong(string key, long value) => values[key] = value;
+        public bool GetBoolean(string key) => GetBoolean(key, false);
+        public void PutByteArray(string key, byte[] value) => values[key] = value;
+        public byte[] GetByteArray(string key) => values.TryGetValue(key, out var v) ? v as byte[] : null;
+        public bool IsEmpty => values.Count == 0;
+        internal void PutAll(Bundle other)
+        {
+            foreach (var entry in other.values)
+                values[entry.Key] = entry.Value;
+        }
         public long GetLong(string key, long defaultValue) => values.TryGetValue(key, out var v) && v is long l ? l : defaultValue;
         public bool GetBoolean(string key, bool defaultValue) => values.TryGetValue(key, out var v) && v is bool b ? b : defaultValue;
     }

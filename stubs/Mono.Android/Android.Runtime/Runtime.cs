@@ -32,6 +32,19 @@ namespace Android.Runtime
         public bool Conditional { get; set; }
     }
 
+    /// <summary>A res/xml file as Resources.GetXml reads it.</summary>
+    public class XmlResourceParserReader : System.Xml.XmlTextReader
+    {
+        internal XmlResourceParserReader(string path) : base(path) { }
+    }
+
+    public static class Extensions
+    {
+        /// <summary>The same Java object seen as another bound type (a managed object already of that type is itself).</summary>
+        public static TResult JavaCast<TResult>(this IJavaObject instance) where TResult : class, IJavaObject
+            => instance as TResult ?? (TResult)JavaVM.GetPeer(instance.Handle, typeof(TResult));
+    }
+
     [AttributeUsage(AttributeTargets.Parameter | AttributeTargets.ReturnValue)]
     public sealed class GeneratedEnumAttribute : Attribute
     {

@@ -10,6 +10,7 @@ namespace Android.Support.Constraints
     {
         public ConstraintLayout(Context context) : base(context) { }
         public ConstraintLayout(Context context, IAttributeSet attrs) : base(context, attrs) { }
+        public ConstraintLayout(Context context, IAttributeSet attrs, int defStyleAttr) : base(context, attrs, defStyleAttr) { }
 
         protected internal override ViewGroup.LayoutParams GenerateLayoutParams(int width, int height) => new LayoutParams(width, height);
 

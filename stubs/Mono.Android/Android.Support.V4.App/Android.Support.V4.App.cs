@@ -59,6 +59,7 @@ namespace Android.Support.V4.App
         public virtual void OnDestroy() { }
         public virtual void OnDetach() { }
         public virtual void OnSaveInstanceState(Bundle outState) { }
+        public virtual Android.Views.Animations.Animation OnCreateAnimation(int transit, bool enter, int nextAnim) => null;
         public virtual void OnCreateOptionsMenu(IMenu menu, MenuInflater inflater) { }
         public virtual bool OnOptionsItemSelected(IMenuItem item) => false;
 
@@ -79,6 +80,8 @@ namespace Android.Support.V4.App
         }
 
         public void RequestPermissions(string[] permissions, int requestCode) => FragmentManager.HostActivity.RequestPermissions(permissions, requestCode);
+
+        public bool ShouldShowRequestPermissionRationale(string permission) => FragmentManager.HostActivity.ShouldShowRequestPermissionRationale(permission);
 
         /// <summary>Creates the fragment's view and puts it in the container, then takes it up to the host's state.</summary>
         internal virtual void Attached() { }
@@ -180,7 +183,7 @@ namespace Android.Support.V4.App
         /// <summary>Shown as a fragment of the manager, its view over the activity's content.</summary>
         public void Show(FragmentManager manager, string tag) => manager.BeginTransaction().Add(this, tag).Commit();
 
-        public void Dismiss() => FragmentManager?.BeginTransaction().Remove(this).Commit();
+        public virtual void Dismiss() => FragmentManager?.BeginTransaction().Remove(this).Commit();
 
         public void DismissAllowingStateLoss() => Dismiss();
     }
@@ -258,6 +261,25 @@ namespace Android.Support.V4.App
         public override void DestroyItem(ViewGroup container, int position, Java.Lang.Object @object) => manager.RemoveFragment((Fragment)@object);
 
         public override bool IsViewFromObject(View view, Java.Lang.Object @object) => ((Fragment)@object).View == view;
+    }
+
+    public static class ShareCompat
+    {
+        /// <summary>Builds a send intent and hands it to another app (the share sheet).</summary>
+        public class IntentBuilder : Java.Lang.Object
+        {
+            readonly Android.App.Activity activity;
+            readonly Intent intent = new Intent("android.intent.action.SEND");
+
+            IntentBuilder(Android.App.Activity activity) { this.activity = activity; }
+
+            public static IntentBuilder From(Android.App.Activity launchingActivity) => new IntentBuilder(launchingActivity);
+
+            public IntentBuilder SetType(string mimeType) { intent.SetType(mimeType); return this; }
+            public IntentBuilder SetText(string text) { intent.PutExtra("android.intent.extra.TEXT", text); return this; }
+            public IntentBuilder SetChooserTitle(string title) { intent.PutExtra("android.intent.extra.TITLE", title); return this; }
+            public void StartChooser() => activity.StartActivity(intent);
+        }
     }
 
     [Flags]
@@ -481,6 +503,7 @@ namespace Android.Support.V4.App
         public abstract int Commit();
         public abstract int CommitAllowingStateLoss();
         public abstract void CommitNow();
+        public abstract void CommitNowAllowingStateLoss();
     }
 
     /// <summary>A transaction's operations, applied in order and undone in reverse when popped.</summary>
@@ -538,6 +561,8 @@ namespace Android.Support.V4.App
             committed = true;
             manager.Run(this);
         }
+
+        public override void CommitNowAllowingStateLoss() => CommitNow();
 
         internal void Apply()
         {

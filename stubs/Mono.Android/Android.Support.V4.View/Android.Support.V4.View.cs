@@ -31,7 +31,7 @@ namespace Android.Support.V4.View
         public virtual int GetItemPosition(Java.Lang.Object @object) => PositionUnchanged;
         public virtual Java.Lang.ICharSequence GetPageTitleFormatted(int position) => null;
 
-        public void NotifyDataSetChanged() => changed?.Invoke(this, EventArgs.Empty);
+        public virtual void NotifyDataSetChanged() => changed?.Invoke(this, EventArgs.Empty);
 
         internal void Observe(EventHandler handler) => changed += handler;
         internal void Unobserve(EventHandler handler) => changed -= handler;

@@ -31,6 +31,8 @@ namespace Android.Support.V7.App
         }
 
         public void SetDisplayHomeAsUpEnabled(bool showHomeAsUp) { }
+        public void SetDisplayShowHomeEnabled(bool showHome) { }
+        public void SetHomeAsUpIndicator(int resId) => Toolbar.SetNavigationIcon(resId);
         public void SetDisplayShowTitleEnabled(bool showTitle) { }
         public void Show() => Toolbar.Visibility = ViewStates.Visible;
         public void Hide() => Toolbar.Visibility = ViewStates.Gone;
@@ -62,6 +64,12 @@ namespace Android.Support.V7.App
             public Builder SetNegativeButton(string text, EventHandler<DialogClickEventArgs> handler)
             {
                 dialog.SetButton(DialogButtonType.Negative, text, handler);
+                return this;
+            }
+
+            public Builder SetNeutralButton(string text, EventHandler<DialogClickEventArgs> handler)
+            {
+                dialog.SetButton(DialogButtonType.Neutral, text, handler);
                 return this;
             }
 

@@ -87,6 +87,17 @@ namespace Android.Support.V7.Widget
 
         public void AddOnScrollListener(OnScrollListener listener) => scrollListeners.Add(listener);
 
+        /// <summary>The one scroll listener (replacing the one set before).</summary>
+        public void SetOnScrollListener(OnScrollListener listener)
+        {
+            scrollListeners.Remove(onlyListener);
+            onlyListener = listener;
+            if (listener != null)
+                scrollListeners.Add(listener);
+        }
+
+        OnScrollListener onlyListener;
+
         public void ScrollToPosition(int position) => Scrolled(position);
 
         public void SmoothScrollToPosition(int position) => Scrolled(position);
@@ -174,6 +185,9 @@ namespace Android.Support.V7.Widget
             public int AdapterPosition { get; internal set; } = NoPosition;
             public int LayoutPosition => AdapterPosition;
             public int ItemViewType { get; internal set; }
+
+            /// <summary>Nothing is recycled here; the flag is kept.</summary>
+            public bool IsRecyclable { get; set; } = true;
         }
 
         public abstract class LayoutManager : Java.Lang.Object

@@ -1,5 +1,5 @@
 // Stand-in for Android.Util (Mono.Android): DisplayMetrics of the simulated display, Pair,
-// and IAttributeSet (a layout element's attributes, handed to a view's constructor).
+// IAttributeSet (a layout element's attributes, handed to a view's constructor) and Patterns.
 namespace Android.Util
 {
     public interface IAttributeSet : Android.Runtime.IJavaObject
@@ -26,5 +26,12 @@ namespace Android.Util
 
         public Java.Lang.Object First { get; }
         public Java.Lang.Object Second { get; }
+    }
+
+    /// <summary>Common patterns, as the framework defines them.</summary>
+    public static class Patterns
+    {
+        public static Java.Util.Regex.Pattern EmailAddress { get; } = Java.Util.Regex.Pattern.Compile(
+            "[a-zA-Z0-9\\+\\.\\_\\%\\-\\+]{1,256}\\@[a-zA-Z0-9][a-zA-Z0-9\\-]{0,64}(\\.[a-zA-Z0-9][a-zA-Z0-9\\-]{0,25})+");
     }
 }

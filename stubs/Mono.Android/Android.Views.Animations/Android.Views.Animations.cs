@@ -29,6 +29,11 @@ namespace Android.Views.Animations
     {
     }
 
+    public class OvershootInterpolator : Java.Lang.Object, IInterpolator
+    {
+        public OvershootInterpolator(float tension) { }
+    }
+
     public abstract class Animation : Java.Lang.Object
     {
         public const int Infinite = -1;

@@ -31,6 +31,51 @@ namespace Android.Views
         protected View(IntPtr javaReference, Android.Runtime.JniHandleOwnership transfer) : base(javaReference, transfer) { }
 
         public Context Context { get; private set; }
+        public Android.Content.Res.Resources Resources => Context.Resources;
+        public float Elevation { get; set; }
+        public OverScrollMode OverScrollMode { get; set; }
+        public int ScrollX { get; private set; }
+        public int ScrollY { get; private set; }
+
+        public event EventHandler<ViewDetachedFromWindowEventArgs> ViewDetachedFromWindow;
+
+        /// <summary>Moves the content; listeners hear of the change.</summary>
+        public virtual void ScrollTo(int x, int y)
+        {
+            int oldX = ScrollX, oldY = ScrollY;
+            ScrollX = x;
+            ScrollY = y;
+            if (oldX != x || oldY != y)
+                OnScrollChanged(x, y, oldX, oldY);
+        }
+
+        public float GetX() => X;
+        public float GetY() => Y;
+
+        /// <summary>Nothing is laid out on a screen: a view is at its own position in the window.</summary>
+        public void GetLocationInWindow(int[] outLocation)
+        {
+            outLocation[0] = (int)X;
+            outLocation[1] = (int)Y;
+        }
+
+        /// <summary>Calls the click handlers directly, even on a disabled view.</summary>
+        public bool CallOnClick()
+        {
+            Click?.Invoke(this, EventArgs.Empty);
+            return Click != null;
+        }
+
+        /// <summary>The next focusable view after this one in the screen's order (Down and Forward), or the one before.</summary>
+        public View FocusSearch(FocusSearchDirection direction)
+        {
+            var order = Root.Descendants().Where(v => v.Focusable || v is Android.Widget.EditText).ToList();
+            int index = order.IndexOf(this);
+            int next = direction == FocusSearchDirection.Up || direction == FocusSearchDirection.Backward ? index - 1 : index + 1;
+            return next >= 0 && next < order.Count ? order[next] : null;
+        }
+
+        internal void DetachedFromWindow() => ViewDetachedFromWindow?.Invoke(this, new ViewDetachedFromWindowEventArgs(this));
         public virtual int Id { get; set; } = NoId;
         public virtual ViewStates Visibility { get; set; }
         public virtual bool Enabled { get; set; } = true;
@@ -172,15 +217,65 @@ namespace Android.Views
         public int PaddingStart => PaddingLeft;
         public int PaddingEnd => PaddingRight;
 
-        // Nothing is laid out: a view's bounds are empty unless its layout parameters give a size.
-        public int Width => Math.Max(0, LayoutParameters?.Width ?? 0);
-        public int Height => Math.Max(0, LayoutParameters?.Height ?? 0);
-        public int MeasuredWidth => Width;
-        public int MeasuredHeight => Height;
-        public int Left => 0;
-        public int Top => 0;
-        public int Right => Left + Width;
-        public int Bottom => Top + Height;
+        // The host neither measures nor lays views out: a view's size is what its layout parameters
+        // give, until a measure or layout call of the app sets it.
+        int? measuredWidth, measuredHeight;
+
+        public int Width => Right - Left;
+        public int Height => Bottom - Top;
+        public int MeasuredWidth => measuredWidth ?? Math.Max(0, LayoutParameters?.Width ?? 0);
+        public int MeasuredHeight => measuredHeight ?? Math.Max(0, LayoutParameters?.Height ?? 0);
+        public int MeasuredWidthAndState => MeasuredWidth;
+        public int MeasuredHeightAndState => MeasuredHeight;
+        public int Left { get; private set; }
+        public int Top { get; private set; }
+        public int Right => laidOut ? right : Left + MeasuredWidth;
+        public int Bottom => laidOut ? bottom : Top + MeasuredHeight;
+        public float PivotX { get; set; }
+        public float PivotY { get; set; }
+        int right, bottom;
+        bool laidOut;
+
+        public void Measure(int widthMeasureSpec, int heightMeasureSpec) => OnMeasure(widthMeasureSpec, heightMeasureSpec);
+
+        protected virtual void OnMeasure(int widthMeasureSpec, int heightMeasureSpec)
+            => SetMeasuredDimension(MeasureSpec.GetSize(widthMeasureSpec), MeasureSpec.GetSize(heightMeasureSpec));
+
+        protected void SetMeasuredDimension(int measuredWidth, int measuredHeight)
+        {
+            this.measuredWidth = measuredWidth;
+            this.measuredHeight = measuredHeight;
+        }
+
+        /// <summary>The size the spec allows: exactly its size, at most its size, or the wanted one.</summary>
+        public static int ResolveSizeAndState(int size, int measureSpec, int childMeasuredState)
+        {
+            int specSize = MeasureSpec.GetSize(measureSpec);
+            switch (MeasureSpec.GetMode(measureSpec))
+            {
+                case MeasureSpecMode.Exactly: return specSize;
+                case MeasureSpecMode.AtMost: return Math.Min(size, specSize);
+                default: return size;
+            }
+        }
+
+        /// <summary>Places the view; a new size is reported to OnSizeChanged, then OnLayout runs.</summary>
+        public void Layout(int l, int t, int r, int b)
+        {
+            int oldWidth = Width, oldHeight = Height;
+            Left = l;
+            Top = t;
+            right = r;
+            bottom = b;
+            laidOut = true;
+            if (Width != oldWidth || Height != oldHeight)
+                OnSizeChanged(Width, Height, oldWidth, oldHeight);
+            OnLayout(true, l, t, r, b);
+        }
+
+        protected virtual void OnSizeChanged(int w, int h, int oldw, int oldh) { }
+        protected virtual void OnLayout(bool changed, int left, int top, int right, int bottom) { }
+        protected virtual void OnDraw(Android.Graphics.Canvas canvas) { }
         public float X { get => Left + TranslationX; set => TranslationX = value - Left; }
         public float Y { get => Top + TranslationY; set => TranslationY = value - Top; }
         public float TranslationX { get; set; }
@@ -219,6 +314,12 @@ namespace Android.Views
         internal void FinishInflate() => OnFinishInflate();
 
         public override string ToString() => GetType().Name + (Id == NoId ? "" : "#" + Id);
+
+        public class ViewDetachedFromWindowEventArgs : EventArgs
+        {
+            public ViewDetachedFromWindowEventArgs(View detachedView) { DetachedView = detachedView; }
+            public View DetachedView { get; }
+        }
 
         public class TouchEventArgs : EventArgs
         {
@@ -332,6 +433,23 @@ namespace Android.Views
         internal MenuInflater(Context context) { this.context = context; }
 
         public void Inflate(int menuRes, IMenu menu) => ((ResourceMenu)menu).Inflate(menuRes);
+    }
+
+    public enum MeasureSpecMode
+    {
+        Unspecified = 0,
+        Exactly = 0x40000000,
+        AtMost = unchecked((int)0x80000000),
+    }
+
+    /// <summary>A measure spec: a mode in the two high bits and a size.</summary>
+    public static class MeasureSpec
+    {
+        const int ModeMask = unchecked((int)0xC0000000);
+
+        public static int MakeMeasureSpec(int size, MeasureSpecMode mode) => (size & ~ModeMask) | ((int)mode & ModeMask);
+        public static int GetSize(int measureSpec) => measureSpec & ~ModeMask;
+        public static MeasureSpecMode GetMode(int measureSpec) => (MeasureSpecMode)(measureSpec & ModeMask);
     }
 
     [Flags]
@@ -457,6 +575,7 @@ namespace Android.Views
         IMenuItem SetVisible(bool visible);
         IMenuItem SetIcon(int iconRes);
         IMenuItem SetIcon(Android.Graphics.Drawables.Drawable icon);
+        Android.Graphics.Drawables.Drawable Icon { get; }
         void SetShowAsAction(ShowAsAction actionEnum);
     }
 
@@ -521,6 +640,7 @@ namespace Android.Views
         public IMenuItem SetVisible(bool visible) { IsVisible = visible; return this; }
         public IMenuItem SetIcon(int iconRes) => SetIcon(iconRes == 0 ? null : new Android.Graphics.Drawables.ResourceDrawable(iconRes));
         public IMenuItem SetIcon(Android.Graphics.Drawables.Drawable icon) { Icon = icon; return this; }
+        Android.Graphics.Drawables.Drawable IMenuItem.Icon => Icon;
         public void SetShowAsAction(ShowAsAction actionEnum) { }
     }
 
@@ -532,6 +652,7 @@ namespace Android.Views
     [Flags]
     public enum WindowManagerFlags
     {
+        DimBehind = 2,
         KeepScreenOn = 128,
         Fullscreen = 1024,
     }
@@ -541,11 +662,45 @@ namespace Android.Views
     {
         public WindowManagerFlags Flags { get; private set; }
         public SoftInput SoftInputMode { get; private set; }
+        public WindowManagerLayoutParams Attributes { get; set; } = new WindowManagerLayoutParams();
 
         public bool RequestFeature(WindowFeatures featureId) => true;
         public void AddFlags(WindowManagerFlags flags) => Flags |= flags;
         public void ClearFlags(WindowManagerFlags flags) => Flags &= ~flags;
         public void SetSoftInputMode(SoftInput mode) => SoftInputMode = mode;
+    }
+
+    /// <summary>A placeholder that, inflated, puts its layout in its place (keeping its id on the inflated view when it has one).</summary>
+    public sealed class ViewStub : View
+    {
+        public ViewStub(Context context) : base(context) { Visibility = ViewStates.Gone; }
+        public ViewStub(Context context, IAttributeSet attrs) : base(context, attrs)
+        {
+            Visibility = ViewStates.Gone;
+            var layout = attrs?.GetAttributeValue("http://schemas.android.com/apk/res/android", "layout");
+            if (layout != null)
+                LayoutResource = Android.Content.Res.Resources.Identifier("Layout", layout.Split('/').Last());
+        }
+
+        public int LayoutResource { get; set; }
+        public int InflatedId { get; set; } = NoId;
+
+        /// <summary>Only once, and only while it is in a parent, as on Android.</summary>
+        public View Inflate()
+        {
+            if (!(Parent is ViewGroup parent))
+                throw new Java.Lang.IllegalStateException("ViewStub must have a non-null ViewGroup viewParent");
+            if (LayoutResource == 0)
+                throw new Java.Lang.IllegalArgumentException("ViewStub must have a valid layoutResource");
+            var view = LayoutInflater.From(Context).Inflate(LayoutResource, parent, false);
+            if (InflatedId != NoId)
+                view.Id = InflatedId;
+            int index = parent.IndexOfChild(this);
+            parent.RemoveView(this);
+            view.LayoutParameters = LayoutParameters;
+            parent.AddView(view, index);
+            return view;
+        }
     }
 
     /// <summary>A surface a player draws to (nothing is drawn here).</summary>
@@ -602,6 +757,68 @@ namespace Android.Views
 
     public interface IViewParent : Android.Runtime.IJavaObject
     {
+        void RequestDisallowInterceptTouchEvent(bool disallowIntercept);
+    }
+
+    public enum OverScrollMode
+    {
+        Always = 0,
+        IfContentScrolls = 1,
+        Never = 2,
+    }
+
+    public enum FocusSearchDirection
+    {
+        Backward = 1,
+        Forward = 2,
+        Left = 17,
+        Up = 33,
+        Right = 66,
+        Down = 130,
+    }
+
+    /// <summary>The system's timeouts and distances for gestures.</summary>
+    public class ViewConfiguration : Java.Lang.Object
+    {
+        public static int DoubleTapTimeout => 300;
+    }
+
+    /// <summary>The display of the simulated phone, as DisplayMetrics gives it.</summary>
+    public class Display : Java.Lang.Object
+    {
+        public void GetSize(Android.Graphics.Point outSize)
+        {
+            var metrics = Android.App.Application.Context.Resources.DisplayMetrics;
+            outSize.X = metrics.WidthPixels;
+            outSize.Y = metrics.HeightPixels;
+        }
+
+        public void GetMetrics(Android.Util.DisplayMetrics outMetrics)
+        {
+            var metrics = Android.App.Application.Context.Resources.DisplayMetrics;
+            outMetrics.Density = metrics.Density;
+            outMetrics.WidthPixels = metrics.WidthPixels;
+            outMetrics.HeightPixels = metrics.HeightPixels;
+        }
+    }
+
+    public interface IWindowManager : Android.Runtime.IJavaObject
+    {
+        Display DefaultDisplay { get; }
+    }
+
+    internal sealed class WindowManagerImpl : Java.Lang.Object, IWindowManager
+    {
+        public Display DefaultDisplay { get; } = new Display();
+    }
+
+    public class WindowManagerLayoutParams : ViewGroup.LayoutParams
+    {
+        public WindowManagerLayoutParams() : base(MatchParent, MatchParent) { }
+
+        public float DimAmount { get; set; }
+        public GravityFlags Gravity { get; set; }
+        public WindowManagerFlags Flags { get; set; }
     }
 
     public class ViewGroup : View, IViewParent
@@ -616,6 +833,17 @@ namespace Android.Views
         internal IList<View> Children => children;
 
         public virtual bool OnInterceptTouchEvent(MotionEvent ev) => false;
+
+        /// <summary>A child asks its parents not to take its touches.</summary>
+        public virtual void RequestDisallowInterceptTouchEvent(bool disallowIntercept) => (Parent as IViewParent)?.RequestDisallowInterceptTouchEvent(disallowIntercept);
+
+        public bool ClipToPadding { get; private set; } = true;
+        public void SetClipToPadding(bool clipToPadding) => ClipToPadding = clipToPadding;
+
+        public ViewGroup(Context context, IAttributeSet attrs, int defStyleAttr, int defStyleRes) : base(context, attrs, defStyleAttr) { }
+
+        protected void MeasureChild(View child, int parentWidthMeasureSpec, int parentHeightMeasureSpec)
+            => child.Measure(parentWidthMeasureSpec, parentHeightMeasureSpec);
 
         public int ChildCount => children.Count;
 
@@ -644,8 +872,10 @@ namespace Android.Views
 
         public virtual void RemoveView(View view)
         {
-            if (children.Remove(view))
-                view.Parent = null;
+            if (!children.Remove(view))
+                return;
+            view.Parent = null;
+            view.DetachedFromWindow();
         }
 
         public virtual void RemoveAllViews()

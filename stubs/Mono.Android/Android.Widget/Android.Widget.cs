@@ -4,6 +4,7 @@
 // sets a SeekBar's progress from the user); the layouts (LinearLayout, FrameLayout…) as plain view
 // groups; Toast, recorded in the host's list and written to the console when shown. No drawing.
 using System;
+using System.Linq;
 using Android.Content;
 using Android.Util;
 using Android.Views;
@@ -72,12 +73,44 @@ namespace Android.Widget
         public void SetText(int resid) => Text = Context.Resources.GetString(resid);
 
         public string Hint { get; set; }
+        public Java.Lang.ICharSequence HintFormatted
+        {
+            get => Hint == null ? null : new Java.Lang.String(Hint);
+            set => Hint = value?.ToString();
+        }
+
+        public Android.Graphics.Color LinkTextColor { get; private set; }
+        public void SetLinkTextColor(Android.Graphics.Color color) => LinkTextColor = color;
+
+        /// <summary>The drawables at the start, top, end and bottom of the text.</summary>
+        public Android.Graphics.Drawables.Drawable[] CompoundDrawables { get; private set; } = new Android.Graphics.Drawables.Drawable[4];
+
+        public void SetCompoundDrawablesWithIntrinsicBounds(int left, int top, int right, int bottom)
+            => CompoundDrawables = new[] { left, top, right, bottom }.Select(id => id == 0 ? null : Context.Resources.GetDrawable(id)).ToArray();
+
+        public void SetCompoundDrawablesWithIntrinsicBounds(Android.Graphics.Drawables.Drawable left, Android.Graphics.Drawables.Drawable top, Android.Graphics.Drawables.Drawable right, Android.Graphics.Drawables.Drawable bottom)
+            => CompoundDrawables = new[] { left, top, right, bottom };
         public string Error { get; set; }
         public Android.Graphics.PaintFlags PaintFlags { get; set; }
         public Android.Views.GravityFlags Gravity { get; set; }
         public int CurrentTextColor { get; private set; }
 
         public void SetTextColor(Android.Graphics.Color color) => CurrentTextColor = color.ToArgb();
+
+        /// <summary>Colours by state: the text shows the colour of its current state (checked, selected, enabled).</summary>
+        public void SetTextColor(Android.Content.Res.ColorStateList colors)
+        {
+            TextColors = colors;
+            var on = new System.Collections.Generic.List<string>();
+            if (this is CompoundButton compound && compound.Checked) on.Add("state_checked");
+            if (Selected) on.Add("state_selected");
+            if (Enabled) on.Add("state_enabled");
+            var match = colors.Items.FirstOrDefault(i => i.states.All(on.Contains));
+            if (match.states != null)
+                CurrentTextColor = match.color.ToArgb();
+        }
+
+        public Android.Content.Res.ColorStateList TextColors { get; private set; }
 
         /// <summary>The user presses the keyboard's action key; true when a listener handled it.</summary>
         public bool OnEditorAction(Android.Views.InputMethods.ImeAction actionCode)
@@ -151,6 +184,10 @@ namespace Android.Widget
         }
 
         public virtual void Toggle() => Checked = !Checked;
+
+        public Android.Graphics.Drawables.Drawable ButtonDrawable { get; private set; }
+        public void SetButtonDrawable(int resId) => ButtonDrawable = resId == 0 ? null : Context.Resources.GetDrawable(resId);
+        public void SetButtonDrawable(Android.Graphics.Drawables.Drawable drawable) => ButtonDrawable = drawable;
 
         /// <summary>A tap toggles it first, as on Android.</summary>
         public override bool PerformClick()
@@ -226,6 +263,16 @@ namespace Android.Widget
         }
 
         public void SetImageResource(int resId) => Drawable = resId == 0 ? null : new Android.Graphics.Drawables.ResourceDrawable(resId);
+        public void SetImageBitmap(Android.Graphics.Bitmap bm) => Drawable = bm == null ? null : new Android.Graphics.Drawables.BitmapDrawable(Context.Resources, bm);
+        public void SetImageURI(Android.Net.Uri uri) => Drawable = uri == null ? null : Android.Graphics.Drawables.Drawable.CreateFromPath(uri.ToString());
+
+        /// <summary>The level of a level-list image (which of its images shows).</summary>
+        public void SetImageLevel(int level) => drawable?.SetLevel(level);
+
+        public void ClearColorFilter() => SetColorFilter((Android.Graphics.ColorFilter)null);
+
+        public ScaleType ScaleType { get; private set; } = ScaleType.FitCenter;
+        public void SetScaleType(ScaleType scaleType) => ScaleType = scaleType;
         public void SetImageDrawable(Android.Graphics.Drawables.Drawable drawable) => Drawable = drawable;
 
         public void SetColorFilter(Android.Graphics.ColorFilter cf)
@@ -235,6 +282,14 @@ namespace Android.Widget
         }
 
         public void SetColorFilter(Android.Graphics.Color color, Android.Graphics.PorterDuff.Mode mode) => SetColorFilter(new Android.Graphics.PorterDuffColorFilter(color, mode));
+    }
+
+    public sealed class ScaleType : Java.Lang.Object
+    {
+        ScaleType() { }
+
+        public static ScaleType FitCenter { get; } = new ScaleType();
+        public static ScaleType CenterCrop { get; } = new ScaleType();
     }
 
     public class ImageButton : ImageView
@@ -277,6 +332,11 @@ namespace Android.Widget
     {
         public SeekBar(Context context) : base(context) { }
         public SeekBar(Context context, IAttributeSet attrs) : base(context, attrs) { }
+        public SeekBar(Context context, IAttributeSet attrs, int defStyleAttr) : base(context, attrs) { }
+        public SeekBar(Context context, IAttributeSet attrs, int defStyleAttr, int defStyleRes) : base(context, attrs) { }
+
+        /// <summary>The thumb's drawable.</summary>
+        public Android.Graphics.Drawables.Drawable Thumb { get; set; }
         protected SeekBar(IntPtr javaReference, Android.Runtime.JniHandleOwnership transfer) : base(javaReference, transfer) { }
 
         public event EventHandler<ProgressChangedEventArgs> ProgressChanged;
@@ -325,6 +385,8 @@ namespace Android.Widget
     {
         public FrameLayout(Context context) : base(context) { }
         public FrameLayout(Context context, IAttributeSet attrs) : base(context, attrs) { }
+        public FrameLayout(Context context, IAttributeSet attrs, int defStyleAttr) : base(context, attrs, defStyleAttr) { }
+        public FrameLayout(Context context, IAttributeSet attrs, int defStyleAttr, int defStyleRes) : base(context, attrs, defStyleAttr, defStyleRes) { }
         protected FrameLayout(IntPtr javaReference, Android.Runtime.JniHandleOwnership transfer) : base(javaReference, transfer) { }
     }
 
@@ -400,16 +462,7 @@ namespace Android.Widget
         public ScrollView(Context context) : base(context) { }
         public ScrollView(Context context, IAttributeSet attrs) : base(context, attrs) { }
 
-        public int ScrollY { get; private set; }
         public void SmoothScrollTo(int x, int y) => ScrollTo(x, y);
-
-        public void ScrollTo(int x, int y)
-        {
-            int old = ScrollY;
-            ScrollY = y;
-            if (old != y)
-                OnScrollChanged(x, y, x, old);
-        }
     }
 
     public class Space : View
@@ -771,5 +824,15 @@ namespace Android.Widget
             IsShowing = false;
             (ContentView.Parent as ViewGroup)?.RemoveView(ContentView);
         }
+    }
+
+    public class DatePicker : FrameLayout
+    {
+        public DatePicker(Context context) : base(context) { }
+
+        public int Year { get; set; }
+        public int Month { get; set; }
+        public int DayOfMonth { get; set; }
+        public long MinDate { get; set; }
     }
 }

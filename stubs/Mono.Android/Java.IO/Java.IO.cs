@@ -9,6 +9,8 @@ namespace Java.IO
         public string Path { get; }
         public string AbsolutePath => System.IO.Path.GetFullPath(Path);
 
+        public bool Exists() => System.IO.File.Exists(Path) || System.IO.Directory.Exists(Path);
+
         public override string ToString() => Path;
     }
 }

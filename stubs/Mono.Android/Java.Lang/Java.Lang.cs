@@ -88,6 +88,7 @@ namespace Java.Lang
         public static implicit operator Object(string value) => value == null ? null : new String(value);
         public static explicit operator Object(Throwable value) => value == null ? null : new Object(value.Handle);
         public static explicit operator string(Object value) => value?.ToString();
+        public static explicit operator int(Object value) => Convert.ToInt32(value.ToNetValue());
 
         /// <summary>The .NET value a boxed Java primitive stands for; other objects are themselves.</summary>
         internal virtual object ToNetValue() => this;
@@ -175,6 +176,8 @@ namespace Java.Lang
         public static Class FromType(System.Type type) => new Class(type);
 
         public string Name => jniName?.Replace('/', '.') ?? Type.FullName;
+
+        public string SimpleName => Name.Substring(Name.LastIndexOfAny(new[] { '.', '$', '+' }) + 1);
 
         public Reflect.Method GetMethod(string name, params Class[] parameterTypes)
             => FindMethod(name, parameterTypes, All);
@@ -326,6 +329,11 @@ namespace Java.Lang
     public class Error : Throwable
     {
         public Error(string message) : base(message) { }
+    }
+
+    public class OutOfMemoryError : Error
+    {
+        public OutOfMemoryError(string message) : base(message) { }
     }
 
     public class NoClassDefFoundError : Error

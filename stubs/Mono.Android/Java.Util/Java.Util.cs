@@ -98,6 +98,17 @@ namespace Java.Util
 
         public Date Time => new Date(TimeInMillis);
 
+        public TimeZone TimeZone { get; set; } = TimeZone.Default;
+
+        public void Set(int year, int month, int date, int hourOfDay, int minute)
+        {
+            Set(CalendarField.Year, year);
+            Set(CalendarField.Month, month);
+            Set(CalendarField.DayOfMonth, date);
+            Set(CalendarField.HourOfDay, hourOfDay);
+            Set(CalendarField.Minute, minute);
+        }
+
         /// <summary>Out-of-range values roll over into the next field, as a lenient calendar does.</summary>
         public void Set(CalendarField field, int value)
         {
@@ -112,6 +123,16 @@ namespace Java.Util
                 case CalendarField.Millisecond: local = local.AddMilliseconds(value - local.Millisecond); break;
             }
         }
+    }
+
+    /// <summary>The host's time zone.</summary>
+    public class TimeZone : Java.Lang.Object
+    {
+        TimeZone() { }
+
+        public static TimeZone Default { get; } = new TimeZone();
+
+        public string ID => TimeZoneInfo.Local.Id;
     }
 
     public class Date : Java.Lang.Object
