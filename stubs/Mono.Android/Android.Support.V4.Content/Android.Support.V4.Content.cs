@@ -8,8 +8,9 @@ namespace Android.Support.V4.Content
 
         public static Android.Graphics.Color GetColor(Android.Content.Context context, int id) => context.Resources.GetColor(id);
 
+        /// <summary>A selector of res/color, or a plain colour of the values.</summary>
         public static Android.Content.Res.ColorStateList GetColorStateList(Android.Content.Context context, int id)
-            => Android.Content.Res.Resources.EntryName("Color", id) != null ? new Android.Content.Res.ColorStateList(id)
-                : throw new Android.Content.Res.Resources.NotFoundException("Resource ID #0x" + id.ToString("x"));
+            => Android.Content.Res.ColorStateList.FromResource(context.Resources, id)
+                ?? Android.Content.Res.ColorStateList.Of(id, context.Resources.GetColor(id));
     }
 }
