@@ -51,10 +51,16 @@ namespace Android.Host
             MoveTo(activity, ActivityState.Destroyed);
         }
 
+        /// <summary>The process starts: the application (the app's own, already made) is created on the main looper.</summary>
+        public static void StartApplication(Application application) => Run(application.OnCreate);
+
         /// <summary>The host launches an activity (the launcher) and waits until the main looper has run it.</summary>
         public static T Start<T>(Intent intent = null) where T : Activity
         {
-            Launch(new Intent(Application.Context, typeof(T)) { Action = intent?.Action }, null, null);
+            var launch = new Intent(Application.Context, typeof(T)) { Action = intent?.Action };
+            if (intent?.Extras != null)
+                launch.PutExtras(intent.Extras);
+            Launch(launch, null, null);
             Idle();
             return Activities.OfType<T>().LastOrDefault();
         }
@@ -154,6 +160,12 @@ namespace Android.Host
         /// <summary>Runs the work on the main looper and waits for it and for the work it posts that is due at once.</summary>
         public static void Run(Action work)
         {
+            // Already on the main thread (a handler of the app calling the host): run it in place.
+            if (Looper.MyLooper() == Looper.MainLooper)
+            {
+                work();
+                return;
+            }
             var done = new TaskCompletionSource<Exception>();
             Post(() =>
             {
@@ -168,6 +180,8 @@ namespace Android.Host
         /// <summary>Waits until the main looper has run what is due now (twice, for work that work posted).</summary>
         public static void Idle()
         {
+            if (Looper.MyLooper() == Looper.MainLooper)
+                return;
             for (int i = 0; i < 2; i++)
             {
                 var marker = new TaskCompletionSource<bool>();
