@@ -153,7 +153,7 @@ namespace Tests.TaltalinSdk
             system.ActiveProgram.BassMiddleTrebleVolume.Update(0, 0, 0);
             system.SetSpatial360();
 
-            var aid = await LeftAid(a => a.IntelliZoom != 0 && a.CurrentProgram == 1);
+            var aid = await LeftAid(a => a.IntelliZoom != 0 && a.CurrentProgram == 1 && a.SoundBalance != 7);
             // Volume 3 of 10 is step 5 of the aid's 16.
             Assert.Equal(5, aid.CurrentVcPosition);
             Assert.Equal(1, aid.CurrentProgram);
