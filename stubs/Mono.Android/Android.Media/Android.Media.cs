@@ -1,7 +1,10 @@
 // Stand-in for Android.Media (Mono.Android): MediaPlayer with Android's state rules (a data source
 // before Prepare, Prepare before Start, nothing after Release) playing the app's asset files without
 // decoding them: a playback that does not loop completes at once after Start, on the main looper.
+// AudioTrack plays 16-bit mono PCM in real time: from Play its head position follows the clock at
+// the track's sample rate up to the frames written, and its samples reach the host's AudioOutput.
 using System;
+using System.Diagnostics;
 
 namespace Android.Media
 {
@@ -95,6 +98,63 @@ namespace Android.Media
         public interface IOnVideoSizeChangedListener : Android.Runtime.IJavaObject
         {
             void OnVideoSizeChanged(MediaPlayer mp, int width, int height);
+        }
+    }
+
+    public enum Stream { Music = 3 }
+
+    public enum ChannelOut { Mono = 4 }
+
+    public enum Encoding { Pcm16bit = 2 }
+
+    public enum AudioTrackMode { Static = 0 }
+
+    public enum PlayState { Stopped = 1, Playing = 3 }
+
+    public class AudioTrack : Java.Lang.Object
+    {
+        readonly int sampleRate;
+        readonly byte[] buffer;
+        readonly Stopwatch clock = new Stopwatch();
+        int written;
+        bool released;
+
+        public AudioTrack(Stream streamType, int sampleRateInHz, ChannelOut channelConfig, Encoding audioFormat,
+            int bufferSizeInBytes, AudioTrackMode mode)
+        {
+            sampleRate = sampleRateInHz;
+            buffer = new byte[bufferSizeInBytes];
+        }
+
+        public PlayState PlayState => clock.IsRunning ? PlayState.Playing : PlayState.Stopped;
+
+        /// <summary>Frames played since Play, two bytes each.</summary>
+        public int PlaybackHeadPosition =>
+            (int)Math.Min(written / 2, clock.Elapsed.TotalSeconds * sampleRate);
+
+        /// <summary>Copies the data into the static buffer; returns the bytes written.</summary>
+        public int Write(byte[] audioData, int offsetInBytes, int sizeInBytes)
+        {
+            if (released)
+                throw new Java.Lang.IllegalStateException("write called on a released AudioTrack");
+            int count = Math.Min(sizeInBytes, buffer.Length - written);
+            Array.Copy(audioData, offsetInBytes, buffer, written, count);
+            written += count;
+            return count;
+        }
+
+        public void Play()
+        {
+            if (released || written == 0)
+                throw new Java.Lang.IllegalStateException("play called on an uninitialized AudioTrack");
+            Android.Host.AudioOutput.Add(sampleRate, buffer[..written]);
+            clock.Restart();
+        }
+
+        public void Release()
+        {
+            released = true;
+            clock.Stop();
         }
     }
 }
