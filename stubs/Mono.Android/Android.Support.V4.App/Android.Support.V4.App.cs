@@ -23,8 +23,8 @@ namespace Android.Support.V4.App
         internal FragmentState State { get; set; }
         FragmentManager childFragmentManager;
 
-        public FragmentActivity Activity => FragmentManager?.HostActivity;
-        public Context Context => Activity;
+        public FragmentActivity Activity => FragmentManager?.HostActivity as FragmentActivity;
+        public Context Context => FragmentManager?.HostActivity;
         public Android.Content.Res.Resources Resources => (Context ?? Android.App.Application.Context).Resources;
         public View View { get; private set; }
         public Bundle Arguments { get; set; }
@@ -42,7 +42,7 @@ namespace Android.Support.V4.App
         public virtual bool UserVisibleHint { get; set; } = true;
 
         /// <summary>The fragments this fragment holds in its own views.</summary>
-        public FragmentManager ChildFragmentManager => childFragmentManager ?? (childFragmentManager = new FragmentManager(() => Activity, this));
+        public FragmentManager ChildFragmentManager => childFragmentManager ?? (childFragmentManager = new FragmentManager(() => FragmentManager?.HostActivity, this));
 
         public string GetString(int resId) => Resources.GetString(resId);
 
@@ -59,29 +59,55 @@ namespace Android.Support.V4.App
         public virtual void OnDestroy() { }
         public virtual void OnDetach() { }
         public virtual void OnSaveInstanceState(Bundle outState) { }
+        public virtual Android.Views.Animations.Animation OnCreateAnimation(int transit, bool enter, int nextAnim) => null;
+        public virtual void OnCreateOptionsMenu(IMenu menu, MenuInflater inflater) { }
+        public virtual bool OnOptionsItemSelected(IMenuItem item) => false;
+
+        /// <summary>A fragment with an options menu adds its items to the screen's menu when it is created.</summary>
+        public bool HasOptionsMenu { get; set; }
+        internal IMenu OptionsMenu { get; private set; }
         public virtual void OnHiddenChanged(bool hidden) { }
         public virtual void OnActivityResult(int requestCode, int resultCode, Intent data) { }
         public virtual void OnRequestPermissionsResult(int requestCode, string[] permissions, Android.Content.PM.Permission[] grantResults) { }
 
-        public void StartActivity(Intent intent) => Activity.StartActivity(intent);
+        public void StartActivity(Intent intent) => FragmentManager.HostActivity.StartActivity(intent);
 
-        public void RequestPermissions(string[] permissions, int requestCode) => Activity.RequestPermissions(permissions, requestCode);
+        /// <summary>The result comes back to this fragment's OnActivityResult.</summary>
+        public void StartActivityForResult(Intent intent, int requestCode)
+        {
+            FragmentManager.HostActivity.ResultTargets[requestCode] = this;
+            FragmentManager.HostActivity.StartActivityForResult(intent, requestCode);
+        }
+
+        public void RequestPermissions(string[] permissions, int requestCode) => FragmentManager.HostActivity.RequestPermissions(permissions, requestCode);
+
+        public bool ShouldShowRequestPermissionRationale(string permission) => FragmentManager.HostActivity.ShouldShowRequestPermissionRationale(permission);
 
         /// <summary>Creates the fragment's view and puts it in the container, then takes it up to the host's state.</summary>
+        internal virtual void Attached() { }
+
         internal void Attach(ViewGroup container)
         {
             OnAttach(Context);
+            Attached();
             OnCreate(null);
             State = FragmentState.Created;
             var inflater = LayoutInflater.From(Context);
+            inflater.Fragments = ChildFragmentManager;
             View = OnCreateView(inflater, container, null);
             if (View != null)
             {
                 container?.AddView(View);
+                ChildFragmentManager.AddInflated();
                 OnViewCreated(View, null);
             }
             OnActivityCreated(null);
             State = FragmentState.ActivityCreated;
+            if (HasOptionsMenu)
+            {
+                OptionsMenu = new ResourceMenu(Context);
+                OnCreateOptionsMenu(OptionsMenu, new MenuInflater(Context));
+            }
         }
 
         internal void MoveTo(FragmentState target)
@@ -147,10 +173,17 @@ namespace Android.Support.V4.App
 
         public bool Cancelable { get; set; } = true;
 
+        /// <summary>The dialog the fragment's view is shown in, made when the fragment is attached.</summary>
+        public Android.App.Dialog Dialog { get; private set; }
+
+        public virtual Android.App.Dialog OnCreateDialog(Bundle savedInstanceState) => new Android.App.Dialog(Context);
+
+        internal override void Attached() => Dialog = OnCreateDialog(null);
+
         /// <summary>Shown as a fragment of the manager, its view over the activity's content.</summary>
         public void Show(FragmentManager manager, string tag) => manager.BeginTransaction().Add(this, tag).Commit();
 
-        public void Dismiss() => FragmentManager?.BeginTransaction().Remove(this).Commit();
+        public virtual void Dismiss() => FragmentManager?.BeginTransaction().Remove(this).Commit();
 
         public void DismissAllowingStateLoss() => Dismiss();
     }
@@ -230,6 +263,25 @@ namespace Android.Support.V4.App
         public override bool IsViewFromObject(View view, Java.Lang.Object @object) => ((Fragment)@object).View == view;
     }
 
+    public static class ShareCompat
+    {
+        /// <summary>Builds a send intent and hands it to another app (the share sheet).</summary>
+        public class IntentBuilder : Java.Lang.Object
+        {
+            readonly Android.App.Activity activity;
+            readonly Intent intent = new Intent("android.intent.action.SEND");
+
+            IntentBuilder(Android.App.Activity activity) { this.activity = activity; }
+
+            public static IntentBuilder From(Android.App.Activity launchingActivity) => new IntentBuilder(launchingActivity);
+
+            public IntentBuilder SetType(string mimeType) { intent.SetType(mimeType); return this; }
+            public IntentBuilder SetText(string text) { intent.PutExtra("android.intent.extra.TEXT", text); return this; }
+            public IntentBuilder SetChooserTitle(string title) { intent.PutExtra("android.intent.extra.TITLE", title); return this; }
+            public void StartChooser() => activity.StartActivity(intent);
+        }
+    }
+
     [Flags]
     public enum PopBackStackFlags
     {
@@ -239,18 +291,19 @@ namespace Android.Support.V4.App
 
     public class FragmentManager : Java.Lang.Object
     {
-        readonly Func<FragmentActivity> host;
+        readonly Func<Android.App.Activity> host;
         readonly List<Fragment> added = new List<Fragment>();
         readonly List<BackStackRecord> backStack = new List<BackStackRecord>();
         int nextId;
 
-        internal FragmentManager(Func<FragmentActivity> host, Fragment parent)
+        /// <summary>The fragments of an activity (its host) or of a parent fragment.</summary>
+        internal FragmentManager(Func<Android.App.Activity> host, Fragment parent)
         {
             this.host = host;
             Parent = parent;
         }
 
-        internal FragmentActivity HostActivity => host();
+        internal Android.App.Activity HostActivity => host();
         internal Fragment Parent { get; }
 
         public event EventHandler BackStackChanged;
@@ -294,6 +347,19 @@ namespace Android.Support.V4.App
             added.Add(fragment);
             fragment.Attach(Container(containerId));
             fragment.MoveTo(HostState);
+        }
+
+        readonly List<(Type type, int id)> inflated = new List<(Type, int)>();
+
+        /// <summary>A &lt;fragment&gt; of a layout being inflated: made and added once the layout's view is in place.</summary>
+        internal void AddOnInflate(Type type, int id) => inflated.Add((type, id));
+
+        internal void AddInflated()
+        {
+            var pending = inflated.ToList();
+            inflated.Clear();
+            foreach (var (type, id) in pending)
+                AddFragment((Fragment)Activator.CreateInstance(type), id, null);
         }
 
         internal void RemoveFragment(Fragment fragment)
@@ -396,6 +462,10 @@ namespace Android.Support.V4.App
             return true;
         }
 
+        /// <summary>The added fragments and those they hold, depth first.</summary>
+        internal IEnumerable<Fragment> All()
+            => added.ToList().SelectMany(f => new[] { f }.Concat(f.ChildFragmentManager.All()));
+
         /// <summary>Each added fragment and those it holds, indented by depth.</summary>
         internal IEnumerable<string> Describe()
         {
@@ -433,6 +503,7 @@ namespace Android.Support.V4.App
         public abstract int Commit();
         public abstract int CommitAllowingStateLoss();
         public abstract void CommitNow();
+        public abstract void CommitNowAllowingStateLoss();
     }
 
     /// <summary>A transaction's operations, applied in order and undone in reverse when popped.</summary>
@@ -490,6 +561,8 @@ namespace Android.Support.V4.App
             committed = true;
             manager.Run(this);
         }
+
+        public override void CommitNowAllowingStateLoss() => CommitNow();
 
         internal void Apply()
         {
