@@ -1,0 +1,28 @@
+// Stand-in for Xamarin.Essentials.Platform: the activity Essentials works on, and the version
+// parsing its AppInfo and DeviceInfo share.
+using System;
+using Android.App;
+using Android.Content.PM;
+using Android.OS;
+
+namespace Xamarin.Essentials
+{
+    public static class Platform
+    {
+        public static Activity CurrentActivity { get; private set; }
+
+        public static void Init(Activity activity, Bundle bundle) => CurrentActivity = activity;
+
+        /// <summary>Essentials' own permission requests: none of the called members makes one, so none is pending.</summary>
+        public static void OnRequestPermissionsResult(int requestCode, string[] permissions, Permission[] grantResults)
+        {
+        }
+
+        internal static Version ParseVersion(string version)
+        {
+            if (Version.TryParse(version, out var number))
+                return number;
+            return int.TryParse(version, out var major) ? new Version(major, 0) : new Version(0, 0);
+        }
+    }
+}
