@@ -80,7 +80,7 @@ namespace Tests.App
             await unreachable.StartAsync();
             var port = new Uri(unreachable.Urls.First()).Port;
             await unreachable.StopAsync();
-            Telriria.App.UrlFactory.SetConfig(new FileProviderLib.FileProvider().Load("region-emea/country-cross/urls/config.urls.json").Replace(":" + backend.Port, ":" + port));
+            Telriria.App.UrlFactory.SetConfig(new global::FileProviderLib.FileProvider().Load("region-emea/country-cross/urls/config.urls.json").Replace(":" + backend.Port, ":" + port));
             try
             {
                 string alert = null;
@@ -167,6 +167,25 @@ namespace Tests.App
             await Uploader.FlushAsync();
 
             Assert.Contains(AppBackend.StateOf(backend.Server).Received["dwh"], item => item.ToJsonString().Contains("2001"));
+        }
+
+        [Fact]
+        public async Task TheUsageOfTheConnectedAidIsSentAsHourlySlots()
+        {
+            var aids = await Tests.NorlebexSdk.NorlebexSdkTests.Connected(await Tests.NorlebexSdk.NorlebexSdkTests.Maker(), 3600);
+            await Until(() => aids.Usage.IsEnabled);
+            // The reading the app kept a day ago, when the aid had logged nothing yet.
+            DailyUsageHelper.Instance.Forget();
+            MyStorageManager.UpdateSavedHourlyUsageItem(Telriria.LogTracker.Entities.Stats.SideType.left, new DailyUsageItem { timestamp = DateTime.Now.AddDays(-1), usageValue = 0 });
+            await Telriria.App.ConnectionHandler.RegisterAppStart();
+
+            DailyUsageHelper.Instance.DailyUsageInSeconds();
+            await Uploader.FlushStatsAsync();
+
+            var sent = AppBackend.StateOf(backend.Server).Received["usage"];
+            Assert.All(sent, item => Assert.Equal("default-left", (string)item["distributionId"]));
+            // The 7200 s logged since that reading, spread over the hours by the distribution.
+            Assert.InRange(Math.Round(sent.Sum(item => (decimal)item["usage"])), 1m, 7200m);
         }
     }
 }

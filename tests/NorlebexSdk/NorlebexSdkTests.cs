@@ -14,7 +14,7 @@ namespace Tests.NorlebexSdk
     {
         const ushort Norlebex = 642;
 
-        static async Task<NorlebexManufacturer> Maker()
+        internal static async Task<NorlebexManufacturer> Maker()
         {
             NorlebexManufacturer.Register();
             var maker = (NorlebexManufacturer)Manufacturer.GetManufacturer("NORLEBEX");
@@ -24,10 +24,10 @@ namespace Tests.NorlebexSdk
             return maker;
         }
 
-        static (SimulatedPeripheral left, SimulatedPeripheral right) AddPair()
+        static (SimulatedPeripheral left, SimulatedPeripheral right) AddPair(int? rightUsage = null)
         {
             var left = SimulatedHearingAid.Add(new HearingAidSettings { Address = "00:1A:7D:00:01:01", Name = "Left aid", CompanyId = Norlebex, Serial = new byte[] { 1, 2, 3, 4, 5 }, BatteryLevel = 70, AvailablePrograms = new byte[] { 1, 8 }, UsageSeconds = 7200 });
-            var right = SimulatedHearingAid.Add(new HearingAidSettings { Address = "00:1A:7D:00:01:02", Name = "Right aid", CompanyId = Norlebex, IsLeft = false, Serial = new byte[] { 1, 2, 3, 4, 6 }, AvailablePrograms = new byte[] { 1, 8 } });
+            var right = SimulatedHearingAid.Add(new HearingAidSettings { Address = "00:1A:7D:00:01:02", Name = "Right aid", CompanyId = Norlebex, IsLeft = false, Serial = new byte[] { 1, 2, 3, 4, 6 }, AvailablePrograms = new byte[] { 1, 8 }, UsageSeconds = rightUsage });
             return (left, right);
         }
 
@@ -59,9 +59,9 @@ namespace Tests.NorlebexSdk
             return result;
         }
 
-        static async Task<NorlebexHearingSystem> Connected(NorlebexManufacturer maker)
+        internal static async Task<NorlebexHearingSystem> Connected(NorlebexManufacturer maker, int? rightUsage = null)
         {
-            AddPair();
+            AddPair(rightUsage);
             var system = await Discover(maker);
             await Pair(maker, system);
             system.Connect();

@@ -10,7 +10,6 @@ using Android.Text;
 using Android.Text.Method;
 using Android.Views;
 using Android.Views.InputMethods;
-using Android.Webkit;
 using Android.Widget;
 using Org.Xml.Sax;
 using SdkManager;
