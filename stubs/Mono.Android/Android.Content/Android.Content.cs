@@ -21,6 +21,7 @@ namespace Android.Content
         public const string ConnectivityService = "connectivity";
         public const string LocationService = "location";
         public const string LayoutInflaterService = "layout_inflater";
+        public const string InputMethodService = "input_method";
 
         protected Context() { }
         protected Context(IntPtr handle, Android.Runtime.JniHandleOwnership transfer) : base(handle, transfer) { }
@@ -31,6 +32,7 @@ namespace Android.Content
             { BluetoothService, () => new Android.Bluetooth.BluetoothManager() },
             { ConnectivityService, () => new Android.Net.ConnectivityManager() },
             { LocationService, () => new Android.Locations.LocationManager() },
+            { InputMethodService, () => new Android.Views.InputMethods.InputMethodManager() },
         };
         static readonly Dictionary<string, Java.Lang.Object> services = new Dictionary<string, Java.Lang.Object>();
 
@@ -56,6 +58,20 @@ namespace Android.Content
         public virtual Android.Content.Res.Resources Resources => resources;
 
         public virtual Android.Content.Res.AssetManager Assets { get; } = new Android.Content.Res.AssetManager();
+
+        public ContentResolver ContentResolver { get; } = new ContentResolver();
+
+        public Android.Graphics.Color GetColor(int id) => Resources.GetColor(id);
+
+        /// <summary>The attributes of a styleable as the layout element gives them.</summary>
+        public Android.Content.Res.TypedArray ObtainStyledAttributes(Android.Util.IAttributeSet set, int[] attrs, int defStyleAttr, int defStyleRes)
+            => new Android.Content.Res.TypedArray(this, set, attrs);
+
+        public Android.Content.PM.Permission CheckSelfPermission(string permission)
+        {
+            lock (Android.Host.HostEnvironment.GrantedPermissions)
+                return Android.Host.HostEnvironment.GrantedPermissions.Contains(permission) ? Android.Content.PM.Permission.Granted : Android.Content.PM.Permission.Denied;
+        }
 
         public virtual ISharedPreferences GetSharedPreferences(string name, FileCreationMode mode) => SharedPreferences.Open(name);
 
@@ -90,6 +106,57 @@ namespace Android.Content
             var handler = new Handler(Looper.MainLooper);
             foreach (var r in matching)
                 handler.Post(() => r.receiver.OnReceive(r.context, intent));
+        }
+    }
+
+    public static class ContentUris
+    {
+        public static Android.Net.Uri WithAppendedId(Android.Net.Uri contentUri, long id) => Android.Net.Uri.Parse(contentUri.ToString().TrimEnd('/') + "/" + id);
+    }
+
+    /// <summary>
+    /// The content providers the app reaches: the calendar's events (Android.Host.SimulatedCalendar),
+    /// readable only with the calendar permissions. Columns are "_id" or "MAX(_id) as &lt;alias&gt;";
+    /// a selection is "_id = ?".
+    /// </summary>
+    public class ContentResolver : Java.Lang.Object
+    {
+        const string ReadCalendar = "android.permission.READ_CALENDAR", WriteCalendar = "android.permission.WRITE_CALENDAR";
+
+        static IList<long> Events(Android.Net.Uri uri, string permission, out long? id)
+        {
+            var events = Android.Provider.CalendarContract.Events.ContentUri.ToString();
+            var text = uri.ToString();
+            if (!text.StartsWith(events))
+                throw new Java.Lang.IllegalArgumentException("Unknown URL " + uri);
+            lock (Android.Host.HostEnvironment.GrantedPermissions)
+                if (!Android.Host.HostEnvironment.GrantedPermissions.Contains(permission))
+                    throw new Java.Lang.SecurityException("Permission Denial: requires " + permission);
+            id = text.Length > events.Length ? long.Parse(text.Substring(events.Length + 1)) : (long?)null;
+            return Android.Host.SimulatedCalendar.EventIds;
+        }
+
+        public Android.Database.ICursor Query(Android.Net.Uri uri, string[] projection, string selection, string[] selectionArgs, string sortOrder)
+        {
+            long? id;
+            List<long> ids;
+            var events = Events(uri, ReadCalendar, out id);
+            lock (events)
+                ids = events.Where(e => id == null || e == id).ToList();
+            if (selection == "_id = ?")
+                ids = ids.Where(e => e.ToString() == selectionArgs[0]).ToList();
+            var columns = projection.Select(p => p.Contains(" as ") ? p.Substring(p.IndexOf(" as ") + 4).Trim() : p).ToArray();
+            if (projection.All(p => p.StartsWith("MAX(")))
+                return new Android.Database.RowCursor(columns, new List<long?[]> { projection.Select(p => ids.Count == 0 ? null : (long?)ids.Max()).ToArray() });
+            return new Android.Database.RowCursor(columns, ids.Select(e => projection.Select(p => (long?)e).ToArray()).ToList());
+        }
+
+        public int Delete(Android.Net.Uri url, string where, string[] selectionArgs)
+        {
+            long? id;
+            var events = Events(url, WriteCalendar, out id);
+            lock (events)
+                return id == null ? 0 : events.Remove(id.Value) ? 1 : 0;
         }
     }
 
@@ -145,11 +212,6 @@ namespace Android.Content
         public DialogButtonType Which { get; }
     }
 
-    public class ActivityNotFoundException : Java.Lang.RuntimeException
-    {
-        public ActivityNotFoundException(string message) : base(message) { }
-    }
-
     [Flags]
     public enum ActivityFlags
     {
@@ -165,6 +227,13 @@ namespace Android.Content
         public Intent() { }
         public Intent(string action) { Action = action; }
 
+        public const string ActionView = "android.intent.action.VIEW";
+        public const string ActionDial = "android.intent.action.DIAL";
+        public const string ActionSendto = "android.intent.action.SENDTO";
+        public const string ActionInsert = "android.intent.action.INSERT";
+
+        public Intent(string action, Android.Net.Uri uri) : this(action) { Data = uri; }
+
         /// <summary>An explicit intent for an activity class of the app.</summary>
         public Intent(Context packageContext, Type type) { ComponentType = type; }
 
@@ -174,6 +243,15 @@ namespace Android.Content
         internal Type ComponentType { get; }
 
         public ActivityFlags Flags { get; private set; }
+
+        public Android.Net.Uri Data { get; private set; }
+        public string Type { get; private set; }
+
+        public Intent SetData(Android.Net.Uri data) { Data = data; return this; }
+        public Intent SetType(string type) { Type = type; return this; }
+
+        public override string ToString() => "Intent { " + (Action != null ? "act=" + Action + " " : "") + (Data != null ? "dat=" + Data + " " : "")
+            + (Type != null ? "typ=" + Type + " " : "") + (ComponentType != null ? "cmp=" + ComponentType.Name + " " : "") + "}";
 
         public Intent AddFlags(ActivityFlags flags) { Flags |= flags; return this; }
         public Intent SetFlags(ActivityFlags flags) { Flags = flags; return this; }
@@ -188,6 +266,8 @@ namespace Android.Content
 
         public Intent PutExtra(string name, string value) { EnsureExtras().PutString(name, value); return this; }
         public Intent PutExtra(string name, bool value) { EnsureExtras().PutBoolean(name, value); return this; }
+        public Intent PutExtra(string name, long value) { EnsureExtras().PutLong(name, value); return this; }
+        public Intent PutExtras(Bundle extras) { EnsureExtras().PutAll(extras); return this; }
 
         public string GetStringExtra(string name) => Extras?.GetString(name);
         public bool GetBooleanExtra(string name, bool defaultValue) => Extras == null ? defaultValue : Extras.GetBoolean(name, defaultValue);

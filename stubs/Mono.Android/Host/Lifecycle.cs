@@ -19,8 +19,11 @@ namespace Android.Host
     {
         static readonly List<Activity> stack = new List<Activity>();
 
+        /// <summary>The intents the app handed to other apps (to view a page, dial, write a mail…), newest last.</summary>
+        public static IList<Intent> OtherApps { get; } = new List<Intent>();
+
         /// <summary>The alert dialogs shown, newest last.</summary>
-        public static IList<Android.Support.V7.App.AlertDialog> Dialogs { get; } = new List<Android.Support.V7.App.AlertDialog>();
+        public static IList<Dialog> Dialogs { get; } = new List<Dialog>();
 
         /// <summary>The user presses a button of the newest dialog.</summary>
         public static void Press(DialogButtonType which) => Run(() => Dialogs.Last().Press(which));
@@ -48,10 +51,16 @@ namespace Android.Host
             MoveTo(activity, ActivityState.Destroyed);
         }
 
+        /// <summary>The process starts: the application (the app's own, already made) is created on the main looper.</summary>
+        public static void StartApplication(Application application) => Run(application.OnCreate);
+
         /// <summary>The host launches an activity (the launcher) and waits until the main looper has run it.</summary>
         public static T Start<T>(Intent intent = null) where T : Activity
         {
-            Launch(new Intent(Application.Context, typeof(T)) { Action = intent?.Action }, null, null);
+            var launch = new Intent(Application.Context, typeof(T)) { Action = intent?.Action };
+            if (intent?.Extras != null)
+                launch.PutExtras(intent.Extras);
+            Launch(launch, null, null);
             Idle();
             return Activities.OfType<T>().LastOrDefault();
         }
@@ -59,9 +68,18 @@ namespace Android.Host
         /// <summary>Starts the activity an intent names, on the main looper, as ActivityManager does.</summary>
         internal static void Launch(Intent intent, Activity caller, int? requestCode)
         {
-            var type = intent.ComponentType ?? throw new ActivityNotFoundException("No Activity found to handle " + intent.Action);
+            var type = intent.ComponentType;
             Post(() =>
             {
+                // An intent naming no activity of the app goes to another app (browser, dialer, mail, settings).
+                if (type == null)
+                {
+                    lock (OtherApps)
+                        OtherApps.Add(intent);
+                    if (SimulatedCalendar.Handles(intent, out var result) && requestCode is int code && caller != null)
+                        caller.DeliverResult(code, result, null);
+                    return;
+                }
                 var open = Activities;
                 var existing = open.LastOrDefault(a => a.GetType() == type && !a.IsFinishing);
                 if ((intent.Flags & ActivityFlags.ClearTask) != 0 && (intent.Flags & ActivityFlags.NewTask) != 0)
@@ -142,6 +160,12 @@ namespace Android.Host
         /// <summary>Runs the work on the main looper and waits for it and for the work it posts that is due at once.</summary>
         public static void Run(Action work)
         {
+            // Already on the main thread (a handler of the app calling the host): run it in place.
+            if (Looper.MyLooper() == Looper.MainLooper)
+            {
+                work();
+                return;
+            }
             var done = new TaskCompletionSource<Exception>();
             Post(() =>
             {
@@ -156,6 +180,8 @@ namespace Android.Host
         /// <summary>Waits until the main looper has run what is due now (twice, for work that work posted).</summary>
         public static void Idle()
         {
+            if (Looper.MyLooper() == Looper.MainLooper)
+                return;
             for (int i = 0; i < 2; i++)
             {
                 var marker = new TaskCompletionSource<bool>();
@@ -168,15 +194,38 @@ namespace Android.Host
         public static View Find(string idName)
         {
             int id = Android.Content.Res.Resources.Identifier("Id", idName);
-            return Current?.Content?.Descendants().LastOrDefault(v => v.Id == id && id != 0 && v.IsShown)
+            List<Dialog> dialogs;
+            lock (Dialogs)
+                dialogs = Dialogs.ToList();
+            var shown = (Current?.Content?.Descendants() ?? Enumerable.Empty<View>())
+                .Concat(dialogs.Where(d => d.ContentView != null).SelectMany(d => d.ContentView.Descendants()));
+            return shown.LastOrDefault(v => v.Id == id && id != 0 && v.IsShown)
                 ?? throw new InvalidOperationException("No view \"" + idName + "\" is shown on " + Current);
         }
 
         /// <summary>The user taps the view.</summary>
         public static void Tap(string idName) => Run(() => Find(idName).PerformClick());
 
+        /// <summary>The user touches the view: a press and a release at its origin.</summary>
+        public static void Touch(string idName) => Run(() =>
+        {
+            var view = Find(idName);
+            long now = System.Environment.TickCount64;
+            view.DispatchTouchEvent(MotionEvent.Obtain(now, now, MotionEventActions.Down, 0, 0, 0));
+            view.DispatchTouchEvent(MotionEvent.Obtain(now, now + 100, MotionEventActions.Up, 0, 0, 0));
+        });
+
         /// <summary>The user types the text into the view (replacing what it held).</summary>
         public static void Type(string idName, string text) => Run(() => ((Android.Widget.TextView)Find(idName)).Text = text);
+
+        /// <summary>The user picks an item of the options menu the screen's fragments made.</summary>
+        public static void SelectMenuItem(int id) => Run(() =>
+        {
+            var fragments = (Current as Android.Support.V4.App.FragmentActivity)?.SupportFragmentManager.All() ?? Enumerable.Empty<Android.Support.V4.App.Fragment>();
+            var owner = fragments.LastOrDefault(f => f.OptionsMenu?.FindItem(id)?.IsVisible == true)
+                ?? throw new InvalidOperationException("No menu item " + id + " is shown on " + Current);
+            owner.OnOptionsItemSelected(owner.OptionsMenu.FindItem(id));
+        });
 
         /// <summary>The user presses back.</summary>
         public static void Back() => Run(() => Current?.OnBackPressed());
