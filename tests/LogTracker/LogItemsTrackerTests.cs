@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Threading.Tasks;
 using LogTracker;
 using SQLite;
@@ -23,6 +24,10 @@ namespace Tests.LogTracker
         [Fact]
         public async Task EnqueuesReadsBackAndSpoolsLogItems()
         {
+            // The tracker is process-wide: the app's start (its tests) may have bound its connection and
+            // handlers to the app's database already; this test starts from a fresh tracker.
+            foreach (var field in new[] { "_connection", "HandleSchemaVersion", "OnUnrecoverableError" })
+                typeof(LogItemsTracker).GetField(field, BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
             LogItemsTracker.HandleSchemaVersion += (version, connection) => version + 1;
             LogItemsTracker.PathToDatabase = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".db");
             LogItemsTracker.Register<UsageLog>();
