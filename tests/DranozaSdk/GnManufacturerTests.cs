@@ -17,15 +17,8 @@ namespace Tests.DranozaSdk
 
         public Task InitializeAsync() => Task.CompletedTask;
 
-        /// <summary>The GN connection manager lives on with the manufacturer: it lets go of the hearing aid,
-        /// and the radio is left on for later tests.</summary>
-        public async Task DisposeAsync()
-        {
-            if (SimulatedBluetooth.AdapterState != Android.Bluetooth.State.On)
-                SimulatedBluetooth.SetEnabled(true);
-            var connections = await global::Common.Singleton.Get<global::Model.IConnectionManager>();
-            await connections.DisconnectAsync();
-        }
+        /// <summary>The GN connection manager lives on with the manufacturer: it lets go of the hearing aid.</summary>
+        public async Task DisposeAsync() => await (await global::Common.Singleton.Get<global::Model.IConnectionManager>()).DisconnectAsync();
 
         static readonly Guid DataArea = new Guid("3e251569-9a5e-4b05-8e97-d6420ae28be4");
 
@@ -158,13 +151,11 @@ namespace Tests.DranozaSdk
         }
 
         [Fact]
-        public async Task PairingFailsWhenBluetoothIsTurnedOff()
+        public async Task PairingFailsForASystemTheGnScannerDidNotFind()
         {
             var (gn, _) = await Start(new HearingAidSettings());
-            var system = await Scan(gn);
-            SimulatedBluetooth.SetEnabled(false);
 
-            Assert.Equal(PairingState.PairingFailed, await Pair(gn, system));
+            Assert.Equal(PairingState.PairingFailed, await Pair(gn, new TestHearingSystem("00:1A:7D:00:00:09")));
             Assert.Null(Sdk.PairedDevice);
         }
     }
