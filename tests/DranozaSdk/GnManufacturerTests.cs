@@ -17,8 +17,13 @@ namespace Tests.DranozaSdk
 
         public Task InitializeAsync() => Task.CompletedTask;
 
-        /// <summary>The GN connection manager lives on with the manufacturer: it lets go of the hearing aid.</summary>
-        public async Task DisposeAsync() => await (await global::Common.Singleton.Get<global::Model.IConnectionManager>()).DisconnectAsync();
+        /// <summary>The GN connection manager lives on with the manufacturer: it lets go of the hearing aid,
+        /// and with the entry flow marked unfinished it does not look for it again when Bluetooth comes on.</summary>
+        public async Task DisposeAsync()
+        {
+            global::Model.ModelPersistenceSettingsExtension.EntryFlowCompleted(await global::Common.Singleton.Get<global::Persistence.IPersistenceManager>(), false);
+            await (await global::Common.Singleton.Get<global::Model.IConnectionManager>()).DisconnectAsync();
+        }
 
         static readonly Guid DataArea = new Guid("3e251569-9a5e-4b05-8e97-d6420ae28be4");
 
