@@ -1,5 +1,6 @@
 // Stand-in for Android.Support.V7.Widget (the support library's widgets): Toolbar, whose
-// navigation button the host taps through PerformNavigationClick, and RecyclerView, which holds a
+// navigation button the host taps through PerformNavigationClick, the app compat text view, check
+// box and switch (the framework widgets), and RecyclerView, which holds a
 // view for every item of its adapter (nothing is drawn, so nothing is recycled): each time the
 // adapter's data changes it asks the adapter again for holders and binds them.
 using System;
@@ -35,6 +36,24 @@ namespace Android.Support.V7.Widget
         }
     }
 
+    public class AppCompatTextView : Android.Widget.TextView
+    {
+        public AppCompatTextView(Context context) : base(context) { }
+        public AppCompatTextView(Context context, IAttributeSet attrs) : base(context, attrs) { }
+    }
+
+    public class AppCompatCheckBox : Android.Widget.CheckBox
+    {
+        public AppCompatCheckBox(Context context) : base(context) { }
+        public AppCompatCheckBox(Context context, IAttributeSet attrs) : base(context, attrs) { }
+    }
+
+    public class SwitchCompat : Android.Widget.CompoundButton
+    {
+        public SwitchCompat(Context context) : base(context) { }
+        public SwitchCompat(Context context, IAttributeSet attrs) : base(context, attrs) { }
+    }
+
     public class RecyclerView : ViewGroup
     {
         Adapter adapter;
@@ -68,13 +87,26 @@ namespace Android.Support.V7.Widget
 
         public void AddOnScrollListener(OnScrollListener listener) => scrollListeners.Add(listener);
 
+        /// <summary>The one scroll listener (replacing the one set before).</summary>
+        public void SetOnScrollListener(OnScrollListener listener)
+        {
+            scrollListeners.Remove(onlyListener);
+            onlyListener = listener;
+            if (listener != null)
+                scrollListeners.Add(listener);
+        }
+
+        OnScrollListener onlyListener;
+
         public void ScrollToPosition(int position) => Scrolled(position);
 
         public void SmoothScrollToPosition(int position) => Scrolled(position);
 
         void Scrolled(int position)
         {
+            int old = FirstVisiblePosition;
             FirstVisiblePosition = Math.Max(0, Math.Min(position, (adapter?.ItemCount ?? 1) - 1));
+            OnScrollChanged(0, FirstVisiblePosition, 0, old);
             foreach (var listener in scrollListeners.ToList())
                 listener.OnScrolled(this, 0, 0);
         }
@@ -153,6 +185,9 @@ namespace Android.Support.V7.Widget
             public int AdapterPosition { get; internal set; } = NoPosition;
             public int LayoutPosition => AdapterPosition;
             public int ItemViewType { get; internal set; }
+
+            /// <summary>Nothing is recycled here; the flag is kept.</summary>
+            public bool IsRecyclable { get; set; } = true;
         }
 
         public abstract class LayoutManager : Java.Lang.Object
@@ -166,6 +201,11 @@ namespace Android.Support.V7.Widget
 
         public class State : Java.Lang.Object
         {
+        }
+
+        public abstract class SmoothScroller : Java.Lang.Object
+        {
+            public int TargetPosition { get; set; } = NoPosition;
         }
 
         public abstract class OnScrollListener : Java.Lang.Object
@@ -194,6 +234,25 @@ namespace Android.Support.V7.Widget
         public int FindFirstVisibleItemPosition() => ItemCount == 0 ? -1 : RecyclerView.FirstVisiblePosition;
 
         public virtual void SmoothScrollToPosition(RecyclerView recyclerView, RecyclerView.State state, int position) => recyclerView.ScrollToPosition(position);
+
+        /// <summary>The scroller runs to its target at once.</summary>
+        public void StartSmoothScroll(RecyclerView.SmoothScroller smoothScroller) => RecyclerView?.ScrollToPosition(smoothScroller.TargetPosition);
+
+        /// <summary>The direction to the target position: forward along the orientation, or back.</summary>
+        public Android.Graphics.PointF ComputeScrollVectorForPosition(int targetPosition)
+        {
+            float direction = targetPosition < (RecyclerView?.FirstVisiblePosition ?? 0) ? -1 : 1;
+            return Orientation == Horizontal ? new Android.Graphics.PointF(direction, 0) : new Android.Graphics.PointF(0, direction);
+        }
+    }
+
+    public class LinearSmoothScroller : RecyclerView.SmoothScroller
+    {
+        public LinearSmoothScroller(Context context) { }
+
+        public virtual Android.Graphics.PointF ComputeScrollVectorForPosition(int targetPosition) => null;
+
+        protected virtual int VerticalSnapPreference => 0;
     }
 
     public class GridLayoutManager : LinearLayoutManager

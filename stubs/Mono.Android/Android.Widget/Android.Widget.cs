@@ -4,6 +4,7 @@
 // sets a SeekBar's progress from the user); the layouts (LinearLayout, FrameLayout…) as plain view
 // groups; Toast, recorded in the host's list and written to the console when shown. No drawing.
 using System;
+using System.Linq;
 using Android.Content;
 using Android.Util;
 using Android.Views;
@@ -62,20 +63,54 @@ namespace Android.Widget
                 if (before == text.ToString())
                     return;
                 TextChanged?.Invoke(this, new Android.Text.TextChangedEventArgs(text, 0, before.Length, text.Length()));
-                AfterTextChanged?.Invoke(this, new Android.Text.AfterTextChangedEventArgs(text as Android.Text.IEditable));
+                AfterTextChanged?.Invoke(this, new Android.Text.AfterTextChangedEventArgs(text as Android.Text.IEditable ?? new Android.Text.SpannableStringBuilder(text.ToString())));
             }
         }
 
         public void SetText(string value, BufferType type) => Text = value;
+        public void SetText(Java.Lang.ICharSequence text, BufferType type) => TextFormatted = text;
+        public Android.Text.Method.IMovementMethod MovementMethod { get; set; }
         public void SetText(int resid) => Text = Context.Resources.GetString(resid);
 
         public string Hint { get; set; }
+        public Java.Lang.ICharSequence HintFormatted
+        {
+            get => Hint == null ? null : new Java.Lang.String(Hint);
+            set => Hint = value?.ToString();
+        }
+
+        public Android.Graphics.Color LinkTextColor { get; private set; }
+        public void SetLinkTextColor(Android.Graphics.Color color) => LinkTextColor = color;
+
+        /// <summary>The drawables at the start, top, end and bottom of the text.</summary>
+        public Android.Graphics.Drawables.Drawable[] CompoundDrawables { get; private set; } = new Android.Graphics.Drawables.Drawable[4];
+
+        public void SetCompoundDrawablesWithIntrinsicBounds(int left, int top, int right, int bottom)
+            => CompoundDrawables = new[] { left, top, right, bottom }.Select(id => id == 0 ? null : Context.Resources.GetDrawable(id)).ToArray();
+
+        public void SetCompoundDrawablesWithIntrinsicBounds(Android.Graphics.Drawables.Drawable left, Android.Graphics.Drawables.Drawable top, Android.Graphics.Drawables.Drawable right, Android.Graphics.Drawables.Drawable bottom)
+            => CompoundDrawables = new[] { left, top, right, bottom };
         public string Error { get; set; }
         public Android.Graphics.PaintFlags PaintFlags { get; set; }
         public Android.Views.GravityFlags Gravity { get; set; }
         public int CurrentTextColor { get; private set; }
 
         public void SetTextColor(Android.Graphics.Color color) => CurrentTextColor = color.ToArgb();
+
+        /// <summary>Colours by state: the text shows the colour of its current state (checked, selected, enabled).</summary>
+        public void SetTextColor(Android.Content.Res.ColorStateList colors)
+        {
+            TextColors = colors;
+            var on = new System.Collections.Generic.List<string>();
+            if (this is CompoundButton compound && compound.Checked) on.Add("state_checked");
+            if (Selected) on.Add("state_selected");
+            if (Enabled) on.Add("state_enabled");
+            var match = colors.Items.FirstOrDefault(i => i.states.All(on.Contains));
+            if (match.states != null)
+                CurrentTextColor = match.color.ToArgb();
+        }
+
+        public Android.Content.Res.ColorStateList TextColors { get; private set; }
 
         /// <summary>The user presses the keyboard's action key; true when a listener handled it.</summary>
         public bool OnEditorAction(Android.Views.InputMethods.ImeAction actionCode)
@@ -150,6 +185,10 @@ namespace Android.Widget
 
         public virtual void Toggle() => Checked = !Checked;
 
+        public Android.Graphics.Drawables.Drawable ButtonDrawable { get; private set; }
+        public void SetButtonDrawable(int resId) => ButtonDrawable = resId == 0 ? null : Context.Resources.GetDrawable(resId);
+        public void SetButtonDrawable(Android.Graphics.Drawables.Drawable drawable) => ButtonDrawable = drawable;
+
         /// <summary>A tap toggles it first, as on Android.</summary>
         public override bool PerformClick()
         {
@@ -208,10 +247,49 @@ namespace Android.Widget
         public ImageView(Context context, IAttributeSet attrs) : base(context, attrs) { }
         protected ImageView(IntPtr javaReference, Android.Runtime.JniHandleOwnership transfer) : base(javaReference, transfer) { }
 
-        /// <summary>The drawable resource shown (what a test reads instead of pixels).</summary>
-        public int ImageResource { get; private set; }
+        Android.Graphics.Drawables.Drawable drawable;
+        Android.Graphics.ColorFilter colorFilter;
 
-        public void SetImageResource(int resId) => ImageResource = resId;
+        /// <summary>The drawable shown (what a runner or test reads instead of pixels), with the view's colour filter.</summary>
+        public Android.Graphics.Drawables.Drawable Drawable
+        {
+            get => drawable;
+            private set
+            {
+                drawable = value;
+                if (colorFilter != null)
+                    drawable?.SetColorFilter(colorFilter);
+            }
+        }
+
+        public void SetImageResource(int resId) => Drawable = resId == 0 ? null : new Android.Graphics.Drawables.ResourceDrawable(resId);
+        public void SetImageBitmap(Android.Graphics.Bitmap bm) => Drawable = bm == null ? null : new Android.Graphics.Drawables.BitmapDrawable(Context.Resources, bm);
+        public void SetImageURI(Android.Net.Uri uri) => Drawable = uri == null ? null : Android.Graphics.Drawables.Drawable.CreateFromPath(uri.ToString());
+
+        /// <summary>The level of a level-list image (which of its images shows).</summary>
+        public void SetImageLevel(int level) => drawable?.SetLevel(level);
+
+        public void ClearColorFilter() => SetColorFilter((Android.Graphics.ColorFilter)null);
+
+        public ScaleType ScaleType { get; private set; } = ScaleType.FitCenter;
+        public void SetScaleType(ScaleType scaleType) => ScaleType = scaleType;
+        public void SetImageDrawable(Android.Graphics.Drawables.Drawable drawable) => Drawable = drawable;
+
+        public void SetColorFilter(Android.Graphics.ColorFilter cf)
+        {
+            colorFilter = cf;
+            drawable?.SetColorFilter(cf);
+        }
+
+        public void SetColorFilter(Android.Graphics.Color color, Android.Graphics.PorterDuff.Mode mode) => SetColorFilter(new Android.Graphics.PorterDuffColorFilter(color, mode));
+    }
+
+    public sealed class ScaleType : Java.Lang.Object
+    {
+        ScaleType() { }
+
+        public static ScaleType FitCenter { get; } = new ScaleType();
+        public static ScaleType CenterCrop { get; } = new ScaleType();
     }
 
     public class ImageButton : ImageView
@@ -254,6 +332,11 @@ namespace Android.Widget
     {
         public SeekBar(Context context) : base(context) { }
         public SeekBar(Context context, IAttributeSet attrs) : base(context, attrs) { }
+        public SeekBar(Context context, IAttributeSet attrs, int defStyleAttr) : base(context, attrs) { }
+        public SeekBar(Context context, IAttributeSet attrs, int defStyleAttr, int defStyleRes) : base(context, attrs) { }
+
+        /// <summary>The thumb's drawable.</summary>
+        public Android.Graphics.Drawables.Drawable Thumb { get; set; }
         protected SeekBar(IntPtr javaReference, Android.Runtime.JniHandleOwnership transfer) : base(javaReference, transfer) { }
 
         public event EventHandler<ProgressChangedEventArgs> ProgressChanged;
@@ -302,6 +385,8 @@ namespace Android.Widget
     {
         public FrameLayout(Context context) : base(context) { }
         public FrameLayout(Context context, IAttributeSet attrs) : base(context, attrs) { }
+        public FrameLayout(Context context, IAttributeSet attrs, int defStyleAttr) : base(context, attrs, defStyleAttr) { }
+        public FrameLayout(Context context, IAttributeSet attrs, int defStyleAttr, int defStyleRes) : base(context, attrs, defStyleAttr, defStyleRes) { }
         protected FrameLayout(IntPtr javaReference, Android.Runtime.JniHandleOwnership transfer) : base(javaReference, transfer) { }
     }
 
@@ -312,6 +397,8 @@ namespace Android.Widget
         protected LinearLayout(IntPtr javaReference, Android.Runtime.JniHandleOwnership transfer) : base(javaReference, transfer) { }
 
         public Orientation Orientation { get; set; }
+
+        protected internal override ViewGroup.LayoutParams GenerateLayoutParams(int width, int height) => new LayoutParams(width, height);
 
         public new class LayoutParams : ViewGroup.MarginLayoutParams
         {
@@ -375,9 +462,7 @@ namespace Android.Widget
         public ScrollView(Context context) : base(context) { }
         public ScrollView(Context context, IAttributeSet attrs) : base(context, attrs) { }
 
-        public int ScrollY { get; private set; }
-        public void ScrollTo(int x, int y) => ScrollY = y;
-        public void SmoothScrollTo(int x, int y) => ScrollY = y;
+        public void SmoothScrollTo(int x, int y) => ScrollTo(x, y);
     }
 
     public class Space : View
@@ -490,5 +575,264 @@ namespace Android.Widget
             public int Position { get; }
             public long Id { get; }
         }
+    }
+
+    /// <summary>Stars the user sets (Rating, within NumStars, in steps of StepSize).</summary>
+    public class RatingBar : ProgressBar
+    {
+        public RatingBar(Context context) : base(context) { }
+        public RatingBar(Context context, IAttributeSet attrs) : base(context, attrs) { }
+
+        public event EventHandler<RatingBarChangeEventArgs> RatingBarChange;
+
+        public int NumStars { get; set; } = 5;
+        public float StepSize { get; set; } = 0.5f;
+
+        float rating;
+
+        public float Rating
+        {
+            get => rating;
+            set
+            {
+                if (value == rating)
+                    return;
+                rating = value;
+                RatingBarChange?.Invoke(this, new RatingBarChangeEventArgs(this, value, false));
+            }
+        }
+
+        public class RatingBarChangeEventArgs : EventArgs
+        {
+            public RatingBarChangeEventArgs(RatingBar ratingBar, float rating, bool fromUser)
+            {
+                RatingBar = ratingBar;
+                Rating = rating;
+                FromUser = fromUser;
+            }
+
+            public RatingBar RatingBar { get; }
+            public float Rating { get; }
+            public bool FromUser { get; }
+        }
+    }
+
+    /// <summary>A number the user picks between MinValue and MaxValue, shown through the displayed values or the formatter.</summary>
+    public class NumberPicker : LinearLayout
+    {
+        int value;
+
+        public NumberPicker(Context context) : base(context) { }
+        public NumberPicker(Context context, IAttributeSet attrs) : base(context, attrs) { }
+
+        public event EventHandler<ValueChangeEventArgs> ValueChanged;
+
+        public int MinValue { get; set; }
+        public int MaxValue { get; set; }
+        public bool WrapSelectorWheel { get; set; } = true;
+        public string[] DisplayedValues { get; private set; }
+        IFormatter formatter;
+
+        public void SetDisplayedValues(string[] displayedValues) => DisplayedValues = displayedValues;
+        public void SetOnValueChangedListener(IOnValueChangeListener onValueChangedListener) => valueListener = onValueChangedListener;
+        IOnValueChangeListener valueListener;
+        public void SetFormatter(IFormatter formatter) => this.formatter = formatter;
+
+        public int Value
+        {
+            get => value;
+            set => this.value = Math.Max(MinValue, Math.Min(MaxValue, value));
+        }
+
+        /// <summary>The text shown for the current value.</summary>
+        public string DisplayedValue => DisplayedValues != null && value - MinValue < DisplayedValues.Length ? DisplayedValues[value - MinValue]
+            : formatter?.Format(value) ?? value.ToString();
+
+        /// <summary>The user scrolls to a value: ValueChanged is raised.</summary>
+        public void Pick(int newValue)
+        {
+            int old = value;
+            Value = newValue;
+            if (old == value)
+                return;
+            valueListener?.OnValueChange(this, old, value);
+            ValueChanged?.Invoke(this, new ValueChangeEventArgs(old, value));
+        }
+
+        public interface IOnValueChangeListener : Android.Runtime.IJavaObject
+        {
+            void OnValueChange(NumberPicker picker, int oldVal, int newVal);
+        }
+
+        public interface IFormatter : Android.Runtime.IJavaObject
+        {
+            string Format(int value);
+        }
+
+        public class ValueChangeEventArgs : EventArgs
+        {
+            public ValueChangeEventArgs(int oldVal, int newVal)
+            {
+                OldVal = oldVal;
+                NewVal = newVal;
+            }
+
+            public int OldVal { get; }
+            public int NewVal { get; }
+        }
+    }
+
+    public abstract class BaseExpandableListAdapter : Java.Lang.Object
+    {
+        event EventHandler changed;
+
+        public abstract int GroupCount { get; }
+        public abstract int GetChildrenCount(int groupPosition);
+        public abstract Java.Lang.Object GetGroup(int groupPosition);
+        public abstract Java.Lang.Object GetChild(int groupPosition, int childPosition);
+        public abstract long GetGroupId(int groupPosition);
+        public abstract long GetChildId(int groupPosition, int childPosition);
+        public abstract bool HasStableIds { get; }
+        public abstract View GetGroupView(int groupPosition, bool isExpanded, View convertView, ViewGroup parent);
+        public abstract View GetChildView(int groupPosition, int childPosition, bool isLastChild, View convertView, ViewGroup parent);
+        public abstract bool IsChildSelectable(int groupPosition, int childPosition);
+
+        public void NotifyDataSetChanged() => changed?.Invoke(this, EventArgs.Empty);
+
+        internal void Observe(EventHandler handler) => changed += handler;
+    }
+
+    /// <summary>Groups with their children shown while the group is expanded; a tap on a group toggles it.</summary>
+    public class ExpandableListView : ViewGroup
+    {
+        BaseExpandableListAdapter adapter;
+        readonly System.Collections.Generic.HashSet<int> expanded = new System.Collections.Generic.HashSet<int>();
+
+        public ExpandableListView(Context context) : base(context) { }
+        public ExpandableListView(Context context, IAttributeSet attrs) : base(context, attrs) { }
+
+        public event EventHandler<ChildClickEventArgs> ChildClick;
+        public event EventHandler<GroupExpandEventArgs> GroupExpand;
+        public event EventHandler<GroupCollapseEventArgs> GroupCollapse;
+
+        public void SetAdapter(BaseExpandableListAdapter value)
+        {
+            adapter = value;
+            adapter.Observe((s, e) => Refresh());
+            Refresh();
+        }
+
+        public bool IsGroupExpanded(int groupPosition) => expanded.Contains(groupPosition);
+
+        public bool ExpandGroup(int groupPosition)
+        {
+            if (!expanded.Add(groupPosition))
+                return false;
+            Refresh();
+            GroupExpand?.Invoke(this, new GroupExpandEventArgs(groupPosition));
+            return true;
+        }
+
+        public bool CollapseGroup(int groupPosition)
+        {
+            if (!expanded.Remove(groupPosition))
+                return false;
+            Refresh();
+            GroupCollapse?.Invoke(this, new GroupCollapseEventArgs(groupPosition));
+            return true;
+        }
+
+        void Refresh()
+        {
+            RemoveAllViews();
+            for (int group = 0; group < adapter.GroupCount; group++)
+            {
+                int g = group;
+                var groupView = adapter.GetGroupView(group, expanded.Contains(group), null, this);
+                groupView.Click += (s, e) => { if (!CollapseGroup(g)) ExpandGroup(g); };
+                AddView(groupView);
+                if (!expanded.Contains(group))
+                    continue;
+                int count = adapter.GetChildrenCount(group);
+                for (int child = 0; child < count; child++)
+                {
+                    int c = child;
+                    var childView = adapter.GetChildView(group, child, child == count - 1, null, this);
+                    childView.Click += (s, e) => ChildClick?.Invoke(this, new ChildClickEventArgs(this, childView, g, c, adapter.GetChildId(g, c)));
+                    AddView(childView);
+                }
+            }
+        }
+
+        public class ChildClickEventArgs : EventArgs
+        {
+            public ChildClickEventArgs(ExpandableListView parent, View clickedView, int groupPosition, int childPosition, long id)
+            {
+                Parent = parent;
+                ClickedView = clickedView;
+                GroupPosition = groupPosition;
+                ChildPosition = childPosition;
+                Id = id;
+            }
+
+            public bool Handled { get; set; }
+            public ExpandableListView Parent { get; }
+            public View ClickedView { get; }
+            public int GroupPosition { get; }
+            public int ChildPosition { get; }
+            public long Id { get; }
+        }
+
+        public class GroupExpandEventArgs : EventArgs
+        {
+            public GroupExpandEventArgs(int groupPosition) { GroupPosition = groupPosition; }
+            public int GroupPosition { get; }
+        }
+
+        public class GroupCollapseEventArgs : EventArgs
+        {
+            public GroupCollapseEventArgs(int groupPosition) { GroupPosition = groupPosition; }
+            public int GroupPosition { get; }
+        }
+    }
+
+    public class VideoView : View
+    {
+        public VideoView(Context context) : base(context) { }
+        public VideoView(Context context, IAttributeSet attrs) : base(context, attrs) { }
+    }
+
+    /// <summary>A window over the screen holding a view; shown, its view is searched like the screen's.</summary>
+    public class PopupWindow : Java.Lang.Object
+    {
+        public PopupWindow(View contentView, int width, int height)
+        {
+            ContentView = contentView;
+        }
+
+        public View ContentView { get; }
+        public bool IsShowing { get; private set; }
+
+        public void ShowAtLocation(View parent, GravityFlags gravity, int x, int y)
+        {
+            IsShowing = true;
+            (parent?.RootView as ViewGroup)?.AddView(ContentView);
+        }
+
+        public void Dismiss()
+        {
+            IsShowing = false;
+            (ContentView.Parent as ViewGroup)?.RemoveView(ContentView);
+        }
+    }
+
+    public class DatePicker : FrameLayout
+    {
+        public DatePicker(Context context) : base(context) { }
+
+        public int Year { get; set; }
+        public int Month { get; set; }
+        public int DayOfMonth { get; set; }
+        public long MinDate { get; set; }
     }
 }
