@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Diagnostics;
 using System.Threading;
 using System.Threading.Tasks;
 using Android.Bluetooth;
@@ -115,13 +114,17 @@ namespace Tests.SdkManager
         public async Task UnbondBroadcastTooLateLeavesTheResultToTheBondState()
         {
             await Paired("00:00:00:00:0A:05", 0x0A05);
-            // The main thread is busy, so the bond-state broadcast misses the one-second wait.
-            new Handler(Looper.MainLooper).Post(() => Thread.Sleep(1500));
-            var watch = Stopwatch.StartNew();
+            // The main thread is busy until the forget returns, so the bond-state broadcast misses
+            // the one-second wait.
+            var busy = new ManualResetEventSlim();
+            new Handler(Looper.MainLooper).Post(() => busy.Wait());
+            // The wait counts its second on this clock, which is coarser than a Stopwatch.
+            var start = System.Environment.TickCount64;
 
             var tutorial = await Sdk.ForgetPairedDeviceAsync();
+            busy.Set();
 
-            Assert.True(watch.ElapsedMilliseconds >= 1000);
+            Assert.True(System.Environment.TickCount64 - start >= 1000);
             Assert.Equal(TutorialForget.HaFromSettingsTutorial, tutorial);
             Assert.Equal(Bond.None, SimulatedBluetooth.Peripherals[0].BondState);
         }
