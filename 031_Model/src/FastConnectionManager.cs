@@ -629,8 +629,8 @@ namespace Model
 
             if (this.DiscoverProgress >= 1.0)
             {
-                this.SetStates(ConnectionManagerDiscoverState.Idle, ConnectionManagerDiscoverIdleStatus.OkCompleteSystem);
                 ((HearingInstrument)instrument).State = HearingInstrumentState.Connected;
+                this.SetStates(ConnectionManagerDiscoverState.Idle, ConnectionManagerDiscoverIdleStatus.OkCompleteSystem);
             }
 		}
 

@@ -14,8 +14,18 @@ using Xunit;
 namespace Tests.Model
 {
     [Collection("Android host")]
-    public class ConnectionTests
+    public class ConnectionTests : IAsyncLifetime
     {
+        public Task InitializeAsync() => Task.CompletedTask;
+
+        /// <summary>The connection manager lives on: it lets go of the hearing aid and, with the entry flow
+        /// marked unfinished, does not look for it again when Bluetooth comes on in later tests.</summary>
+        public async Task DisposeAsync()
+        {
+            (await Singleton.Get<global::Persistence.IPersistenceManager>()).EntryFlowCompleted(false);
+            await (await Singleton.Get<IConnectionManager>()).DisconnectAsync();
+        }
+
         const string CheckerJson = @"{ ""ProductInformationPlatform"": [ ""None"", ""Palpatine5"", ""Palpatine6"", ""Dooku1"" ],
             ""ProductInformationPricePoint"": [ ""None"", ""TopSegment"" ], ""AllowedPrivateLabelId"": [ 15 ], ""ProductInformationBrand"": ""None"",
             ""IsPrivateLabelHIsSupported"": false, ""IsNativeBrandHIsSupported"": true }";
