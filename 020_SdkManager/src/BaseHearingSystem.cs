@@ -118,11 +118,12 @@ namespace SdkManager
             {
                 // The setter returns before the state is applied: work runs on the thread pool
                 // under an async lock, so a read right after assignment can still see the old
-                // state. Successive assignments are applied one at a time, but their order follows
-                // lock acquisition, not assignment order.
+                // state. Successive assignments are applied one at a time, in assignment order: the
+                // lock is queued for here, before the work goes to the thread pool.
+                var locked = this._ConnectionStateMutex.LockAsync();
                 Task.Run(async () =>
                 {
-                    using (await this._ConnectionStateMutex.LockAsync())
+                    using (await locked)
                     {
                         // Repeating the current state is a no-op, so no events are raised and
                         // InitAfterConnection is not run twice.
