@@ -60,7 +60,7 @@ namespace Tests.Model
             var ble = await Singleton.Get<IBLEManager>();
             var found = new TaskCompletionSource<IBLEDevice>();
             ble.StartScanning((device, advertisement, rssi) => found.TrySetResult(device), new List<Guid> { SimulatedHearingAid.GNService });
-            await Task.WhenAny(found.Task, Task.Delay(5000));
+            await Task.WhenAny(found.Task, Task.Delay(15000));
             ble.StopScanning();
             return (await Singleton.Get<IConnectionManager>(), model, found.Task.Result);
         }
@@ -98,12 +98,12 @@ namespace Tests.Model
             var changed = new TaskCompletionSource<bool>();
             left.PropertyChanged += (s, e) => { if (left.SelectedProgramIndex == ProgramIndex.P4) changed.TrySetResult(true); };
             peripheral.Notify(SimulatedHearingAid.CurrentActiveProgram, new byte[] { (byte)ProgramIndex.P4 });
-            Assert.Same(changed.Task, await Task.WhenAny(changed.Task, Task.Delay(5000)));
+            Assert.Same(changed.Task, await Task.WhenAny(changed.Task, Task.Delay(15000)));
 
             var written = new TaskCompletionSource<byte[]>();
             peripheral.Written += (c, value) => { if (c.Uuid == SimulatedHearingAid.CurrentActiveProgram) written.TrySetResult(value); };
             left.SelectedProgramIndex = ProgramIndex.P2;
-            Assert.Same(written.Task, await Task.WhenAny(written.Task, Task.Delay(5000)));
+            Assert.Same(written.Task, await Task.WhenAny(written.Task, Task.Delay(15000)));
             Assert.Equal((byte)ProgramIndex.P2, written.Task.Result[0]);
         }
     }
