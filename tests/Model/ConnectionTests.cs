@@ -95,10 +95,13 @@ namespace Tests.Model
             var peripheral = SimulatedBluetooth.Peripherals[0];
             var left = model.LiveHearingSystem.HILeft;
 
-            var changed = new TaskCompletionSource<bool>();
+            var changed = new TaskCompletionSource<bool>(TaskCreationOptions.RunContinuationsAsynchronously);
             left.PropertyChanged += (s, e) => { if (left.SelectedProgramIndex == ProgramIndex.P4) changed.TrySetResult(true); };
             peripheral.Notify(SimulatedHearingAid.CurrentActiveProgram, new byte[] { (byte)ProgramIndex.P4 });
             Assert.Same(changed.Task, await Task.WhenAny(changed.Task, Task.Delay(15000)));
+            // While the binding hands the aid's change to the model it holds back writes to the aid.
+            while (left.OngoingProgramChange) await Task.Delay(10);
+            await Task.Delay(100);
 
             var written = new TaskCompletionSource<byte[]>();
             peripheral.Written += (c, value) => { if (c.Uuid == SimulatedHearingAid.CurrentActiveProgram) written.TrySetResult(value); };
