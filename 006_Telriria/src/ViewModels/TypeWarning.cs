@@ -10,5 +10,6 @@ namespace Telriria.ViewModels
         CourtesyPage,
         Disabled,
         ControlCenterForbidden,
+        Termsview,
     }
 }

@@ -125,6 +125,7 @@ namespace Android.App
         protected virtual void OnActivityResult(int requestCode, Result resultCode, Intent data) { }
         protected virtual void AttachBaseContext(Context @base) { }
         public virtual void OnRequestPermissionsResult(int requestCode, string[] permissions, Permission[] grantResults) { }
+        public virtual void OnConfigurationChanged(Android.Content.Res.Configuration newConfig) { }
 
         internal ActivityState State { get; private set; }
 

@@ -271,8 +271,17 @@ namespace Android.Widget
 
         public void ClearColorFilter() => SetColorFilter((Android.Graphics.ColorFilter)null);
 
-        public ScaleType ScaleType { get; private set; } = ScaleType.FitCenter;
-        public void SetScaleType(ScaleType scaleType) => ScaleType = scaleType;
+        ScaleType scaleType = ScaleType.FitCenter;
+        public ScaleType GetScaleType() => scaleType;
+        public void SetScaleType(ScaleType scaleType) => this.scaleType = scaleType;
+
+        public sealed class ScaleType : Java.Lang.Object
+        {
+            ScaleType() { }
+
+            public static ScaleType FitCenter { get; } = new ScaleType();
+            public static ScaleType CenterCrop { get; } = new ScaleType();
+        }
         public void SetImageDrawable(Android.Graphics.Drawables.Drawable drawable) => Drawable = drawable;
 
         public void SetColorFilter(Android.Graphics.ColorFilter cf)
@@ -282,14 +291,6 @@ namespace Android.Widget
         }
 
         public void SetColorFilter(Android.Graphics.Color color, Android.Graphics.PorterDuff.Mode mode) => SetColorFilter(new Android.Graphics.PorterDuffColorFilter(color, mode));
-    }
-
-    public sealed class ScaleType : Java.Lang.Object
-    {
-        ScaleType() { }
-
-        public static ScaleType FitCenter { get; } = new ScaleType();
-        public static ScaleType CenterCrop { get; } = new ScaleType();
     }
 
     public class ImageButton : ImageView
@@ -531,6 +532,22 @@ namespace Android.Widget
         }
 
         internal virtual void OnDataChanged() { }
+
+        public class ItemSelectedEventArgs : EventArgs
+        {
+            public ItemSelectedEventArgs(AdapterView parent, View view, int position, long id)
+            {
+                Parent = parent;
+                View = view;
+                Position = position;
+                Id = id;
+            }
+
+            public AdapterView Parent { get; }
+            public View View { get; }
+            public int Position { get; }
+            public long Id { get; }
+        }
     }
 
     public class Spinner : AdapterView
@@ -558,22 +575,6 @@ namespace Android.Widget
                 SelectedItemPosition = -1;
             if (SelectedItemPosition < 0 && Count > 0)
                 SetSelection(0);
-        }
-
-        public class ItemSelectedEventArgs : EventArgs
-        {
-            public ItemSelectedEventArgs(AdapterView parent, View view, int position, long id)
-            {
-                Parent = parent;
-                View = view;
-                Position = position;
-                Id = id;
-            }
-
-            public AdapterView Parent { get; }
-            public View View { get; }
-            public int Position { get; }
-            public long Id { get; }
         }
     }
 
