@@ -1,0 +1,50 @@
+using System;
+using System.Linq;
+using System.Threading;
+using Android.App;
+using Android.Host;
+using Android.Runtime;
+using Telriria.Droid;
+using StorageManager;
+using Xunit;
+
+namespace Tests.Screens
+{
+    /// <summary>
+    /// The app's process on the Android stand-in, as the host runner makes it: MainApplication
+    /// created once, then the launcher opened as the user opens the app.
+    /// </summary>
+    internal static class AppScreens
+    {
+        private static readonly Lazy<MainApplication> application = new Lazy<MainApplication>(() =>
+        {
+            var app = new MainApplication(IntPtr.Zero, JniHandleOwnership.DoNotTransfer);
+            Lifecycle.StartApplication(app);
+            return app;
+        });
+
+        /// <summary>Opens the app from its launcher, nothing left open from before, with onboarding and pairing done or not.</summary>
+        public static Activity Launch(bool onboardingStarted, bool pairingEnded)
+        {
+            _ = application.Value;
+            foreach (var open in Lifecycle.Activities.Reverse())
+                Lifecycle.Run(() => Lifecycle.Destroy(open));
+            TelririaStorageManager.Instance.SetBoolForKey(onboardingStarted, "PAIRING_FLOW_STARTED");
+            TelririaStorageManager.Instance.SetBoolForKey(pairingEnded, "PAIRING_FLOW_ENDED");
+            Lifecycle.Start<SplashActivity>();
+            Until(() => !(Lifecycle.Current is SplashActivity));
+            return Lifecycle.Current;
+        }
+
+        /// <summary>Waits up to 10 s for the screen to show what the app is still working on.</summary>
+        public static void Until(Func<bool> condition)
+        {
+            for (var i = 0; i < 200 && !condition(); i++)
+            {
+                Thread.Sleep(50);
+                Lifecycle.Idle();
+            }
+            Assert.True(condition(), Lifecycle.Describe());
+        }
+    }
+}

@@ -1,0 +1,17 @@
+using Android.Host;
+using Telriria.Droid.Activities.GetStarted;
+using Xunit;
+
+namespace Tests.Screens
+{
+    [Collection("Android host")]
+    public class StartTests
+    {
+        [Fact]
+        public void TheFirstStartOpensTheOnboarding()
+        {
+            Assert.IsType<GetStartedActivity>(AppScreens.Launch(onboardingStarted: false, pairingEnded: false));
+            AppScreens.Until(() => Lifecycle.Describe().Contains("onboarding_get_started_btn: Button"));
+        }
+    }
+}
