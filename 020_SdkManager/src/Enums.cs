@@ -152,7 +152,8 @@ public enum FeatureAvailability
     Disabled = 2,
 
     Enabled = 3,
-    Available = 4,
+    // The brands report usage as Available where the app and the usage read Enabled: one state.
+    Available = Enabled,
     CloudAnalysisUnavailable = 5,
     EnabledWithUsageTime = Enabled,
     NoDeviceSelected = 7,
@@ -956,26 +957,27 @@ public enum PairingState
 
     PairingFailedFirmwareUnsupported = 9,
     Aborted = 10,
-    // The brands end a pairing with Bonded where their callers wait for PairingCompleted.
+    // The brands end a pairing with Bonded, Success… where their callers wait for PairingCompleted
+    // (and report the other steps under other names too): one state each.
     Bonded = PairingCompleted,
     BondingFailed = 12,
     Canceled = 13,
     Discovering = 14,
     ErrorPairingWithNotSetupDevices = 15,
-    Failed = 16,
+    Failed = PairingFailed,
     Idle = 17,
-    InProcessing = 18,
+    InProcessing = Pairing,
     InProgress = 19,
     LeftPairingCompleted = 20,
-    NeedsUpdate = 21,
+    NeedsUpdate = PairingFailedFirmwareUnsupported,
     NotInPairingProcess = 22,
-    PairedCompleted = 23,
+    PairedCompleted = PairingCompleted,
     PairingStarted = 24,
-    PairingSucceded = 25,
-    PairingSuccess = 26,
+    PairingSucceded = PairingCompleted,
+    PairingSuccess = PairingCompleted,
     RightPairingCompleted = 27,
-    Success = 28,
+    Success = PairingCompleted,
     Unknown = 29,
-    WaitingForDeviceBoot = 30,
+    WaitingForDeviceBoot = PairingWaitingForBoot,
 }
 }

@@ -79,7 +79,12 @@ namespace Android.Support.V4.App
             FragmentManager.HostActivity.StartActivityForResult(intent, requestCode);
         }
 
-        public void RequestPermissions(string[] permissions, int requestCode) => FragmentManager.HostActivity.RequestPermissions(permissions, requestCode);
+        /// <summary>The answer comes back to this fragment's OnRequestPermissionsResult too.</summary>
+        public void RequestPermissions(string[] permissions, int requestCode)
+        {
+            FragmentManager.HostActivity.PermissionTargets[requestCode] = this;
+            FragmentManager.HostActivity.RequestPermissions(permissions, requestCode);
+        }
 
         public bool ShouldShowRequestPermissionRationale(string permission) => FragmentManager.HostActivity.ShouldShowRequestPermissionRationale(permission);
 

@@ -89,6 +89,10 @@ namespace Android.Support.V4.View
             item = Math.Max(0, Math.Min(adapter.Count - 1, item));
             if (item == currentItem && items.Count > 0)
                 return;
+            // A smooth scroll the app starts settles on the page and comes to rest, as a swipe does.
+            bool settles = smoothScroll && !swiping && items.Count > 0;
+            if (settles)
+                ScrollState(ScrollStateSettling);
             currentItem = item;
             Populate();
             foreach (var listener in listeners.ToList())
@@ -97,15 +101,21 @@ namespace Android.Support.V4.View
             foreach (var listener in listeners.ToList())
                 listener.OnPageScrolled(item, 0, 0);
             PageScrolled?.Invoke(this, new PageScrolledEventArgs(item, 0, 0));
+            if (settles)
+                ScrollState(ScrollStateIdle);
         }
+
+        bool swiping;
 
         /// <summary>The user swipes by pages (negative: back).</summary>
         public void Swipe(int pages)
         {
+            swiping = true;
             ScrollState(ScrollStateDragging);
             ScrollState(ScrollStateSettling);
             SetCurrentItem(currentItem + pages, true);
             ScrollState(ScrollStateIdle);
+            swiping = false;
         }
 
         void ScrollState(int state)

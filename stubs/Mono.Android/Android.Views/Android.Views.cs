@@ -948,11 +948,13 @@ namespace Android.Views
 
         public View Inflate(int resource, ViewGroup root, bool attachToRoot)
         {
-            var name = Android.Content.Res.Resources.EntryName("Layout", resource)
+            // An xml resource inflates as a layout does (both are compiled XML on Android).
+            var kind = Android.Content.Res.Resources.EntryName("Layout", resource) != null ? "layout" : "xml";
+            var name = Android.Content.Res.Resources.EntryName(kind == "layout" ? "Layout" : "Xml", resource)
                 ?? throw new Android.Content.Res.Resources.NotFoundException("Resource ID #0x" + resource.ToString("x"));
-            var file = Path.Combine(Android.Host.HostEnvironment.ResourcesDirectory, "layout", name + ".xml");
+            var file = Path.Combine(Android.Host.HostEnvironment.ResourcesDirectory, kind, name + ".xml");
             if (!File.Exists(file))
-                throw new Android.Content.Res.Resources.NotFoundException("Resource ID #0x" + resource.ToString("x") + " (layout/" + name + ")");
+                throw new Android.Content.Res.Resources.NotFoundException("Resource ID #0x" + resource.ToString("x") + " (" + kind + "/" + name + ")");
             var element = XDocument.Load(file).Root;
             if (element.Name.LocalName == "merge")
             {

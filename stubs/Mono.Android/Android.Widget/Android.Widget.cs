@@ -336,8 +336,8 @@ namespace Android.Widget
         public SeekBar(Context context, IAttributeSet attrs, int defStyleAttr) : base(context, attrs) { }
         public SeekBar(Context context, IAttributeSet attrs, int defStyleAttr, int defStyleRes) : base(context, attrs) { }
 
-        /// <summary>The thumb's drawable.</summary>
-        public Android.Graphics.Drawables.Drawable Thumb { get; set; }
+        /// <summary>The thumb's drawable; the theme's own until the app sets one.</summary>
+        public Android.Graphics.Drawables.Drawable Thumb { get; set; } = new Android.Graphics.Drawables.StateListDrawable();
         protected SeekBar(IntPtr javaReference, Android.Runtime.JniHandleOwnership transfer) : base(javaReference, transfer) { }
 
         public event EventHandler<ProgressChangedEventArgs> ProgressChanged;

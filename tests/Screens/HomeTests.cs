@@ -1,0 +1,77 @@
+using System;
+using System.Linq;
+using System.Threading.Tasks;
+using Android.Host;
+using SdkManager;
+using Telriria.Droid.Activities;
+using Telriria.Droid.Fragments.Main;
+using Telriria.Droid.Views;
+using Telriria.Helpers;
+using Xunit;
+
+namespace Tests.Screens
+{
+    /// <summary>
+    /// Home with the pair paired earlier and in range: its connection, the volume widget and the
+    /// program carousel, today's wearing time, and unpairing from the device settings.
+    /// </summary>
+    [Collection("Android host")]
+    public class HomeTests : IAsyncLifetime
+    {
+        public Task InitializeAsync() => Task.CompletedTask;
+
+        public Task DisposeAsync() => Aids.Forget();
+
+        static bool Shows(string text) => Lifecycle.Describe().Contains(text);
+
+        [Fact]
+        public async Task AStartWithPairingDoneOpensHomeWithThePairConnected()
+        {
+            await Aids.Paired();
+
+            Assert.IsType<HomeActivity>(AppScreens.Launch(onboardingStarted: true, pairingEnded: true));
+
+            AppScreens.Until(() => Shows("fragment     HomeControlCenterWidgetFragment"));
+            Assert.Equal(ConnectionState.Connected, SDKManager.Instance.PairedDevice.ConnectionState);
+            // Today's wearing time against the target.
+            AppScreens.Until(() => Shows("fragment     HearingAidUsageFragment") && Shows("hoursProgressDescription: TextView"));
+        }
+
+        [Fact]
+        public async Task TheVolumeWidgetAndTheProgramCarouselReachTheAids()
+        {
+            var system = await Aids.Paired();
+            AppScreens.Launch(onboardingStarted: true, pairingEnded: true);
+            AppScreens.Until(() => Shows("home_program_title: TextView \"" + system.ActiveProgram.GetDisplayName() + "\""));
+            var first = system.ActiveProgram;
+
+            // The user drags the master slider, showing the aids' volume, down to 2.
+            var master = Lifecycle.Find("container_hearingaid_volume").Descendants().OfType<MySeekBar>().Last();
+            AppScreens.Until(() => master.Max == 10 && master.Progress == system.LeftVolume);
+            Lifecycle.Run(() =>
+            {
+                master.DispatchTouchEvent(Android.Views.MotionEvent.Obtain(0, 0, Android.Views.MotionEventActions.Down, 0, 0, 0));
+                master.Progress = 2;
+                master.DispatchTouchEvent(Android.Views.MotionEvent.Obtain(0, 100, Android.Views.MotionEventActions.Up, 0, 0, 0));
+            });
+            AppScreens.Until(() => system.LeftVolume == 2 && system.RightVolume == 2);
+
+            Aids.Tap("programList_next");
+            AppScreens.Until(() => system.ActiveProgram != first && Shows("home_program_title: TextView \"" + system.ActiveProgram.GetDisplayName() + "\""));
+        }
+
+        [Fact]
+        public async Task UnpairingFromMyDevicesForgetsThePairAndShowsTheTutorial()
+        {
+            await Aids.Paired();
+            var home = (HomeActivity)AppScreens.Launch(onboardingStarted: true, pairingEnded: true);
+            Lifecycle.Run(() => home.OpenPage(SettingsMainFragment.NewInstance("settings_mydevices")));
+
+            Aids.Tap("btn_update");
+            Lifecycle.Press(Android.Content.DialogButtonType.Positive);
+
+            AppScreens.Until(() => Shows("UnpairingTutorialFragment") && Shows("IN_04"));
+            Assert.Null(SDKManager.Instance.PairedDevice);
+        }
+    }
+}

@@ -1,0 +1,155 @@
+using System;
+using System.Linq;
+using System.Threading;
+using System.Threading.Tasks;
+using Android.Host;
+using Foundation.Core.BusinessLayer.Configuration;
+using SdkManager;
+using Telriria.Droid.Activities;
+using Xunit;
+
+namespace Tests.Screens
+{
+    /// <summary>
+    /// The pairing screens (PairingActivity) with a binaural pair of the app's brand in range or
+    /// none, from a start with onboarding begun and pairing not done.
+    /// </summary>
+    [Collection("Android host")]
+    public class PairingTests : IAsyncLifetime
+    {
+        public Task InitializeAsync() => Task.CompletedTask;
+
+        public Task DisposeAsync() => Aids.Forget();
+
+        [Fact]
+        public void APairInRangeIsFoundChosenAndConnectedThroughTheScreens()
+        {
+            Aids.InRange();
+            Assert.IsType<PairingActivity>(AppScreens.Launch(onboardingStarted: true, pairingEnded: false));
+
+            Aids.Tap("button");
+            Aids.Tap("pairingTurnHearingAidsOnPage_BottomButton");
+            AppScreens.Until(() => Lifecycle.Describe().Contains("controlcenter_hcp_hearingtype: TextView \"Left HI Left / Right HI Right\""));
+            Lifecycle.Run(() => ((Android.Views.View)Lifecycle.Find("controlcenter_hcp_hearingtype").Parent).PerformClick());
+            Aids.Tap("ContinueButton");
+            AppScreens.Until(() => Lifecycle.Describe().Contains("fragment   PairingEndingPage"));
+
+            Assert.Equal(ConnectionState.Connected, SDKManager.Instance.PairedDevice.ConnectionState);
+            Aids.Tap("LaunchAppButton");
+            AppScreens.Until(() => Lifecycle.Describe().Contains("OnboardingTypesFragment"));
+        }
+
+        [Fact]
+        public void WithBluetoothOffThePairingAsksToSwitchItOnAndGoesOn()
+        {
+            Aids.InRange();
+            SimulatedBluetooth.SetEnabled(false);
+            AppScreens.Launch(onboardingStarted: true, pairingEnded: false);
+
+            Aids.Tap("button");
+            AppScreens.Until(() => Lifecycle.Describe().Contains("fragment   PairingFragment"));
+            Aids.Tap("pairing_button");
+            Lifecycle.Press(Android.Content.DialogButtonType.Positive);
+
+            AppScreens.Until(() => Lifecycle.Describe().Contains("pairingTurnHearingAidsOnPage_BottomButton"));
+            Assert.Equal(Android.Bluetooth.State.On, SimulatedBluetooth.AdapterState);
+        }
+
+        [Fact]
+        public void WithNoHearingAidInRangeTheSearchEndsOnTheNotFoundPage()
+        {
+            Aids.InRange(pair: false);
+            AppScreens.Launch(onboardingStarted: true, pairingEnded: false);
+
+            Aids.Tap("button");
+            Aids.Tap("pairingTurnHearingAidsOnPage_BottomButton");
+
+            // The search gives up after its 30 s.
+            for (var i = 0; i < 45 && !Lifecycle.Describe().Contains("PairingFragmentHearingNotFoundPage"); i++)
+            {
+                Thread.Sleep(1000);
+                Lifecycle.Idle();
+            }
+            Assert.Contains("PairingFragmentHearingNotFoundPage", Lifecycle.Describe());
+            Assert.Null(SDKManager.Instance.PairedDevice);
+        }
+    }
+
+    /// <summary>The simulated hearing aids of the app's brand, the radio and the user's consent, as the screens' tests need them.</summary>
+    internal static class Aids
+    {
+        /// <summary>The user taps the view once the screen shows it.</summary>
+        public static void Tap(string idName)
+        {
+            AppScreens.Until(() => Lifecycle.Describe().Contains("  " + idName + ": "));
+            Lifecycle.Tap(idName);
+        }
+
+        /// <summary>The radio on, the consent given, and a binaural pair of the app's brand in range (or none).</summary>
+        public static void InRange(bool pair = true)
+        {
+            _ = Telriria.App.LabelProvider;
+            var consent = Telriria.Models.PrivacyPolicyGroup.GetFromConfig();
+            consent.SensitiveData.Answer = Telriria.Models.AnswerType.Accepted;
+            Telriria.MyStorageManager.SavePrivacyPolicyGroup(consent);
+            SimulatedBluetooth.Reset();
+            // Reset sets the radio on without its broadcast; Bluetooth's listeners follow the broadcasts.
+            SimulatedBluetooth.SetEnabled(false);
+            SimulatedBluetooth.SetEnabled(true);
+            if (!pair)
+                return;
+            var data = new BluetoothLE.Core.DeviceMock.Data.MockData();
+            data.ConfigurationFile.BrandCode = (byte)EnumBrand.Telriria;
+            data.ConfigurationFile.ARCEnabled = 1;
+            data.ConfigurationFile.IntelliLookAvailable = 1;
+            // The brand's company id, the hearing instrument service and the MFi service.
+            var record = new byte[] { 5, 0xFF, 0x95, 0x02, 0x01, (byte)EnumBrand.Telriria, 17, 0x07 }
+                .Concat(Convert.FromHexString("8B8215720F0C40BBB4223770FA72A864").Reverse())
+                .Concat(new byte[] { 17, 0x06 }).Concat(Convert.FromHexString("7D74F4BDC74A4431862CCCE884371592")).ToArray();
+            Plugin.BLE.Android.SimulatedDevices.Add(new BluetoothLE.Core.DeviceMock.Device.MockDevice(Guid.NewGuid(), 0, data), data.MACAdressLeft, record);
+            Plugin.BLE.Android.SimulatedDevices.Add(new BluetoothLE.Core.DeviceMock.Device.MockDevice(Guid.NewGuid(), 1, data), data.MACAdressRight, record);
+        }
+
+        /// <summary>The pair in range, paired and connected through the brand's SDK, as an earlier pairing left it.</summary>
+        public static async Task<IHearingSystem> Paired()
+        {
+            AppScreens.Launch(onboardingStarted: true, pairingEnded: true);
+            InRange();
+            var maker = Manufacturer.GetManufacturer("TALTALIN");
+            await SDKManager.Instance.SelectManufacturer(maker);
+            var found = new TaskCompletionSource<IHearingSystem>();
+            Action<IHearingSystem> onFound = s => found.TrySetResult(s);
+            maker.DeviceScanner.OnHearingSystemDiscovered += onFound;
+            maker.DeviceScanner.Start();
+            var system = await found.Task.WaitAsync(TimeSpan.FromSeconds(20));
+            maker.DeviceScanner.Stop();
+            maker.DeviceScanner.OnHearingSystemDiscovered -= onFound;
+            var paired = new TaskCompletionSource<PairingState>();
+            Action<PairingState> onState = s => { if (s != PairingState.Pairing) paired.TrySetResult(s); };
+            maker.DevicePairer.OnPairingStateChanged += onState;
+            maker.DevicePairer.Pair(system);
+            Assert.Equal(PairingState.PairingCompleted, await paired.Task.WaitAsync(TimeSpan.FromSeconds(20)));
+            maker.DevicePairer.OnPairingStateChanged -= onState;
+            system.Connect();
+            for (var i = 0; i < 100 && system.ConnectionState != ConnectionState.Connected; i++)
+                await Task.Delay(100);
+            return system;
+        }
+
+        /// <summary>Nothing paired and nothing in range, Bluetooth on.</summary>
+        public static async Task Forget()
+        {
+            foreach (var open in Lifecycle.Activities.Reverse())
+                Lifecycle.Run(() => Lifecycle.Destroy(open));
+            var system = SDKManager.Instance.PairedDevice;
+            if (system != null)
+                await SDKManager.Instance.ForgetPairedDeviceAsync();
+            SimulatedBluetooth.Reset();
+            // The pair's link goes down late; the pairing helper hears of it before it is reset.
+            for (var i = 0; i < 50 && system?.IsConnected == true; i++)
+                await Task.Delay(100);
+            await Task.Delay(500);
+            Telriria.Helpers.SDKManagerPairingHelper.Instance.StopPairingProcess(false);
+        }
+    }
+}
