@@ -18,7 +18,8 @@ namespace Tests.Screens
     [Collection("Android host")]
     public class HomeTests : IAsyncLifetime
     {
-        public Task InitializeAsync() => Task.CompletedTask;
+        /// <summary>Whatever an earlier test left paired or in range goes first.</summary>
+        public Task InitializeAsync() => Aids.Forget();
 
         public Task DisposeAsync() => Aids.Forget();
 

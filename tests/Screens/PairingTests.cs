@@ -17,7 +17,8 @@ namespace Tests.Screens
     [Collection("Android host")]
     public class PairingTests : IAsyncLifetime
     {
-        public Task InitializeAsync() => Task.CompletedTask;
+        /// <summary>Whatever an earlier test left paired or in range goes first.</summary>
+        public Task InitializeAsync() => Aids.Forget();
 
         public Task DisposeAsync() => Aids.Forget();
 
@@ -141,10 +142,22 @@ namespace Tests.Screens
         {
             foreach (var open in Lifecycle.Activities.Reverse())
                 Lifecycle.Run(() => Lifecycle.Destroy(open));
+            // The brand's tests tear its core down after them; the app's brand starts it again.
+            try { Taltalin.Core.Common.Taltalin.GetConnectionFacade(); }
+            catch (ArgumentNullException)
+            {
+                var maker = Manufacturer.GetManufacturer("TALTALIN");
+                maker.HasInited = false;
+                await SDKManager.Instance.SelectManufacturer(maker);
+            }
             var system = SDKManager.Instance.PairedDevice;
-            if (system != null)
+            if (system != null || SDKManager.Instance.Manufacturer?.OldPairedDevice != null)
                 await SDKManager.Instance.ForgetPairedDeviceAsync();
+            // The app's storage forgets the maker too, so the next start restores no pair.
+            Telriria.MyStorageManager.SaveSdkManagerData("SDK_MANAGER_SAVED_MANUFACTURER_DATA", null);
             SimulatedBluetooth.Reset();
+            // A scan an earlier test left running would keep the app's search from starting.
+            Robotics.Mobile.Core.Bluetooth.LE.Adapter.Current.StopScanningForDevices();
             // The pair's link goes down late; the pairing helper hears of it before it is reset.
             for (var i = 0; i < 50 && system?.IsConnected == true; i++)
                 await Task.Delay(100);
