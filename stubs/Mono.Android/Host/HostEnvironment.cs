@@ -10,7 +10,7 @@ namespace Android.Host
     public static class HostEnvironment
     {
         public static string PackageName { get; set; } = "com.telriria.app";
-        public static string VersionName { get; set; } = "1.0.0";
+        public static string VersionName { get; set; } = "3.0.0";
         public static int VersionCode { get; set; } = 1;
 
         /// <summary>The app's private data folder (shared_prefs/, external storage).</summary>

@@ -30,6 +30,41 @@ namespace Telriria.Droid.Fragments.MultiCountry
             return frag;
         }
 
+        public override void OnViewCreated(View view, Bundle savedInstanceState)
+        {
+            base.OnViewCreated(view, savedInstanceState);
+
+            TopImageView = view.FindViewById<ImageView>(Resource.Id.TopImage);
+            TitleTextView = view.FindViewById<TextView>(Resource.Id.TitleTextView);
+            DescrTextView = view.FindViewById<TextView>(Resource.Id.SubtitleTextView);
+            Button = view.FindViewById<Button>(Resource.Id.button);
+
+            this.AddBinding(() => Vm.TitleTextString, () => TitleTextView.TextFormatted, BindingMode.OneWay).ConvertSourceToTarget(HtmlToTextConverter);
+            this.AddBinding(() => Vm.SubtitleTextString, () => DescrTextView.TextFormatted, BindingMode.OneWay).ConvertSourceToTarget(HtmlToTextConverter);
+            this.AddBinding(() => Vm.ButtonTextString, () => Button.Text, BindingMode.OneWay);
+            Button.Click += (sender, e) => Vm.MC_FailedAndSuccessBottomButtonTapped();
+
+            // Success plays its animation, failure shows its image.
+            if (Vm.Animation is MC_AnimationType animationType)
+            {
+                framesSequenceAnimation = new DroidHelpers.FramesSequenceAnimation(this, TopImageView, animationType);
+                framesSequenceAnimation.SetOneShot(animationType.AnimationRepeatCount != 0);
+                framesSequenceAnimation.start();
+            }
+            else
+                TopImageView.SetImageResource(DroidHelpers.AndroidExtensions.GetDrawableResourceId(Vm.ImageResource));
+
+            Vm.DismissAction = () => Activity?.Finish();
+            // The new country and language take effect from the app's start.
+            Vm.RestartApp = () =>
+            {
+                var intent = new Intent(Activity, typeof(SplashActivity));
+                intent.AddFlags(ActivityFlags.ClearTask | ActivityFlags.NewTask);
+                StartActivity(intent);
+                Activity.Finish();
+            };
+        }
+
         /// <summary>
         /// Back does the same as the bottom button and returns true, so nothing else handles it.
         /// </summary>

@@ -52,6 +52,52 @@ namespace Telriria.Droid.Fragments.MultiCountry
 
             return view;
         }
+
+        public override void OnViewCreated(View view, Bundle savedInstanceState)
+        {
+            base.OnViewCreated(view, savedInstanceState);
+
+            Vm.Init();
+            // The lists and the failed screen pop back to this screen by its tag.
+            Vm.MCHomeTagView = Vm.TryAgainPopTagView = GetType().Name;
+
+            TopImageView = view.FindViewById<ImageView>(Resource.Id.TopImage);
+            TitleTextView = view.FindViewById<TextView>(Resource.Id.TitleTextView);
+            ButtonCountry = view.FindViewById<MultiCountrySelectView>(Resource.Id.FirstButton);
+            ButtonLanguage = view.FindViewById<MultiCountrySelectView>(Resource.Id.SecondButton);
+            ButtonContinue = view.FindViewById<Button>(Resource.Id.ContinueButton);
+
+            TopImageView.SetImageResource(Vm.ImageResource.GetDrawableResourceId());
+            this.AddBinding(() => Vm.TitleTextString, () => TitleTextView.TextFormatted, BindingMode.OneWay).ConvertSourceToTarget(HtmlToTextConverter);
+            ButtonCountry.TitleTextFormat = HtmlToTextConverter(Vm.CountryFirstString);
+            ButtonCountry.DescrTextFormat = HtmlToTextConverter(Vm.CountrySecondString);
+            ButtonLanguage.TitleTextFormat = HtmlToTextConverter(Vm.LanguageFirstString);
+            ButtonLanguage.DescrTextFormat = HtmlToTextConverter(Vm.LanguageSecondString);
+            ButtonCountry.StringArrowImageView = ButtonLanguage.StringArrowImageView = Vm.ArrowImageName;
+            ButtonLanguage.HideAlwaysIconFlag();
+            ButtonCountry.ClickAction = Vm.GoToCountryList;
+            ButtonLanguage.ClickAction = Vm.GoToLanguageList;
+            SetIconCountryFlag();
+            stateCountryChanged();
+            stateLanguageChanged();
+
+            ButtonContinue.Text = Vm.ButtonTextString;
+            this.AddBinding(() => Vm.IsContinueButtonEnabled, () => ButtonContinue.Enabled, BindingMode.OneWay);
+            ButtonContinue.Click += (sender, e) => Vm.Continue_Button_tapped();
+
+            Vm.HideLoader = () => progressFullScreen.Visibility = ViewStates.Gone;
+            Vm.DismissAction = () => Activity?.Finish();
+
+            // The countries are fetched once; a single country with a single language is then
+            // confirmed at once, otherwise the loader goes and the choice is shown.
+            if (isFirstLaunch)
+            {
+                isFirstLaunch = false;
+                _ = Vm.GetCountriesAsync();
+            }
+            else
+                progressFullScreen.Visibility = ViewStates.Gone;
+        }
         private void SetIconCountryFlag()
         {
             // The flag name is lowercased before being mapped to a drawable id; a null flag or a

@@ -26,6 +26,21 @@ namespace Telriria.Droid.Fragments.MultiCountry
             return frag;
         }
 
+        public override void OnViewCreated(View view, Bundle savedInstanceState)
+        {
+            base.OnViewCreated(view, savedInstanceState);
+
+            Vm.Init();
+
+            RecyclerView = view.FindViewById<RecyclerView>(Resource.Id.recycler_view);
+            RecyclerView.SetLayoutManager(new LinearLayoutManager(Context));
+            MultiCountryAdapter = new MultiCountryItemAdapter(RecyclerView, !Vm.IsFlagImageViewHidden, Vm, this);
+            RecyclerView.SetAdapter(MultiCountryAdapter);
+
+            Vm.ReloadTable = ReloadCountry;
+            ReloadCountry();
+        }
+
         private void ReloadCountry()
         {
             // The adapter gets the selected id along with the items so it can mark the current

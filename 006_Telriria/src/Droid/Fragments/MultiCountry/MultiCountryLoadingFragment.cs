@@ -26,6 +26,22 @@ namespace Telriria.Droid.Fragments.MultiCountry
             return frag;
         }
 
+        public override void OnViewCreated(View view, Bundle savedInstanceState)
+        {
+            base.OnViewCreated(view, savedInstanceState);
+
+            AnimatedImage = view.FindViewById<ImageView>(Resource.Id.animatedImage);
+            TitleTextView = view.FindViewById<TextView>(Resource.Id.TitleTextView);
+            DescrTextView = view.FindViewById<TextView>(Resource.Id.SubtitleTextView);
+
+            this.AddBinding(() => Vm.TitleTextString, () => TitleTextView.TextFormatted, BindingMode.OneWay).ConvertSourceToTarget(HtmlToTextConverter);
+            this.AddBinding(() => Vm.SubtitleTextString, () => DescrTextView.TextFormatted, BindingMode.OneWay).ConvertSourceToTarget(HtmlToTextConverter);
+
+            startAnimation();
+            // Applies the chosen country and language and moves on when their files are in.
+            Vm.CheckDownloadState();
+        }
+
         private void startAnimation()
         {
             // Any running animation is stopped before a new one is created, so two never draw into
