@@ -197,9 +197,10 @@ namespace Telriria.Helpers
 
             try
             {
-                // StartNew only starts the cold tasks and does not wait for them, so this await
-                // can finish before the tips, FAQ, rule, teaser and version downloads complete.
-                await Task.WhenAll(Task.Factory.StartNew(() => filteredProviders.ForEach(task => task.Start())));
+                // Each cold task gives the download's own task, which is awaited too, so the
+                // check below sees the tips, FAQ, rule, teaser and version files.
+                filteredProviders.ForEach(task => task.Start());
+                await Task.WhenAll(filteredProviders.Select(async task => await (await (Task<object>)task as Task ?? Task.CompletedTask)));
             }
             catch (Exception e)
             {

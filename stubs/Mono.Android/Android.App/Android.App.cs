@@ -272,8 +272,13 @@ namespace Android.App
                     }
                 }
                 OnRequestPermissionsResult(requestCode, permissions, results);
+                if (PermissionTargets.Remove(requestCode, out var fragment))
+                    fragment.OnRequestPermissionsResult(requestCode, permissions, results);
             });
         }
+
+        /// <summary>Fragments waiting for the answer to a permission request they made, by request code.</summary>
+        internal Dictionary<int, Android.Support.V4.App.Fragment> PermissionTargets { get; } = new Dictionary<int, Android.Support.V4.App.Fragment>();
 
         /// <summary>Fragments waiting for the result of an activity they started, by request code.</summary>
         internal Dictionary<int, Android.Support.V4.App.Fragment> ResultTargets { get; } = new Dictionary<int, Android.Support.V4.App.Fragment>();

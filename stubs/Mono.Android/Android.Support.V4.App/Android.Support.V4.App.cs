@@ -79,7 +79,12 @@ namespace Android.Support.V4.App
             FragmentManager.HostActivity.StartActivityForResult(intent, requestCode);
         }
 
-        public void RequestPermissions(string[] permissions, int requestCode) => FragmentManager.HostActivity.RequestPermissions(permissions, requestCode);
+        /// <summary>The answer comes back to this fragment's OnRequestPermissionsResult too.</summary>
+        public void RequestPermissions(string[] permissions, int requestCode)
+        {
+            FragmentManager.HostActivity.PermissionTargets[requestCode] = this;
+            FragmentManager.HostActivity.RequestPermissions(permissions, requestCode);
+        }
 
         public bool ShouldShowRequestPermissionRationale(string permission) => FragmentManager.HostActivity.ShouldShowRequestPermissionRationale(permission);
 
@@ -88,13 +93,18 @@ namespace Android.Support.V4.App
 
         internal void Attach(ViewGroup container)
         {
-            OnAttach(Context);
-            Attached();
-            OnCreate(null);
-            State = FragmentState.Created;
+            // One kept by the back stack is still created: it only makes its view again.
+            if (State < FragmentState.Created)
+            {
+                OnAttach(Context);
+                Attached();
+                OnCreate(null);
+                State = FragmentState.Created;
+            }
             var inflater = LayoutInflater.From(Context);
             inflater.Fragments = ChildFragmentManager;
-            View = OnCreateView(inflater, container, null);
+            // A dialog's view has no parent to inflate into, as on Android.
+            View = OnCreateView(inflater, this is DialogFragment ? null : container, null);
             if (View != null)
             {
                 container?.AddView(View);
@@ -137,8 +147,8 @@ namespace Android.Support.V4.App
             childFragmentManager?.DispatchState(target);
         }
 
-        /// <summary>Stopped, its view taken out of its container, destroyed and detached.</summary>
-        internal void Detach()
+        /// <summary>Stopped, its view taken out of its container, destroyed and detached; one the back stack keeps loses only its view.</summary>
+        internal void Detach(bool kept = false)
         {
             MoveTo(FragmentState.ActivityCreated);
             childFragmentManager?.DestroyAll();
@@ -147,6 +157,11 @@ namespace Android.Support.V4.App
                 OnDestroyView();
                 (View.Parent as ViewGroup)?.RemoveView(View);
                 View = null;
+            }
+            if (kept)
+            {
+                State = FragmentState.Created;
+                return;
             }
             OnDestroy();
             OnDetach();
@@ -316,7 +331,9 @@ namespace Android.Support.V4.App
 
         public FragmentTransaction BeginTransaction() => new BackStackRecord(this);
 
-        public Fragment FindFragmentByTag(string tag) => tag == null ? null : added.LastOrDefault(f => f.Tag == tag);
+        /// <summary>An added fragment, else one a back-stack entry removed and keeps.</summary>
+        public Fragment FindFragmentByTag(string tag) => tag == null ? null
+            : added.LastOrDefault(f => f.Tag == tag) ?? backStack.SelectMany(r => r.Removed).LastOrDefault(f => f.Tag == tag);
 
         public Fragment FindFragmentById(int id) => added.LastOrDefault(f => f.Id == id);
 
@@ -362,12 +379,12 @@ namespace Android.Support.V4.App
                 AddFragment((Fragment)Activator.CreateInstance(type), id, null);
         }
 
-        internal void RemoveFragment(Fragment fragment)
+        internal void RemoveFragment(Fragment fragment, bool kept = false)
         {
             if (!added.Remove(fragment))
                 return;
             fragment.IsRemoving = true;
-            fragment.Detach();
+            fragment.Detach(kept);
         }
 
         internal void DispatchState(FragmentState state)
@@ -380,6 +397,8 @@ namespace Android.Support.V4.App
         {
             foreach (var fragment in added.AsEnumerable().Reverse().ToList())
                 RemoveFragment(fragment);
+            foreach (var fragment in backStack.SelectMany(r => r.Removed).Distinct().Where(f => f.State == FragmentState.Created).Reverse().ToList())
+                fragment.Detach();
         }
 
         internal void Run(BackStackRecord record)
@@ -516,6 +535,8 @@ namespace Android.Support.V4.App
 
         public BackStackRecord(FragmentManager manager) { this.manager = manager; }
 
+        internal IEnumerable<Fragment> Removed => removed.Select(r => r.fragment);
+
         public int Id { get; set; } = -1;
         public string Name { get; private set; }
         public bool AddedToBackStack { get; private set; }
@@ -572,12 +593,12 @@ namespace Android.Support.V4.App
                     foreach (var old in manager.Fragments.Where(f => f.Id == container && f != fragment))
                     {
                         removed.Add((old, old.Id, old.Tag));
-                        manager.RemoveFragment(old);
+                        manager.RemoveFragment(old, AddedToBackStack);
                     }
                 if (op == "remove")
                 {
                     removed.Add((fragment, fragment.Id, fragment.Tag));
-                    manager.RemoveFragment(fragment);
+                    manager.RemoveFragment(fragment, AddedToBackStack);
                 }
                 else
                     manager.AddFragment(fragment, container, tag);

@@ -54,6 +54,8 @@ namespace Telriria.Droid.Fragments.MultiCountry
             else
                 TopImageView.SetImageResource(DroidHelpers.AndroidExtensions.GetDrawableResourceId(Vm.ImageResource));
 
+            // Trying again pops back to the home screen, found by its tag.
+            Vm.TryAgainPopTagView = nameof(MultiCountryHomeFragment);
             Vm.DismissAction = () => Activity?.Finish();
             // The new country and language take effect from the app's start.
             Vm.RestartApp = () =>

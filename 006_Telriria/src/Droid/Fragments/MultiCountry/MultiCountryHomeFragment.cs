@@ -58,8 +58,6 @@ namespace Telriria.Droid.Fragments.MultiCountry
             base.OnViewCreated(view, savedInstanceState);
 
             Vm.Init();
-            // The lists and the failed screen pop back to this screen by its tag.
-            Vm.MCHomeTagView = Vm.TryAgainPopTagView = GetType().Name;
 
             TopImageView = view.FindViewById<ImageView>(Resource.Id.TopImage);
             TitleTextView = view.FindViewById<TextView>(Resource.Id.TitleTextView);
@@ -85,7 +83,12 @@ namespace Telriria.Droid.Fragments.MultiCountry
             this.AddBinding(() => Vm.IsContinueButtonEnabled, () => ButtonContinue.Enabled, BindingMode.OneWay);
             ButtonContinue.Click += (sender, e) => Vm.Continue_Button_tapped();
 
-            Vm.HideLoader = () => progressFullScreen.Visibility = ViewStates.Gone;
+            // The choice is offered from the countries just fetched.
+            Vm.HideLoader = () =>
+            {
+                Vm.Init();
+                progressFullScreen.Visibility = ViewStates.Gone;
+            };
             Vm.DismissAction = () => Activity?.Finish();
 
             // The countries are fetched once; a single country with a single language is then

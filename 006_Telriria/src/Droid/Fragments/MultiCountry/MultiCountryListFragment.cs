@@ -31,6 +31,8 @@ namespace Telriria.Droid.Fragments.MultiCountry
             base.OnViewCreated(view, savedInstanceState);
 
             Vm.Init();
+            // A choice pops back to the home screen, found by its tag.
+            Vm.MCHomeTagView = nameof(MultiCountryHomeFragment);
 
             RecyclerView = view.FindViewById<RecyclerView>(Resource.Id.recycler_view);
             RecyclerView.SetLayoutManager(new LinearLayoutManager(Context));
