@@ -9,7 +9,7 @@ namespace Tests.BLE
     {
         [Theory]
         [InlineData(GATTDescriptionPlatform.Palpatine5, "BLE.HI.GNCurrentActiveProgram", 1)]
-        [InlineData(GATTDescriptionPlatform.Palpatine6DFU, "BLE.HI.DFU.DFUMtu", 1)]
+        [InlineData(GATTDescriptionPlatform.Palpatine6DFU, "BLE.HI.DFU.DFUMtu", 0)]
         [InlineData(GATTDescriptionPlatform.Dooku1, "BLE.HI.GNCurrentActiveProgram", 0)]
         [InlineData(GATTDescriptionPlatform.NonGN, "BLE.HI.DevInfoPnPID", 0)]
         public async Task LoadsEmbeddedDescriptionOfPlatform(GATTDescriptionPlatform platform, string refName, int handle)

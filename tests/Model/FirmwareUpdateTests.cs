@@ -1,4 +1,6 @@
 using System;
+using System.Collections.Generic;
+using System.Linq;
 using System.Threading.Tasks;
 using Android.Host;
 using BLE;
@@ -11,14 +13,45 @@ using Xunit;
 namespace Tests.Model
 {
     [Collection("Android host")]
-    public class FirmwareUpdateTests
+    public class FirmwareUpdateTests : IAsyncLifetime
     {
+        public Task InitializeAsync() => Task.CompletedTask;
+
+        public Task DisposeAsync() => new ConnectionTests().DisposeAsync();
+
         static async Task<(FirmwareUpdateManager manager, IHearingInstrument left)> Connected(HearingAidSettings settings)
         {
             var (connections, model, aid) = await ConnectionTests.Start(settings);
             await ConnectionTests.Discover(connections, aid);
             var manager = new FirmwareUpdateManager(model, await Singleton.Get<IBLEManager>(), await Singleton.Get<IHIPlatformDeviceManager>(), connections);
             return (manager, model.LiveHearingSystem.HILeft);
+        }
+
+        sealed class Reports : List<FirmwareUpdateProgress>, IProgress<FirmwareUpdateProgress>
+        {
+            public void Report(FirmwareUpdateProgress value) { lock (this) Add(value); }
+        }
+
+        [Fact]
+        public async Task AnUpdateIsWrittenToTheAidInDFUModeWithRisingProgress()
+        {
+            var settings = new HearingAidSettings { RemoteFirmwareUpdate = true };
+            var (manager, left) = await Connected(settings);
+            var image = Enumerable.Range(0, 500).Select(i => (byte)i).ToArray();
+            var firmware = new FirmwareUpdateData { FirmwareVersion = "2.0", FirmwareCertificate = Convert.ToBase64String(new byte[200]) };
+            firmware.FirmwareChunks.Add(new FirmwareChunk { Data = image.Take(400).ToArray(), ChunkDataLength = 400 });
+            firmware.FirmwareChunks.Add(new FirmwareChunk { Data = image.Skip(400).ToArray(), ChunkDataLength = 100 });
+            var reports = new Reports();
+
+            await manager.ApplyFirmwareUpdateAsync(left.Info.HIID, firmware, reports);
+
+            Assert.Equal(FirmwareUpdateManagerFirmwareUpdateIdleStatus.Ok, manager.FirmwareUpdateIdleStatus);
+            Assert.Equal(image, settings.Firmware);
+            Assert.Equal(HearingInstrumentState.Connected, left.State);
+            var percentages = reports.Where(p => p.Phase != FirmwareUpdateManagerFirmwareUpdatePhase.Idle).Select(p => p.PercentageCompleted).ToList();
+            Assert.Equal(percentages.OrderBy(p => p), percentages);
+            Assert.Contains(reports, p => p.Phase == FirmwareUpdateManagerFirmwareUpdatePhase.WritingChunks);
+            Assert.True(percentages.Last() > 0.9, string.Join(" ", reports));
         }
 
         [Fact]

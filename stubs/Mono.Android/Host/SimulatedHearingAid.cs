@@ -5,7 +5,7 @@
 // Device Information, Battery and the Hearing Instrument service -- with the values of its
 // settings (the DeviceMock's kind of data); an aid that logs usage also has a data-logging service.
 // Another maker's aid is the same instrument with that maker's company id. A test that needs more
-// answers listens to Written and answers through Notify.
+// answers listens to Written and answers through Notify. Its firmware update mode is SimulatedDfu.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -51,6 +51,10 @@ namespace Android.Host
         public string SerialNumber { get; set; } = "0123456789";
         public string FirmwareRevision { get; set; } = "1.0.0";
         public string HardwareRevision { get; set; } = "1.0";
+        /// <summary>Remote firmware update switched on in the fitting (the Remote Control characteristic's second byte).</summary>
+        public bool RemoteFirmwareUpdate { get; set; }
+        /// <summary>The firmware image it runs: the flash data of its last completed update.</summary>
+        public byte[] Firmware { get; set; } = new byte[0];
     }
 
     public static class SimulatedHearingAid
@@ -63,6 +67,7 @@ namespace Android.Host
         public static readonly Guid MicAttenuation = GN(0x1002);
         public static readonly Guid Passcode = GN(0x4007);
         public static readonly Guid AvailablePrograms = GN(0x1007);
+        public static readonly Guid StartDfu = GN(0x6001);
         /// <summary>Data logging: seconds of operation (4 bytes) and the reset time in Unix milliseconds (8 bytes), little endian.</summary>
         public static readonly Guid DataLogService = new Guid("6e2b0001-54c1-4d5b-9d1c-5a7f0b1e2d30");
         public static readonly Guid DataLog = new Guid("6e2b0002-54c1-4d5b-9d1c-5a7f0b1e2d30");
@@ -87,16 +92,16 @@ namespace Android.Host
             (GN(0x4004), R), (GN(0x4005), R), (GN(0x4006), R | N), (Passcode, W), (GN(0x4008), R),
             (GN(0x4009), R), (GN(0x400a), R), (GN(0x400b), R), (GN(0x400d), R),
             (GN(0x400e), R), (GN(0x400f), R | W), (GN(0x5001), R | W), (GN(0x5002), R | W), (GN(0x5003), R | N),
-            (GN(0x5004), R), (GN(0x5005), R), (GN(0x5006), R | W | N), (GN(0x5007), R),
+            (GN(0x5005), R), (GN(0x5006), R | W | N), (GN(0x5007), R),
             (new Guid("ba085424-aefc-4c90-9feb-d2443bac4c6b"), R), (new Guid("12be0f0b-a198-485b-95fc-407ce1b0a900"), R | W),
-            (new Guid("5a10edcf-4127-4e4f-97f8-fb327b4ea600"), R | W), (GN(0x6001), W), (GN(0x6002), W),
+            (new Guid("5a10edcf-4127-4e4f-97f8-fb327b4ea600"), R | W), (StartDfu, W | N), (GN(0x6002), W),
             (GN(0x6003), W), (GN(0x6004), N),
         };
 
         /// <summary>Makes the hearing aid and puts it in range of the phone.</summary>
         public static SimulatedPeripheral Add(HearingAidSettings settings)
         {
-            var aid = new SimulatedPeripheral(settings.Address, settings.Name) { ScanRecord = Advertisement(settings) };
+            var aid = new SimulatedPeripheral(settings.Address, settings.Name) { ScanRecord = Advertisement(settings, new byte[] { 3, 0x03, 0xFE, 0xFE }) };
             aid.AddService(Standard(0x1800))
                 .Add(Standard(0x2A00), R | W, Encoding.UTF8.GetBytes(settings.Name));
             aid.AddService(Standard(0x180A))
@@ -118,12 +123,14 @@ namespace Android.Host
                 .Add(GN(0x1008), R | W, settings.FittedPrograms)
                 .Add(GN(0x100c), R, settings.ProgramEnvironmentIds.SelectMany(id => BitConverter.GetBytes(id)).ToArray())
                 .Add(GN(0x100d), R, settings.InputModes)
-                .Add(GN(0x400c), R, Encoding.UTF8.GetBytes(settings.ProductName));
+                .Add(GN(0x400c), R, Encoding.UTF8.GetBytes(settings.ProductName))
+                .Add(GN(0x5004), R, new byte[] { 0, (byte)(settings.RemoteFirmwareUpdate ? 1 : 0) });
             foreach (var (uuid, properties) in HearingInstrument)
                 hi.Add(uuid, properties);
             if (settings.UsageSeconds != null)
                 aid.AddService(DataLogService).Add(DataLog, R, BitConverter.GetBytes(settings.UsageSeconds.Value)
                     .Concat(BitConverter.GetBytes(new DateTimeOffset(settings.LoggingResetTime).ToUnixTimeMilliseconds())).ToArray());
+            new SimulatedDfu(aid, settings);
             return SimulatedBluetooth.Add(aid);
         }
 
@@ -132,10 +139,11 @@ namespace Android.Host
             => new byte[] { 1 }.Concat(BitConverter.GetBytes(s.CompanyId)).Concat(BitConverter.GetBytes((ushort)s.ProductId))
                 .Concat(BitConverter.GetBytes(s.ProductVersion)).ToArray();
 
-        /// <summary>Flags, the GN service, the name and the manufacturer data in GN's layout.</summary>
-        static byte[] Advertisement(HearingAidSettings s)
+        /// <summary>Flags, the service list (the GN service in normal mode), the name and the manufacturer data in GN's layout.</summary>
+        internal static byte[] Advertisement(HearingAidSettings s, byte[] services)
         {
-            var record = new List<byte> { 2, 0x01, 0x06, 3, 0x03, 0xFE, 0xFE };
+            var record = new List<byte> { 2, 0x01, 0x06 };
+            record.AddRange(services);
             var name = Encoding.UTF8.GetBytes(s.Name);
             record.Add((byte)(name.Length + 1));
             record.Add(0x09);
