@@ -23,7 +23,7 @@ namespace AndroidHost
             var screen = Console.Out;
             Console.SetOut(Console.Error);
             // On Android the app's personal and documents folders lie in its private data folder.
-            System.IO.Directory.CreateDirectory(HostEnvironment.DataDirectory);
+            System.IO.Directory.CreateDirectory(System.IO.Path.Combine(HostEnvironment.DataDirectory, "Documents"));
             Environment.SetEnvironmentVariable("HOME", HostEnvironment.DataDirectory);
             Lifecycle.StartApplication(new MainApplication(IntPtr.Zero, JniHandleOwnership.DoNotTransfer));
             Lifecycle.Start<SplashActivity>();
