@@ -142,13 +142,16 @@ namespace Tests.Screens
         {
             foreach (var open in Lifecycle.Activities.Reverse())
                 Lifecycle.Run(() => Lifecycle.Destroy(open));
-            // The brand's tests tear its core down after them; the app's brand starts it again.
+            // The brand's tests tear its core down after them; the app's brand (once the app registered it) starts it again.
+            var maker = Manufacturer.GetManufacturer("TALTALIN");
             try { Taltalin.Core.Common.Taltalin.GetConnectionFacade(); }
-            catch (ArgumentNullException)
+            catch (ArgumentNullException) when (maker != null)
             {
-                var maker = Manufacturer.GetManufacturer("TALTALIN");
                 maker.HasInited = false;
                 await SDKManager.Instance.SelectManufacturer(maker);
+            }
+            catch (ArgumentNullException)
+            {
             }
             var system = SDKManager.Instance.PairedDevice;
             if (system != null || SDKManager.Instance.Manufacturer?.OldPairedDevice != null)
