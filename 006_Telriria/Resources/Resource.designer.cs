@@ -3181,6 +3181,36 @@ namespace Telriria.Droid
 			// aapt resource value: 0x7F080339
 			public const int youtube_player = 2131231545;
 			
+			// aapt resource value: 0x7F08033A
+			public const int contact_characters_left = 2131231546;
+			
+			// aapt resource value: 0x7F08033B
+			public const int contact_comment_layout = 2131231547;
+			
+			// aapt resource value: 0x7F08033C
+			public const int contact_middle_name = 2131231548;
+			
+			// aapt resource value: 0x7F08033D
+			public const int contact_middle_name_layout = 2131231549;
+			
+			// aapt resource value: 0x7F08033E
+			public const int contact_postal_code = 2131231550;
+			
+			// aapt resource value: 0x7F08033F
+			public const int contact_postal_code_layout = 2131231551;
+			
+			// aapt resource value: 0x7F080340
+			public const int contact_submit = 2131231552;
+			
+			// aapt resource value: 0x7F080341
+			public const int contact_title_group = 2131231553;
+			
+			// aapt resource value: 0x7F080342
+			public const int contact_title_left = 2131231554;
+			
+			// aapt resource value: 0x7F080343
+			public const int contact_title_right = 2131231555;
+			
 			static Id()
 			{
 				global::Android.Runtime.ResourceIdManager.UpdateIdValues();

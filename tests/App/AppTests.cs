@@ -149,6 +149,8 @@ namespace Tests.App
         [Fact]
         public async Task TheContactFormIsSentOnlyWithEveryFieldFilled()
         {
+            // No hearing aid paired (another test's pairing may have left its information).
+            MyStorageManager.RemoveHearingAidInfo();
             var vm = new ContactUsEmailViewModel { FirstName = "Ann", LastName = "Lee", Email = "ann@example.com", PhoneNumber = "0123456789", PostalCode = "SW1A 1AA" };
             Assert.False(vm.ButtonEnabled);
 

@@ -48,6 +48,10 @@ namespace Android.App
         static Application current;
         static readonly object gate = new object();
 
+        // The app's runtime on Android (Mono) still serializes with BinaryFormatter (bundles of the
+        // app's objects); here the served compatibility package does it once this switch is on.
+        static Application() => AppContext.SetSwitch("System.Runtime.Serialization.EnableUnsafeBinaryFormatterSerialization", true);
+
         public Application()
         {
             lock (gate)

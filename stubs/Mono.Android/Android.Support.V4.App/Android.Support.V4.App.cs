@@ -94,7 +94,8 @@ namespace Android.Support.V4.App
             State = FragmentState.Created;
             var inflater = LayoutInflater.From(Context);
             inflater.Fragments = ChildFragmentManager;
-            View = OnCreateView(inflater, container, null);
+            // A dialog's view has no parent to inflate into (as on Android); it is then shown over the host's.
+            View = OnCreateView(inflater, this is DialogFragment && Id == 0 ? null : container, null);
             if (View != null)
             {
                 container?.AddView(View);

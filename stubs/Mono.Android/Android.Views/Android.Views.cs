@@ -1049,7 +1049,9 @@ namespace Android.Views
                 var type = AppDomain.CurrentDomain.GetAssemblies()
                     .SelectMany(a => { try { return a.GetTypes(); } catch (ReflectionTypeLoadException e) { return e.Types.Where(t => t != null); } })
                     .Where(t => kind.IsAssignableFrom(t) && !t.IsAbstract)
-                    .FirstOrDefault(t => candidates.Any(c => string.Equals(t.FullName?.Replace('+', '.'), c, StringComparison.OrdinalIgnoreCase)))
+                    .FirstOrDefault(t => candidates.Any(c => string.Equals(t.FullName?.Replace('+', '.'), c, StringComparison.OrdinalIgnoreCase)
+                        // A bound Java class, by the name its binding registers.
+                        || string.Equals(t.GetCustomAttribute<Android.Runtime.RegisterAttribute>(false)?.Name?.Replace('/', '.'), c, StringComparison.Ordinal)))
                     ?? (kind == typeof(View) ? typeof(ViewGroup) : throw new InflateException("Error inflating class " + name));
                 types[name] = type;
                 return type;

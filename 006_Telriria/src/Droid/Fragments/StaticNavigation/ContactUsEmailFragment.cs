@@ -81,6 +81,74 @@ namespace Telriria.Droid.Fragments.StaticNavigation
         {
         }
 
+        /// <summary>
+        /// Binds the form to the view model both ways; sending stays disabled until the view model
+        /// finds every required field filled.
+        /// </summary>
+        public override void OnViewCreated(View view, Bundle savedInstanceState)
+        {
+            base.OnViewCreated(view, savedInstanceState);
+
+            TitlePage = view.FindViewById<TextView>(Resource.Id.titlePage);
+            Subtitle = view.FindViewById<TextView>(Resource.Id.subtitle);
+            PersonalInformation = view.FindViewById<TextView>(Resource.Id.txt_personal_info_label);
+            TellUs = view.FindViewById<TextView>(Resource.Id.title_comments);
+            name_et = view.FindViewById<EditText>(Resource.Id.FirstName);
+            surname_et = view.FindViewById<EditText>(Resource.Id.LastName);
+            middle_name_et = view.FindViewById<EditText>(Resource.Id.contact_middle_name);
+            CharactersLeft = view.FindViewById<TextView>(Resource.Id.contact_characters_left);
+            numer_et = view.FindViewById<EditText>(Resource.Id.PhoneNumber);
+            email_et = view.FindViewById<EditText>(Resource.Id.Email);
+            postal_code_et = view.FindViewById<EditText>(Resource.Id.contact_postal_code);
+            comment_et = view.FindViewById<EditText>(Resource.Id.etConfirmationComments);
+            name_til = view.FindViewById<TextInputLayout>(Resource.Id.layoutEdtFirstName);
+            surname_til = view.FindViewById<TextInputLayout>(Resource.Id.layoutEdtLastName);
+            middle_name_til = view.FindViewById<TextInputLayout>(Resource.Id.contact_middle_name_layout);
+            numer_til = view.FindViewById<TextInputLayout>(Resource.Id.layoutEdtPhoneNumber);
+            email_til = view.FindViewById<TextInputLayout>(Resource.Id.layoutEdtEmail);
+            postal_code_til = view.FindViewById<TextInputLayout>(Resource.Id.contact_postal_code_layout);
+            comment_til = view.FindViewById<TextInputLayout>(Resource.Id.contact_comment_layout);
+            radio_group = view.FindViewById<RadioGroup>(Resource.Id.contact_title_group);
+            left_cb = view.FindViewById<RadioButton>(Resource.Id.contact_title_left);
+            right_cb = view.FindViewById<RadioButton>(Resource.Id.contact_title_right);
+            Submit = view.FindViewById<Button>(Resource.Id.contact_submit);
+
+            TitlePage.Text = Vm.TitlePage;
+            Subtitle.Text = Vm.Subtitle;
+            PersonalInformation.Text = Vm.PersonalInfoText;
+            TellUs.Text = Vm.TellUsString;
+            left_cb.Text = Vm.TextCheckboxLeft;
+            right_cb.Text = Vm.TextCheckboxRight;
+            Submit.Text = Vm.ButtonSubmit;
+            name_til.Hint = Vm.FirstNameHint;
+            middle_name_til.Hint = Vm.MiddleNameHint;
+            surname_til.Hint = Vm.LastNameHint;
+            numer_til.Hint = Vm.PhoneNumberHint;
+            email_til.Hint = Vm.EmailHint;
+            postal_code_til.Hint = Vm.PostCodeHint;
+            comment_til.Hint = Vm.MessageHint;
+            radio_group.Visibility = Vm.PersonTitleVisibility ? ViewStates.Visible : ViewStates.Gone;
+            middle_name_til.Visibility = Vm.MiddleNameVisibility ? ViewStates.Visible : ViewStates.Gone;
+
+            this.AddBinding(() => Vm.FirstName, () => name_et.Text, BindingMode.TwoWay);
+            this.AddBinding(() => Vm.Middlename, () => middle_name_et.Text, BindingMode.TwoWay);
+            this.AddBinding(() => Vm.LastName, () => surname_et.Text, BindingMode.TwoWay);
+            this.AddBinding(() => Vm.PhoneNumber, () => numer_et.Text, BindingMode.TwoWay);
+            this.AddBinding(() => Vm.Email, () => email_et.Text, BindingMode.TwoWay);
+            this.AddBinding(() => Vm.PostalCode, () => postal_code_et.Text, BindingMode.TwoWay);
+            this.AddBinding(() => Vm.Message, () => comment_et.Text, BindingMode.TwoWay);
+            this.AddBinding(() => Vm.LeftCheckBoxSelected, () => left_cb.Checked, BindingMode.TwoWay);
+            this.AddBinding(() => Vm.RightCheckBoxSelected, () => right_cb.Checked, BindingMode.TwoWay);
+            this.AddBinding(() => Vm.CaractersLeft, () => CharactersLeft.Text, BindingMode.OneWay);
+            this.AddBinding(() => Vm.ButtonEnabled, () => Submit.Enabled, BindingMode.OneWay);
+            this.AddBinding(() => Vm.EmailErrorLabelHidden, BindingMode.OneWay).WhenSourceChanges(UpdateEmailError);
+            this.AddBinding(() => Vm.PhoneNumberErrorLabelHidden, BindingMode.OneWay).WhenSourceChanges(UpdatePhoneNumberError);
+
+            Vm.ShouldPresentNetworkErrorAlert += PresentNetworkAlert;
+            Vm.EnableConfirmButton += EnableSubmit;
+            Submit.Click += Submit_Click;
+        }
+
         private void PresentNetworkAlert(string title, string message)
         {
             

@@ -1,0 +1,159 @@
+using System;
+using System.Linq;
+using Android.Host;
+using CloudServer;
+using Telriria;
+using Telriria.Droid.Activities;
+using Telriria.Droid.Fragments;
+using Telriria.Helpers;
+using Tests.App;
+using Xunit;
+
+namespace Tests.Screens
+{
+    [Collection("Android host")]
+    public class ServicesTests : IClassFixture<AppBackendFixture>
+    {
+        private readonly AppBackendFixture backend;
+
+        public ServicesTests(AppBackendFixture backend)
+        {
+            this.backend = backend;
+        }
+
+        /// <summary>The store locator, the phone in Camden with location allowed.</summary>
+        private static void OpenStoreLocator()
+        {
+            SimulatedLocation.Reset();
+            SimulatedLocation.MoveTo(51.5390, -0.1426);
+            HostEnvironment.GrantedPermissions.Add(Android.Manifest.Permission.AccessCoarseLocation);
+            HostEnvironment.GrantedPermissions.Add(Android.Manifest.Permission.AccessFineLocation);
+            Tabs.Open("menu_services");
+            Tabs.TapRow("SER_04");
+            Tabs.TapRow("SER_01");
+        }
+
+        [Fact]
+        public void TheStoreSearchListsTheStoresNearThePlaceAndOpensOne()
+        {
+            OpenStoreLocator();
+            Tabs.Lists("Telriria Camden");
+
+            Lifecycle.Tap("searchLocationText");
+            Lifecycle.Type("page_autocomplete_search_input", "Oxf");
+            Tabs.TapRow("Oxford, UK");
+            Tabs.Lists("Telriria Oxford");
+
+            Tabs.TapRow("Telriria Oxford");
+            Tabs.Shows("StoreLocatorStoreName", "Telriria Oxford");
+        }
+
+        [Fact]
+        public void AnAppointmentIsBookedOnlyWithEveryDetailGiven()
+        {
+            MyStorageManager.RemoveSavedAccount();
+            OpenStoreLocator();
+            Tabs.TapRow("Telriria Westminster");
+            Lifecycle.Tap("buttonMakeAnAppointment");
+            Tabs.TapRow("11:00");
+
+            Lifecycle.Type("FirstName", "Ann");
+            Lifecycle.Type("LastName", "Lee");
+            Lifecycle.Type("Email", "ann@example.com");
+            Lifecycle.Type("ConfirmEmail", "ann@example.com");
+            Assert.False(Lifecycle.Find("SendInterestToCentre").Enabled);
+            Lifecycle.Type("PhoneNumber", "0123456789");
+            Lifecycle.Tap("SendInterestToCentre");
+            Lifecycle.Tap("btn_confirm_book_appointment_summary");
+
+            Tabs.Shows("StoreName", "Telriria Westminster");
+            Assert.Contains(AppBackend.StateOf(backend.Server).Appointments.Values, a => a.ShopNumber == "1001" && a.StartTime.Contains("T11:00"));
+        }
+
+        [Fact]
+        public void WithTheBackendUnreachableTheBookingCalendarReportsANetworkError()
+        {
+            OpenStoreLocator();
+            Tabs.TapRow("Telriria Westminster");
+            var unreachable = CloudServerApp.Create(new[] { "--CloudServer:Port=0" });
+            unreachable.StartAsync().GetAwaiter().GetResult();
+            var port = new Uri(unreachable.Urls.First()).Port;
+            unreachable.StopAsync().GetAwaiter().GetResult();
+            Telriria.App.UrlFactory.SetConfig(new global::FileProviderLib.FileProvider().Load("region-emea/country-cross/urls/config.urls.json").Replace(":" + backend.Port, ":" + port));
+            try
+            {
+                Lifecycle.Tap("buttonMakeAnAppointment");
+                AppScreens.Until(() => Lifecycle.Dialogs.LastOrDefault()?.ToString().Contains(Telriria.App.LabelProvider.Get("AL_16")) == true);
+            }
+            finally
+            {
+                Telriria.App.RefreshUrlFactory();
+            }
+        }
+
+        [Fact]
+        public void TheContactFormIsSentAndThanked()
+        {
+            MyStorageManager.RemoveSavedAccount();
+            MyStorageManager.RemoveHearingAidInfo();
+            Tabs.Open("menu_services");
+            Tabs.TapRow("SER_04");
+            Tabs.TapRow("SER_22");
+            Lifecycle.Tap("send_mail_button");
+
+            Lifecycle.Type("FirstName", "Ann");
+            Lifecycle.Type("LastName", "Lee");
+            Lifecycle.Type("PhoneNumber", "0123456789");
+            Lifecycle.Type("Email", "ann@example.com");
+            Lifecycle.Type("contact_postal_code", "SW1A 1AA");
+            Lifecycle.Type("etConfirmationComments", "Please call me back.");
+            Lifecycle.Tap("contact_submit");
+
+            AppScreens.Until(() => Lifecycle.Describe().Contains("ContactUsThankYouFragment"));
+            Assert.Contains(AppBackend.StateOf(backend.Server).ContactRequests, c => (string)c["message"] == "Please call me back.");
+        }
+
+        [Fact]
+        public void TheFaqTheArticlesAndTheTipsOpen()
+        {
+            Tabs.Open("menu_services");
+            Tabs.TapRow("SER_07");
+            Tabs.TapRow("SER_05");
+            Tabs.Shows("txt_title", "How do I pair my hearing aids?");
+
+            Lifecycle.Back();
+            Tabs.TapRow("SER_08");
+            Tabs.TapRow("Why hearing matters");
+            Tabs.Shows("article_title", "Why hearing matters");
+
+            // The tips open from the control center, which needs a connected hearing aid; they
+            // come fresh from the backend (the downloaded copies are the machine's, not this run's).
+            Telriria.App.ConnectionHandler.GetTips().GetAwaiter().GetResult();
+            Lifecycle.Run(() => ((HomeActivity)Lifecycle.Current).OpenModal(TipsFragment.NewInstance("group_1")));
+            AppScreens.Until(() => Lifecycle.Describe().Contains("\"Keep them dry\""));
+        }
+
+        [Fact]
+        public void ATutorialVideoPlaysInTheVideoPlayer()
+        {
+            Tabs.Open("menu_services");
+            Tabs.TapRow("SER_07");
+            Tabs.TapRow("SER_08");
+            Tabs.TapRow("Pair your hearing aids");
+            AppScreens.Until(() => Lifecycle.Find("play_rectangle_image").IsShown);
+
+            Lifecycle.Tap("play_rectangle_image");
+            AppScreens.Until(() => Lifecycle.Current is YoutubeActivity);
+        }
+
+        [Fact]
+        public void RatingTheAppOpensItsStorePage()
+        {
+            Tabs.Open("menu_home", ratingDue: true);
+            AppScreens.Until(() => Tabs.Text("yes") != null);
+
+            Lifecycle.Tap("yes");
+            Assert.Contains(new Uri("market://details?id=" + HostEnvironment.PackageName), Xamarin.Essentials.Browser.Opened);
+        }
+    }
+}
