@@ -690,6 +690,12 @@ namespace Telriria.Droid
 			// aapt resource value: 0x7F07006A
 			public const int woman = 2131165290;
 			
+			// aapt resource value: 0x7F07006B
+			public const int app_tour_1_00000 = 2131165291;
+			
+			// aapt resource value: 0x7F07006C
+			public const int app_tour_2_00000 = 2131165292;
+			
 			static Drawable()
 			{
 				global::Android.Runtime.ResourceIdManager.UpdateIdValues();

@@ -71,6 +71,24 @@ namespace Tests.Screens
         }
 
         [Fact]
+        public void AStoreWithoutOnlineBookingIsAskedToCallBack()
+        {
+            MyStorageManager.RemoveSavedAccount();
+            OpenStoreLocator();
+            Tabs.TapRow("Telriria Camden");
+            Lifecycle.Tap("buttonMakeAnAppointment");
+            Lifecycle.Type("FirstName", "Ann");
+            Lifecycle.Type("LastName", "Lee");
+            Lifecycle.Type("Email", "ann@example.com");
+            Lifecycle.Type("ConfirmEmail", "ann@example.com");
+            Lifecycle.Type("PhoneNumber", "0123456789");
+            Lifecycle.Tap("SendInterestToCentre");
+
+            Tabs.Shows("StoreName", "Telriria Camden");
+            Assert.Contains(AppBackend.StateOf(backend.Server).Callbacks, c => c.ToJsonString().Contains("1002"));
+        }
+
+        [Fact]
         public void WithTheBackendUnreachableTheBookingCalendarReportsANetworkError()
         {
             OpenStoreLocator();
@@ -92,13 +110,16 @@ namespace Tests.Screens
         }
 
         [Fact]
-        public void TheContactFormIsSentAndThanked()
+        public void TheServiceIsCalledOrTheContactFormSentAndThanked()
         {
             MyStorageManager.RemoveSavedAccount();
             MyStorageManager.RemoveHearingAidInfo();
             Tabs.Open("menu_services");
             Tabs.TapRow("SER_04");
             Tabs.TapRow("SER_22");
+            Lifecycle.Tap("number");
+            AppScreens.Until(() => Lifecycle.OtherApps.LastOrDefault()?.Action == Android.Content.Intent.ActionDial);
+            Assert.Equal("tel:" + Tabs.Text("number"), Lifecycle.OtherApps.Last().Data.ToString());
             Lifecycle.Tap("send_mail_button");
 
             Lifecycle.Type("FirstName", "Ann");

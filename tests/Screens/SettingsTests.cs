@@ -124,6 +124,24 @@ namespace Tests.Screens
         }
 
         [Fact]
+        public void TheHearingAidTypeChosenIsShownAndKept()
+        {
+            MyStorageManager.RemoveHearingAidFormFactor();
+            try
+            {
+                Tabs.Open("menu_settings");
+                Tabs.TapRow("SET_21");
+                Tabs.TapRow("SET_13");
+                Tabs.Shows("item_type", "SET_13");
+                Assert.Equal("SET_13", Telriria.Providers.HearingAidTypeProvider.SelectedHearingAidType.NameKey);
+            }
+            finally
+            {
+                MyStorageManager.RemoveHearingAidFormFactor();
+            }
+        }
+
+        [Fact]
         public void AboutOpensTheImprintAndTheManufacturerInformation()
         {
             Tabs.Open("menu_settings");
