@@ -691,10 +691,19 @@ namespace Telriria.Droid
 			public const int woman = 2131165290;
 			
 			// aapt resource value: 0x7F07006B
-			public const int app_tour_1_00000 = 2131165291;
+			public const int animation_waves_0_00000 = 2131165291;
 			
 			// aapt resource value: 0x7F07006C
-			public const int app_tour_2_00000 = 2131165292;
+			public const int animation_waves_color_00000 = 2131165292;
+			
+			// aapt resource value: 0x7F07006D
+			public const int animation_success_00000 = 2131165293;
+			
+			// aapt resource value: 0x7F07006E
+			public const int app_tour_1_00000 = 2131165294;
+			
+			// aapt resource value: 0x7F07006F
+			public const int app_tour_2_00000 = 2131165295;
 			
 			static Drawable()
 			{
