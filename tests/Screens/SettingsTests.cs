@@ -13,8 +13,8 @@ using Xunit;
 namespace Tests.Screens
 {
     /// <summary>
-    /// The home's tabs as the user reaches them: the app opened with no hearing aid paired, the labels
-    /// downloaded from the backend, no what's-new slider or rating prompt over the home.
+    /// The home's tabs as the user reaches them: the app opened with no hearing aid paired, no
+    /// what's-new slider or rating prompt over the home.
     /// </summary>
     internal static class Tabs
     {
@@ -32,8 +32,8 @@ namespace Tests.Screens
         }
 
         /// <summary>
-        /// Whether the text is the label of the key: its text, or the key itself where the
-        /// labels downloaded lack it (the app's fallback).
+        /// Whether the text is the text given or, that being a label key, its label (the key itself
+        /// where the labels downloaded lack it: the app's fallback).
         /// </summary>
         public static bool IsLabel(string text, string key) => text == key || text == Telriria.App.LabelProvider.Get(key);
 
@@ -41,7 +41,7 @@ namespace Tests.Screens
         public static void TapRow(string text)
         {
             View row = null;
-            AppScreens.Until(() => (row = Rows().FirstOrDefault(r => r.Descendants().Any(v => v is TextView t && (t.Text == text || IsLabel(t.Text, text))))) != null);
+            AppScreens.Until(() => (row = Rows().FirstOrDefault(r => r.Descendants().Any(v => v is TextView t && IsLabel(t.Text, text)))) != null);
             Lifecycle.Run(() => row.PerformClick());
         }
 
@@ -61,7 +61,7 @@ namespace Tests.Screens
             catch (System.InvalidOperationException) { return null; }
         }
 
-        public static void Shows(string idName, string text) => AppScreens.Until(() => Text(idName) is string shown && (shown == text || IsLabel(shown, text)));
+        public static void Shows(string idName, string text) => AppScreens.Until(() => IsLabel(Text(idName), text));
 
         /// <summary>Waits until a shown view reads the text.</summary>
         public static void Lists(string text) => AppScreens.Until(() => Lifecycle.Describe().Contains("\"" + text + "\""));
@@ -139,6 +139,15 @@ namespace Tests.Screens
             {
                 MyStorageManager.RemoveHearingAidFormFactor();
             }
+        }
+
+        [Fact]
+        public void TheCountryAndLanguageOpenOnTheCurrentChoice()
+        {
+            Tabs.Open("menu_settings");
+            Tabs.TapRow("SET_23");
+            Tabs.Lists("United Kingdom");
+            Tabs.Lists("English");
         }
 
         [Fact]
