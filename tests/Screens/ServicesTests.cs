@@ -148,7 +148,7 @@ namespace Tests.Screens
             Tabs.Shows("article_title", "Why hearing matters");
 
             // The tips open from the control center, which needs a connected hearing aid; they
-            // come fresh from the backend (the downloaded copies are the machine's, not this run's).
+            // come fresh from the backend (a copy downloaded by an earlier run may be older).
             Telriria.App.ConnectionHandler.GetTips().GetAwaiter().GetResult();
             Lifecycle.Run(() => ((HomeActivity)Lifecycle.Current).OpenModal(TipsFragment.NewInstance("group_1")));
             AppScreens.Until(() => Lifecycle.Describe().Contains("\"Keep them dry\""));
