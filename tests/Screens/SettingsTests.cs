@@ -13,8 +13,8 @@ using Xunit;
 namespace Tests.Screens
 {
     /// <summary>
-    /// The home's tabs as the user reaches them: the app opened with no hearing aid paired, no
-    /// what's-new slider or rating prompt over the home.
+    /// The home's tabs as the user reaches them: the app opened with the privacy policy accepted,
+    /// no hearing aid paired, no what's-new slider or rating prompt over the home.
     /// </summary>
     internal static class Tabs
     {
@@ -22,6 +22,12 @@ namespace Tests.Screens
         {
             if (global::SdkManager.SDKManager.Instance.PairedDevice != null)
                 SDKManagerPairingHelper.Instance.ForgetPairingAsync().GetAwaiter().GetResult();
+            var consent = PrivacyPolicyGroup.GetFromStorage();
+            if (consent.SensitiveData.Answer != AnswerType.Accepted)
+            {
+                consent.SensitiveData.Answer = AnswerType.Accepted;
+                consent.Save();
+            }
             WhatsNew.SavedWhatsNew?.SetCompleted();
             // The rating prompt comes two weeks after it was last shown.
             var rating = new RatingAppStore(false) { lastShowedTime = DateTime.Now.AddDays(ratingDue ? -15 : 0) };
