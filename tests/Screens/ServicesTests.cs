@@ -49,7 +49,7 @@ namespace Tests.Screens
         }
 
         [Fact]
-        public void AnAppointmentIsBookedOnlyWithEveryDetailGiven()
+        public void AnAppointmentIsBookedOnlyWithEveryDetailGivenAndListed()
         {
             MyStorageManager.RemoveSavedAccount();
             OpenStoreLocator();
@@ -68,6 +68,11 @@ namespace Tests.Screens
 
             Tabs.Shows("StoreName", "Telriria Westminster");
             Assert.Contains(AppBackend.StateOf(backend.Server).Appointments.Values, a => a.ShopNumber == "1001" && a.StartTime.Contains("T11:00"));
+
+            Tabs.Open("menu_services");
+            Tabs.TapRow("SER_04");
+            Tabs.TapRow("SER_02");
+            Tabs.Shows("cell_appointment_shop_locator", "Telriria Westminster");
         }
 
         [Fact]
