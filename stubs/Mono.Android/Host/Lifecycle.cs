@@ -233,6 +233,13 @@ namespace Android.Host
         /// <summary>The current activity, its fragments and its shown views with their text, one a line.</summary>
         public static string Describe()
         {
+            // Read on the main looper, where the screen changes.
+            if (Looper.MyLooper() != Looper.MainLooper)
+            {
+                string shown = null;
+                Run(() => shown = Describe());
+                return shown;
+            }
             var activity = Current;
             if (activity == null)
                 return "(no activity)";
