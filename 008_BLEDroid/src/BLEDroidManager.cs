@@ -298,7 +298,11 @@ namespace BLE.Droid
                     device.gattDevice.DiscoverServices();
                 }
                 else
+                {
                     device.DiscoveryFailed();
+                    // No callback ends a discovery that never started, so it leaves the queue here.
+                    PopAction(device);
+                }
             });
 
         }

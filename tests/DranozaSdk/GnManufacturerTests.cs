@@ -21,8 +21,19 @@ namespace Tests.DranozaSdk
         /// and with the entry flow marked unfinished it does not look for it again when Bluetooth comes on.</summary>
         public async Task DisposeAsync()
         {
+            await new MainThread();
             global::Model.ModelPersistenceSettingsExtension.EntryFlowCompleted(await global::Common.Singleton.Get<global::Persistence.IPersistenceManager>(), false);
             await (await global::Common.Singleton.Get<global::Model.IConnectionManager>()).DisconnectAsync();
+        }
+
+        /// <summary>Awaited, a test goes on on the main looper: the app's screens call the SDK there, and the BLE
+        /// layer, which hands its GATT callbacks to that looper, counts on its awaits coming back to it.</summary>
+        sealed class MainThread : System.Runtime.CompilerServices.INotifyCompletion
+        {
+            public MainThread GetAwaiter() => this;
+            public bool IsCompleted => false;
+            public void OnCompleted(Action next) => new Android.OS.Handler(Android.OS.Looper.MainLooper).Post(next);
+            public void GetResult() { }
         }
 
         static readonly Guid DataArea = new Guid("3e251569-9a5e-4b05-8e97-d6420ae28be4");
@@ -104,6 +115,7 @@ namespace Tests.DranozaSdk
         [Fact]
         public async Task RegisteredGnScansAndPairsTheSimulatedHearingAid()
         {
+            await new MainThread();
             var (gn, aid) = await Start(new HearingAidSettings());
 
             var system = await Scan(gn);
@@ -117,6 +129,7 @@ namespace Tests.DranozaSdk
         [Fact]
         public async Task ProgramAndVolumeChangesReachTheHearingAid()
         {
+            await new MainThread();
             var (system, aid) = await Connected(new HearingAidSettings { CurrentProgram = 1, MicAttenuation = 4 });
 
             Assert.Equal(4, system.Programs.Count);
@@ -130,6 +143,7 @@ namespace Tests.DranozaSdk
         [Fact]
         public async Task BatteryAndUsageAreReadFromTheHearingAid()
         {
+            await new MainThread();
             // The data area's first four bytes hold the wearing time in 5-second counts, 16-bit halves swapped: 720 counts.
             var (system, _) = await Connected(new HearingAidSettings { BatteryLevel = 7 }, new byte[] { 0, 0, 0xD0, 0x02 });
 
@@ -144,6 +158,7 @@ namespace Tests.DranozaSdk
         [Fact]
         public async Task FirmwareUpdateIsRefusedWhileRemoteUpdateIsOff()
         {
+            await new MainThread();
             await Connected(new HearingAidSettings());
             var updates = Sdk.Manufacturer.FirmwareUpdateManager;
             var package = updates.ParsePackageData(@"{ ""FirmwareData"": { ""FirmwareVersion"": ""2.0.0"", ""FirmwareCertificate"": ""AQID"" } }");
@@ -158,6 +173,7 @@ namespace Tests.DranozaSdk
         [Fact]
         public async Task PairingFailsForASystemTheGnScannerDidNotFind()
         {
+            await new MainThread();
             var (gn, _) = await Start(new HearingAidSettings());
 
             Assert.Equal(PairingState.PairingFailed, await Pair(gn, new TestHearingSystem("00:1A:7D:00:00:09")));
