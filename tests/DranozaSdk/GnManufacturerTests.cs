@@ -68,7 +68,7 @@ namespace Tests.DranozaSdk
 
         static async Task<IHearingSystem> Scan(Manufacturer gn)
         {
-            var found = new TaskCompletionSource<IHearingSystem>();
+            var found = new TaskCompletionSource<IHearingSystem>(TaskCreationOptions.RunContinuationsAsynchronously);
             Action<IHearingSystem> onFound = s => found.TrySetResult(s);
             gn.DeviceScanner.OnHearingSystemDiscovered += onFound;
             gn.DeviceScanner.Start();
@@ -80,7 +80,7 @@ namespace Tests.DranozaSdk
 
         static async Task<PairingState> Pair(Manufacturer gn, IHearingSystem system)
         {
-            var done = new TaskCompletionSource<PairingState>();
+            var done = new TaskCompletionSource<PairingState>(TaskCreationOptions.RunContinuationsAsynchronously);
             Action<PairingState> onState = s => { if (s == PairingState.PairingCompleted || s == PairingState.PairingFailed) done.TrySetResult(s); };
             gn.DevicePairer.OnPairingStateChanged += onState;
             gn.DevicePairer.Pair(system);
@@ -97,7 +97,7 @@ namespace Tests.DranozaSdk
                 aid.Services.First(s => s.Uuid == SimulatedHearingAid.GNService).Add(DataArea, Android.Bluetooth.GattProperty.Read, usageDataArea);
             var system = await Scan(gn);
             Assert.Equal(PairingState.PairingCompleted, await Pair(gn, system));
-            var connected = new TaskCompletionSource<bool>();
+            var connected = new TaskCompletionSource<bool>(TaskCreationOptions.RunContinuationsAsynchronously);
             system.PropertyChanged += (s, e) => { if (system.ConnectionState == ConnectionState.Connected) connected.TrySetResult(true); };
             system.Connect();
             await connected.Task.WaitAsync(TimeSpan.FromSeconds(10));
