@@ -610,7 +610,7 @@ namespace Model
                 float pct2 = pct / 2;
                 
                 await hiPlatform.Read(new IHIProperty[] { criticalAlgoStatus,
-                                                         datalogArea }, (p, c, t) =>
+                                                         datalogArea, remoteCtrl }, (p, c, t) =>
                                        {
                                        // Progress moves from 1 - pct toward 1 - pct/2 while the
                                        // status properties are read.
