@@ -156,6 +156,31 @@ namespace Tests.DranozaSdk
         }
 
         [Fact]
+        public async Task AFirmwareUpdateReachesTheHearingAidWithRisingProgress()
+        {
+            await new MainThread();
+            var settings = new HearingAidSettings { RemoteFirmwareUpdate = true };
+            await Connected(settings);
+            // The model keeps the aid's bond once it has attached the aid, and the update asks for it.
+            var connections = await global::Common.Singleton.Get<global::Model.IConnectionManager>();
+            var left = new Guid((await global::Common.Singleton.Get<global::Model.IHearingModel>()).LiveHearingSystem.HILeft.UUID);
+            for (var i = 0; i < 50 && connections.GetTrustedBondInformation(left) == null; i++)
+                await Task.Delay(100);
+            var updates = Sdk.Manufacturer.FirmwareUpdateManager;
+            var image = Enumerable.Range(0, 500).Select(i => (byte)i).ToArray();
+            var package = updates.ParsePackageData(Newtonsoft.Json.JsonConvert.SerializeObject(new { FirmwareData = new { FirmwareVersion = "2.0",
+                FirmwareCertificate = Convert.ToBase64String(new byte[200]), FirmwareChunks = new[] { new { Data = image, ChunkDataLength = 500 } } } }));
+            var progress = new System.Collections.Generic.List<double>();
+            updates.FirmwareUpdateProgressChanged += p => progress.Add(p.PercentageCompleted);
+
+            Assert.True(await updates.ApplyFirmwareUpdate(HearingAidSide.Left, package));
+            Assert.Equal(image, settings.Firmware);
+            Assert.Equal(progress.OrderBy(p => p), progress);
+            Assert.True(progress.Last() > 0.9, string.Join(" ", progress));
+            Assert.Equal(FirmwareUpdateManagerState.Idle, updates.FirmwareUpdateManagerState);
+        }
+
+        [Fact]
         public async Task FirmwareUpdateIsRefusedWhileRemoteUpdateIsOff()
         {
             await new MainThread();
