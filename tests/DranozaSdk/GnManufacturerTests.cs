@@ -21,8 +21,19 @@ namespace Tests.DranozaSdk
         /// and with the entry flow marked unfinished it does not look for it again when Bluetooth comes on.</summary>
         public async Task DisposeAsync()
         {
+            await new MainThread();
             global::Model.ModelPersistenceSettingsExtension.EntryFlowCompleted(await global::Common.Singleton.Get<global::Persistence.IPersistenceManager>(), false);
             await (await global::Common.Singleton.Get<global::Model.IConnectionManager>()).DisconnectAsync();
+        }
+
+        /// <summary>Awaited, a test goes on on the main looper: the app's screens call the SDK there, and the BLE
+        /// layer, which hands its GATT callbacks to that looper, counts on its awaits coming back to it.</summary>
+        sealed class MainThread : System.Runtime.CompilerServices.INotifyCompletion
+        {
+            public MainThread GetAwaiter() => this;
+            public bool IsCompleted => false;
+            public void OnCompleted(Action next) => new Android.OS.Handler(Android.OS.Looper.MainLooper).Post(next);
+            public void GetResult() { }
         }
 
         static readonly Guid DataArea = new Guid("3e251569-9a5e-4b05-8e97-d6420ae28be4");
@@ -57,7 +68,7 @@ namespace Tests.DranozaSdk
 
         static async Task<IHearingSystem> Scan(Manufacturer gn)
         {
-            var found = new TaskCompletionSource<IHearingSystem>();
+            var found = new TaskCompletionSource<IHearingSystem>(TaskCreationOptions.RunContinuationsAsynchronously);
             Action<IHearingSystem> onFound = s => found.TrySetResult(s);
             gn.DeviceScanner.OnHearingSystemDiscovered += onFound;
             gn.DeviceScanner.Start();
@@ -69,7 +80,7 @@ namespace Tests.DranozaSdk
 
         static async Task<PairingState> Pair(Manufacturer gn, IHearingSystem system)
         {
-            var done = new TaskCompletionSource<PairingState>();
+            var done = new TaskCompletionSource<PairingState>(TaskCreationOptions.RunContinuationsAsynchronously);
             Action<PairingState> onState = s => { if (s == PairingState.PairingCompleted || s == PairingState.PairingFailed) done.TrySetResult(s); };
             gn.DevicePairer.OnPairingStateChanged += onState;
             gn.DevicePairer.Pair(system);
@@ -86,7 +97,7 @@ namespace Tests.DranozaSdk
                 aid.Services.First(s => s.Uuid == SimulatedHearingAid.GNService).Add(DataArea, Android.Bluetooth.GattProperty.Read, usageDataArea);
             var system = await Scan(gn);
             Assert.Equal(PairingState.PairingCompleted, await Pair(gn, system));
-            var connected = new TaskCompletionSource<bool>();
+            var connected = new TaskCompletionSource<bool>(TaskCreationOptions.RunContinuationsAsynchronously);
             system.PropertyChanged += (s, e) => { if (system.ConnectionState == ConnectionState.Connected) connected.TrySetResult(true); };
             system.Connect();
             await connected.Task.WaitAsync(TimeSpan.FromSeconds(10));
@@ -104,6 +115,7 @@ namespace Tests.DranozaSdk
         [Fact]
         public async Task RegisteredGnScansAndPairsTheSimulatedHearingAid()
         {
+            await new MainThread();
             var (gn, aid) = await Start(new HearingAidSettings());
 
             var system = await Scan(gn);
@@ -117,6 +129,7 @@ namespace Tests.DranozaSdk
         [Fact]
         public async Task ProgramAndVolumeChangesReachTheHearingAid()
         {
+            await new MainThread();
             var (system, aid) = await Connected(new HearingAidSettings { CurrentProgram = 1, MicAttenuation = 4 });
 
             Assert.Equal(4, system.Programs.Count);
@@ -130,6 +143,7 @@ namespace Tests.DranozaSdk
         [Fact]
         public async Task BatteryAndUsageAreReadFromTheHearingAid()
         {
+            await new MainThread();
             // The data area's first four bytes hold the wearing time in 5-second counts, 16-bit halves swapped: 720 counts.
             var (system, _) = await Connected(new HearingAidSettings { BatteryLevel = 7 }, new byte[] { 0, 0, 0xD0, 0x02 });
 
@@ -142,8 +156,34 @@ namespace Tests.DranozaSdk
         }
 
         [Fact]
+        public async Task AFirmwareUpdateReachesTheHearingAidWithRisingProgress()
+        {
+            await new MainThread();
+            var settings = new HearingAidSettings { RemoteFirmwareUpdate = true };
+            await Connected(settings);
+            // The model keeps the aid's bond once it has attached the aid, and the update asks for it.
+            var connections = await global::Common.Singleton.Get<global::Model.IConnectionManager>();
+            var left = new Guid((await global::Common.Singleton.Get<global::Model.IHearingModel>()).LiveHearingSystem.HILeft.UUID);
+            for (var i = 0; i < 50 && connections.GetTrustedBondInformation(left) == null; i++)
+                await Task.Delay(100);
+            var updates = Sdk.Manufacturer.FirmwareUpdateManager;
+            var image = Enumerable.Range(0, 500).Select(i => (byte)i).ToArray();
+            var package = updates.ParsePackageData(Newtonsoft.Json.JsonConvert.SerializeObject(new { FirmwareData = new { FirmwareVersion = "2.0",
+                FirmwareCertificate = Convert.ToBase64String(new byte[200]), FirmwareChunks = new[] { new { Data = image, ChunkDataLength = 500 } } } }));
+            var progress = new System.Collections.Generic.List<double>();
+            updates.FirmwareUpdateProgressChanged += p => progress.Add(p.PercentageCompleted);
+
+            Assert.True(await updates.ApplyFirmwareUpdate(HearingAidSide.Left, package));
+            Assert.Equal(image, settings.Firmware);
+            Assert.Equal(progress.OrderBy(p => p), progress);
+            Assert.True(progress.Last() > 0.9, string.Join(" ", progress));
+            Assert.Equal(FirmwareUpdateManagerState.Idle, updates.FirmwareUpdateManagerState);
+        }
+
+        [Fact]
         public async Task FirmwareUpdateIsRefusedWhileRemoteUpdateIsOff()
         {
+            await new MainThread();
             await Connected(new HearingAidSettings());
             var updates = Sdk.Manufacturer.FirmwareUpdateManager;
             var package = updates.ParsePackageData(@"{ ""FirmwareData"": { ""FirmwareVersion"": ""2.0.0"", ""FirmwareCertificate"": ""AQID"" } }");
@@ -158,6 +198,7 @@ namespace Tests.DranozaSdk
         [Fact]
         public async Task PairingFailsForASystemTheGnScannerDidNotFind()
         {
+            await new MainThread();
             var (gn, _) = await Start(new HearingAidSettings());
 
             Assert.Equal(PairingState.PairingFailed, await Pair(gn, new TestHearingSystem("00:1A:7D:00:00:09")));
