@@ -690,6 +690,12 @@ namespace Telriria.Droid
 			// aapt resource value: 0x7F07006A
 			public const int woman = 2131165290;
 			
+			// aapt resource value: 0x7F07006E
+			public const int animation_hp_connected_00000 = 2131165294;
+			
+			// aapt resource value: 0x7F07006F
+			public const int animation_waves_1_00000 = 2131165295;
+			
 			static Drawable()
 			{
 				global::Android.Runtime.ResourceIdManager.UpdateIdValues();

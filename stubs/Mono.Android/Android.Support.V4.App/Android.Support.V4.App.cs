@@ -94,7 +94,8 @@ namespace Android.Support.V4.App
             State = FragmentState.Created;
             var inflater = LayoutInflater.From(Context);
             inflater.Fragments = ChildFragmentManager;
-            View = OnCreateView(inflater, container, null);
+            // A fragment without a container (a dialog) makes its view without a parent, as on Android.
+            View = OnCreateView(inflater, Id == 0 ? null : container, null);
             if (View != null)
             {
                 container?.AddView(View);

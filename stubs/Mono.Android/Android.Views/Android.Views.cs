@@ -680,6 +680,9 @@ namespace Android.Views
             var layout = attrs?.GetAttributeValue("http://schemas.android.com/apk/res/android", "layout");
             if (layout != null)
                 LayoutResource = Android.Content.Res.Resources.Identifier("Layout", layout.Split('/').Last());
+            var inflatedId = attrs?.GetAttributeValue("http://schemas.android.com/apk/res/android", "inflatedId");
+            if (inflatedId != null)
+                InflatedId = Android.Content.Res.Resources.Identifier("Id", inflatedId.Split('/').Last());
         }
 
         public int LayoutResource { get; set; }
@@ -948,11 +951,13 @@ namespace Android.Views
 
         public View Inflate(int resource, ViewGroup root, bool attachToRoot)
         {
-            var name = Android.Content.Res.Resources.EntryName("Layout", resource)
+            // An xml resource (an xml or drawable one too) inflates as a layout does (all are compiled XML on Android).
+            var kind = new[] { "Layout", "Xml", "Drawable" }.FirstOrDefault(k => Android.Content.Res.Resources.EntryName(k, resource) != null)?.ToLowerInvariant();
+            var name = (kind == null ? null : Android.Content.Res.Resources.EntryName(char.ToUpperInvariant(kind[0]) + kind.Substring(1), resource))
                 ?? throw new Android.Content.Res.Resources.NotFoundException("Resource ID #0x" + resource.ToString("x"));
-            var file = Path.Combine(Android.Host.HostEnvironment.ResourcesDirectory, "layout", name + ".xml");
+            var file = Path.Combine(Android.Host.HostEnvironment.ResourcesDirectory, kind, name + ".xml");
             if (!File.Exists(file))
-                throw new Android.Content.Res.Resources.NotFoundException("Resource ID #0x" + resource.ToString("x") + " (layout/" + name + ")");
+                throw new Android.Content.Res.Resources.NotFoundException("Resource ID #0x" + resource.ToString("x") + " (" + kind + "/" + name + ")");
             var element = XDocument.Load(file).Root;
             if (element.Name.LocalName == "merge")
             {
@@ -1045,7 +1050,8 @@ namespace Android.Views
             {
                 if (types.TryGetValue(name, out var known))
                     return known;
-                var candidates = name.Contains('.') ? new[] { name } : FrameworkNamespaces.Select(ns => ns + "." + name).ToArray();
+                // The binding names the Java package android.support.constraint Android.Support.Constraints.
+                var candidates = name.Contains('.') ? new[] { name.Replace("android.support.constraint.", "Android.Support.Constraints.") } : FrameworkNamespaces.Select(ns => ns + "." + name).ToArray();
                 var type = AppDomain.CurrentDomain.GetAssemblies()
                     .SelectMany(a => { try { return a.GetTypes(); } catch (ReflectionTypeLoadException e) { return e.Types.Where(t => t != null); } })
                     .Where(t => kind.IsAssignableFrom(t) && !t.IsAbstract)

@@ -336,8 +336,8 @@ namespace Android.Widget
         public SeekBar(Context context, IAttributeSet attrs, int defStyleAttr) : base(context, attrs) { }
         public SeekBar(Context context, IAttributeSet attrs, int defStyleAttr, int defStyleRes) : base(context, attrs) { }
 
-        /// <summary>The thumb's drawable.</summary>
-        public Android.Graphics.Drawables.Drawable Thumb { get; set; }
+        /// <summary>The thumb's drawable; the theme's own until the app sets one.</summary>
+        public Android.Graphics.Drawables.Drawable Thumb { get; set; } = new Android.Graphics.Drawables.StateListDrawable();
         protected SeekBar(IntPtr javaReference, Android.Runtime.JniHandleOwnership transfer) : base(javaReference, transfer) { }
 
         public event EventHandler<ProgressChangedEventArgs> ProgressChanged;
@@ -347,11 +347,14 @@ namespace Android.Widget
         internal override void OnProgressRefresh(bool fromUser)
             => ProgressChanged?.Invoke(this, new ProgressChangedEventArgs(this, Progress, fromUser));
 
-        /// <summary>The user drags the thumb to a value: touch starts, progress changes from the user, touch stops.</summary>
+        /// <summary>The user drags the thumb to a value: a press (touch starts), progress changes from the user, a release (touch stops).</summary>
         public void Drag(int value)
         {
+            long now = System.Environment.TickCount64;
+            DispatchTouchEvent(Android.Views.MotionEvent.Obtain(now, now, Android.Views.MotionEventActions.Down, 0, 0, 0));
             StartTrackingTouch?.Invoke(this, new StartTrackingTouchEventArgs(this));
             SetProgress(value, true);
+            DispatchTouchEvent(Android.Views.MotionEvent.Obtain(now, now + 100, Android.Views.MotionEventActions.Up, 0, 0, 0));
             StopTrackingTouch?.Invoke(this, new StopTrackingTouchEventArgs(this));
         }
 

@@ -1,0 +1,187 @@
+using System;
+using System.Threading.Tasks;
+using Android.Host;
+using Android.Support.V4.View;
+using Android.Views;
+using Android.Widget;
+using SdkManager;
+using Telriria.Droid;
+using Xunit;
+
+namespace Tests.Screens
+{
+    [Collection("Android host")]
+    public class ControlCenterTests : IAsyncLifetime
+    {
+        static readonly Guid GainData = new Guid("df212102-2515-4fdb-8886-f12c4d67927c");
+
+        public Task InitializeAsync() => Task.CompletedTask;
+
+        /// <summary>The app's screens closed and the hearing aid forgotten, the GN connection manager lets go of the hearing aid and does not look for it again.</summary>
+        public async Task DisposeAsync()
+        {
+            AppScreens.Launch(false, false);
+            await SDKManager.Instance.ForgetPairedDeviceAsync();
+            global::Model.ModelPersistenceSettingsExtension.EntryFlowCompleted(await global::Common.Singleton.Get<global::Persistence.IPersistenceManager>(), false);
+            await (await global::Common.Singleton.Get<global::Model.IConnectionManager>()).DisconnectAsync();
+        }
+
+        /// <summary>
+        /// The app started with a GN hearing aid (a fitted P5 instrument) paired through the app's
+        /// registered GN manufacturer and connected, as the pairing screens leave it; its home open.
+        /// </summary>
+        internal static async Task<SimulatedPeripheral> ConnectedHome()
+        {
+            AppScreens.Launch(false, false);
+            if (SDKManager.Instance.PairedDevice != null)
+                await SDKManager.Instance.ForgetPairedDeviceAsync();
+            SimulatedBluetooth.Reset();
+            var aid = SimulatedHearingAid.Add(new HearingAidSettings());
+            aid.Find(new Guid("00002a50-0000-1000-8000-00805f9b34fb")).Value = new byte[] { 1, 0x89, 0, 0, 0, 0, 0 };
+            aid.Find(new Guid("df21400b-2515-4fdb-8886-f12c4d67927c")).Value = new byte[2];
+            aid.Find(new Guid("df21100c-2515-4fdb-8886-f12c4d67927c")).Value = new byte[28];
+            var gn = Manufacturer.GetManufacturer("GN");
+            await SDKManager.Instance.SelectManufacturer(gn);
+            var found = new TaskCompletionSource<IHearingSystem>();
+            Action<IHearingSystem> onFound = s => found.TrySetResult(s);
+            gn.DeviceScanner.OnHearingSystemDiscovered += onFound;
+            gn.DeviceScanner.Start();
+            var system = await found.Task.WaitAsync(TimeSpan.FromSeconds(10));
+            gn.DeviceScanner.Stop();
+            gn.DeviceScanner.OnHearingSystemDiscovered -= onFound;
+            var paired = new TaskCompletionSource<PairingState>();
+            Action<PairingState> onState = s => { if (s == PairingState.PairingCompleted || s == PairingState.PairingFailed) paired.TrySetResult(s); };
+            gn.DevicePairer.OnPairingStateChanged += onState;
+            gn.DevicePairer.Pair(system);
+            Assert.Equal(PairingState.PairingCompleted, await paired.Task.WaitAsync(TimeSpan.FromSeconds(30)));
+            gn.DevicePairer.OnPairingStateChanged -= onState;
+            system.Connect();
+            AppScreens.Launch(true, true);
+            AppScreens.Until(() => SDKManager.Instance.PairedDevice?.ConnectionState == ConnectionState.Connected
+                && Telriria.Helpers.SDKManagerReconnectionHelper.Instance.CurrentReconnectionHelperState == Telriria.Helpers.ReconnectionHelperState.Connected);
+            return aid;
+        }
+
+        /// <summary>The connected home, its connection tab tapped: the control center, its controls enabled.</summary>
+        static async Task<SimulatedPeripheral> ControlCenter()
+        {
+            var aid = await ConnectedHome();
+            Lifecycle.Tap("menu_dynamic");
+            AppScreens.Until(() => Lifecycle.Describe().Contains("ControlCenterViewHolder_ProgramName") && Lifecycle.Find("SeekbarMaster").Enabled);
+            return aid;
+        }
+
+        /// <summary>A view of the control center's sheet (the volume and sound controls).</summary>
+        static T Control<T>(int id) where T : View => (T)((ViewPager)Lifecycle.Find("bottomSheetViewPager")).CurrentPage.FindViewById(id);
+
+        /// <summary>The user drags a slider of the sheet, once it takes touches and shows the hearing aid's range, to a value.</summary>
+        static void Drag(int id, int value)
+        {
+            AppScreens.Until(() => Control<SeekBar>(id) is SeekBar slider && slider.Enabled && slider.Max > 0 && slider.Progress != value);
+            Lifecycle.Run(() => Control<SeekBar>(id).Drag(value));
+        }
+
+        /// <summary>The bass slider dragged to the end it is farther from (the hearing aid may keep the last test's gain): true for the top.</summary>
+        static bool DragBassToFarEnd()
+        {
+            AppScreens.Until(() => Control<SeekBar>(Resource.Id.seekbar_rotate_left) is SeekBar slider && slider.Enabled && slider.Max > 0);
+            var bass = Control<SeekBar>(Resource.Id.seekbar_rotate_left);
+            var top = bass.Progress <= bass.Max / 2;
+            Drag(Resource.Id.seekbar_rotate_left, top ? bass.Max : 0);
+            return top;
+        }
+
+        /// <summary>The user taps a view of the program card on show.</summary>
+        static void TapOnCard(int id) => Lifecycle.Run(() => ((ViewPager)Lifecycle.Find("programs_pager")).CurrentPage.FindViewById(id).PerformClick());
+
+        /// <summary>What the app writes next to the hearing aid's characteristic while the action runs.</summary>
+        static async Task<byte[]> Written(SimulatedPeripheral aid, Guid characteristic, Action action)
+        {
+            var written = new TaskCompletionSource<byte[]>();
+            Action<SimulatedCharacteristic, byte[]> onWrite = (c, value) => { if (c.Uuid == characteristic) written.TrySetResult(value); };
+            aid.Written += onWrite;
+            try
+            {
+                action();
+                return await written.Task.WaitAsync(TimeSpan.FromSeconds(10));
+            }
+            finally
+            {
+                aid.Written -= onWrite;
+            }
+        }
+
+        [Fact]
+        public async Task TheVolumeSliderSetsTheHearingAidsVolume()
+        {
+            var aid = await ControlCenter();
+            var max = Control<SeekBar>(Resource.Id.SeekbarMaster).Max;
+
+            var attenuation = await Written(aid, SimulatedHearingAid.MicAttenuation, () => Drag(Resource.Id.SeekbarMaster, max));
+
+            Assert.NotEqual(new HearingAidSettings().MicAttenuation, attenuation[0]);
+            Assert.Equal(max, SDKManager.Instance.PairedDevice.LeftVolume);
+        }
+
+        [Fact]
+        public async Task SwipingTheProgramCarouselSwitchesTheHearingAidsProgram()
+        {
+            var aid = await ControlCenter();
+
+            var program = await Written(aid, SimulatedHearingAid.CurrentActiveProgram, () => Lifecycle.Run(() => ((ViewPager)Lifecycle.Find("programs_pager")).Swipe(1)));
+
+            Assert.Equal(new byte[] { 1 }, program);
+        }
+
+        [Fact]
+        public async Task TheBassSliderWritesTheHearingAidsGain()
+        {
+            var aid = await ControlCenter();
+            TapOnCard(Resource.Id.ControlCenterViewHolder_LowMidHighFrequency_Button);
+
+            var top = false;
+
+            var gain = await Written(aid, GainData, () => top = DragBassToFarEnd());
+
+            Assert.Equal(top ? 24 : -24, (sbyte)gain[0]);
+            Assert.Equal(top ? 5 : -5, SDKManager.Instance.PairedDevice.ActiveProgram.BassMiddleTrebleVolume.Bass);
+        }
+
+        /// <summary>The name on the program card on show.</summary>
+        static string CardName() => ((TextView)((ViewPager)Lifecycle.Find("programs_pager")).CurrentPage.FindViewById(Resource.Id.ControlCenterViewHolder_ProgramName)).Text;
+
+        [Fact]
+        public async Task APersonalProgramIsSavedRenamedAndDeleted()
+        {
+            var aid = await ControlCenter();
+            var programs = SDKManager.Instance.PairedDevice.Programs.Count;
+            TapOnCard(Resource.Id.ControlCenterViewHolder_LowMidHighFrequency_Button);
+            await Written(aid, GainData, () => DragBassToFarEnd());
+            AppScreens.Until(() => ((ViewPager)Lifecycle.Find("programs_pager")).CurrentPage.FindViewById(Resource.Id.ControlCenterViewHolder_PersisonalProgram_FrameLayout).IsShown);
+
+            TapOnCard(Resource.Id.ControlCenterViewHolder_PersisonalProgram_FrameLayout);
+            AppScreens.Until(() => Lifecycle.Describe().Contains("button_save"));
+            Lifecycle.Type("edit_text", " ");
+            Assert.False(Lifecycle.Find("button_save").Enabled);
+            Lifecycle.Type("edit_text", "Quiet room");
+            Lifecycle.Tap("button_save");
+            AppScreens.Until(() => CardName() == "Quiet room");
+            Assert.Equal(programs + 1, SDKManager.Instance.PairedDevice.Programs.Count);
+
+            // The card's button takes a tap once in 1.5 s.
+            await Task.Delay(1500);
+            TapOnCard(Resource.Id.ControlCenterViewHolder_PersisonalProgram_FrameLayout);
+            AppScreens.Until(() => Lifecycle.Describe().Contains("button_save"));
+            Lifecycle.Type("edit_text", "Garden");
+            Lifecycle.Tap("button_save");
+            AppScreens.Until(() => CardName() == "Garden");
+
+            await Task.Delay(1500);
+            TapOnCard(Resource.Id.ControlCenterViewHolder_PersisonalProgram_FrameLayout);
+            AppScreens.Until(() => Lifecycle.Describe().Contains("button_save"));
+            Lifecycle.Run(() => Lifecycle.Find("modal_fragment_container").FindViewById(Resource.Id.imagebutton_toolbar).PerformClick());
+            Lifecycle.Press(Android.Content.DialogButtonType.Positive);
+            AppScreens.Until(() => SDKManager.Instance.PairedDevice.Programs.Count == programs && !Lifecycle.Describe().Contains("button_save"));
+        }
+    }
+}
