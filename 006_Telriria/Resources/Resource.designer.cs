@@ -690,6 +690,15 @@ namespace Telriria.Droid
 			// aapt resource value: 0x7F07006A
 			public const int woman = 2131165290;
 			
+			// aapt resource value: 0x7F07006B
+			public const int animation_waves_0_00000 = 2131165291;
+			
+			// aapt resource value: 0x7F07006C
+			public const int animation_waves_color_00000 = 2131165292;
+			
+			// aapt resource value: 0x7F07006D
+			public const int animation_success_00000 = 2131165293;
+			
 			// aapt resource value: 0x7F07006E
 			public const int animation_hp_connected_00000 = 2131165294;
 			

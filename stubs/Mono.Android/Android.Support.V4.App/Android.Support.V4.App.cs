@@ -94,8 +94,8 @@ namespace Android.Support.V4.App
             State = FragmentState.Created;
             var inflater = LayoutInflater.From(Context);
             inflater.Fragments = ChildFragmentManager;
-            // A fragment without a container (a dialog) makes its view without a parent, as on Android.
-            View = OnCreateView(inflater, Id == 0 ? null : container, null);
+            // A dialog's view has no parent to inflate into, as on Android.
+            View = OnCreateView(inflater, this is DialogFragment ? null : container, null);
             if (View != null)
             {
                 container?.AddView(View);

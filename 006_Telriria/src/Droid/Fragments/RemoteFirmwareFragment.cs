@@ -35,6 +35,47 @@ namespace Telriria.Droid.Fragments
             return ret;
         }
 
+        /// <summary>
+        /// The page shows the view model's texts and buttons for its page; Next and Skip run its
+        /// actions and a page that closes returns the result to the caller.
+        /// </summary>
+        public override void OnViewCreated(View view, Bundle savedInstanceState)
+        {
+            base.OnViewCreated(view, savedInstanceState);
+
+            Vm.Init();
+
+            TopImage = view.FindViewById<ImageView>(Resource.Id.TopImage);
+            TitleTextView = view.FindViewById<TextView>(Resource.Id.Title);
+            TextTextView = view.FindViewById<TextView>(Resource.Id.Text);
+            NextPage = view.FindViewById<Button>(Resource.Id.btnGoNext);
+            SkipTextView = view.FindViewById<TextView>(Resource.Id.skip);
+
+            this.AddBinding(() => Vm.TitleString, () => TitleTextView.TextFormatted, BindingMode.OneWay).ConvertSourceToTarget(HtmlToTextConverter);
+            this.AddBinding(() => Vm.TextString, () => TextTextView.TextFormatted, BindingMode.OneWay).ConvertSourceToTarget(HtmlToTextConverter);
+            this.AddBinding(() => Vm.Buttontext, () => NextPage.TextFormatted, BindingMode.OneWay).ConvertSourceToTarget(HtmlToTextConverter);
+            this.AddBinding(() => Vm.ButtonVisibility, () => NextPage.Visibility, BindingMode.OneWay).ConvertSourceToTarget(BoolToVisibilityConverter);
+            this.AddBinding(() => Vm.SkipText, () => SkipTextView.TextFormatted, BindingMode.OneWay).ConvertSourceToTarget(HtmlToTextConverter);
+            this.AddBinding(() => Vm.SkipButtonVisibility, () => SkipTextView.Visibility, BindingMode.OneWay).ConvertSourceToTarget(BoolToVisibilityConverter);
+
+            if (Vm.Animation != null)
+            {
+                framesSequenceAnimation = new FramesSequenceAnimation(this, TopImage, Vm.Animation);
+                framesSequenceAnimation.SetOneShot(Vm.Animation.AnimationRepeatCount != 0);
+                framesSequenceAnimation.start();
+            }
+
+            NextPage.Click += OnNextPageClick;
+            SkipTextView.Click += OnSkipClick;
+            Vm.closePage += FinishWithResult;
+        }
+
+        public override void OnDestroyView()
+        {
+            base.OnDestroyView();
+            Vm.closePage -= FinishWithResult;
+        }
+
         public void AnimationStopped()
         {
 
