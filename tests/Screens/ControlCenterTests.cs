@@ -17,8 +17,10 @@ namespace Tests.Screens
 
         public Task InitializeAsync() => Task.CompletedTask;
 
+        public Task DisposeAsync() => Forget();
+
         /// <summary>The app's screens closed and the hearing aid forgotten, the GN connection manager lets go of the hearing aid and does not look for it again.</summary>
-        public async Task DisposeAsync()
+        internal static async Task Forget()
         {
             AppScreens.Launch(false, false);
             await SDKManager.Instance.ForgetPairedDeviceAsync();

@@ -2,7 +2,6 @@ using System.Threading.Tasks;
 using Android.App;
 using Android.Host;
 using Android.Widget;
-using SdkManager;
 using Telriria.Droid.Activities.RemoteFirmware;
 using Tests.App;
 using Xunit;
@@ -14,13 +13,7 @@ namespace Tests.Screens
     {
         public Task InitializeAsync() => Task.CompletedTask;
 
-        public async Task DisposeAsync()
-        {
-            AppScreens.Launch(false, false);
-            await SDKManager.Instance.ForgetPairedDeviceAsync();
-            global::Model.ModelPersistenceSettingsExtension.EntryFlowCompleted(await global::Common.Singleton.Get<global::Persistence.IPersistenceManager>(), false);
-            await (await global::Common.Singleton.Get<global::Model.IConnectionManager>()).DisconnectAsync();
-        }
+        public Task DisposeAsync() => ControlCenterTests.Forget();
 
         /// <summary>The text of the page on show (none while the next one is on its way).</summary>
         static string Text() => Lifecycle.Describe().Contains(" Text: TextView") ? ((TextView)Lifecycle.Find("Text")).Text : null;
