@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using System.Threading.Tasks;
 using Android.Host;
 using Android.Support.V4.View;
@@ -57,10 +58,13 @@ namespace Tests.Screens
             gn.DevicePairer.Pair(system);
             Assert.Equal(PairingState.PairingCompleted, await paired.Task.WaitAsync(TimeSpan.FromSeconds(30)));
             gn.DevicePairer.OnPairingStateChanged -= onState;
-            system.Connect();
+            // The app connects the paired hearing aid when it starts; a loaded machine takes a while.
             AppScreens.Launch(true, true);
-            AppScreens.Until(() => SDKManager.Instance.PairedDevice?.ConnectionState == ConnectionState.Connected
-                && Telriria.Helpers.SDKManagerReconnectionHelper.Instance.CurrentReconnectionHelperState == Telriria.Helpers.ReconnectionHelperState.Connected);
+            Func<bool> connected = () => SDKManager.Instance.PairedDevice?.ConnectionState == ConnectionState.Connected
+                && Telriria.Helpers.SDKManagerReconnectionHelper.Instance.CurrentReconnectionHelperState == Telriria.Helpers.ReconnectionHelperState.Connected;
+            for (var i = 0; i < 400 && !connected(); i++)
+                await Task.Delay(50);
+            AppScreens.Until(connected);
             return aid;
         }
 
@@ -95,6 +99,20 @@ namespace Tests.Screens
 
         /// <summary>The user taps a view of the program card on show.</summary>
         static void TapOnCard(int id) => Lifecycle.Run(() => ((ViewPager)Lifecycle.Find("programs_pager")).CurrentPage.FindViewById(id).PerformClick());
+
+        /// <summary>
+        /// The user taps a control's button on the card of the current program (only that card
+        /// takes taps; the carousel may still be settling on it) and the sheet shows the control.
+        /// </summary>
+        static void TapOnCard(int id, int shows) => AppScreens.Until(() =>
+        {
+            Lifecycle.Run(() =>
+            {
+                foreach (var button in ((ViewGroup)Lifecycle.Find("programs_pager")).Descendants().Where(v => v.Id == id).ToList())
+                    button.PerformClick();
+            });
+            return Control<View>(shows)?.IsShown == true;
+        });
 
         /// <summary>What the app writes next to the hearing aid's characteristic while the action runs.</summary>
         static async Task<byte[]> Written(SimulatedPeripheral aid, Guid characteristic, Action action)
@@ -139,7 +157,7 @@ namespace Tests.Screens
         public async Task TheBassSliderWritesTheHearingAidsGain()
         {
             var aid = await ControlCenter();
-            TapOnCard(Resource.Id.ControlCenterViewHolder_LowMidHighFrequency_Button);
+            TapOnCard(Resource.Id.ControlCenterViewHolder_LowMidHighFrequency_Button, Resource.Id.seekbar_rotate_left);
 
             var top = false;
 
@@ -157,7 +175,7 @@ namespace Tests.Screens
         {
             var aid = await ControlCenter();
             var programs = SDKManager.Instance.PairedDevice.Programs.Count;
-            TapOnCard(Resource.Id.ControlCenterViewHolder_LowMidHighFrequency_Button);
+            TapOnCard(Resource.Id.ControlCenterViewHolder_LowMidHighFrequency_Button, Resource.Id.seekbar_rotate_left);
             await Written(aid, GainData, () => DragBassToFarEnd());
             AppScreens.Until(() => ((ViewPager)Lifecycle.Find("programs_pager")).CurrentPage.FindViewById(Resource.Id.ControlCenterViewHolder_PersisonalProgram_FrameLayout).IsShown);
 
@@ -184,6 +202,19 @@ namespace Tests.Screens
             Lifecycle.Run(() => Lifecycle.Find("modal_fragment_container").FindViewById(Resource.Id.imagebutton_toolbar).PerformClick());
             Lifecycle.Press(Android.Content.DialogButtonType.Positive);
             AppScreens.Until(() => SDKManager.Instance.PairedDevice.Programs.Count == programs && !Lifecycle.Describe().Contains("button_save"));
+        }
+
+        [Fact]
+        public async Task WithBluetoothOffTheControlCenterAsksToTurnItOnAndDoes()
+        {
+            await ConnectedHome();
+            SimulatedBluetooth.SetEnabled(false);
+            Lifecycle.Tap("menu_dynamic");
+            AppScreens.Until(() => Lifecycle.Describe().Contains("enablebluethoot_button"));
+
+            Lifecycle.Tap("enablebluethoot_button");
+
+            AppScreens.Until(() => SimulatedBluetooth.AdapterState == Android.Bluetooth.State.On && !Lifecycle.Describe().Contains("enablebluethoot_button"));
         }
     }
 }

@@ -3,6 +3,7 @@ using Android.App;
 using Android.Host;
 using Android.Widget;
 using Telriria.Droid.Activities.RemoteFirmware;
+using Telriria.Helpers;
 using Tests.App;
 using Xunit;
 
@@ -37,6 +38,27 @@ namespace Tests.Screens
 
             Lifecycle.Tap("btnGoNext");
             AppScreens.Until(() => Lifecycle.Find("Text") != errorPage && Text() == "RFU_59");
+        }
+
+        [Fact]
+        public async Task AFailedUpdateLeavesAHomeWidgetThatOffersTheReset()
+        {
+            await ControlCenterTests.ConnectedHome();
+            // As an update that failed half-way leaves the hearing aids.
+            FirmwareUpdateHelper.Instance.EndFirmwareUpdateFlow(unusable: true);
+            try
+            {
+                AppScreens.Launch(true, true);
+                AppScreens.Until(() => Lifecycle.Describe().Contains("buttonReset"));
+
+                Lifecycle.Tap("buttonReset");
+
+                AppScreens.Until(() => Lifecycle.Describe().Contains("RemoteFirmwareDialogReset") && Lifecycle.Find("resetButton").IsShown);
+            }
+            finally
+            {
+                FirmwareUpdateHelper.Instance.EndFirmwareUpdateFlow();
+            }
         }
     }
 }
