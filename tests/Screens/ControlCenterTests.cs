@@ -20,11 +20,11 @@ namespace Tests.Screens
 
         public Task DisposeAsync() => Forget();
 
-        /// <summary>The app's screens closed and the hearing aid forgotten, the GN connection manager lets go of the hearing aid and does not look for it again.</summary>
+        /// <summary>The app's screens closed and the hearing aid forgotten as the app's unpairing does, the GN connection manager lets go of the hearing aid and does not look for it again.</summary>
         internal static async Task Forget()
         {
             AppScreens.Launch(false, false);
-            await SDKManager.Instance.ForgetPairedDeviceAsync();
+            await Telriria.Helpers.SDKManagerPairingHelper.Instance.ForgetPairingAsync();
             global::Model.ModelPersistenceSettingsExtension.EntryFlowCompleted(await global::Common.Singleton.Get<global::Persistence.IPersistenceManager>(), false);
             await (await global::Common.Singleton.Get<global::Model.IConnectionManager>()).DisconnectAsync();
         }
@@ -37,7 +37,7 @@ namespace Tests.Screens
         {
             AppScreens.Launch(false, false);
             if (SDKManager.Instance.PairedDevice != null)
-                await SDKManager.Instance.ForgetPairedDeviceAsync();
+                await Telriria.Helpers.SDKManagerPairingHelper.Instance.ForgetPairingAsync();
             SimulatedBluetooth.Reset();
             var aid = SimulatedHearingAid.Add(new HearingAidSettings());
             aid.Find(new Guid("00002a50-0000-1000-8000-00805f9b34fb")).Value = new byte[] { 1, 0x89, 0, 0, 0, 0, 0 };
