@@ -251,6 +251,7 @@ namespace Android.Host
                     lines.Add("  " + (Android.Content.Res.Resources.EntryName("Id", view.Id) ?? view.Id.ToString()) + ": " + view.GetType().Name
                         + (view is Android.Widget.TextView text && text.Text.Length > 0 ? " \"" + text.Text + "\"" : "")
                         + (view is Android.Widget.CompoundButton button && button.Checked ? " checked" : "")
+                        + (view is Android.Widget.SeekBar slider ? " " + slider.Progress + "/" + slider.Max : "")
                         + (view.Enabled ? "" : " disabled"));
             lock (Dialogs)
                 lines.AddRange(Dialogs.Select(d => "  " + d));
