@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Threading.Tasks;
 using Android.Host;
 using BLE;
@@ -19,11 +20,25 @@ namespace Tests.Model
         public Task InitializeAsync() => Task.CompletedTask;
 
         /// <summary>The connection manager lives on: it lets go of the hearing aid and, with the entry flow
-        /// marked unfinished, does not look for it again when Bluetooth comes on in later tests.</summary>
+        /// marked unfinished, does not look for it again when Bluetooth comes on in later tests. The managers
+        /// the process held before go back in place: the app's GN pieces keep the ones they got first.</summary>
         public async Task DisposeAsync()
         {
             (await Singleton.Get<global::Persistence.IPersistenceManager>()).EntryFlowCompleted(false);
             await (await Singleton.Get<IConnectionManager>()).DisconnectAsync();
+            restore?.Invoke();
+            restore = null;
+        }
+
+        static Action restore;
+
+        /// <summary>Gives the manager of type T back to the registry, when it holds one now.</summary>
+        static async Task<Action> Keep<T>()
+        {
+            if (!Singleton.ManagerTypesInstalled.Contains(typeof(T)))
+                return () => { };
+            var held = (IManager)await Singleton.Get<T>();
+            return () => Singleton.Set<T>(new LazySingletonFactory(() => held));
         }
 
         const string CheckerJson = @"{ ""ProductInformationPlatform"": [ ""None"", ""Palpatine5"", ""Palpatine6"", ""Dooku1"" ],
@@ -45,6 +60,9 @@ namespace Tests.Model
         /// <summary>Puts the hearing aid in range and brings up the model's managers on the Android stand-in.</summary>
         internal static async Task<(IConnectionManager connections, IHearingModel model, IBLEDevice aid)> Start(HearingAidSettings settings)
         {
+            if (restore == null)
+                restore = (await Keep<IHearingModel>()) + await Keep<IBLEManager>() + await Keep<IGATTDescriptionManager>()
+                    + await Keep<IHIPlatformDeviceManager>() + await Keep<IConnectionManager>();
             SimulatedBluetooth.Reset();
             var aid = SimulatedHearingAid.Add(settings);
             foreach (var (uuid, value) in Holds)
