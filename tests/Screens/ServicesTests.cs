@@ -169,7 +169,7 @@ namespace Tests.Screens
             AppScreens.Until(() => Lifecycle.Find("play_rectangle_image").IsShown);
 
             Lifecycle.Tap("play_rectangle_image");
-            AppScreens.Until(() => Lifecycle.Current is YoutubeActivity);
+            AppScreens.Until(() => Lifecycle.Current is YoutubeActivity && Lifecycle.Describe().Contains("youtube_player: YouTubePlayerView"));
         }
 
         [Fact]

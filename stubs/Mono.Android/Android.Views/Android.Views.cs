@@ -1043,7 +1043,7 @@ namespace Android.Views
             return ViewType(name, typeof(View));
         }
 
-        /// <summary>The class a layout names: a framework view by its short name, else by its full name, ignoring case.</summary>
+        /// <summary>The class a layout names: a framework view by its short name, else by its full name, ignoring case, or by the Java name a binding registers.</summary>
         static Type ViewType(string name, Type kind)
         {
             lock (types)
@@ -1055,7 +1055,8 @@ namespace Android.Views
                 var type = AppDomain.CurrentDomain.GetAssemblies()
                     .SelectMany(a => { try { return a.GetTypes(); } catch (ReflectionTypeLoadException e) { return e.Types.Where(t => t != null); } })
                     .Where(t => kind.IsAssignableFrom(t) && !t.IsAbstract)
-                    .FirstOrDefault(t => candidates.Any(c => string.Equals(t.FullName?.Replace('+', '.'), c, StringComparison.OrdinalIgnoreCase)))
+                    .FirstOrDefault(t => candidates.Any(c => string.Equals(t.FullName?.Replace('+', '.'), c, StringComparison.OrdinalIgnoreCase)
+                        || string.Equals(t.GetCustomAttribute<Android.Runtime.RegisterAttribute>(false)?.Name.Replace('/', '.'), c, StringComparison.Ordinal)))
                     ?? (kind == typeof(View) ? typeof(ViewGroup) : throw new InflateException("Error inflating class " + name));
                 types[name] = type;
                 return type;
