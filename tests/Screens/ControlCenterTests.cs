@@ -84,7 +84,7 @@ namespace Tests.Screens
             var model = await global::Common.Singleton.Get<global::Model.IHearingModel>();
             var live = model.CurrentHearingSystem;
             var others = Followers(model, "CurrentHearingSystemChanged").Concat(Followers(live.HILeft, "PropertyChanged"))
-                .Concat(Followers(live.HIRight, "PropertyChanged")).OfType<IHearingSystem>().Distinct().ToList();
+                .Concat(Followers(live.HIRight, "PropertyChanged")).OfType<IHearingSystem>().ToList();
             if (others.Count == 0)
                 return;
             others.ForEach(system => system.Disconnect());
