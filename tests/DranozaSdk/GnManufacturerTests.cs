@@ -155,13 +155,13 @@ namespace Tests.DranozaSdk
             Assert.Equal(system.Usage.HearingAidUsageTimeLeft.Value, system.Usage.HearingAidUsageTime, 3);
         }
 
-        [Fact]
-        public async Task AFirmwareUpdateReachesTheHearingAidWithRisingProgress()
+        static readonly Guid FlashWrite = new Guid("7009C09B-B94F-42D4-8D68-676059F153AB");
+
+        /// <summary>A connected hearing aid with remote update on, once the model keeps its bond (the update asks for
+        /// it), and a package of one 500-byte chunk.</summary>
+        static async Task<(FirmwareUpdateManager updates, FirmwareUpdatePackageData package, byte[] image, SimulatedPeripheral aid)> ReadyToUpdate(HearingAidSettings settings)
         {
-            await new MainThread();
-            var settings = new HearingAidSettings { RemoteFirmwareUpdate = true };
-            await Connected(settings);
-            // The model keeps the aid's bond once it has attached the aid, and the update asks for it.
+            var (_, aid) = await Connected(settings);
             var connections = await global::Common.Singleton.Get<global::Model.IConnectionManager>();
             var left = new Guid((await global::Common.Singleton.Get<global::Model.IHearingModel>()).LiveHearingSystem.HILeft.UUID);
             for (var i = 0; i < 50 && connections.GetTrustedBondInformation(left) == null; i++)
@@ -170,6 +170,15 @@ namespace Tests.DranozaSdk
             var image = Enumerable.Range(0, 500).Select(i => (byte)i).ToArray();
             var package = updates.ParsePackageData(Newtonsoft.Json.JsonConvert.SerializeObject(new { FirmwareData = new { FirmwareVersion = "2.0",
                 FirmwareCertificate = Convert.ToBase64String(new byte[200]), FirmwareChunks = new[] { new { Data = image, ChunkDataLength = 500 } } } }));
+            return (updates, package, image, aid);
+        }
+
+        [Fact]
+        public async Task AFirmwareUpdateReachesTheHearingAidWithRisingProgress()
+        {
+            await new MainThread();
+            var settings = new HearingAidSettings { RemoteFirmwareUpdate = true };
+            var (updates, package, image, _) = await ReadyToUpdate(settings);
             var progress = new System.Collections.Generic.List<double>();
             updates.FirmwareUpdateProgressChanged += p => progress.Add(p.PercentageCompleted);
 
@@ -178,6 +187,39 @@ namespace Tests.DranozaSdk
             Assert.Equal(progress.OrderBy(p => p), progress);
             Assert.True(progress.Last() > 0.9, string.Join(" ", progress));
             Assert.Equal(FirmwareUpdateManagerState.Idle, updates.FirmwareUpdateManagerState);
+        }
+
+        [Fact]
+        public async Task AnUpdateCutOffDuringTheFlashWriteEndsIdleAndGoesThroughAgain()
+        {
+            await new MainThread();
+            var settings = new HearingAidSettings { RemoteFirmwareUpdate = true };
+            var (updates, package, image, aid) = await ReadyToUpdate(settings);
+            // In DFU mode the aid is another peripheral; at its first flash write it leaves range and restarts in normal mode.
+            SimulatedPeripheral dfu = null;
+            global::Model.FirmwareUpdateRecoveryInfo? kept = null;
+            aid.Written += (c, _) =>
+            {
+                if (dfu == null && SimulatedBluetooth.Peripherals.Count > 1)
+                    (dfu = SimulatedBluetooth.Peripherals[1]).Written += (w, __) =>
+                    {
+                        if (w.Uuid != FlashWrite || kept != null)
+                            return;
+                        kept = global::Model.FirmwareUpdateRecoveryInfo.Get();
+                        dfu.InRange = false;
+                        aid.InRange = true;
+                    };
+            };
+
+            Assert.False(await updates.ApplyFirmwareUpdate(HearingAidSide.Left, package).WaitAsync(TimeSpan.FromSeconds(60)));
+            // Until the cut the manager kept what a restarted app would await recovery from; failed, it lets go of it.
+            Assert.True(kept.Value.IsInDFUMode && kept.Value.CriticalChangesMade);
+            Assert.Equal(FirmwareUpdateManagerFirmwareUpdateIdleStatus.FailedHIDisconnected, updates.FirmwareUpdateIdleStatus);
+            Assert.Equal(FirmwareUpdateManagerState.Idle, updates.FirmwareUpdateManagerState);
+            Assert.Null(global::Model.FirmwareUpdateRecoveryInfo.Get());
+            Assert.Empty(settings.Firmware);
+            Assert.True(await updates.ApplyFirmwareUpdate(HearingAidSide.Left, package).WaitAsync(TimeSpan.FromSeconds(60)));
+            Assert.Equal(image, settings.Firmware);
         }
 
         [Fact]
