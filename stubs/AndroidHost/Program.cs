@@ -61,8 +61,7 @@ namespace AndroidHost
                 {
                     switch (words[0])
                     {
-                        // A finger on a view that takes no tap (a row's text) taps the row it lies in.
-                        case "tap": Lifecycle.Run(() => { for (var view = Lifecycle.Find(words[1]); view != null && !view.PerformClick(); view = view.Parent as Android.Views.View) { } }); break;
+                        case "tap": Lifecycle.Tap(words[1]); break;
                         case "type": Lifecycle.Type(words[1], words.Length > 2 ? words[2] : ""); break;
                         case "back": Lifecycle.Back(); break;
                         case "press": Lifecycle.Press(Enum.Parse<Android.Content.DialogButtonType>(words[1], true)); break;

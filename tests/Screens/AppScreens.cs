@@ -46,5 +46,8 @@ namespace Tests.Screens
             }
             Assert.True(condition(), Lifecycle.Describe());
         }
+
+        /// <summary>Waits until the screen shows the text (a fragment, a view's id and type, its text).</summary>
+        public static void Shows(string text) => Until(() => Lifecycle.Describe().Contains(text));
     }
 }

@@ -23,8 +23,6 @@ namespace Tests.Screens
 
         public Task DisposeAsync() => Aids.Forget();
 
-        static bool Shows(string text) => Lifecycle.Describe().Contains(text);
-
         [Fact]
         public async Task AStartWithPairingDoneOpensHomeWithThePairConnected()
         {
@@ -32,10 +30,11 @@ namespace Tests.Screens
 
             Assert.IsType<HomeActivity>(AppScreens.Launch(onboardingStarted: true, pairingEnded: true));
 
-            AppScreens.Until(() => Shows("fragment     HomeControlCenterWidgetFragment"));
+            AppScreens.Shows("fragment     HomeControlCenterWidgetFragment");
             Assert.Equal(ConnectionState.Connected, SDKManager.Instance.PairedDevice.ConnectionState);
             // Today's wearing time against the target.
-            AppScreens.Until(() => Shows("fragment     HearingAidUsageFragment") && Shows("hoursProgressDescription: TextView"));
+            AppScreens.Shows("fragment     HearingAidUsageFragment");
+            AppScreens.Shows("hoursProgressDescription: TextView");
         }
 
         [Fact]
@@ -43,7 +42,7 @@ namespace Tests.Screens
         {
             var system = await Aids.Paired();
             AppScreens.Launch(onboardingStarted: true, pairingEnded: true);
-            AppScreens.Until(() => Shows("home_program_title: TextView \"" + system.ActiveProgram.GetDisplayName() + "\""));
+            AppScreens.Shows("home_program_title: TextView \"" + system.ActiveProgram.GetDisplayName() + "\"");
             var first = system.ActiveProgram;
 
             // The user drags the master slider, showing the aids' volume, down to 2.
@@ -58,7 +57,8 @@ namespace Tests.Screens
             AppScreens.Until(() => system.LeftVolume == 2 && system.RightVolume == 2);
 
             Aids.Tap("programList_next");
-            AppScreens.Until(() => system.ActiveProgram != first && Shows("home_program_title: TextView \"" + system.ActiveProgram.GetDisplayName() + "\""));
+            AppScreens.Until(() => system.ActiveProgram != first);
+            AppScreens.Shows("home_program_title: TextView \"" + system.ActiveProgram.GetDisplayName() + "\"");
         }
 
         [Fact]
@@ -71,7 +71,8 @@ namespace Tests.Screens
             Aids.Tap("btn_update");
             Lifecycle.Press(Android.Content.DialogButtonType.Positive);
 
-            AppScreens.Until(() => Shows("UnpairingTutorialFragment") && Shows("IN_04"));
+            AppScreens.Shows("UnpairingTutorialFragment");
+            AppScreens.Shows("IN_04");
             Assert.Null(SDKManager.Instance.PairedDevice);
         }
     }

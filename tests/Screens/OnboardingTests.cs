@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using Android.Host;
-using Android.Views;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using StorageManager;
@@ -15,6 +14,7 @@ using Telriria.Models;
 using Telriria.Providers;
 using Tests.App;
 using Xunit;
+using static Tests.Screens.AppScreens;
 
 namespace Tests.Screens
 {
@@ -35,7 +35,7 @@ namespace Tests.Screens
                 Shows("ContinueButton: Button");
                 Lifecycle.Tap("SecondButton");
                 Shows("\"Cymraeg\"");
-                TapRow("country_label");
+                Lifecycle.Tap("country_label");
                 Shows("descr: TextView \"Cymraeg\"");
                 Lifecycle.Tap("ContinueButton");
                 Lifecycle.Tap("UpdateMyDataButton");
@@ -75,7 +75,7 @@ namespace Tests.Screens
             Shows("skip: AppCompatTextView");
             Lifecycle.Tap("skip");
             Shows("item_on_boarding_typeName_textView");
-            TapRow("item_on_boarding_typeName_textView");
+            Lifecycle.Tap("item_on_boarding_typeName_textView");
 
             // A name without a surname keeps the user on the step.
             Lifecycle.Type("onboarding_personaldetails_firstname_edittext", "Ada");
@@ -89,7 +89,7 @@ namespace Tests.Screens
             if (dateAsked)
             {
                 Shows("item_onboarding_fitting_type");
-                TapRow("item_onboarding_fitting_type");
+                Lifecycle.Tap("item_onboarding_fitting_type");
             }
             Shows("enable_btn");
             Lifecycle.Tap("enable_btn");
@@ -140,11 +140,6 @@ namespace Tests.Screens
 
         /// <summary>Waits for the downloads the app still runs from before, which would write over what a test sets.</summary>
         static void Settled() => AppScreens.Until(() => AssetDownloadHelper.Instance.DownloadState != AssetDownloadHelper.AssetDownloadState.AssetDownloading);
-
-        static void Shows(string text) => AppScreens.Until(() => Lifecycle.Describe().Contains(text));
-
-        /// <summary>Taps the list row that holds the (last) view with that id.</summary>
-        static void TapRow(string idName) => Lifecycle.Run(() => ((View)Lifecycle.Find(idName).Parent).PerformClick());
 
         /// <summary>The app's stored values under the keys come back as they were.</summary>
         static IDisposable Kept(params string[] keys)

@@ -30,14 +30,14 @@ namespace Tests.Screens
 
             Aids.Tap("button");
             Aids.Tap("pairingTurnHearingAidsOnPage_BottomButton");
-            AppScreens.Until(() => Lifecycle.Describe().Contains("controlcenter_hcp_hearingtype: TextView \"Left HI Left / Right HI Right\""));
-            Lifecycle.Run(() => ((Android.Views.View)Lifecycle.Find("controlcenter_hcp_hearingtype").Parent).PerformClick());
+            AppScreens.Shows("controlcenter_hcp_hearingtype: TextView \"Left HI Left / Right HI Right\"");
+            Lifecycle.Tap("controlcenter_hcp_hearingtype");
             Aids.Tap("ContinueButton");
-            AppScreens.Until(() => Lifecycle.Describe().Contains("fragment   PairingEndingPage"));
+            AppScreens.Shows("fragment   PairingEndingPage");
 
             Assert.Equal(ConnectionState.Connected, SDKManager.Instance.PairedDevice.ConnectionState);
             Aids.Tap("LaunchAppButton");
-            AppScreens.Until(() => Lifecycle.Describe().Contains("OnboardingTypesFragment"));
+            AppScreens.Shows("OnboardingTypesFragment");
         }
 
         [Fact]
@@ -48,11 +48,11 @@ namespace Tests.Screens
             AppScreens.Launch(onboardingStarted: true, pairingEnded: false);
 
             Aids.Tap("button");
-            AppScreens.Until(() => Lifecycle.Describe().Contains("fragment   PairingFragment"));
+            AppScreens.Shows("fragment   PairingFragment");
             Aids.Tap("pairing_button");
             Lifecycle.Press(Android.Content.DialogButtonType.Positive);
 
-            AppScreens.Until(() => Lifecycle.Describe().Contains("pairingTurnHearingAidsOnPage_BottomButton"));
+            AppScreens.Shows("pairingTurnHearingAidsOnPage_BottomButton");
             Assert.Equal(Android.Bluetooth.State.On, SimulatedBluetooth.AdapterState);
         }
 
@@ -82,7 +82,7 @@ namespace Tests.Screens
         /// <summary>The user taps the view once the screen shows it.</summary>
         public static void Tap(string idName)
         {
-            AppScreens.Until(() => Lifecycle.Describe().Contains("  " + idName + ": "));
+            AppScreens.Shows("  " + idName + ": ");
             Lifecycle.Tap(idName);
         }
 

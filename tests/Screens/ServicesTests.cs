@@ -37,12 +37,12 @@ namespace Tests.Screens
         public void TheStoreSearchListsTheStoresNearThePlaceAndOpensOne()
         {
             OpenStoreLocator();
-            Tabs.Lists("Telriria Camden");
+            AppScreens.Shows("\"Telriria Camden\"");
 
             Lifecycle.Tap("searchLocationText");
             Lifecycle.Type("page_autocomplete_search_input", "Oxf");
             Tabs.TapRow("Oxford, UK");
-            Tabs.Lists("Telriria Oxford");
+            AppScreens.Shows("\"Telriria Oxford\"");
 
             Tabs.TapRow("Telriria Oxford");
             Tabs.Shows("StoreLocatorStoreName", "Telriria Oxford");
@@ -135,7 +135,7 @@ namespace Tests.Screens
             Lifecycle.Type("etConfirmationComments", "Please call me back.");
             Lifecycle.Tap("contact_submit");
 
-            AppScreens.Until(() => Lifecycle.Describe().Contains("ContactUsThankYouFragment"));
+            AppScreens.Shows("ContactUsThankYouFragment");
             Assert.Contains(AppBackend.StateOf(backend.Server).ContactRequests, c => (string)c["message"] == "Please call me back.");
         }
 
@@ -156,7 +156,7 @@ namespace Tests.Screens
             // come fresh from the backend (a copy downloaded by an earlier run may be older).
             Telriria.App.ConnectionHandler.GetTips().GetAwaiter().GetResult();
             Lifecycle.Run(() => ((HomeActivity)Lifecycle.Current).OpenModal(TipsFragment.NewInstance("group_1")));
-            AppScreens.Until(() => Lifecycle.Describe().Contains("\"Keep them dry\""));
+            AppScreens.Shows("\"Keep them dry\"");
         }
 
         [Fact]

@@ -33,7 +33,7 @@ namespace Tests.Screens
             var rating = new RatingAppStore(false) { lastShowedTime = DateTime.Now.AddDays(ratingDue ? -15 : 0) };
             StorageManager.TelririaStorageManager.Instance.SetObjectForKey(rating, "RATING_APP_STORE");
             AppScreens.Launch(onboardingStarted: true, pairingEnded: true);
-            AppScreens.Until(() => Lifecycle.Describe().Contains("fragment   Home"));
+            AppScreens.Shows("fragment   Home");
             Lifecycle.Tap(tab);
         }
 
@@ -68,9 +68,6 @@ namespace Tests.Screens
         }
 
         public static void Shows(string idName, string text) => AppScreens.Until(() => IsLabel(Text(idName), text));
-
-        /// <summary>Waits until a shown view reads the text.</summary>
-        public static void Lists(string text) => AppScreens.Until(() => Lifecycle.Describe().Contains("\"" + text + "\""));
     }
 
     [Collection("Android host")]
@@ -152,8 +149,8 @@ namespace Tests.Screens
         {
             Tabs.Open("menu_settings");
             Tabs.TapRow("SET_23");
-            Tabs.Lists("United Kingdom");
-            Tabs.Lists("English");
+            AppScreens.Shows("\"United Kingdom\"");
+            AppScreens.Shows("\"English\"");
         }
 
         [Fact]

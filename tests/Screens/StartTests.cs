@@ -11,7 +11,7 @@ namespace Tests.Screens
         public void TheFirstStartOpensTheOnboarding()
         {
             Assert.IsType<GetStartedActivity>(AppScreens.Launch(onboardingStarted: false, pairingEnded: false));
-            AppScreens.Until(() => Lifecycle.Describe().Contains("onboarding_get_started_btn: Button"));
+            AppScreens.Shows("onboarding_get_started_btn: Button");
         }
     }
 }

@@ -203,8 +203,17 @@ namespace Android.Host
                 ?? throw new InvalidOperationException("No view \"" + idName + "\" is shown on " + Current);
         }
 
-        /// <summary>The user taps the view.</summary>
-        public static void Tap(string idName) => Run(() => Find(idName).PerformClick());
+        /// <summary>
+        /// The user taps the view. As Android's touch dispatch: a view that is not clickable hands the
+        /// tap to its nearest clickable parent (a row's text, its row); a disabled one swallows it.
+        /// </summary>
+        public static void Tap(string idName) => Run(() =>
+        {
+            var view = Find(idName);
+            while (!view.Clickable && !view.HasOnClickListeners && view.Parent is View parent)
+                view = parent;
+            view.PerformClick();
+        });
 
         /// <summary>The user touches the view: a press and a release at its origin.</summary>
         public static void Touch(string idName) => Run(() =>
