@@ -14,19 +14,20 @@ public enum BatteryType
     Replaceable = 1,
 
     Rechargeable = 2,
+    // The app names the type not yet known Unknown, Unknow, Undefined, None and NONE: one value.
     Disposable = 3,
     DisposableBattery = 4,
     Interchargeable = 5,
     InternalRechargeableBattery = 6,
     Li = 7,
-    NONE = 8,
+    NONE = Unknown,
     NiMH = 9,
-    None = 10,
+    None = Unknown,
     NotRechargeable = 11,
     Recharable = 12,
     RechargeableBattery = 13,
-    Undefined = 14,
-    Unknow = 15,
+    Undefined = Unknown,
+    Unknow = Unknown,
     Zinc = 16,
 }
 

@@ -29,6 +29,10 @@ namespace Tests.Screens
             Assert.IsType<PairingActivity>(AppScreens.Launch(onboardingStarted: true, pairingEnded: false));
 
             Aids.Tap("button");
+            // The battery type is asked first; without a choice Continue stays on the step.
+            Aids.Tap("ButtonAction");
+            Assert.Contains("PairingSelectBatteryTypePage", Lifecycle.Describe());
+            Aids.Choose(BatteryType.Interchargeable);
             Aids.Tap("pairingTurnHearingAidsOnPage_BottomButton");
             AppScreens.Shows("controlcenter_hcp_hearingtype: TextView \"Left HI Left / Right HI Right\"");
             Lifecycle.Tap("controlcenter_hcp_hearingtype");
@@ -36,6 +40,7 @@ namespace Tests.Screens
             AppScreens.Shows("fragment   PairingEndingPage");
 
             Assert.Equal(ConnectionState.Connected, SDKManager.Instance.PairedDevice.ConnectionState);
+            Assert.Equal(BatteryType.Interchargeable, Telriria.MyStorageManager.GetBatteryType());
             Aids.Tap("LaunchAppButton");
             AppScreens.Shows("OnboardingTypesFragment");
         }
@@ -52,7 +57,7 @@ namespace Tests.Screens
             Aids.Tap("pairing_button");
             Lifecycle.Press(Android.Content.DialogButtonType.Positive);
 
-            AppScreens.Shows("pairingTurnHearingAidsOnPage_BottomButton");
+            AppScreens.Shows("PairingSelectBatteryTypePage");
             Assert.Equal(Android.Bluetooth.State.On, SimulatedBluetooth.AdapterState);
         }
 
@@ -63,6 +68,7 @@ namespace Tests.Screens
             AppScreens.Launch(onboardingStarted: true, pairingEnded: false);
 
             Aids.Tap("button");
+            Aids.Choose(BatteryType.Rechargeable);
             Aids.Tap("pairingTurnHearingAidsOnPage_BottomButton");
 
             // The search gives up after its 30 s.
@@ -84,6 +90,14 @@ namespace Tests.Screens
         {
             AppScreens.Shows("  " + idName + ": ");
             Lifecycle.Tap(idName);
+        }
+
+        /// <summary>The user picks the battery type (Rechargeable or Interchargeable) and goes on.</summary>
+        public static void Choose(BatteryType type)
+        {
+            Tap("ha_" + type.ToString().ToLower());
+            AppScreens.Shows("ha_" + type.ToString().ToLower() + "_selected");
+            Lifecycle.Tap("ButtonAction");
         }
 
         /// <summary>The radio on, the consent given, and a binaural pair of the app's brand in range (or none).</summary>

@@ -173,6 +173,24 @@ namespace Tests.Screens
         }
 
         [Fact]
+        public void AfterAnUpdateWhatsNewOpensOverHomeUntilClosed()
+        {
+            Tabs.Open("menu_home");
+            StorageManager.TelririaStorageManager.Instance.SetObjectForKey(new Newtonsoft.Json.Linq.JObject { ["_AppWasUpdated"] = true }, "WHATS_NEW_VISIBILITY");
+            try
+            {
+                AppScreens.Launch(onboardingStarted: true, pairingEnded: true);
+                AppScreens.Shows("\"Find a store near you and book an appointment.\"");
+                Lifecycle.Tap("CloseImageView");
+                AppScreens.Until(() => !Lifecycle.Describe().Contains("WhatsNewFragment"));
+            }
+            finally
+            {
+                Telriria.Models.WhatsNew.SavedWhatsNew.SetCompleted();
+            }
+        }
+
+        [Fact]
         public void RatingTheAppOpensItsStorePage()
         {
             Tabs.Open("menu_home", ratingDue: true);
