@@ -191,6 +191,22 @@ namespace Tests.Screens
         }
 
         [Fact]
+        public void TheWelcomeTeaserOpensOverHomeAndIsListedInTheCompanion()
+        {
+            Tabs.Open("menu_home");
+            MyStorageManager.ResetTeasers();
+            AppScreens.Launch(onboardingStarted: true, pairingEnded: true);
+            AppScreens.Shows("content: TextView \"Your hearing aids in your pocket.\"");
+            Lifecycle.Tap("imageCloseCard");
+            AppScreens.Until(() => !Lifecycle.Describe().Contains("TeaserType1Fragment"));
+
+            Tabs.Open("menu_services");
+            Tabs.TapRow("SER_07");
+            Tabs.TapRow("SER_12");
+            AppScreens.Shows("\"Welcome\"");
+        }
+
+        [Fact]
         public void RatingTheAppOpensItsStorePage()
         {
             Tabs.Open("menu_home", ratingDue: true);
