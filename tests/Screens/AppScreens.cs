@@ -36,10 +36,10 @@ namespace Tests.Screens
             return Lifecycle.Current;
         }
 
-        /// <summary>Waits up to 10 s for the screen to show what the app is still working on.</summary>
-        public static void Until(Func<bool> condition)
+        /// <summary>Waits up to 10 s (or the seconds given) for the screen to show what the app is still working on.</summary>
+        public static void Until(Func<bool> condition, int seconds = 10)
         {
-            for (var i = 0; i < 200 && !condition(); i++)
+            for (var i = 0; i < seconds * 20 && !condition(); i++)
             {
                 Thread.Sleep(50);
                 Lifecycle.Idle();
@@ -48,6 +48,6 @@ namespace Tests.Screens
         }
 
         /// <summary>Waits until the screen shows the text (a fragment, a view's id and type, its text).</summary>
-        public static void Shows(string text) => Until(() => Lifecycle.Describe().Contains(text));
+        public static void Shows(string text, int seconds = 10) => Until(() => Lifecycle.Describe().Contains(text), seconds);
     }
 }

@@ -1,6 +1,5 @@
 using System;
 using System.Linq;
-using System.Threading;
 using System.Threading.Tasks;
 using Android.Host;
 using Foundation.Core.BusinessLayer.Configuration;
@@ -72,13 +71,26 @@ namespace Tests.Screens
             Aids.Tap("pairingTurnHearingAidsOnPage_BottomButton");
 
             // The search gives up after its 30 s.
-            for (var i = 0; i < 45 && !Lifecycle.Describe().Contains("PairingFragmentHearingNotFoundPage"); i++)
-            {
-                Thread.Sleep(1000);
-                Lifecycle.Idle();
-            }
-            Assert.Contains("PairingFragmentHearingNotFoundPage", Lifecycle.Describe());
+            AppScreens.Shows("PairingFragmentHearingNotFoundPage", 45);
             Assert.Null(SDKManager.Instance.PairedDevice);
+        }
+
+        [Fact]
+        public async Task APairOutOfRangeShowsTheConnectionProblemAndReconnectsOnRequest()
+        {
+            await Aids.Paired();
+            foreach (var aid in SimulatedBluetooth.Peripherals)
+                aid.InRange = false;
+            AppScreens.Launch(onboardingStarted: true, pairingEnded: true);
+            Aids.Tap("menu_dynamic");
+            // The app's reconnection gives up after its 20 s.
+            AppScreens.Shows("PairingFragmentConnectionIssue", 30);
+
+            foreach (var aid in SimulatedBluetooth.Peripherals)
+                aid.InRange = true;
+            Aids.Tap("ReconnectButton");
+            AppScreens.Until(() => SDKManager.Instance.PairedDevice.ConnectionState == ConnectionState.Connected);
+            AppScreens.Shows("ControlCenterFragment");
         }
     }
 

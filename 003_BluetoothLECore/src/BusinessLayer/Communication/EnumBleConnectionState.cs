@@ -7,7 +7,6 @@ namespace BluetoothLE.Core.BusinessLayer.Communication
     public enum EnumBleConnectionState
     {
         Unknown,
-        BleDisconnected,
         BleUnauthorized,
         BleUnsupported,
         BluetoothTurnedOn,
@@ -21,6 +20,8 @@ namespace BluetoothLE.Core.BusinessLayer.Communication
         AcousticModeFallback,
         FirmwareUpdatReconnectionFailed,
         // The name the Taltalin facade reads for the radio going off.
-        BleOff = BluetoothTurnedOff
+        BleOff = BluetoothTurnedOff,
+        // The name it reads for a hearing aid's link going down (the adapter reports RfModeDisconnected).
+        BleDisconnected = RfModeDisconnected
     }
 }
