@@ -14,12 +14,12 @@ public enum BatteryType
     Replaceable = 1,
 
     Rechargeable = 2,
-    // The app names the type not yet known Unknown, Unknow, Undefined, None and NONE: one value.
     Disposable = 3,
     DisposableBattery = 4,
     Interchargeable = 5,
     InternalRechargeableBattery = 6,
     Li = 7,
+    // The app names the type not yet known Unknown, Unknow, Undefined, None and NONE: one value.
     NONE = Unknown,
     NiMH = 9,
     None = Unknown,
