@@ -19,14 +19,15 @@ public enum BatteryType
     Interchargeable = 5,
     InternalRechargeableBattery = 6,
     Li = 7,
-    NONE = 8,
+    // The app names the type not yet known Unknown, Unknow, Undefined, None and NONE: one value.
+    NONE = Unknown,
     NiMH = 9,
-    None = 10,
+    None = Unknown,
     NotRechargeable = 11,
     Recharable = 12,
     RechargeableBattery = 13,
-    Undefined = 14,
-    Unknow = 15,
+    Undefined = Unknown,
+    Unknow = Unknown,
     Zinc = 16,
 }
 

@@ -1,6 +1,5 @@
 using System;
 using System.Linq;
-using System.Threading;
 using System.Threading.Tasks;
 using Android.Host;
 using Foundation.Core.BusinessLayer.Configuration;
@@ -29,15 +28,20 @@ namespace Tests.Screens
             Assert.IsType<PairingActivity>(AppScreens.Launch(onboardingStarted: true, pairingEnded: false));
 
             Aids.Tap("button");
+            // The battery type is asked first; without a choice Continue stays on the step.
+            Aids.Tap("ButtonAction");
+            Assert.Contains("PairingSelectBatteryTypePage", Lifecycle.Describe());
+            Aids.Choose(BatteryType.Interchargeable);
             Aids.Tap("pairingTurnHearingAidsOnPage_BottomButton");
-            AppScreens.Until(() => Lifecycle.Describe().Contains("controlcenter_hcp_hearingtype: TextView \"Left HI Left / Right HI Right\""));
-            Lifecycle.Run(() => ((Android.Views.View)Lifecycle.Find("controlcenter_hcp_hearingtype").Parent).PerformClick());
+            AppScreens.Shows("controlcenter_hcp_hearingtype: TextView \"Left HI Left / Right HI Right\"");
+            Lifecycle.Tap("controlcenter_hcp_hearingtype");
             Aids.Tap("ContinueButton");
-            AppScreens.Until(() => Lifecycle.Describe().Contains("fragment   PairingEndingPage"));
+            AppScreens.Shows("fragment   PairingEndingPage");
 
             Assert.Equal(ConnectionState.Connected, SDKManager.Instance.PairedDevice.ConnectionState);
+            Assert.Equal(BatteryType.Interchargeable, Telriria.MyStorageManager.GetBatteryType());
             Aids.Tap("LaunchAppButton");
-            AppScreens.Until(() => Lifecycle.Describe().Contains("OnboardingTypesFragment"));
+            AppScreens.Shows("OnboardingTypesFragment");
         }
 
         [Fact]
@@ -48,11 +52,11 @@ namespace Tests.Screens
             AppScreens.Launch(onboardingStarted: true, pairingEnded: false);
 
             Aids.Tap("button");
-            AppScreens.Until(() => Lifecycle.Describe().Contains("fragment   PairingFragment"));
+            AppScreens.Shows("fragment   PairingFragment");
             Aids.Tap("pairing_button");
             Lifecycle.Press(Android.Content.DialogButtonType.Positive);
 
-            AppScreens.Until(() => Lifecycle.Describe().Contains("pairingTurnHearingAidsOnPage_BottomButton"));
+            AppScreens.Shows("PairingSelectBatteryTypePage");
             Assert.Equal(Android.Bluetooth.State.On, SimulatedBluetooth.AdapterState);
         }
 
@@ -63,16 +67,30 @@ namespace Tests.Screens
             AppScreens.Launch(onboardingStarted: true, pairingEnded: false);
 
             Aids.Tap("button");
+            Aids.Choose(BatteryType.Rechargeable);
             Aids.Tap("pairingTurnHearingAidsOnPage_BottomButton");
 
             // The search gives up after its 30 s.
-            for (var i = 0; i < 45 && !Lifecycle.Describe().Contains("PairingFragmentHearingNotFoundPage"); i++)
-            {
-                Thread.Sleep(1000);
-                Lifecycle.Idle();
-            }
-            Assert.Contains("PairingFragmentHearingNotFoundPage", Lifecycle.Describe());
+            AppScreens.Shows("PairingFragmentHearingNotFoundPage", 45);
             Assert.Null(SDKManager.Instance.PairedDevice);
+        }
+
+        [Fact]
+        public async Task APairOutOfRangeShowsTheConnectionProblemAndReconnectsOnRequest()
+        {
+            await Aids.Paired();
+            foreach (var aid in SimulatedBluetooth.Peripherals)
+                aid.InRange = false;
+            AppScreens.Launch(onboardingStarted: true, pairingEnded: true);
+            Aids.Tap("menu_dynamic");
+            // The app's reconnection gives up after its 20 s.
+            AppScreens.Shows("PairingFragmentConnectionIssue", 30);
+
+            foreach (var aid in SimulatedBluetooth.Peripherals)
+                aid.InRange = true;
+            Aids.Tap("ReconnectButton");
+            AppScreens.Until(() => SDKManager.Instance.PairedDevice.ConnectionState == ConnectionState.Connected);
+            AppScreens.Shows("ControlCenterFragment");
         }
     }
 
@@ -82,8 +100,16 @@ namespace Tests.Screens
         /// <summary>The user taps the view once the screen shows it.</summary>
         public static void Tap(string idName)
         {
-            AppScreens.Until(() => Lifecycle.Describe().Contains("  " + idName + ": "));
+            AppScreens.Shows("  " + idName + ": ");
             Lifecycle.Tap(idName);
+        }
+
+        /// <summary>The user picks the battery type (Rechargeable or Interchargeable) and goes on.</summary>
+        public static void Choose(BatteryType type)
+        {
+            Tap("ha_" + type.ToString().ToLower());
+            AppScreens.Shows("ha_" + type.ToString().ToLower() + "_selected");
+            Lifecycle.Tap("ButtonAction");
         }
 
         /// <summary>The radio on, the consent given, and a binaural pair of the app's brand in range (or none).</summary>
