@@ -209,8 +209,12 @@ namespace Tests.TaltalinSdk
 
             SimulatedBluetooth.SetEnabled(true);
             SpinWait.SpinUntil(() => Plugin.BLE.CrossBluetoothLE.Current.State == Plugin.BLE.Abstractions.Contracts.BluetoothState.On, 5000);
+            // The SDK shows the new state before it tells its listeners (the app's among them, which reads the SDK's
+            // database): the test, whose end tears the SDK down, ends once they have heard it.
+            var heard = new ManualResetEventSlim();
+            system.OnConnectionStateChanged += (s, state) => { if (state == ConnectionState.Connected) heard.Set(); };
             system.Connect();
-            Assert.True(SpinWait.SpinUntil(() => system.ConnectionState == ConnectionState.Connected, 10000));
+            Assert.True(heard.Wait(10000));
         }
 
         [Fact]
