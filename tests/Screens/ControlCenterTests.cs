@@ -81,7 +81,9 @@ namespace Tests.Screens
         /// </summary>
         static async Task LetGoOfOtherSystems()
         {
-            var model = await global::Common.Singleton.Get<global::Model.IHearingModel>();
+            // Before any GN start there is no model, and nothing follows it.
+            if (!(global::Common.Singleton.GetSingleton<global::Model.IHearingModel>() is global::Model.IHearingModel model))
+                return;
             var live = model.CurrentHearingSystem;
             var others = Followers(model, "CurrentHearingSystemChanged").Concat(Followers(live.HILeft, "PropertyChanged"))
                 .Concat(Followers(live.HIRight, "PropertyChanged")).OfType<IHearingSystem>().ToList();
@@ -242,7 +244,9 @@ namespace Tests.Screens
             await ConnectedHome();
             SimulatedBluetooth.SetEnabled(false);
             Lifecycle.Tap("menu_dynamic");
-            AppScreens.Until(() => Lifecycle.Describe().Contains("enablebluethoot_button"));
+            // The page shows at once; its button acts once the app's Bluetooth helper has heard the radio is off.
+            AppScreens.Until(() => Lifecycle.Describe().Contains("enablebluethoot_button")
+                && global::BluetoothHelperComponent.BluetoothHelper.Instance.CurrentState == global::BluetoothHelperComponent.BluetoothHelperState.BluetoothHelperStateNotPoweredOn);
 
             Lifecycle.Tap("enablebluethoot_button");
 
