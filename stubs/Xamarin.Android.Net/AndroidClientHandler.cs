@@ -8,12 +8,9 @@ namespace Xamarin.Android.Net
 {
     public class AndroidClientHandler : HttpClientHandler
     {
-        /// <summary>Android's stack connects on a thread of its own: the caller's await never ends in place,
-        /// even where the connection is refused at once.</summary>
-        protected override async Task<HttpResponseMessage> SendAsync(HttpRequestMessage request, CancellationToken cancellationToken)
-        {
-            await Task.Yield();
-            return await base.SendAsync(request, cancellationToken);
-        }
+        /// <summary>Android's stack connects on a thread of its own: the caller's await does not end in place,
+        /// even where the connection is refused at once, and no thread of the caller is needed.</summary>
+        protected override Task<HttpResponseMessage> SendAsync(HttpRequestMessage request, CancellationToken cancellationToken)
+            => Task.Run(() => base.SendAsync(request, cancellationToken), cancellationToken);
     }
 }
