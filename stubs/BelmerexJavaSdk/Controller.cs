@@ -8,6 +8,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Threading;
 using Android.Bluetooth;
 using Android.Bluetooth.LE;
 using Android.Content;
@@ -386,8 +387,15 @@ namespace BelmerexJavaSdk
             var links = Connected(side).ToList();
             if (program == null || !links[0].Programs().Any(p => p.getIdentifier() == program.getIdentifier()))
                 throw new SDKError(SDKError.ErrorCode.INVALID_ARGUMENT, "No such program");
+            // The ears hear of the change once every ear has it, so none reads a side still on the old program.
+            int pending = links.Count;
             foreach (var link in links)
-                link.Write(SimulatedHearingAid.CurrentActiveProgram, program.getIdentifier(), aid => connectionListener?.hearingAidActiveProgramChanged(aid, program));
+                link.Write(SimulatedHearingAid.CurrentActiveProgram, program.getIdentifier(), aid =>
+                {
+                    if (Interlocked.Decrement(ref pending) == 0)
+                        foreach (var written in links)
+                            connectionListener?.hearingAidActiveProgramChanged(written.Aid, program);
+                });
         }
 
         /// <summary>Hours of operation the ear logged since its last fitting; an ear without data logging does not support it.</summary>
