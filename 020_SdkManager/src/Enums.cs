@@ -176,14 +176,15 @@ public enum FeatureType
     WindReduction = 1,
 
     NoiseReduction = 2,
-    MprMode = 3,
-    Noise = 4,
+    // The names the brand SDKs and the app's analytics give the same three features.
+    MprMode = NoiseReduction,
+    Noise = NoiseReduction,
     NoiseCanceler = 5,
     Scene = 6,
     Soundscape = 7,
-    SpeechFocus = 8,
-    Wind = 9,
-    WindNoiseReduction = 10,
+    SpeechFocus = HearingDirection,
+    Wind = WindReduction,
+    WindNoiseReduction = WindReduction,
 }
 
 /// <summary>
