@@ -252,5 +252,17 @@ namespace Tests.Screens
 
             AppScreens.Until(() => SimulatedBluetooth.AdapterState == Android.Bluetooth.State.On && !Lifecycle.Describe().Contains("enablebluethoot_button"));
         }
+
+        [Fact]
+        public async Task TheNoiseReductionSliderWritesTheHearingAidsFeatures()
+        {
+            var aid = await ControlCenter();
+            TapOnCard(Resource.Id.ControlCenterViewHolder_WindNoiseFrequency_Button, Resource.Id.seekbar_noise);
+
+            var features = await Written(aid, new Guid("df212104-2515-4fdb-8886-f12c4d67927c"), () => Drag(Resource.Id.seekbar_noise, 4));
+
+            // The aid's noise reduction goes from Moderate to Very Strong (command id 32); its wind reduction stays Mild.
+            Assert.Equal(new byte[] { 32, 66 }, features.Take(2));
+        }
     }
 }

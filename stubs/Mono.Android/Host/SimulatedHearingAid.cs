@@ -36,6 +36,8 @@ namespace Android.Host
         public uint[] ProgramEnvironmentIds { get; set; } = { 1, 2, 3, 4, 0, 0, 0 };
         /// <summary>The input mode of each of the eleven programs.</summary>
         public byte[] InputModes { get; set; } = new byte[11];
+        /// <summary>All Standard Features: eight slots for each of P1-P4, each the command id of a feature value in the model's feature database (0xFF: none); noise reduction Moderate and wind reduction Mild.</summary>
+        public byte[] StandardFeatures { get; set; } = Enumerable.Repeat(new byte[] { 29, 66, 0xFF, 0xFF, 0xFF, 0xFF, 0xFF, 0xFF }, 4).SelectMany(b => b).ToArray();
         /// <summary>The product name (GN's Product ID characteristic) as 031's ProductInformation decodes it.</summary>
         public string ProductName { get; set; } = "RS.P5.Top.BeRIE312DWHO.0.0";
         /// <summary>The product version of the PnP ID.</summary>
@@ -86,12 +88,12 @@ namespace Android.Host
             (GN(0x1003), R | W | N), (GN(0x1004), R), (GN(0x1005), R), (GN(0x1006), R),
             (GN(0xfe2c), R), (GN(0x1009), R | W), (GN(0x100a), R | W), (GN(0x100b), R),
             (GN(0x2102), R | W | N), (GN(0x2103), R), (GN(0x2104), R | W),
-            (GN(0x2105), R), (new Guid("78e0ff21-5c70-406a-81a3-ff901b54aa94"), R), (GN(0x2106), R | N),
+            (new Guid("78e0ff21-5c70-406a-81a3-ff901b54aa94"), R), (GN(0x2106), R | N),
             (GN(0x2107), R | N), (GN(0x3001), R | N), (GN(0x3002), R | N), (GN(0x3003), R | W | N),
             (GN(0x3004), R), (GN(0x3005), R | W), (GN(0x3006), R), (GN(0x4001), R | N), (GN(0x4002), R),
             (GN(0x4004), R), (GN(0x4005), R), (GN(0x4006), R | N), (Passcode, W), (GN(0x4008), R),
             (GN(0x4009), R), (GN(0x400a), R), (GN(0x400b), R), (GN(0x400d), R),
-            (GN(0x400e), R), (GN(0x400f), R | W), (GN(0x5001), R | W), (GN(0x5002), R | W), (GN(0x5003), R | N),
+            (GN(0x400e), R), (GN(0x5001), R | W), (GN(0x5002), R | W), (GN(0x5003), R | N),
             (GN(0x5005), R), (GN(0x5006), R | W | N), (GN(0x5007), R),
             (new Guid("ba085424-aefc-4c90-9feb-d2443bac4c6b"), R), (new Guid("12be0f0b-a198-485b-95fc-407ce1b0a900"), R | W),
             (new Guid("5a10edcf-4127-4e4f-97f8-fb327b4ea600"), R | W), (StartDfu, W | N), (GN(0x6002), W),
@@ -123,7 +125,9 @@ namespace Android.Host
                 .Add(GN(0x1008), R | W, settings.FittedPrograms)
                 .Add(GN(0x100c), R, settings.ProgramEnvironmentIds.SelectMany(id => BitConverter.GetBytes(id)).ToArray())
                 .Add(GN(0x100d), R, settings.InputModes)
+                .Add(GN(0x2105), R, settings.StandardFeatures)
                 .Add(GN(0x400c), R, Encoding.UTF8.GetBytes(settings.ProductName))
+                .Add(GN(0x400f), R | W, BitConverter.GetBytes((ulong)settings.LastFittedId))
                 .Add(GN(0x5004), R, new byte[] { 0, (byte)(settings.RemoteFirmwareUpdate ? 1 : 0) });
             foreach (var (uuid, properties) in HearingInstrument)
                 hi.Add(uuid, properties);
