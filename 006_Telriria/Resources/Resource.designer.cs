@@ -711,6 +711,9 @@ namespace Telriria.Droid
 			// aapt resource value: 0x7F070071
 			public const int animation_waves_1_00000 = 2131165297;
 			
+			// aapt resource value: 0x7F0705DA
+			public const int hearing_direction_line = 2131166682;
+			
 			static Drawable()
 			{
 				global::Android.Runtime.ResourceIdManager.UpdateIdValues();

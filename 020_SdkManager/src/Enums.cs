@@ -191,7 +191,8 @@ public enum FeatureType
 /// One flat enum shared by all features, with each feature in its own range: noise reduction 0–5,
 /// wind reduction 6–9, hearing direction 10–13. Json.NET stores these as numbers by default, so
 /// renumbering changes what saved snapshots restore.
-/// The GN SDK's names (Off to PerEnv, then SpFcOff to SpFcAuto) are the same fourteen values.
+/// The GN SDK's names (Off to PerEnv, then SpFcOff to SpFcAuto) are the same fourteen values, and
+/// the app's DIRECTION_* names (adaptive beamforming is its Auto) the hearing-direction ones.
 /// </summary>
 public enum FeatureValue
 {
@@ -228,10 +229,10 @@ public enum FeatureValue
     Auto = 15,
     Automatic = 16,
     Clear = 17,
-    DIRECTION_ADAPTIVE_BEAMFORMING = 18,
-    DIRECTION_MEDIUM = 19,
-    DIRECTION_NARROW = 20,
-    DIRECTION_WIDE = 21,
+    DIRECTION_ADAPTIVE_BEAMFORMING = HearingDirectionAutomatic,
+    DIRECTION_MEDIUM = HearingDirectionMedium,
+    DIRECTION_NARROW = HearingDirectionNarrow,
+    DIRECTION_WIDE = HearingDirectionWide,
     Directional = 22,
     Double = 23,
     High = NoiseReductionConsiderable,

@@ -253,16 +253,31 @@ namespace Tests.Screens
             AppScreens.Until(() => SimulatedBluetooth.AdapterState == Android.Bluetooth.State.On && !Lifecycle.Describe().Contains("enablebluethoot_button"));
         }
 
+        /// <summary>The current program's standard features, each slot a feature value's command id.</summary>
+        static readonly Guid StandardFeatures = new Guid("df212104-2515-4fdb-8886-f12c4d67927c");
+
         [Fact]
         public async Task TheNoiseReductionSliderWritesTheHearingAidsFeatures()
         {
             var aid = await ControlCenter();
             TapOnCard(Resource.Id.ControlCenterViewHolder_WindNoiseFrequency_Button, Resource.Id.seekbar_noise);
 
-            var features = await Written(aid, new Guid("df212104-2515-4fdb-8886-f12c4d67927c"), () => Drag(Resource.Id.seekbar_noise, 4));
+            var features = await Written(aid, StandardFeatures, () => Drag(Resource.Id.seekbar_noise, 4));
 
             // The aid's noise reduction goes from Moderate to Very Strong (command id 32); its wind reduction stays Mild.
             Assert.Equal(new byte[] { 32, 66 }, features.Take(2));
+        }
+
+        [Fact]
+        public async Task ChoosingANarrowHearingDirectionWritesTheHearingAidsSpeechFocus()
+        {
+            var aid = await ControlCenter();
+            TapOnCard(Resource.Id.ControlCenterViewHolder_Speechfocus_Button, Resource.Id.image_directivity_narrow);
+
+            var features = await Written(aid, StandardFeatures, () => Lifecycle.Touch("image_directivity_narrow"));
+
+            // Speech focus narrow is the beam width ABWA Narrow (command id 12) with the band split High (4).
+            Assert.Equal(new byte[] { 12, 4 }, features.Skip(2).Take(2));
         }
     }
 }

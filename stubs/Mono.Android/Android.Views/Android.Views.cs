@@ -1063,7 +1063,7 @@ namespace Android.Views
             }
         }
 
-        /// <summary>The attributes the app reads back: id, visibility, enabled, text, hint, checked, progress.</summary>
+        /// <summary>The attributes the app reads back: id, visibility, enabled, text, hint, checked, progress, a drawable background.</summary>
         void Apply(View view, XElement element)
         {
             string Attr(string name) => (string)element.Attribute(AndroidNs + name);
@@ -1079,6 +1079,8 @@ namespace Android.Views
                 view.Clickable = true;
             if (Attr("tag") is string tag)
                 view.Tag = tag;
+            if (Attr("background") is string background && background.StartsWith("@drawable/"))
+                view.SetBackgroundResource(ResourceId(background));
             if (view is Android.Widget.TextView text)
             {
                 if (Attr("text") is string t)

@@ -34,10 +34,10 @@ namespace Android.Host
         public byte[] FittedPrograms { get; set; } = { 0x0F, 0, 0, 0 };
         /// <summary>Program Environment IDs of the seven presets (P1-P4, AP, SAS, BTB).</summary>
         public uint[] ProgramEnvironmentIds { get; set; } = { 1, 2, 3, 4, 0, 0, 0 };
-        /// <summary>The input mode of each of the eleven programs.</summary>
-        public byte[] InputModes { get; set; } = new byte[11];
-        /// <summary>All Standard Features: eight slots for each of P1-P4, each the command id of a feature value in the model's feature database (0xFF: none); noise reduction Moderate and wind reduction Mild.</summary>
-        public byte[] StandardFeatures { get; set; } = Enumerable.Repeat(new byte[] { 29, 66, 0xFF, 0xFF, 0xFF, 0xFF, 0xFF, 0xFF }, 4).SelectMany(b => b).ToArray();
+        /// <summary>The input mode of each of the eleven programs: P1-P4 adaptive directionality.</summary>
+        public byte[] InputModes { get; set; } = { 10, 10, 10, 10, 0, 0, 0, 0, 0, 0, 0 };
+        /// <summary>All Standard Features: eight slots for each of P1-P4, each the command id of a feature value in the model's feature database (0xFF: none); noise reduction Moderate, wind reduction Mild and speech focus (beam width ABWA Dynamic, band split High).</summary>
+        public byte[] StandardFeatures { get; set; } = Enumerable.Repeat(new byte[] { 29, 66, 15, 4, 0xFF, 0xFF, 0xFF, 0xFF }, 4).SelectMany(b => b).ToArray();
         /// <summary>The product name (GN's Product ID characteristic) as 031's ProductInformation decodes it.</summary>
         public string ProductName { get; set; } = "RS.P5.Top.BeRIE312DWHO.0.0";
         /// <summary>The product version of the PnP ID.</summary>
