@@ -174,7 +174,7 @@ namespace Taltalin.Sdk
             }
             else if (result.State != ConnectionState.HearingSystemNotConfigured)
             {
-                this.State = PairingState.PairingFailed;
+                this.State = result.State == ConnectionState.FailedFirmwareUnsupported ? PairingState.NeedsUpdate : PairingState.PairingFailed;
             }
         }
 

@@ -92,6 +92,60 @@ namespace Tests.Screens
             AppScreens.Until(() => SDKManager.Instance.PairedDevice.ConnectionState == ConnectionState.Connected);
             AppScreens.Shows("ControlCenterFragment");
         }
+
+        [Fact]
+        public void APairWithAFirmwareTooOldShowsTheUnsupportedFirmwarePage()
+        {
+            InRange(firmware: "4.0");
+            AppScreens.Launch(onboardingStarted: true, pairingEnded: false);
+            Aids.Tap("button");
+            Aids.Choose(BatteryType.Rechargeable);
+            Aids.Tap("pairingTurnHearingAidsOnPage_BottomButton");
+            Aids.Tap("controlcenter_hcp_hearingtype");
+            Aids.Tap("ContinueButton");
+
+            AppScreens.Shows("TitleTextView: TextView \"" + Telriria.App.LabelProvider.Get("PF_26") + "\"", 30);
+            Assert.Null(SDKManager.Instance.PairedDevice);
+        }
+
+        [Fact]
+        public void AConnectionLostWhilePairingShowsTheConnectionProblemAndItsRetryPairsAgain()
+        {
+            Aids.InRange();
+            AppScreens.Launch(onboardingStarted: true, pairingEnded: false);
+            Aids.Tap("button");
+            Aids.Choose(BatteryType.Rechargeable);
+            Aids.Tap("pairingTurnHearingAidsOnPage_BottomButton");
+            Aids.Tap("controlcenter_hcp_hearingtype");
+            foreach (var aid in SimulatedBluetooth.Peripherals)
+                aid.InRange = false;
+            Aids.Tap("ContinueButton");
+
+            AppScreens.Shows("TryAgainButton: Button \"" + Telriria.App.LabelProvider.Get("PF_23") + "\"", 30);
+            Assert.Contains("PairingFragmentHearingNotFoundPage", Lifecycle.Describe());
+            foreach (var aid in SimulatedBluetooth.Peripherals)
+                aid.InRange = true;
+            Lifecycle.Tap("TryAgainButton");
+            Aids.Choose(BatteryType.Rechargeable);
+            Aids.Tap("pairingTurnHearingAidsOnPage_BottomButton");
+            Aids.Tap("controlcenter_hcp_hearingtype");
+            Aids.Tap("ContinueButton");
+            AppScreens.Shows("fragment   PairingEndingPage", 30);
+            Assert.Equal(ConnectionState.Connected, SDKManager.Instance.PairedDevice.ConnectionState);
+        }
+
+        /// <summary>Aids.InRange's pair with the firmware given.</summary>
+        static void InRange(string firmware)
+        {
+            Aids.InRange(pair: false);
+            var data = new BluetoothLE.Core.DeviceMock.Data.MockData { FirmwareVersion = firmware };
+            data.ConfigurationFile.BrandCode = (byte)EnumBrand.Telriria;
+            var record = new byte[] { 5, 0xFF, 0x95, 0x02, 0x01, (byte)EnumBrand.Telriria, 17, 0x07 }
+                .Concat(Convert.FromHexString("8B8215720F0C40BBB4223770FA72A864").Reverse())
+                .Concat(new byte[] { 17, 0x06 }).Concat(Convert.FromHexString("7D74F4BDC74A4431862CCCE884371592")).ToArray();
+            Plugin.BLE.Android.SimulatedDevices.Add(new BluetoothLE.Core.DeviceMock.Device.MockDevice(Guid.NewGuid(), 0, data), data.MACAdressLeft, record);
+            Plugin.BLE.Android.SimulatedDevices.Add(new BluetoothLE.Core.DeviceMock.Device.MockDevice(Guid.NewGuid(), 1, data), data.MACAdressRight, record);
+        }
     }
 
     /// <summary>The simulated hearing aids of the app's brand, the radio and the user's consent, as the screens' tests need them.</summary>

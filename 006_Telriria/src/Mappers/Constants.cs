@@ -23,7 +23,7 @@ namespace Telriria.Mappers
             public const string Retrieving = MenuItemTypeIdConstant.PairingRetrievingInformation;
             public const string SuccessfullyConnected = MenuItemTypeIdConstant.PairingSuccesfullyConnected;
             public const string FirmwareUnsupported = MenuItemTypeIdConstant.PairingFirmwareUnsupported;
-            public const string ErrorTurnAidOn = MenuItemTypeIdConstant.PairingHearingAidNotFound;
+            public const string ErrorTurnAidOn = MenuItemTypeIdConstant.PairingError;
             public const string Error = MenuItemTypeIdConstant.PairingError;
         }
 

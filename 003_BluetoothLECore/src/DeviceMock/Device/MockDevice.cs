@@ -27,7 +27,10 @@ namespace BluetoothLE.Core.DeviceMock.Device
             var isLeft = side == 0;
             Name = isLeft ? mockData.DeviceNameLeft : mockData.DeviceNameRight;
             var isFirmware6 = mockData.FirmwareVersion?.Split('.')[0].Trim() != "5";
-            var hiService = Guid.Parse(isFirmware6 ? HiInformation.TaltalinHiServiceV6 : HiInformation.TaltalinHiServiceV5);
+            // The hearing instrument service's id follows the firmware as Services.TaltalinHi takes
+            // it: "6." and "7." the firmware 6 one, any other (an older firmware too) the firmware 5 one.
+            var firmware = mockData.FirmwareVersion ?? "";
+            var hiService = Guid.Parse(firmware.StartsWith("6.") || firmware.StartsWith("7.") ? HiInformation.TaltalinHiServiceV6 : HiInformation.TaltalinHiServiceV5);
 
             _services = new List<IService>
             {
