@@ -711,6 +711,18 @@ namespace Telriria.Droid
 			// aapt resource value: 0x7F070071
 			public const int animation_waves_1_00000 = 2131165297;
 			
+			// aapt resource value: 0x7F070072
+			public const int animation_bluetooth_00000 = 2131165298;
+			
+			// aapt resource value: 0x7F070073
+			public const int animation_connecting_hi_00000 = 2131165299;
+			
+			// aapt resource value: 0x7F070074
+			public const int ha_no_connection_00000 = 2131165300;
+			
+			// aapt resource value: 0x7F070075
+			public const int animation_open_close_00000 = 2131165301;
+			
 			static Drawable()
 			{
 				global::Android.Runtime.ResourceIdManager.UpdateIdValues();

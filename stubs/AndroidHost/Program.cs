@@ -93,14 +93,15 @@ namespace AndroidHost
                 yield return line;
         }
 
-        /// <summary>The radio on and a binaural pair of the app's brand switched on nearby, advertising as the brand's aids do.</summary>
-        static void PairInRange()
+        /// <summary>The radio on and a binaural pair of the app's brand switched on nearby, advertising as the brand's aids do (with their own firmware, or the one given).</summary>
+        public static void PairInRange(string firmware = null)
         {
             SimulatedBluetooth.Reset();
             // Reset sets the radio on without its broadcast; Bluetooth's listeners follow the broadcasts.
             SimulatedBluetooth.SetEnabled(false);
             SimulatedBluetooth.SetEnabled(true);
             var data = new BluetoothLE.Core.DeviceMock.Data.MockData();
+            data.FirmwareVersion = firmware ?? data.FirmwareVersion;
             data.ConfigurationFile.BrandCode = (byte)EnumBrand.Telriria;
             data.ConfigurationFile.ARCEnabled = 1;
             data.ConfigurationFile.IntelliLookAvailable = 1;

@@ -22,6 +22,9 @@ namespace Tests.DranozaSdk
         public async Task DisposeAsync()
         {
             await new MainThread();
+            // The hearing systems found follow the model, and each would make itself the paired device when an aid connects.
+            Found.ForEach(system => system.Disconnect());
+            Found.Clear();
             global::Model.ModelPersistenceSettingsExtension.EntryFlowCompleted(await global::Common.Singleton.Get<global::Persistence.IPersistenceManager>(), false);
             await (await global::Common.Singleton.Get<global::Model.IConnectionManager>()).DisconnectAsync();
         }
@@ -66,6 +69,8 @@ namespace Tests.DranozaSdk
             return (gn, aid);
         }
 
+        static readonly System.Collections.Generic.List<IHearingSystem> Found = new System.Collections.Generic.List<IHearingSystem>();
+
         static async Task<IHearingSystem> Scan(Manufacturer gn)
         {
             var found = new TaskCompletionSource<IHearingSystem>(TaskCreationOptions.RunContinuationsAsynchronously);
@@ -75,6 +80,7 @@ namespace Tests.DranozaSdk
             var system = await found.Task.WaitAsync(TimeSpan.FromSeconds(10));
             gn.DeviceScanner.Stop();
             gn.DeviceScanner.OnHearingSystemDiscovered -= onFound;
+            Found.Add(system);
             return system;
         }
 

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Reflection;
 using System.Threading.Tasks;
 using Android.Host;
 using Android.Support.V4.View;
@@ -40,7 +39,6 @@ namespace Tests.Screens
             AppScreens.Launch(false, false);
             if (SDKManager.Instance.PairedDevice != null)
                 await Telriria.Helpers.SDKManagerPairingHelper.Instance.ForgetPairingAsync();
-            await LetGoOfOtherSystems();
             var consent = Telriria.Models.PrivacyPolicyGroup.GetFromConfig();
             consent.SensitiveData.Answer = Telriria.Models.AnswerType.Accepted;
             Telriria.MyStorageManager.SavePrivacyPolicyGroup(consent);
@@ -72,34 +70,6 @@ namespace Tests.Screens
                 await Task.Delay(50);
             AppScreens.Until(connected);
             return aid;
-        }
-
-        /// <summary>
-        /// Hearing systems that earlier tests connected and never forgot still follow the model, and
-        /// each makes itself the paired device when the aid connects; the app holds one. They are let
-        /// go of as the app's unpairing lets go of its one.
-        /// </summary>
-        static async Task LetGoOfOtherSystems()
-        {
-            // Before any GN start there is no model, and nothing follows it.
-            if (!(global::Common.Singleton.GetSingleton<global::Model.IHearingModel>() is global::Model.IHearingModel model))
-                return;
-            var live = model.CurrentHearingSystem;
-            var others = Followers(model, "CurrentHearingSystemChanged").Concat(Followers(live.HILeft, "PropertyChanged"))
-                .Concat(Followers(live.HIRight, "PropertyChanged")).OfType<IHearingSystem>().ToList();
-            if (others.Count == 0)
-                return;
-            others.ForEach(system => system.Disconnect());
-            await (await global::Common.Singleton.Get<global::Model.IConnectionManager>()).DisconnectAsync();
-        }
-
-        /// <summary>What the source's event calls.</summary>
-        static IEnumerable<object> Followers(object source, string name)
-        {
-            for (var type = source.GetType(); type != null; type = type.BaseType)
-                if (type.GetField(name, BindingFlags.Instance | BindingFlags.NonPublic)?.GetValue(source) is Delegate handlers)
-                    return handlers.GetInvocationList().Select(handler => handler.Target);
-            return Enumerable.Empty<object>();
         }
 
         /// <summary>The connected home, its connection tab tapped: the control center, its controls enabled.</summary>

@@ -96,7 +96,7 @@ namespace Tests.Screens
         [Fact]
         public void APairWithAFirmwareTooOldShowsTheUnsupportedFirmwarePage()
         {
-            InRange(firmware: "4.0");
+            Aids.InRange(firmware: "4.0");
             AppScreens.Launch(onboardingStarted: true, pairingEnded: false);
             Aids.Tap("button");
             Aids.Choose(BatteryType.Rechargeable);
@@ -133,19 +133,6 @@ namespace Tests.Screens
             AppScreens.Shows("fragment   PairingEndingPage", 30);
             Assert.Equal(ConnectionState.Connected, SDKManager.Instance.PairedDevice.ConnectionState);
         }
-
-        /// <summary>Aids.InRange's pair with the firmware given.</summary>
-        static void InRange(string firmware)
-        {
-            Aids.InRange(pair: false);
-            var data = new BluetoothLE.Core.DeviceMock.Data.MockData { FirmwareVersion = firmware };
-            data.ConfigurationFile.BrandCode = (byte)EnumBrand.Telriria;
-            var record = new byte[] { 5, 0xFF, 0x95, 0x02, 0x01, (byte)EnumBrand.Telriria, 17, 0x07 }
-                .Concat(Convert.FromHexString("8B8215720F0C40BBB4223770FA72A864").Reverse())
-                .Concat(new byte[] { 17, 0x06 }).Concat(Convert.FromHexString("7D74F4BDC74A4431862CCCE884371592")).ToArray();
-            Plugin.BLE.Android.SimulatedDevices.Add(new BluetoothLE.Core.DeviceMock.Device.MockDevice(Guid.NewGuid(), 0, data), data.MACAdressLeft, record);
-            Plugin.BLE.Android.SimulatedDevices.Add(new BluetoothLE.Core.DeviceMock.Device.MockDevice(Guid.NewGuid(), 1, data), data.MACAdressRight, record);
-        }
     }
 
     /// <summary>The simulated hearing aids of the app's brand, the radio and the user's consent, as the screens' tests need them.</summary>
@@ -166,29 +153,22 @@ namespace Tests.Screens
             Lifecycle.Tap("ButtonAction");
         }
 
-        /// <summary>The radio on, the consent given, and a binaural pair of the app's brand in range (or none).</summary>
-        public static void InRange(bool pair = true)
+        /// <summary>The radio on, the consent given, and a binaural pair of the app's brand in range (or none), with the firmware given.</summary>
+        public static void InRange(bool pair = true, string firmware = null)
         {
             _ = Telriria.App.LabelProvider;
             var consent = Telriria.Models.PrivacyPolicyGroup.GetFromConfig();
             consent.SensitiveData.Answer = Telriria.Models.AnswerType.Accepted;
             Telriria.MyStorageManager.SavePrivacyPolicyGroup(consent);
+            if (pair)
+            {
+                AndroidHost.Program.PairInRange(firmware);
+                return;
+            }
             SimulatedBluetooth.Reset();
             // Reset sets the radio on without its broadcast; Bluetooth's listeners follow the broadcasts.
             SimulatedBluetooth.SetEnabled(false);
             SimulatedBluetooth.SetEnabled(true);
-            if (!pair)
-                return;
-            var data = new BluetoothLE.Core.DeviceMock.Data.MockData();
-            data.ConfigurationFile.BrandCode = (byte)EnumBrand.Telriria;
-            data.ConfigurationFile.ARCEnabled = 1;
-            data.ConfigurationFile.IntelliLookAvailable = 1;
-            // The brand's company id, the hearing instrument service and the MFi service.
-            var record = new byte[] { 5, 0xFF, 0x95, 0x02, 0x01, (byte)EnumBrand.Telriria, 17, 0x07 }
-                .Concat(Convert.FromHexString("8B8215720F0C40BBB4223770FA72A864").Reverse())
-                .Concat(new byte[] { 17, 0x06 }).Concat(Convert.FromHexString("7D74F4BDC74A4431862CCCE884371592")).ToArray();
-            Plugin.BLE.Android.SimulatedDevices.Add(new BluetoothLE.Core.DeviceMock.Device.MockDevice(Guid.NewGuid(), 0, data), data.MACAdressLeft, record);
-            Plugin.BLE.Android.SimulatedDevices.Add(new BluetoothLE.Core.DeviceMock.Device.MockDevice(Guid.NewGuid(), 1, data), data.MACAdressRight, record);
         }
 
         /// <summary>The pair in range, paired and connected through the brand's SDK, as an earlier pairing left it.</summary>

@@ -64,6 +64,14 @@ namespace Tests.TaltalinSdk
 
         public void Dispose()
         {
+            // The app's listeners log a disconnection from the SDK's database, on the pool: the SDK goes down once they have heard it.
+            if (Sdk.PairedDevice is TaltalinHearingSystem system && system.ConnectionState != ConnectionState.Disconnected)
+            {
+                var heard = new ManualResetEventSlim();
+                system.OnConnectionStateChanged += (s, state) => { if (state == ConnectionState.Disconnected) heard.Set(); };
+                system.Disconnect();
+                heard.Wait(10000);
+            }
             Droid.TearDown();
             Sdk.PairedDevice = null;
             Environment.SetEnvironmentVariable("HOME", _userHome);
