@@ -92,6 +92,47 @@ namespace Tests.Screens
             AppScreens.Until(() => SDKManager.Instance.PairedDevice.ConnectionState == ConnectionState.Connected);
             AppScreens.Shows("ControlCenterFragment");
         }
+
+        [Fact]
+        public void APairWithAFirmwareTooOldShowsTheUnsupportedFirmwarePage()
+        {
+            Aids.InRange(firmware: "4.0");
+            AppScreens.Launch(onboardingStarted: true, pairingEnded: false);
+            Aids.Tap("button");
+            Aids.Choose(BatteryType.Rechargeable);
+            Aids.Tap("pairingTurnHearingAidsOnPage_BottomButton");
+            Aids.Tap("controlcenter_hcp_hearingtype");
+            Aids.Tap("ContinueButton");
+
+            AppScreens.Shows("TitleTextView: TextView \"" + Telriria.App.LabelProvider.Get("PF_26") + "\"", 30);
+            Assert.Null(SDKManager.Instance.PairedDevice);
+        }
+
+        [Fact]
+        public void AConnectionLostWhilePairingShowsTheConnectionProblemAndItsRetryPairsAgain()
+        {
+            Aids.InRange();
+            AppScreens.Launch(onboardingStarted: true, pairingEnded: false);
+            Aids.Tap("button");
+            Aids.Choose(BatteryType.Rechargeable);
+            Aids.Tap("pairingTurnHearingAidsOnPage_BottomButton");
+            Aids.Tap("controlcenter_hcp_hearingtype");
+            foreach (var aid in SimulatedBluetooth.Peripherals)
+                aid.InRange = false;
+            Aids.Tap("ContinueButton");
+
+            AppScreens.Shows("TryAgainButton: Button \"" + Telriria.App.LabelProvider.Get("PF_23") + "\"", 30);
+            Assert.Contains("PairingFragmentHearingNotFoundPage", Lifecycle.Describe());
+            foreach (var aid in SimulatedBluetooth.Peripherals)
+                aid.InRange = true;
+            Lifecycle.Tap("TryAgainButton");
+            Aids.Choose(BatteryType.Rechargeable);
+            Aids.Tap("pairingTurnHearingAidsOnPage_BottomButton");
+            Aids.Tap("controlcenter_hcp_hearingtype");
+            Aids.Tap("ContinueButton");
+            AppScreens.Shows("fragment   PairingEndingPage", 30);
+            Assert.Equal(ConnectionState.Connected, SDKManager.Instance.PairedDevice.ConnectionState);
+        }
     }
 
     /// <summary>The simulated hearing aids of the app's brand, the radio and the user's consent, as the screens' tests need them.</summary>
@@ -112,29 +153,22 @@ namespace Tests.Screens
             Lifecycle.Tap("ButtonAction");
         }
 
-        /// <summary>The radio on, the consent given, and a binaural pair of the app's brand in range (or none).</summary>
-        public static void InRange(bool pair = true)
+        /// <summary>The radio on, the consent given, and a binaural pair of the app's brand in range (or none), with the firmware given.</summary>
+        public static void InRange(bool pair = true, string firmware = null)
         {
             _ = Telriria.App.LabelProvider;
             var consent = Telriria.Models.PrivacyPolicyGroup.GetFromConfig();
             consent.SensitiveData.Answer = Telriria.Models.AnswerType.Accepted;
             Telriria.MyStorageManager.SavePrivacyPolicyGroup(consent);
+            if (pair)
+            {
+                AndroidHost.Program.PairInRange(firmware);
+                return;
+            }
             SimulatedBluetooth.Reset();
             // Reset sets the radio on without its broadcast; Bluetooth's listeners follow the broadcasts.
             SimulatedBluetooth.SetEnabled(false);
             SimulatedBluetooth.SetEnabled(true);
-            if (!pair)
-                return;
-            var data = new BluetoothLE.Core.DeviceMock.Data.MockData();
-            data.ConfigurationFile.BrandCode = (byte)EnumBrand.Telriria;
-            data.ConfigurationFile.ARCEnabled = 1;
-            data.ConfigurationFile.IntelliLookAvailable = 1;
-            // The brand's company id, the hearing instrument service and the MFi service.
-            var record = new byte[] { 5, 0xFF, 0x95, 0x02, 0x01, (byte)EnumBrand.Telriria, 17, 0x07 }
-                .Concat(Convert.FromHexString("8B8215720F0C40BBB4223770FA72A864").Reverse())
-                .Concat(new byte[] { 17, 0x06 }).Concat(Convert.FromHexString("7D74F4BDC74A4431862CCCE884371592")).ToArray();
-            Plugin.BLE.Android.SimulatedDevices.Add(new BluetoothLE.Core.DeviceMock.Device.MockDevice(Guid.NewGuid(), 0, data), data.MACAdressLeft, record);
-            Plugin.BLE.Android.SimulatedDevices.Add(new BluetoothLE.Core.DeviceMock.Device.MockDevice(Guid.NewGuid(), 1, data), data.MACAdressRight, record);
         }
 
         /// <summary>The pair in range, paired and connected through the brand's SDK, as an earlier pairing left it.</summary>
