@@ -3482,8 +3482,8 @@ namespace Telriria.Droid
 			// aapt resource value: 0x7F0B004A
 			public const int fragment_PrivacyPolicyPage = 2131427402;
 			
-			// aapt resource value: 0x7F0B004B
-			public const int fragment_Tips = 2131427403;
+			// aapt resource value: 0x7F0B0078 (the file fragment_tips.xml: the build lower-cases resource file names)
+			public const int fragment_Tips = 2131427448;
 			
 			// aapt resource value: 0x7F0B004C
 			public const int fragment_articles_tutorials_parent = 2131427404;

@@ -54,7 +54,6 @@ namespace Tests.Screens
             }
             finally
             {
-                Settled();
                 var gb = Telriria.App.LanguageCodeProvider.Countries.First(c => c.Id == "GB");
                 Telriria.App.LanguageCodeProvider.SetLanguagePreference(gb, gb.Languages.First(l => l.Id == "en"));
                 Telriria.App.LanguageCodeProvider.CommitLanguagePreference();

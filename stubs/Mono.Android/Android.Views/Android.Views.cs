@@ -956,6 +956,9 @@ namespace Android.Views
             var name = (kind == null ? null : Android.Content.Res.Resources.EntryName(char.ToUpperInvariant(kind[0]) + kind.Substring(1), resource))
                 ?? throw new Android.Content.Res.Resources.NotFoundException("Resource ID #0x" + resource.ToString("x"));
             var file = Path.Combine(Android.Host.HostEnvironment.ResourcesDirectory, kind, name + ".xml");
+            // The build packs a resource file under its name in lower case, so two names that differ in case only are one file.
+            if (!File.Exists(file))
+                file = Path.Combine(Android.Host.HostEnvironment.ResourcesDirectory, kind, name.ToLowerInvariant() + ".xml");
             if (!File.Exists(file))
                 throw new Android.Content.Res.Resources.NotFoundException("Resource ID #0x" + resource.ToString("x") + " (" + kind + "/" + name + ")");
             var element = XDocument.Load(file).Root;
