@@ -1,12 +1,10 @@
-using System;
 using System.Collections.Generic;
 using System.Linq;
 
 namespace Common.Statemachine.Model
 {
     /// <summary>
-    /// A <see cref="Vertex{TInstance}"/> an instance can be in; it may hold child regions, and
-    /// runs its entry and exit behaviors as it is entered and left.
+    /// A <see cref="Vertex{TInstance}"/> an instance can be in; it may hold child regions.
     /// </summary>
     /// <typeparam name="TInstance">The state machine instance type.</typeparam>
     public class State<TInstance> : Vertex<TInstance>
@@ -17,10 +15,6 @@ namespace Common.Statemachine.Model
         /// </summary>
         public readonly ICollection<Region<TInstance>> Regions = new List<Region<TInstance>>();
 
-        internal Behavior<TInstance> EntryBehavior;
-
-        internal Behavior<TInstance> ExitBehavior;
-
         /// <summary>
         /// Initializes a new instance of the <see cref="State{TInstance}"/> class.
         /// </summary>
@@ -29,26 +23,6 @@ namespace Common.Statemachine.Model
         public State(string name, Region<TInstance> parent)
             : base(name, parent)
         {
-        }
-
-        /// <summary>
-        /// Adds a behavior run when the state is entered.
-        /// </summary>
-        public State<TInstance> Entry(Action<TInstance> action)
-        {
-            EntryBehavior += (message, instance, history) => action(instance);
-            Root.Clean = false;
-            return this;
-        }
-
-        /// <summary>
-        /// Adds a behavior run when the state is left.
-        /// </summary>
-        public State<TInstance> Exit(Action<TInstance> action)
-        {
-            ExitBehavior += (message, instance, history) => action(instance);
-            Root.Clean = false;
-            return this;
         }
 
         /// <summary>

@@ -1,10 +1,8 @@
-using System;
-
 namespace Common.Statemachine.Model
 {
     /// <summary>
     /// A directed relation from a source to a target <see cref="Vertex{TInstance}"/>. A transition
-    /// without a target is internal: it runs its effect without leaving the source.
+    /// without a target is internal: it does not leave the source.
     /// </summary>
     /// <typeparam name="TInstance">The state machine instance type.</typeparam>
     public class Transition<TInstance>
@@ -16,13 +14,6 @@ namespace Common.Statemachine.Model
 
         public readonly TransitionKind Kind;
 
-        /// <summary>
-        /// Without a When, the transition is taken for any message.
-        /// </summary>
-        internal Func<object, TInstance, bool> Guard = (message, instance) => true;
-
-        internal Behavior<TInstance> EffectBehavior;
-
         internal Transition(Vertex<TInstance> source, Vertex<TInstance> target, TransitionKind kind)
         {
             Source = source;
@@ -32,25 +23,6 @@ namespace Common.Statemachine.Model
             if (Target != null)
                 Target.Incoming.Add(this);
             Source.Root.Clean = false;
-        }
-
-        /// <summary>
-        /// Takes the transition only for messages of type TMessage that pass the guard.
-        /// </summary>
-        public Transition<TInstance> When<TMessage>(Func<TMessage, TInstance, bool> guard)
-        {
-            Guard = (message, instance) => message is TMessage && guard((TMessage)message, instance);
-            return this;
-        }
-
-        /// <summary>
-        /// Adds a behavior run as the transition is taken, between leaving the source and entering
-        /// the target.
-        /// </summary>
-        public Transition<TInstance> Effect(Action<TInstance> action)
-        {
-            EffectBehavior += (message, instance, history) => action(instance);
-            return this;
         }
 
         /// <summary>
