@@ -1,5 +1,4 @@
 using System;
-using CyveZo.XPlatform.Helpers;
 using Newtonsoft.Json;
 
 namespace CyveZo.XPlatform.CloudCommonData.Models
@@ -25,9 +24,6 @@ namespace CyveZo.XPlatform.CloudCommonData.Models
 
         [JsonIgnore]
         public string License { get; set; }
-
-        [JsonIgnore]
-        public LicenseType LicenseType { get; set; }
 
         [JsonIgnore]
         public bool IsExpired => IsTokenExpired(DateTime.UtcNow);
