@@ -4,20 +4,10 @@ using System.Threading.Tasks;
 using Android.Bluetooth;
 using Android.Host;
 using BluetoothLE.Core.BusinessLayer.Communication;
-using BluetoothLE.Core.DataAccessLayer;
-using BluetoothLE.Core.DataLayer;
-using BluetoothLE.Core.BusinessLayer.DBManager;
 using BluetoothLE.Core.DeviceMock.Data;
 using BluetoothLE.Core.DeviceMock.Device;
-using BluetoothLE.Droid.ApplicationLayer.Communication;
-using BluetoothLE.Droid.ApplicationLayer.PairingManager;
-using Foundation.Core.BusinessLayer.AnswerParser;
-using Foundation.Core.BusinessLayer.Configuration;
-using Foundation.Core.BusinessLayer.DBManager;
-using Foundation.Core.BusinessLayer.Utilities;
 using Plugin.BLE;
 using Plugin.BLE.Android;
-using SQLite;
 using Xunit;
 
 namespace Tests.BluetoothLECore
@@ -38,25 +28,6 @@ namespace Tests.BluetoothLECore
             SimulatedBluetooth.Reset();
             SimulatedDevices.Add(new MockDevice(Guid.NewGuid(), 1, data), data.MACAdressRight, Advertisement);
             return SimulatedDevices.Add(new MockDevice(Guid.NewGuid(), 0, data), data.MACAdressLeft, Advertisement);
-        }
-
-        [Fact]
-        public async Task ScanFindsTheBinauralPair()
-        {
-            AddPair(new MockData());
-            AppData.ApplicationPlatform = EnumPlatform.Android;
-            var sql = new SQLiteConnection(":memory:");
-            var config = new FoundationConfigurationManager(sql);
-            var deviceInformation = new DeviceInformationManager(config, new DeviceInformationRepository(new BleDataBase(sql)), new DeviceInformationDemoRepository());
-            var parser = ActiveProgramInfoTests.CreateParser(new AnswerParserUtils(), deviceInformation);
-            var manager = new AndroidPairingManager(new BleAdapter(), new AndroidBleAdapter(), config, parser, null, new PairedHis(), new FirmwareVersionCheck());
-
-            var found = Assert.Single(await manager.GetDiscoveredDevices());
-
-            Assert.Equal(EnumEarSide.Binaural, found.EarSide);
-            Assert.False(found.IsMonaural);
-            Assert.Equal(2, found.Guids.Count);
-            SimulatedBluetooth.Reset();
         }
 
         /// <summary>

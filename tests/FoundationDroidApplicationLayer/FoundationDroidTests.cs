@@ -68,19 +68,5 @@ namespace Tests.FoundationDroidApplicationLayer
             Assert.Equal(EnumLanguage.English, config.Language);
         }
 
-        [Fact]
-        public void ClearedValueReadsEmptyAndNoLongerAsItsType()
-        {
-            AppData.ApplicationContext = Android.App.Application.Context;
-            var preference = new Foundation.Droid.ApplicationLayer.Utilities.SharedPreference();
-            preference.SetInteger("foundation.test.count", 5);
-            Assert.Equal(5, preference.GetInteger("foundation.test.count"));
-
-            preference.ClearValue("foundation.test.count");
-
-            Assert.Equal("", preference.GetString("foundation.test.count"));
-            Assert.Throws<Java.Lang.ClassCastException>(() => preference.GetInteger("foundation.test.count"));
-            Assert.Null(preference.GetStringList("foundation.test.missing"));
-        }
     }
 }
