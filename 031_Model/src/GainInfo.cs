@@ -245,7 +245,7 @@ namespace Model
 
         public static GainInfo Default(HearingInstrumentInfo info)
         {
-            if (info.ProductInfo.Platform == ProductInformationPlatform.None || info.IsP6 || info.IsD1)
+            if (info.IsP4 || info.IsP5 || info.IsP6 || info.IsD1)
             {
                 return Default(true, info.IsD1 ? (byte)10 : (byte)9);
             }
