@@ -268,7 +268,7 @@ namespace Model
                 if (Category == ProgramCategory.DeviceAudioInput && ! TSGEnabled && OwnerHI != null && OwnerHI?.Info != null && OwnerHI.Info.IsD1)
                 {
                     var od1hi = Side == HearingInstrumentSide.Right ? OwnerHI.OwnerHS.HILeft : OwnerHI.OwnerHS.HIRight;
-                    if (od1hi.State == HearingInstrumentState.Connected &&
+                    if (od1hi.State != HearingInstrumentState.Paired &&
                         ((IAdvancedFeatures)od1hi.GetProgramForIndex(Index)).TSGEnabled)
                     {
                         return false;
@@ -309,7 +309,7 @@ namespace Model
                 if (OwnerHI != null && OwnerHI?.Info != null && OwnerHI.Info.IsD1 && ! TSGEnabled)
                 {
                     var od1hi = Side == HearingInstrumentSide.Right ? OwnerHI.OwnerHS.HILeft : OwnerHI.OwnerHS.HIRight;
-                    if (od1hi.State == HearingInstrumentState.Connected &&
+                    if (od1hi.State != HearingInstrumentState.Paired &&
                         ((IAdvancedFeatures)od1hi.GetProgramForIndex(Index)).TSGEnabled)
                     {
                         return ProgramDeviceType.NoDevice;
