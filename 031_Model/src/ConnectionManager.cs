@@ -1857,7 +1857,7 @@ namespace Model
          {
             devicesWithOngoingTrustedBondCreation.Clear();
             devicesWithOngoingEstablishTrustedBond = 0;
-            DiscoverState = HearingSystemDescriptor.IsComplete ? ConnectionManagerDiscoverState.Idle : ConnectionManagerDiscoverState.Idle;
+            DiscoverState = HearingSystemDescriptor.IsComplete ? ConnectionManagerDiscoverState.DiscoverCompleted : ConnectionManagerDiscoverState.Idle;
 
             ongoingAbortDiscovery = false;
          }

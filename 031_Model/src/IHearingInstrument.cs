@@ -47,7 +47,8 @@ namespace Model
         Initialising,
         DiscoverKnownHIs,
         DiscoverUnknownHIs,
-        Idle
+        Idle,
+        DiscoverCompleted
     };
 
     public static class ConnectionManagerGlobals
