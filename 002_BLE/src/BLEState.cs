@@ -1,9 +1,10 @@
 namespace BLE {
     /// <summary>
-    /// Whether the Bluetooth adapter is on.
+    /// Whether the Bluetooth adapter is on; UNSUPPORTED where the phone has none.
     /// </summary>
     public enum BLEState {
         Off,
-        On
+        On,
+        UNSUPPORTED
     }
 }

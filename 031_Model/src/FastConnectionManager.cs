@@ -280,7 +280,7 @@ namespace Model
         /// </summary>
         public async void StartPoll()
 		{
-			if (!hearingModel.DemoMode && persistenceManager.AnyLockedInInstruments())
+			if (!hearingModel.DemoMode && persistenceManager.AnyLockedInInstruments() && (this.bleManager.State != BLEState.UNSUPPORTED))
 			{
 				try		
 				{
