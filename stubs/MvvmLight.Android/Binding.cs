@@ -15,13 +15,7 @@ namespace GalaSoft.MvvmLight.Helpers
 {
     public abstract class Binding
     {
-        public BindingMode Mode { get; protected set; }
-
         public abstract void Detach();
-
-        public abstract void ForceUpdateValueFromSourceToTarget();
-
-        public abstract void ForceUpdateValueFromTargetToSource();
     }
 
     public class Binding<TSource, TTarget> : Binding
@@ -68,7 +62,6 @@ namespace GalaSoft.MvvmLight.Helpers
         {
             this.source = source;
             this.target = target;
-            Mode = mode;
             FallbackValue = fallbackValue;
             TargetNullValue = targetNullValue;
 
@@ -85,9 +78,6 @@ namespace GalaSoft.MvvmLight.Helpers
             if (mode == BindingMode.TwoWay)
                 ObserveDefaultTargetEvent();
         }
-
-        /// <summary>The source value as the target takes it.</summary>
-        public TTarget Value => TryConvert(SourceValue(), out var value) ? value : default(TTarget);
 
         public Binding<TSource, TTarget> ConvertSourceToTarget(Func<TSource, TTarget> convert)
         {
@@ -112,7 +102,7 @@ namespace GalaSoft.MvvmLight.Helpers
         }
 
         /// <summary>The target is read back into the source when it raises this event.</summary>
-        public Binding<TSource, TTarget> ObserveTargetEvent(string eventName)
+        public Binding<TSource, TTarget> ObserveTargetEvent<TEventArgs>(string eventName)
         {
             DetachTargetEvents();
             var owner = target?.Owner();
@@ -121,12 +111,7 @@ namespace GalaSoft.MvvmLight.Helpers
             return this;
         }
 
-        public Binding<TSource, TTarget> ObserveTargetEvent<TEventArgs>(string eventName)
-        {
-            return ObserveTargetEvent(eventName);
-        }
-
-        public override void ForceUpdateValueFromSourceToTarget()
+        void ForceUpdateValueFromSourceToTarget()
         {
             if (target == null || settingSource)
                 return;
@@ -143,7 +128,7 @@ namespace GalaSoft.MvvmLight.Helpers
             }
         }
 
-        public override void ForceUpdateValueFromTargetToSource()
+        void ForceUpdateValueFromTargetToSource()
         {
             if (target == null || !target.TryGet(out var raw))
                 return;

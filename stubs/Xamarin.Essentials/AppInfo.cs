@@ -14,10 +14,7 @@ namespace Xamarin.Essentials
 
         public static string BuildString => Android.Host.HostEnvironment.VersionCode.ToString();
 
-        /// <summary>Times the app's settings page was opened, for the host to show.</summary>
-        public static int SettingsShown { get; private set; }
-
-        /// <summary>Opens the app's settings page: the host has no settings app, so it is counted.</summary>
-        public static void ShowSettingsUI() => SettingsShown++;
+        /// <summary>Opens the app's settings page: the host has no settings app.</summary>
+        public static void ShowSettingsUI() { }
     }
 }

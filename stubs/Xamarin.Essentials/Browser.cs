@@ -9,7 +9,6 @@ namespace Xamarin.Essentials
     public enum BrowserLaunchMode
     {
         SystemPreferred = 0,
-        External = 1,
     }
 
     public static class Browser

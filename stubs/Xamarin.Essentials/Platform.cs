@@ -1,5 +1,5 @@
-// Stand-in for Xamarin.Essentials.Platform: the activity Essentials works on, and the version
-// parsing its AppInfo and DeviceInfo share.
+// Stand-in for Xamarin.Essentials.Platform: the set-up the app calls, and the version parsing its
+// AppInfo and DeviceInfo share.
 using System;
 using Android.App;
 using Android.Content.PM;
@@ -9,9 +9,7 @@ namespace Xamarin.Essentials
 {
     public static class Platform
     {
-        public static Activity CurrentActivity { get; private set; }
-
-        public static void Init(Activity activity, Bundle bundle) => CurrentActivity = activity;
+        public static void Init(Activity activity, Bundle bundle) { }
 
         /// <summary>Essentials' own permission requests: none of the called members makes one, so none is pending.</summary>
         public static void OnRequestPermissionsResult(int requestCode, string[] permissions, Permission[] grantResults)

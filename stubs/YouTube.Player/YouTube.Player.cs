@@ -1,7 +1,6 @@
 // Stand-in for the YouTube Android Player API binding (YouTube.Player). No video plays here: the
 // player view initializes on the main looper, and the player keeps the video it was given and its
 // full-screen state, telling its listeners as the real player does.
-using System;
 using Android.App;
 using Android.Content;
 using Android.Runtime;
@@ -14,8 +13,6 @@ namespace YouTube.Player
     [Register("com/google/android/youtube/player/YouTubeBaseActivity")]
     public class YouTubeBaseActivity : Activity
     {
-        public YouTubeBaseActivity() { }
-        public YouTubeBaseActivity(IntPtr handle, JniHandleOwnership transfer) : base(handle, transfer) { }
     }
 
     public interface IYouTubePlayerProvider : IJavaObject
@@ -70,7 +67,6 @@ namespace YouTube.Player
     {
         public YouTubePlayerView(Context context) : base(context) { }
         public YouTubePlayerView(Context context, IAttributeSet attrs) : base(context, attrs) { }
-        public YouTubePlayerView(Context context, IAttributeSet attrs, int defStyleAttr) : base(context, attrs, defStyleAttr) { }
 
         public void Initialize(string developerKey, IYouTubePlayerOnInitializedListener listener)
         {

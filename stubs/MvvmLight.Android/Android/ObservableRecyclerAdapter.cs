@@ -36,8 +36,6 @@ namespace GalaSoft.MvvmLight.Helpers
 
         public Action<int, View, int, View> ClickCallback { get; set; }
 
-        public TItem SelectedItem { get; private set; }
-
         public override int ItemCount => dataSource?.Count ?? 0;
 
         public override void OnAttachedToRecyclerView(RecyclerView recyclerView)
@@ -66,7 +64,6 @@ namespace GalaSoft.MvvmLight.Helpers
             int oldPosition = selectedPosition;
             var oldView = oldPosition < 0 ? null : recyclerView?.GetLayoutManager()?.FindViewByPosition(oldPosition);
             selectedPosition = position;
-            SelectedItem = dataSource[position];
             ClickCallback?.Invoke(oldPosition, oldView, position, view);
         }
 
