@@ -1,14 +1,17 @@
 // Stand-in for the app's own backend (content, stores and appointments, places, marketing console):
-// what each server instance keeps from the requests, and the helpers its handlers share. Content,
-// stores and places come from the data files under Data/ beside the server.
+// what each server instance keeps from the requests, in its state file (CloudServer:StateFile, by
+// default beside Data/ in the server's folder) so that a later start goes on from it, and the helpers
+// its handlers share. Content, stores and places come from the data files under Data/ beside the server.
 using System;
 using System.Collections.Concurrent;
 using System.IO;
 using System.Net;
 using System.Runtime.CompilerServices;
+using System.Text.Json;
 using System.Text.Json.Nodes;
 using Microsoft.AspNetCore.Hosting.Server;
 using Microsoft.AspNetCore.Http;
+using Microsoft.Extensions.Configuration;
 using Microsoft.Extensions.DependencyInjection;
 
 namespace CloudServer
@@ -16,17 +19,35 @@ namespace CloudServer
     public class AppBackendState
     {
         /// <summary>Booked appointments by id: store, start time, clinician, the request's body.</summary>
-        public ConcurrentDictionary<string, Appointment> Appointments { get; } = new ConcurrentDictionary<string, Appointment>();
-        public ConcurrentQueue<JsonNode> Callbacks { get; } = new ConcurrentQueue<JsonNode>();
-        public ConcurrentQueue<JsonNode> ContactRequests { get; } = new ConcurrentQueue<JsonNode>();
+        public ConcurrentDictionary<string, Appointment> Appointments { get; init; } = new ConcurrentDictionary<string, Appointment>();
+        public ConcurrentQueue<JsonNode> Callbacks { get; init; } = new ConcurrentQueue<JsonNode>();
+        public ConcurrentQueue<JsonNode> ContactRequests { get; init; } = new ConcurrentQueue<JsonNode>();
         /// <summary>Installations by id, each with the hearing aids it registered last.</summary>
-        public ConcurrentDictionary<string, JsonNode> Installations { get; } = new ConcurrentDictionary<string, JsonNode>();
+        public ConcurrentDictionary<string, JsonNode> Installations { get; init; } = new ConcurrentDictionary<string, JsonNode>();
         /// <summary>Consents by installation id.</summary>
-        public ConcurrentDictionary<string, JsonNode> Consents { get; } = new ConcurrentDictionary<string, JsonNode>();
+        public ConcurrentDictionary<string, JsonNode> Consents { get; init; } = new ConcurrentDictionary<string, JsonNode>();
         /// <summary>Log and usage items received, by kind ("cloud", "dwh", "usage", "rfu").</summary>
-        public ConcurrentDictionary<string, ConcurrentQueue<JsonNode>> Received { get; } = new ConcurrentDictionary<string, ConcurrentQueue<JsonNode>>();
+        public ConcurrentDictionary<string, ConcurrentQueue<JsonNode>> Received { get; init; } = new ConcurrentDictionary<string, ConcurrentQueue<JsonNode>>();
 
         public void Receive(string kind, JsonNode item) => Received.GetOrAdd(kind, _ => new ConcurrentQueue<JsonNode>()).Enqueue(item);
+
+        private string file;
+
+        /// <summary>
+        /// The state kept in the file, or a new one when there is no file yet.
+        /// </summary>
+        public static AppBackendState Load(string file)
+        {
+            var state = File.Exists(file) ? JsonSerializer.Deserialize<AppBackendState>(File.ReadAllText(file)) : new AppBackendState();
+            state.file = file;
+            return state;
+        }
+
+        public void Save()
+        {
+            lock (this)
+                File.WriteAllText(file, JsonSerializer.Serialize(this));
+        }
     }
 
     public record Appointment(string Id, string ShopNumber, string StartTime, string EmployeeId, JsonNode Request);
@@ -38,12 +59,15 @@ namespace CloudServer
         /// <summary>
         /// The state of the server instance that got the request.
         /// </summary>
-        public static AppBackendState State(HttpRequest r) => States.GetValue(r.HttpContext.RequestServices.GetRequiredService<IServer>(), _ => new AppBackendState());
+        public static AppBackendState State(HttpRequest r) => StateIn(r.HttpContext.RequestServices);
 
         /// <summary>
         /// The state of a running server instance.
         /// </summary>
-        public static AppBackendState StateOf(Microsoft.AspNetCore.Builder.WebApplication app) => States.GetValue(app.Services.GetRequiredService<IServer>(), _ => new AppBackendState());
+        public static AppBackendState StateOf(Microsoft.AspNetCore.Builder.WebApplication app) => StateIn(app.Services);
+
+        static AppBackendState StateIn(IServiceProvider services) => States.GetValue(services.GetRequiredService<IServer>(),
+            _ => AppBackendState.Load(services.GetRequiredService<IConfiguration>()["CloudServer:StateFile"] ?? Path.Combine(AppContext.BaseDirectory, "backend-state.json")));
 
         public static string DataFolder => Path.Combine(AppContext.BaseDirectory, "Data");
 

@@ -19,13 +19,16 @@ namespace Tests.App
 
         public AppBackendFixture()
         {
-            Server = CloudServerApp.Create(new[] { "--CloudServer:Port=0" });
+            Server = CloudServerApp.Create(new[] { "--CloudServer:Port=0", "--CloudServer:StateFile=" + StateFile });
             Server.StartAsync().GetAwaiter().GetResult();
             Port = new Uri(Server.Urls.First()).Port;
             urls.Save(File, urls.LoadFromStaticAsset(File).Replace("127.0.0.1:5080", "127.0.0.1:" + Port));
             Telriria.App.RefreshUrlFactory();
             Telriria.App.RefreshConnectionHandler();
         }
+
+        /// <summary>Each server keeps what it is told in a file of its own, gone with it.</summary>
+        public string StateFile { get; } = System.IO.Path.Combine(System.IO.Path.GetTempPath(), Guid.NewGuid().ToString("N") + ".json");
 
         const string File = "config.urls.json";
         private readonly DownloadedCopy urls = new DownloadedCopy("region-emea/country-cross/urls");
@@ -37,6 +40,7 @@ namespace Tests.App
         {
             urls.Clear(File);
             Server.StopAsync().GetAwaiter().GetResult();
+            System.IO.File.Delete(StateFile);
         }
 
         /// <summary>

@@ -172,6 +172,26 @@ namespace Tests.App
         }
 
         [Fact]
+        public async Task TheBackendStartedAgainKnowsTheInstallationRegistered()
+        {
+            await Telriria.App.ConnectionHandler.RegisterAppStart();
+            var again = CloudServerApp.Create(new[] { "--CloudServer:Port=0", "--CloudServer:StateFile=" + backend.StateFile });
+            await again.StartAsync();
+            Telriria.App.UrlFactory.SetConfig(new global::FileProviderLib.FileProvider().Load("region-emea/country-cross/urls/config.urls.json").Replace(":" + backend.Port, ":" + new Uri(again.Urls.First()).Port));
+            try
+            {
+                var answer = await Telriria.App.ConnectionHandler.UpdateDeviceRegistration(null);
+
+                Assert.Equal(System.Net.HttpStatusCode.OK, answer.StatusCode);
+            }
+            finally
+            {
+                Telriria.App.RefreshUrlFactory();
+                await again.StopAsync();
+            }
+        }
+
+        [Fact]
         public async Task TheUsageOfTheConnectedAidIsSentAsHourlySlots()
         {
             var aids = await Tests.NorlebexSdk.NorlebexSdkTests.Connected(await Tests.NorlebexSdk.NorlebexSdkTests.Maker(), 3600);

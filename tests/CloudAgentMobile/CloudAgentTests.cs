@@ -21,12 +21,18 @@ namespace Tests.CloudAgentMobile
 
         public CloudServerFixture()
         {
-            app = CloudServerApp.Create(new[] { "--CloudServer:Port=0" });
+            app = CloudServerApp.Create(new[] { "--CloudServer:Port=0", "--CloudServer:StateFile=" + stateFile });
             app.StartAsync().GetAwaiter().GetResult();
             Url = app.Urls.First() + "/";
         }
 
-        public void Dispose() => app.StopAsync().GetAwaiter().GetResult();
+        private readonly string stateFile = System.IO.Path.Combine(System.IO.Path.GetTempPath(), Guid.NewGuid().ToString("N") + ".json");
+
+        public void Dispose()
+        {
+            app.StopAsync().GetAwaiter().GetResult();
+            System.IO.File.Delete(stateFile);
+        }
     }
 
     /// <summary>

@@ -158,6 +158,28 @@ namespace Tests.Screens
         }
 
         [Fact]
+        public async Task TheCarouselsBuiltOverALaterProgramLeaveTheAidsOnTheProgramChosen()
+        {
+            var aid = await ControlCenter();
+            ViewPager Carousel() => (ViewPager)Lifecycle.Find("programs_pager");
+            await Written(aid, SimulatedHearingAid.CurrentActiveProgram, () => Lifecycle.Run(() => Carousel().Swipe(1)));
+            // The app opened again: home and the control center built over the second program.
+            AppScreens.Launch(true, true);
+            Lifecycle.Tap("menu_dynamic");
+            AppScreens.Until(() => Lifecycle.Describe().Contains("ControlCenterViewHolder_ProgramName") && Lifecycle.Find("SeekbarMaster").Enabled);
+
+            await Written(aid, SimulatedHearingAid.CurrentActiveProgram, () => Lifecycle.Run(() => Carousel().Swipe(-1)));
+            await Written(aid, SimulatedHearingAid.CurrentActiveProgram, () => Lifecycle.Run(() => Carousel().Swipe(1)));
+            for (var i = 0; i < 100; i++)
+            {
+                await Task.Delay(50);
+                Lifecycle.Idle();
+            }
+
+            Assert.Equal(new byte[] { 1 }, aid.Find(SimulatedHearingAid.CurrentActiveProgram).Value);
+        }
+
+        [Fact]
         public async Task TheBassSliderWritesTheHearingAidsGain()
         {
             var aid = await ControlCenter();

@@ -1,5 +1,6 @@
 using System;
 using System.Linq;
+using System.Threading.Tasks;
 using Android.Host;
 using CloudServer;
 using Telriria;
@@ -36,8 +37,12 @@ namespace Tests.Screens
         [Fact]
         public void TheStoreSearchListsTheStoresNearThePlaceAndOpensOne()
         {
-            OpenStoreLocator();
-            AppScreens.Shows("\"Telriria Camden\"");
+            // Without the location permission the stores come from the place searched alone.
+            HostEnvironment.GrantedPermissions.Remove(Android.Manifest.Permission.AccessCoarseLocation);
+            HostEnvironment.GrantedPermissions.Remove(Android.Manifest.Permission.AccessFineLocation);
+            Tabs.Open("menu_services");
+            Tabs.TapRow("SER_04");
+            Tabs.TapRow("SER_01");
 
             Lifecycle.Tap("searchLocationText");
             Lifecycle.Type("page_autocomplete_search_input", "Oxf");
@@ -115,28 +120,37 @@ namespace Tests.Screens
         }
 
         [Fact]
-        public void TheServiceIsCalledOrTheContactFormSentAndThanked()
+        public async Task TheServiceIsCalledOrTheContactFormSentWithTheAidsDetailsAndThanked()
         {
             MyStorageManager.RemoveSavedAccount();
-            MyStorageManager.RemoveHearingAidInfo();
-            Tabs.Open("menu_services");
-            Tabs.TapRow("SER_04");
-            Tabs.TapRow("SER_22");
-            Lifecycle.Tap("number");
-            AppScreens.Until(() => Lifecycle.OtherApps.LastOrDefault()?.Action == Android.Content.Intent.ActionDial);
-            Assert.Equal("tel:" + Tabs.Text("number"), Lifecycle.OtherApps.Last().Data.ToString());
-            Lifecycle.Tap("send_mail_button");
+            await ControlCenterTests.ConnectedHome();
+            var info = global::SdkManager.SDKManager.Instance.PairedDevice.Info;
+            var aid = $"\"serial\":\"{info.SerialNumberLeft}\",\"firmware\":\"{info.FirmwareRevisionLeft}\",\"modelName\":\"{info.ModelNumber}\"";
+            try
+            {
+                Lifecycle.Tap("menu_services");
+                Tabs.TapRow("SER_04");
+                Tabs.TapRow("SER_22");
+                Lifecycle.Tap("number");
+                AppScreens.Until(() => Lifecycle.OtherApps.LastOrDefault()?.Action == Android.Content.Intent.ActionDial);
+                Assert.Equal("tel:" + Tabs.Text("number"), Lifecycle.OtherApps.Last().Data.ToString());
+                Lifecycle.Tap("send_mail_button");
 
-            Lifecycle.Type("FirstName", "Ann");
-            Lifecycle.Type("LastName", "Lee");
-            Lifecycle.Type("PhoneNumber", "0123456789");
-            Lifecycle.Type("Email", "ann@example.com");
-            Lifecycle.Type("contact_postal_code", "SW1A 1AA");
-            Lifecycle.Type("etConfirmationComments", "Please call me back.");
-            Lifecycle.Tap("contact_submit");
+                Lifecycle.Type("FirstName", "Ann");
+                Lifecycle.Type("LastName", "Lee");
+                Lifecycle.Type("PhoneNumber", "0123456789");
+                Lifecycle.Type("Email", "ann@example.com");
+                Lifecycle.Type("contact_postal_code", "SW1A 1AA");
+                Lifecycle.Type("etConfirmationComments", "Please call me back.");
+                Lifecycle.Tap("contact_submit");
 
-            AppScreens.Shows("ContactUsThankYouFragment");
-            Assert.Contains(AppBackend.StateOf(backend.Server).ContactRequests, c => (string)c["message"] == "Please call me back.");
+                AppScreens.Shows("ContactUsThankYouFragment");
+                Assert.Contains(AppBackend.StateOf(backend.Server).ContactRequests, c => (string)c["message"] == "Please call me back." && c.ToJsonString().Contains(aid));
+            }
+            finally
+            {
+                await ControlCenterTests.Forget();
+            }
         }
 
         [Fact]
@@ -183,6 +197,13 @@ namespace Tests.Screens
                 AppScreens.Shows("\"Find a store near you and book an appointment.\"");
                 Lifecycle.Tap("CloseImageView");
                 AppScreens.Until(() => !Lifecycle.Describe().Contains("WhatsNewFragment"));
+                // Home presents its pop-ups again once a modal closes: what's new stays closed.
+                for (var i = 0; i < 40; i++)
+                {
+                    System.Threading.Thread.Sleep(50);
+                    Lifecycle.Idle();
+                }
+                Assert.DoesNotContain("WhatsNewFragment", Lifecycle.Describe());
             }
             finally
             {

@@ -114,10 +114,10 @@ namespace Telriria.ViewModels
 				{
 					HAInfo left = new HAInfo
 					{
-						manufacturer = GetManufacturerLabelString(hearingSystemInfos.GetValueOrDefault(InfoKey.Manufacturer)),
-						serial = hearingSystemInfos.GetValueOrDefault(InfoKey.LeftSerialNumber),
-						firmware = hearingSystemInfos.GetValueOrDefault(InfoKey.FirmwareVersionLeft),
-						modelName = hearingSystemInfos.GetValueOrDefault(InfoKey.DeviceModel),
+						manufacturer = GetManufacturerLabelString(hearingSystemInfos.GetValueOrDefault(InfoKey.ManufacturerName)),
+						serial = hearingSystemInfos.GetValueOrDefault(InfoKey.SerialNumberLeft),
+						firmware = hearingSystemInfos.GetValueOrDefault(InfoKey.FirmwareRevisionLeft),
+						modelName = hearingSystemInfos.GetValueOrDefault(InfoKey.ModelNumber),
 						side = "Left"
 					};
 
@@ -128,10 +128,10 @@ namespace Telriria.ViewModels
 				{
 					HAInfo right = new HAInfo
 					{
-						manufacturer = GetManufacturerLabelString(hearingSystemInfos.GetValueOrDefault(InfoKey.Manufacturer)),
-						serial = hearingSystemInfos.GetValueOrDefault(InfoKey.RightSerialNumber),
-						firmware = hearingSystemInfos.GetValueOrDefault(InfoKey.FirmwareVersionRight),
-						modelName = hearingSystemInfos.GetValueOrDefault(InfoKey.DeviceModel),
+						manufacturer = GetManufacturerLabelString(hearingSystemInfos.GetValueOrDefault(InfoKey.ManufacturerName)),
+						serial = hearingSystemInfos.GetValueOrDefault(InfoKey.SerialNumberRight),
+						firmware = hearingSystemInfos.GetValueOrDefault(InfoKey.FirmwareRevisionRight),
+						modelName = hearingSystemInfos.GetValueOrDefault(InfoKey.ModelNumber),
 						side = "Right"
 					};
 

@@ -52,7 +52,7 @@ namespace Telriria.ViewModels
             HearingAidInfoList.AddRange(infos.OrderBy(i => i.Key, new HearingAidInfoComparer()).Select(i => new HearingAidInfo
             {
                 Name = i.Key.ToString(),
-                Info = i.Key == InfoKey.Manufacturer ? GetManufacturerLabelString(i.Value) : i.Value
+                Info = i.Key == InfoKey.ManufacturerName ? GetManufacturerLabelString(i.Value) : i.Value
             }));
         }
         

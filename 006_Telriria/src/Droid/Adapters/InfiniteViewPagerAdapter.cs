@@ -28,6 +28,10 @@ namespace Telriria.Droid.Adapters
 		/// have separate holders.
 		/// </summary>
 		protected readonly Dictionary<int, T> ViewHolders = new Dictionary<int, T>();
+		/// <summary>
+		/// The real position of the page shown as selected.
+		/// </summary>
+		protected int SelectedRealPosition;
 		public InfiniteViewPagerAdapter(ViewPager viewPager)
 		{
 			ViewPager = viewPager;
@@ -45,6 +49,7 @@ namespace Telriria.Droid.Adapters
 			// Rounding down to a multiple of RealCount makes the page position modulo RealCount
 			// equal startingIndex.
 			var totalCountWithoutOverload = totalCountForSingleElement - (totalCountForSingleElement % RealCount);
+			SelectedRealPosition = startingIndex;
 			ViewPager.SetCurrentItem(totalCountWithoutOverload + startingIndex, false);
 		}
 

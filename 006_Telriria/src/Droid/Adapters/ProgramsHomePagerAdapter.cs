@@ -32,8 +32,6 @@ namespace Telriria.Droid.Adapters
         private readonly HomeControlCenterWidgetFragment Fragment;
         private readonly ControlCenterWidgetViewModel Vm;
 
-        private int SelectedRealPosition;
-
         readonly LayoutInflater mLayoutInflater;
 
         public event Action OnSelectedProgramClicked;

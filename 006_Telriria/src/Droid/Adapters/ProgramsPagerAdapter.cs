@@ -15,7 +15,6 @@ namespace Telriria.Droid.Adapters
     {
         readonly ControlCenterFragment Fragment;
         readonly ControlCenterViewModel Vm;
-        int SelectedRealPosition;
         Android.Views.LayoutInflater mLayoutInflater;
 
         bool NeedsNotifyDataSetChanged;

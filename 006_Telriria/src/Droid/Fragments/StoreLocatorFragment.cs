@@ -73,7 +73,7 @@ namespace Telriria.Droid.Fragments
 
         private GoogleMap Map;
         private MySupportMapFragment MapFragment;
-        private bool isFirstLaunch = true;
+        private bool isFirstLaunch = false;
         int StoreDetailBack;
         EventHandler directionsClickHandler;
         #endregion
@@ -343,6 +343,8 @@ namespace Telriria.Droid.Fragments
                 isFirstLaunch = true;
             }
 
+            // Without them it is initialized on the first resume only, so that a place searched
+            // has a list of stores to fill.
             if(isFirstLaunch == false)
             {
                 isFirstLaunch = true;
