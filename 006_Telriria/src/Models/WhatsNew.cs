@@ -16,8 +16,8 @@ namespace Telriria.Models
 	{
 		const int MAX_VISIBILTY = 2;
 		/// <summary>
-		/// Not serialized, so it resets with each new instance, and SavedWhatsNew loads a new
-		/// instance from storage on every access.
+		/// Not serialized, so it resets with each run; SavedWhatsNew gives the stored object kept
+		/// by the storage, so it holds for the session.
 		/// </summary>
 		bool AlreadySeenInThisSession;
 		public static WhatsNew SavedWhatsNew { get { return MyStorageManager.GetVisibilityWhatsNew(); } }
@@ -83,8 +83,7 @@ namespace Telriria.Models
 
         /// <summary>
         /// Returns true only when the list loads. On a network error the attempt still counts as a
-        /// showing, so two failures use up the limit. SavedWhatsNew is read again for each access,
-        /// and the session flag is set only on that freshly loaded copy.
+        /// showing, so two failures use up the limit.
         /// </summary>
         public static async Task<bool> ShouldPresentWhatsNew()
 		{
