@@ -258,10 +258,10 @@ namespace Android.App
                 return Android.Host.HostEnvironment.DeniedPermissions.Contains(permission);
         }
 
-        /// <summary>The user answers the dialog as the host says; the result comes on the main thread.</summary>
+        /// <summary>The system's dialog pauses the activity; the user answers it as the host says and the result comes on the main thread, before the activity resumes.</summary>
         public void RequestPermissions(string[] permissions, int requestCode)
         {
-            new Handler(Looper.MainLooper).Post(() =>
+            new Handler(Looper.MainLooper).Post(() => Android.Host.Lifecycle.AskUser(this, () =>
             {
                 var results = new Permission[permissions.Length];
                 lock (Android.Host.HostEnvironment.GrantedPermissions)
@@ -278,7 +278,7 @@ namespace Android.App
                 OnRequestPermissionsResult(requestCode, permissions, results);
                 if (PermissionTargets.Remove(requestCode, out var fragment))
                     fragment.OnRequestPermissionsResult(requestCode, permissions, results);
-            });
+            }));
         }
 
         /// <summary>Fragments waiting for the answer to a permission request they made, by request code.</summary>

@@ -1,9 +1,9 @@
 // Part of the Android stand-in, not of Android: the host's side of the activity lifecycle. It keeps
 // the activity stack, starts the activity an intent names and finishes activities on the main
 // looper, calling the callbacks in Android's order (the one leaving is paused before the next is
-// created, and stopped once the next is resumed); and it performs the user's actions on the
-// current screen (tap a view, type into it, press back) on the main looper, as the input system
-// delivers them.
+// created, and stopped once the next is resumed; a permission dialog pauses the activity until it
+// is answered); and it performs the user's actions on the topmost screen (tap a view, type into it,
+// swipe a pager, press back) on the main looper, as the input system delivers them.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -131,6 +131,23 @@ namespace Android.Host
             });
         }
 
+        /// <summary>
+        /// A system dialog (a permission request) covers the activity: it is paused, and when the user
+        /// has answered, the answer is delivered and the activity resumed, as Android delivers a result.
+        /// </summary>
+        internal static void AskUser(Activity activity, Action answer)
+        {
+            bool covered = activity.State == ActivityState.Resumed;
+            if (covered)
+                MoveTo(activity, ActivityState.Paused);
+            Post(() =>
+            {
+                answer();
+                if (covered && Current == activity && !activity.IsFinishing)
+                    MoveTo(activity, ActivityState.Resumed);
+            });
+        }
+
         /// <summary>Calls the callbacks that take the activity from its state to the wanted one, in order.</summary>
         static void MoveTo(Activity activity, ActivityState target)
         {
@@ -190,17 +207,48 @@ namespace Android.Host
             }
         }
 
-        /// <summary>The shown view of the current activity with the id of that name (the top-most where several have it).</summary>
+        /// <summary>
+        /// The shown view with the id of that name, or with that text when the name is in quotes ("Store
+        /// locator"). The topmost screen is searched first: the newest dialog, then the fragments the
+        /// activity shows, the newest (or innermost) first, then the rest of the activity; within one,
+        /// the first view.
+        /// </summary>
         public static View Find(string idName)
         {
-            int id = Android.Content.Res.Resources.Identifier("Id", idName);
+            bool byText = idName.Length > 1 && idName.StartsWith('"') && idName.EndsWith('"');
+            string text = byText ? idName[1..^1] : null;
+            int id = byText ? 0 : Android.Content.Res.Resources.Identifier("Id", idName);
+            Func<View, bool> wanted = v => (byText ? v is Android.Widget.TextView t && t.Text == text : v.Id == id && id != 0) && OnScreen(v);
             List<Dialog> dialogs;
             lock (Dialogs)
-                dialogs = Dialogs.ToList();
-            var shown = (Current?.Content?.Descendants() ?? Enumerable.Empty<View>())
-                .Concat(dialogs.Where(d => d.ContentView != null).SelectMany(d => d.ContentView.Descendants()));
-            return shown.LastOrDefault(v => v.Id == id && id != 0 && v.IsShown)
-                ?? throw new InvalidOperationException("No view \"" + idName + "\" is shown on " + Current);
+                dialogs = Dialogs.Where(d => d.ContentView != null).ToList();
+            var fragments = (Current as Android.Support.V4.App.FragmentActivity)?.SupportFragmentManager.All().ToList() ?? new List<Android.Support.V4.App.Fragment>();
+            var roots = new Dictionary<View, int>();
+            for (int i = 0; i < fragments.Count; i++)
+                if (fragments[i].View != null)
+                    roots[fragments[i].View] = i;
+            Func<View, int> layer = v =>
+            {
+                for (var x = v; x != null; x = x.Parent as View)
+                    if (roots.TryGetValue(x, out var rank))
+                        return rank;
+                return -1;
+            };
+            var shown = (Current?.Content?.Descendants() ?? Enumerable.Empty<View>()).Where(wanted).Select(v => (view: v, layer: layer(v)))
+                .Concat(dialogs.SelectMany((d, i) => d.ContentView.Descendants().Where(wanted).Select(v => (view: v, layer: fragments.Count + i))));
+            return shown.OrderByDescending(v => v.layer).Select(v => v.view).FirstOrDefault()
+                ?? throw new InvalidOperationException("No view " + idName + " is shown on " + Current);
+        }
+
+        /// <summary>Shown, and on the current page of each pager it lies in (a pager's other pages are off the screen).</summary>
+        static bool OnScreen(View view)
+        {
+            if (!view.IsShown)
+                return false;
+            for (var child = view; child.Parent is View parent; child = parent)
+                if (parent is Android.Support.V4.View.ViewPager pager && pager.CurrentPage is View page && page != child)
+                    return false;
+            return true;
         }
 
         /// <summary>
@@ -223,6 +271,9 @@ namespace Android.Host
             view.DispatchTouchEvent(MotionEvent.Obtain(now, now, MotionEventActions.Down, 0, 0, 0));
             view.DispatchTouchEvent(MotionEvent.Obtain(now, now + 100, MotionEventActions.Up, 0, 0, 0));
         });
+
+        /// <summary>The user swipes the pager by pages (negative: back to the ones before).</summary>
+        public static void Swipe(string idName, int pages) => Run(() => ((Android.Support.V4.View.ViewPager)Find(idName)).Swipe(pages));
 
         /// <summary>The user types the text into the view (replacing what it held).</summary>
         public static void Type(string idName, string text) => Run(() => ((Android.Widget.TextView)Find(idName)).Text = text);
@@ -256,7 +307,7 @@ namespace Android.Host
             if (activity is Android.Support.V4.App.FragmentActivity fragments)
                 lines.AddRange(fragments.SupportFragmentManager.Describe().Select(f => "  fragment " + f));
             foreach (var view in activity.Content?.Descendants() ?? Enumerable.Empty<View>())
-                if (view.IsShown && view.Id > 0 && view.Id != Activity.ContentId)
+                if (OnScreen(view) && view.Id > 0 && view.Id != Activity.ContentId)
                     lines.Add("  " + (Android.Content.Res.Resources.EntryName("Id", view.Id) ?? view.Id.ToString()) + ": " + view.GetType().Name
                         + (view is Android.Widget.TextView text && text.Text.Length > 0 ? " \"" + text.Text + "\"" : "")
                         + (view is Android.Widget.CompoundButton button && button.Checked ? " checked" : "")
