@@ -211,7 +211,7 @@ namespace Android.Host
         /// The shown view with the id of that name, or with that text when the name is in quotes ("Store
         /// locator"). The topmost screen is searched first: the newest dialog, then the fragments the
         /// activity shows, the newest (or innermost) first, then the rest of the activity; within one,
-        /// the first view.
+        /// the last view.
         /// </summary>
         public static View Find(string idName)
         {
@@ -236,7 +236,8 @@ namespace Android.Host
             };
             var shown = (Current?.Content?.Descendants() ?? Enumerable.Empty<View>()).Where(wanted).Select(v => (view: v, layer: layer(v)))
                 .Concat(dialogs.SelectMany((d, i) => d.ContentView.Descendants().Where(wanted).Select(v => (view: v, layer: fragments.Count + i))));
-            return shown.OrderByDescending(v => v.layer).Select(v => v.view).FirstOrDefault()
+            var found = shown.ToList();
+            return found.LastOrDefault(v => found.All(f => f.layer <= v.layer)).view
                 ?? throw new InvalidOperationException("No view " + idName + " is shown on " + Current);
         }
 
