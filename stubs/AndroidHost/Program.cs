@@ -127,8 +127,10 @@ namespace AndroidHost
                     for (; handedOn < Lifecycle.OtherApps.Count; handedOn++)
                         screen.WriteLine("→ " + Lifecycle.OtherApps[handedOn].Action + " " + Lifecycle.OtherApps[handedOn].Data);
             }
-            // The phone keeps its bonds when the app ends.
-            File.WriteAllLines(Bonds, SimulatedBluetooth.Peripherals.Where(p => p.BondState == Android.Bluetooth.Bond.Bonded).Select(p => p.Address));
+            // The phone keeps its bonds when the app ends, those of devices out of range too.
+            var nearby = SimulatedBluetooth.Peripherals;
+            File.WriteAllLines(Bonds, (File.Exists(Bonds) ? File.ReadAllLines(Bonds) : new string[0]).Where(a => nearby.All(p => p.Address != a))
+                .Concat(nearby.Where(p => p.BondState == Android.Bluetooth.Bond.Bonded).Select(p => p.Address)));
             server.StopAsync().GetAwaiter().GetResult();
             return result;
         }
