@@ -808,6 +808,8 @@ namespace Telriria.Helpers
                     break;
 
                 case ConnectionState.Disconnected:
+                // The Taltalin SDK reports a lost link (Bluetooth off, out of range) as Unknown.
+                case ConnectionState.Unknown:
                     State = SDKManagerPairingHelperState.HearingSystemDisconnected;
                     Connection.LogDisconnection();
                     Telriria.LogTracker.Entities.Cloud.Connection.LogDisconnection();
