@@ -75,5 +75,19 @@ namespace Tests.Screens
             AppScreens.Shows("IN_04");
             Assert.Null(SDKManager.Instance.PairedDevice);
         }
+
+        [Fact]
+        public async Task BluetoothSwitchedOffShowsTheReconnectPageAndSwitchedOnReconnects()
+        {
+            await Aids.Paired();
+            AppScreens.Launch(onboardingStarted: true, pairingEnded: true);
+            AppScreens.Shows("HomeControlCenterWidgetFragment", 30);
+
+            SimulatedBluetooth.SetEnabled(false);
+            AppScreens.Shows("HomeReconnectFragment");
+
+            SimulatedBluetooth.SetEnabled(true);
+            AppScreens.Shows("HomeControlCenterWidgetFragment", 30);
+        }
     }
 }
