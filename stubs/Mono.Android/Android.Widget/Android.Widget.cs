@@ -350,6 +350,9 @@ namespace Android.Widget
         /// <summary>The user drags the thumb to a value: a press (touch starts), progress changes from the user, a release (touch stops).</summary>
         public void Drag(int value)
         {
+            // A disabled slider takes no touch.
+            if (!Enabled)
+                return;
             long now = System.Environment.TickCount64;
             DispatchTouchEvent(Android.Views.MotionEvent.Obtain(now, now, Android.Views.MotionEventActions.Down, 0, 0, 0));
             StartTrackingTouch?.Invoke(this, new StartTrackingTouchEventArgs(this));

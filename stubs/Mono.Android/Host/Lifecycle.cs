@@ -241,13 +241,13 @@ namespace Android.Host
                 ?? throw new InvalidOperationException("No view " + idName + " is shown on " + Current);
         }
 
-        /// <summary>Shown, and on the current page of each pager it lies in (a pager's other pages are off the screen).</summary>
+        /// <summary>Shown, not in a part collapsed to no height, and on the current page of each pager it lies in (a pager's other pages are off the screen).</summary>
         static bool OnScreen(View view)
         {
-            if (!view.IsShown)
+            if (!view.IsShown || view.LayoutParameters?.Height == 0)
                 return false;
             for (var child = view; child.Parent is View parent; child = parent)
-                if (parent is Android.Support.V4.View.ViewPager pager && pager.CurrentPage is View page && page != child)
+                if (parent.LayoutParameters?.Height == 0 || parent is Android.Support.V4.View.ViewPager pager && pager.CurrentPage is View page && page != child)
                     return false;
             return true;
         }
