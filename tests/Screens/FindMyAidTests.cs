@@ -29,7 +29,7 @@ namespace Tests.Screens
 
         /// <summary>
         /// The control center of the connected hearing aid goes to a page of find my hearing aid
-        /// through its navigation (the app's menus hold no entry for it).
+        /// through its navigation.
         /// </summary>
         static async Task FindMyAid(string page)
         {
@@ -43,7 +43,9 @@ namespace Tests.Screens
         [Fact]
         public async Task TheSignalPageShowsTheStrengthOfTheConnectedAid()
         {
-            await FindMyAid("find_hearing_aid");
+            await ControlCenterTests.ConnectedHome();
+            Lifecycle.Tap("menu_services");
+            Tabs.TapRow("CC_31");
 
             AppScreens.Until(() => ((RatingBar)Lifecycle.Find("fragment_find_my_aid_signal_rsb_heap_left_tue")).Rating > 0);
             Assert.DoesNotContain("fragment_find_my_aid_signal_rsb_heap_right_tue", Lifecycle.Describe());

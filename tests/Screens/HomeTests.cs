@@ -62,6 +62,18 @@ namespace Tests.Screens
         }
 
         [Fact]
+        public async Task TheControlCenterCardsShowOnlyTheControlsOfTheirPrograms()
+        {
+            await Aids.Paired();
+            AppScreens.Launch(onboardingStarted: true, pairingEnded: true);
+            Lifecycle.Tap("menu_dynamic");
+            AppScreens.Until(() => Lifecycle.Describe().Contains("ControlCenterViewHolder_LowMidHighFrequency_Button"));
+
+            // The pair's programs have bass and treble but no balance, speech focus or wind and noise reduction.
+            AppScreens.Until(() => !new[] { "_Balance_Button", "_Speechfocus_Button", "_WindNoiseFrequency_Button" }.Any(Lifecycle.Describe().Contains));
+        }
+
+        [Fact]
         public async Task UnpairingFromMyDevicesForgetsThePairAndShowsTheTutorial()
         {
             await Aids.Paired();
@@ -69,11 +81,14 @@ namespace Tests.Screens
             Lifecycle.Run(() => home.OpenPage(SettingsMainFragment.NewInstance("settings_mydevices")));
 
             Aids.Tap("btn_update");
+            // The dialog asks whether to forget them, with Forget / Cancel.
+            Assert.Matches("^dialog \"[^\"]+\\?\": .* \\[Positive: Forget\\] \\[Negative: Cancel\\]$", Lifecycle.Dialogs.Last().ToString());
             Lifecycle.Press(Android.Content.DialogButtonType.Positive);
 
             AppScreens.Shows("UnpairingTutorialFragment");
             AppScreens.Shows("IN_04");
             Assert.Null(SDKManager.Instance.PairedDevice);
+            AppScreens.Until(() => !Lifecycle.Describe().Contains("first_device_name"));
         }
     }
 }

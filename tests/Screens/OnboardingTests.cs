@@ -77,7 +77,8 @@ namespace Tests.Screens
             Shows("item_on_boarding_typeName_textView");
             Lifecycle.Tap("item_on_boarding_typeName_textView");
 
-            // A name without a surname keeps the user on the step.
+            // No name, or a name without a surname, keeps the user on the step.
+            Assert.False(Lifecycle.Find("onboarding_personaldetails_continue_btn").Enabled);
             Lifecycle.Type("onboarding_personaldetails_firstname_edittext", "Ada");
             Lifecycle.Type("onboarding_personaldetails_lastname_edittext", " ");
             Assert.False(Lifecycle.Find("onboarding_personaldetails_continue_btn").Enabled);

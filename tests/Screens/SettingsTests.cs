@@ -96,10 +96,12 @@ namespace Tests.Screens
                 Tabs.TapRow("SET_01");
                 Tabs.Shows("settings_personal_emailTextView", "ann@example.com");
                 Lifecycle.Tap("settings_personal_editInformation");
+                Assert.True(((RadioButton)Lifecycle.Find("radioButton_thisMonth")).Checked);
                 Lifecycle.Type("editText_lastname", "Anna");
                 Lifecycle.Tap("btn_create_account");
                 Tabs.Shows("settings_personal_firstnameTextView", "Anna");
                 Assert.Equal("Anna", MyStorageManager.RetrieveAccount().FirstName);
+                Assert.Equal(new DateTime(DateTime.Now.Year, DateTime.Now.Month, 1), MyStorageManager.GetFittingDate().Date);
             }
             finally
             {
