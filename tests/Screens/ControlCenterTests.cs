@@ -33,8 +33,9 @@ namespace Tests.Screens
         /// <summary>
         /// The app started with a GN hearing aid (a fitted P5 instrument) paired through the app's
         /// registered GN manufacturer and connected, as the pairing screens leave it; its home open.
+        /// With rfu the hearing aid allows the remote firmware update.
         /// </summary>
-        internal static async Task<SimulatedPeripheral> ConnectedHome()
+        internal static async Task<SimulatedPeripheral> ConnectedHome(bool rfu = false)
         {
             AppScreens.Launch(false, false);
             if (SDKManager.Instance.PairedDevice != null)
@@ -43,7 +44,7 @@ namespace Tests.Screens
             consent.SensitiveData.Answer = Telriria.Models.AnswerType.Accepted;
             Telriria.MyStorageManager.SavePrivacyPolicyGroup(consent);
             SimulatedBluetooth.Reset();
-            var aid = SimulatedHearingAid.Add(new HearingAidSettings());
+            var aid = SimulatedHearingAid.Add(new HearingAidSettings { RemoteFirmwareUpdate = rfu });
             aid.Find(new Guid("00002a50-0000-1000-8000-00805f9b34fb")).Value = new byte[] { 1, 0x89, 0, 0, 0, 0, 0 };
             aid.Find(new Guid("df21400b-2515-4fdb-8886-f12c4d67927c")).Value = new byte[2];
             aid.Find(new Guid("df21100c-2515-4fdb-8886-f12c4d67927c")).Value = new byte[28];

@@ -1,8 +1,6 @@
 using System.Threading.Tasks;
-using Android.App;
 using Android.Host;
 using Android.Widget;
-using Telriria.Droid.Activities.RemoteFirmware;
 using Telriria.Helpers;
 using Tests.App;
 using Xunit;
@@ -27,8 +25,9 @@ namespace Tests.Screens
         [Fact]
         public async Task AnUpdateCheckStopsAtTheRefusedLicenceAndOffersARetry()
         {
-            await ControlCenterTests.ConnectedHome();
-            Lifecycle.Start<RemoteFirmwareActivity>(RemoteFirmwareActivity.GetIntent(Application.Context, "remote_firmware_update"));
+            await ControlCenterTests.ConnectedHome(rfu: true);
+            Lifecycle.Tap("menu_settings");
+            Tabs.TapRow("RFU_01");
             AppScreens.Until(() => Text() == "RFU_57");
 
             Lifecycle.Tap("btnGoNext");
