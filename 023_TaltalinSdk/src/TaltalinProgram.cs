@@ -45,7 +45,7 @@ namespace Taltalin.Sdk
 
         public override bool IsBassTrebleLinked => this.TaltalinSystem.SoundManager.IsSoundControlCurrentlyAvailable(this.TaltalinSystem.HearingSystem);
 
-        public override bool HasStreamer => this.TaltalinSystem.CurrentStreamingSource != StreamingSource.None;
+        public override bool HasStreamer => this.TaltalinSystem.CurrentStreamingSource != StreamingSource.None && this.TaltalinSystem.CurrentStreamingSource != StreamingSource.NotAvailable;
 
         public override bool HasSpatialConfigurator
         {

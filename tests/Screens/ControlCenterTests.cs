@@ -136,18 +136,6 @@ namespace Tests.Screens
         }
 
         [Fact]
-        public async Task TheVolumeSliderSetsTheHearingAidsVolume()
-        {
-            var aid = await ControlCenter();
-            var max = Control<SeekBar>(Resource.Id.SeekbarMaster).Max;
-
-            var attenuation = await Written(aid, SimulatedHearingAid.MicAttenuation, () => Drag(Resource.Id.SeekbarMaster, max));
-
-            Assert.NotEqual(new HearingAidSettings().MicAttenuation, attenuation[0]);
-            Assert.Equal(max, SDKManager.Instance.PairedDevice.LeftVolume);
-        }
-
-        [Fact]
         public async Task SwipingTheProgramCarouselSwitchesTheHearingAidsProgram()
         {
             var aid = await ControlCenter();

@@ -2,6 +2,7 @@ using System;
 using System.Linq;
 using System.Threading.Tasks;
 using Android.Host;
+using Android.Widget;
 using SdkManager;
 using Telriria.Droid.Activities;
 using Telriria.Droid.Fragments.Main;
@@ -59,6 +60,22 @@ namespace Tests.Screens
             Aids.Tap("programList_next");
             AppScreens.Until(() => system.ActiveProgram != first);
             AppScreens.Shows("home_program_title: TextView \"" + system.ActiveProgram.GetDisplayName() + "\"");
+        }
+
+        [Fact]
+        public async Task TheControlCenterVolumeSliderSetsTheAidsVolume()
+        {
+            var system = await Aids.Paired();
+            AppScreens.Launch(onboardingStarted: true, pairingEnded: true);
+            Aids.Tap("menu_dynamic");
+            // The master slider the user sees and drags (the streamer's shows only with a streamer).
+            AppScreens.Until(() => Lifecycle.Find("SeekbarMaster") is SeekBar slider && slider.Enabled && slider.Max > 0);
+            var master = (SeekBar)Lifecycle.Find("SeekbarMaster");
+            var value = system.LeftVolume == 3 ? 4 : 3;
+
+            Lifecycle.Run(() => master.Drag(value));
+
+            AppScreens.Until(() => system.LeftVolume == value && system.RightVolume == value);
         }
 
         [Fact]
