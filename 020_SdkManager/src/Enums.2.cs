@@ -253,7 +253,8 @@ namespace SdkManager
         EmbeddedTvStreamerAndAudioStreamer = 12,
         ExternalMicrophone = 13,
         Media = 14,
-        NotAvailable = 15,
+        // The SDK's name for no source.
+        NotAvailable = None,
         Phone = 16,
         PhoneStreaming = 17,
         RemoteMicrophone = 18,

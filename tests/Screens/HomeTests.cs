@@ -2,6 +2,7 @@ using System;
 using System.Linq;
 using System.Threading.Tasks;
 using Android.Host;
+using Android.Widget;
 using SdkManager;
 using Telriria.Droid.Activities;
 using Telriria.Droid.Fragments.Main;
@@ -71,6 +72,22 @@ namespace Tests.Screens
 
             // The pair's programs have bass and treble but no balance, speech focus or wind and noise reduction.
             AppScreens.Until(() => !new[] { "_Balance_Button", "_Speechfocus_Button", "_WindNoiseFrequency_Button" }.Any(Lifecycle.Describe().Contains));
+        }
+
+        [Fact]
+        public async Task TheControlCenterVolumeSliderSetsTheAidsVolume()
+        {
+            var system = await Aids.Paired();
+            AppScreens.Launch(onboardingStarted: true, pairingEnded: true);
+            Aids.Tap("menu_dynamic");
+            // The master slider the user sees and drags (the streamer's shows only with a streamer).
+            AppScreens.Until(() => Lifecycle.Find("SeekbarMaster") is SeekBar slider && slider.Enabled && slider.Max > 0);
+            var master = (SeekBar)Lifecycle.Find("SeekbarMaster");
+            var value = system.LeftVolume == 3 ? 4 : 3;
+
+            Lifecycle.Run(() => master.Drag(value));
+
+            AppScreens.Until(() => system.LeftVolume == value && system.RightVolume == value);
         }
 
         [Fact]
