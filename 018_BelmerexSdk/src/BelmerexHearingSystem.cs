@@ -129,6 +129,7 @@ namespace Belmerex.Sdk
                 // available.
                 switch (System.PairStatus.ToEnum())
                 {
+                    case PairStatusEnum.MatchingPair:
                     case PairStatusEnum.LeftPaired:
                     case PairStatusEnum.RightPaired:
                     case PairStatusEnum.ChildlockActive:

@@ -1,12 +1,14 @@
 // Stand-in for the vendor's Java SDK: the implementation behind IHearingAidController, on the
 // Android stand-in's Bluetooth. Scanning reads the advertisements that carry Belmerex's company id
 // and groups the ears of one binaural network into a pair; pairing bonds with each ear and then
-// connects it; a connected ear is a GATT link that reads battery, volume, programs, device
+// connects it; the persisted pair is kept in a file of the app's data folder, read again on
+// activation, so the app finds it after a restart; a connected ear is a GATT link that reads battery, volume, programs, device
 // information, data logging and the stream status, and writes volume and program. Calls before
 // activation, and on a side the pair has no ear for, fail with SDKError. Listener callbacks come on
 // the main looper.
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using System.Threading;
 using Android.Bluetooth;
@@ -74,6 +76,7 @@ namespace BelmerexJavaSdk
                 return;
             }
             activated = true;
+            persisted = Load();
             Log(LoggingType.INFO, "Controller activated");
             Post(() => listener?.controllerActivated(this));
         }
@@ -244,12 +247,35 @@ namespace BelmerexJavaSdk
         {
             Activated();
             persisted = pair;
+            Save(pair);
         }
 
         public void removePersistedHearingAidPair()
         {
             Activated();
             persisted = null;
+            Save(null);
+        }
+
+        /// <summary>The persisted pair: its status, then each ear's side, serial number, address, network id and name, tab-separated.</summary>
+        static string PersistedFile => Path.Combine(HostEnvironment.DataDirectory, "belmerex_persisted_pair");
+
+        static void Save(HearingAidPair pair)
+        {
+            Directory.CreateDirectory(HostEnvironment.DataDirectory);
+            File.WriteAllLines(PersistedFile, pair == null ? new string[0] : new[] { pair.getPairStatus().name() }
+                .Concat(Ears(pair).Select(a => string.Join("\t", a.Side.name(), a.SerialNumber, a.Address, a.NetworkId, a.Name))));
+        }
+
+        static HearingAidPair Load()
+        {
+            var lines = File.Exists(PersistedFile) ? File.ReadAllLines(PersistedFile) : new string[0];
+            if (lines.Length == 0)
+                return null;
+            var ears = lines.Skip(1).Select(line => line.Split('\t', 5))
+                .Select(f => new HearingAid(f[1], f[4], null, null, f[0] == HearingAidSide.LEFT.name() ? HearingAidSide.LEFT : HearingAidSide.RIGHT, null) { Address = f[2], NetworkId = uint.Parse(f[3]) }).ToList();
+            var status = typeof(PairStatus).GetFields().Select(f => f.GetValue(null)).OfType<PairStatus>().First(s => s.name() == lines[0]);
+            return new HearingAidPair(ears.FirstOrDefault(a => a.Side == HearingAidSide.LEFT), ears.FirstOrDefault(a => a.Side == HearingAidSide.RIGHT), status);
         }
 
         public HearingAidPair getPersistedHearingAidPair()

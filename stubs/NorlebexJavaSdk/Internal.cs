@@ -1,11 +1,13 @@
 // Stand-in for the vendor's Java SDK, package com.norlebex.mobilesdk.chiavenna.internal: the
 // implementation behind SdkApi and RemoteControl, on the Android stand-in's Bluetooth. Discovery
 // scans for advertisements carrying manufacturer data (with the whitelist, Norlebex's company id
-// only); pairing bonds with the device and keeps it as a paired device; the remote control holds a
+// only); pairing bonds with the device and keeps it as a paired device (in a file of the app's data
+// folder, so the app finds it after a restart); the remote control holds a
 // GATT link per side and reads and writes the hearing aid's characteristics. Callbacks reach the
 // app on the handler it gave the SDK.
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using Android.Bluetooth;
 using Android.Bluetooth.LE;
@@ -37,6 +39,18 @@ namespace Com.Norlebex.Mobilesdk.Chiavenna.Internal
             this.context = context;
             this.handler = handler;
             this.useWhiteList = useWhiteList;
+            if (File.Exists(PairedFile))
+                paired.AddRange(File.ReadAllLines(PairedFile).Select(line => (SdkApi.PairedDeviceInfo)new PairedDeviceInfoImpl(DiscoveryResultImpl.Parse(line))));
+        }
+
+        /// <summary>The paired devices, one a line, in the app's data folder.</summary>
+        static string PairedFile => Path.Combine(HostEnvironment.DataDirectory, "norlebex_paired_devices");
+
+        /// <summary>Called with the paired devices locked.</summary>
+        void SavePaired()
+        {
+            Directory.CreateDirectory(HostEnvironment.DataDirectory);
+            File.WriteAllLines(PairedFile, paired.Cast<PairedDeviceInfoImpl>().Select(p => p.Device.ToString()));
         }
 
         public static SdkApiImpl get(Context context, Handler handler, Java.Lang.Boolean useWhiteList)
@@ -122,6 +136,7 @@ namespace Com.Norlebex.Mobilesdk.Chiavenna.Internal
                     {
                         paired.RemoveAll(p => p.getSide() == info.getSide());
                         paired.Add(info);
+                        SavePaired();
                     }
                     EndPairing(() => callback.onPairingSuccess(info));
                 }
@@ -151,6 +166,7 @@ namespace Com.Norlebex.Mobilesdk.Chiavenna.Internal
             {
                 removed = paired.ToList();
                 paired.Clear();
+                SavePaired();
             }
             foreach (PairedDeviceInfoImpl info in removed)
             {
@@ -218,6 +234,15 @@ namespace Com.Norlebex.Mobilesdk.Chiavenna.Internal
             };
         }
 
+        /// <summary>One line of the paired devices' file: the fields tab-separated.</summary>
+        public override string ToString() => string.Join("\t", Address, Serial, Side, Brand, ProductId, NetworkId, Name);
+
+        internal static DiscoveryResultImpl Parse(string line)
+        {
+            var f = line.Split('\t', 7);
+            return new DiscoveryResultImpl { Address = f[0], Serial = f[1], Side = f[2] == HDSide.Left.ToString() ? HDSide.Left : HDSide.Right, Brand = int.Parse(f[3]), ProductId = uint.Parse(f[4]), NetworkId = uint.Parse(f[5]), Name = f[6] };
+        }
+
         public string getSerialNumber() => Serial;
         public HDSide getSide() => Side;
         public string getBluetoothName() => Name;
@@ -232,6 +257,7 @@ namespace Com.Norlebex.Mobilesdk.Chiavenna.Internal
         internal PairedDeviceInfoImpl(DiscoveryResultImpl device) { this.device = device; }
 
         internal string Address => device.Address;
+        internal DiscoveryResultImpl Device => device;
 
         public string getSerialNumber() => device.Serial;
         public HDSide getSide() => device.Side;

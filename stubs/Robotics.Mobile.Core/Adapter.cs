@@ -1,5 +1,6 @@
 // Stand-in for Robotics.Mobile.Core.Bluetooth.LE's Android adapter: an LE scan through the Android
-// adapter that reports each device advertising a wanted service once, and ends after ScanTimeout.
+// adapter that reports each device it sees once, and ends after ScanTimeout. As on Android, the
+// service UUIDs asked for filter nothing: the caller decides which devices it wants.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -35,12 +36,11 @@ namespace Robotics.Mobile.Core.Bluetooth.LE
 
         private readonly object gate = new object();
         private Callback scan;
-        private List<Guid> wanted = new List<Guid>();
         private readonly HashSet<string> discovered = new HashSet<string>();
         private CancellationTokenSource timeout;
 
         /// <summary>
-        /// An empty list scans for every device; without a radio that is on nothing is scanned.
+        /// Every device is reported, whatever the services asked for; without a radio that is on nothing is scanned.
         /// </summary>
         public void StartScanningForDevices(List<Guid> serviceUuids)
         {
@@ -50,7 +50,6 @@ namespace Robotics.Mobile.Core.Bluetooth.LE
             CancellationToken token;
             lock (gate)
             {
-                wanted = serviceUuids?.ToList() ?? new List<Guid>();
                 discovered.Clear();
                 timeout = new CancellationTokenSource();
                 token = timeout.Token;
@@ -100,8 +99,6 @@ namespace Robotics.Mobile.Core.Bluetooth.LE
             lock (gate)
             {
                 if (from != scan)
-                    return;
-                if (wanted.Any() && !(device.ServiceUuid.HasValue && wanted.Contains(device.ServiceUuid.Value)))
                     return;
                 if (!discovered.Add(result.Device.Address))
                     return;

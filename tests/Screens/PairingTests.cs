@@ -44,6 +44,53 @@ namespace Tests.Screens
             AppScreens.Shows("OnboardingTypesFragment");
         }
 
+        /// <summary>The other brands the app registers: their aids are found by company id (none asks for a service), chosen and connected.</summary>
+        [Theory]
+        [InlineData("GN")]
+        [InlineData("NORLEBEX")]
+        [InlineData("BELMEREX")]
+        public async Task AnotherBrandsAidsAreFoundChosenAndConnectedThroughTheScreens(string brand)
+        {
+            PairedThroughTheScreens(brand);
+
+            Assert.Equal(brand, SDKManager.Instance.Manufacturer.NameKey);
+            Assert.Equal(ConnectionState.Connected, SDKManager.Instance.PairedDevice.ConnectionState);
+            if (brand == "GN")
+                await ControlCenterTests.Forget();
+        }
+
+        /// <summary>The brand's aids in range, found, chosen and paired through the pairing screens.</summary>
+        static void PairedThroughTheScreens(string brand)
+        {
+            Aids.InRange(pair: false);
+            Aids.OfBrand(brand);
+            AppScreens.Launch(onboardingStarted: true, pairingEnded: false);
+            Aids.Tap("button");
+            Aids.Choose(BatteryType.Rechargeable);
+            Aids.Tap("pairingTurnHearingAidsOnPage_BottomButton");
+            Aids.Tap("controlcenter_hcp_hearingtype");
+            Aids.Tap("ContinueButton");
+            AppScreens.Shows("fragment   PairingEndingPage", 30);
+        }
+
+        /// <summary>The Belmerex SDK restores its pair only once it is activated, after the launcher has resumed.</summary>
+        [Fact]
+        public void ABelmerexPairPairedBeforeARestartIsConnectedOnHome()
+        {
+            PairedThroughTheScreens("BELMEREX");
+            var system = SDKManager.Instance.PairedDevice;
+            system.Disconnect();
+            AppScreens.Until(() => !system.IsLeftConnected && !system.IsRightConnected);
+            // The app starts afresh: nothing paired in memory, the SDK not yet activated.
+            SDKManager.Instance.PairedDevice = null;
+            SDKManager.Instance.Manufacturer.HasInited = false;
+
+            AppScreens.Launch(onboardingStarted: true, pairingEnded: true);
+
+            AppScreens.Shows("fragment   HomeConnectedFragment");
+            AppScreens.Until(() => SDKManager.Instance.PairedDevice?.ConnectionState == ConnectionState.Connected);
+        }
+
         [Fact]
         public void WithBluetoothOffThePairingAsksToSwitchItOnAndGoesOn()
         {
@@ -169,6 +216,22 @@ namespace Tests.Screens
             // Reset sets the radio on without its broadcast; Bluetooth's listeners follow the broadcasts.
             SimulatedBluetooth.SetEnabled(false);
             SimulatedBluetooth.SetEnabled(true);
+        }
+
+        /// <summary>Another brand's aids in range: GN one fitted P5 aid, Norlebex or Belmerex a binaural pair with their company id.</summary>
+        public static void OfBrand(string brand)
+        {
+            if (brand == "GN")
+            {
+                var aid = SimulatedHearingAid.Add(new HearingAidSettings());
+                aid.Find(new Guid("00002a50-0000-1000-8000-00805f9b34fb")).Value = new byte[] { 1, 0x89, 0, 0, 0, 0, 0 };
+                aid.Find(new Guid("df21400b-2515-4fdb-8886-f12c4d67927c")).Value = new byte[2];
+                aid.Find(new Guid("df21100c-2515-4fdb-8886-f12c4d67927c")).Value = new byte[28];
+                return;
+            }
+            var (company, series) = brand == "NORLEBEX" ? ((ushort)642, (byte)1) : ((ushort)263, (byte)2);
+            foreach (var left in new[] { true, false })
+                SimulatedHearingAid.Add(new HearingAidSettings { Address = $"00:1A:7D:00:0{series}:0{(left ? 1 : 2)}", Name = left ? "Left aid" : "Right aid", CompanyId = company, IsLeft = left, Serial = new byte[] { series, 2, 3, 4, (byte)(left ? 5 : 6) }, AvailablePrograms = new byte[] { 1, 8 } });
         }
 
         /// <summary>The pair in range, paired and connected through the brand's SDK, as an earlier pairing left it.</summary>

@@ -30,6 +30,8 @@ namespace Telriria.Droid
     {
         protected override int LayoutResource => Resource.Layout.Splash;
 
+        System.Threading.Tasks.Task Initialized = System.Threading.Tasks.Task.CompletedTask;
+
         protected override async void OnCreate(Bundle savedInstanceState)
         {
             base.OnCreate(savedInstanceState);
@@ -41,7 +43,7 @@ namespace Telriria.Droid
             if (OpenWarningIfNecessary())
                 return;
 
-            await App.Initialize();
+            await (Initialized = App.Initialize());
         }
 
         public override NavigationDescriptor CurrentNavigationState()
@@ -76,9 +78,11 @@ namespace Telriria.Droid
             }
         }
 
-        protected override void OnResume()
+        protected override async void OnResume()
         {
             base.OnResume();
+            // The next page shows the paired system the SDK restores as it starts (a Belmerex pair only once its SDK is activated).
+            await Initialized;
             bool PairingFlowStarted = MyStorageManager.GetOnboardingPairingFlowStarted();
             bool PairingFlowEnded = MyStorageManager.GetPairingFlowEnded();
 			ShowHomePage(PairingFlowStarted, PairingFlowEnded);
