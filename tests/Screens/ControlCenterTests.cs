@@ -43,10 +43,7 @@ namespace Tests.Screens
             consent.SensitiveData.Answer = Telriria.Models.AnswerType.Accepted;
             Telriria.MyStorageManager.SavePrivacyPolicyGroup(consent);
             SimulatedBluetooth.Reset();
-            var aid = SimulatedHearingAid.Add(new HearingAidSettings());
-            aid.Find(new Guid("00002a50-0000-1000-8000-00805f9b34fb")).Value = new byte[] { 1, 0x89, 0, 0, 0, 0, 0 };
-            aid.Find(new Guid("df21400b-2515-4fdb-8886-f12c4d67927c")).Value = new byte[2];
-            aid.Find(new Guid("df21100c-2515-4fdb-8886-f12c4d67927c")).Value = new byte[28];
+            var aid = Aids.OfBrand("GN");
             var gn = Manufacturer.GetManufacturer("GN");
             await SDKManager.Instance.SelectManufacturer(gn);
             var found = new TaskCompletionSource<IHearingSystem>();

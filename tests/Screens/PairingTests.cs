@@ -218,8 +218,8 @@ namespace Tests.Screens
             SimulatedBluetooth.SetEnabled(true);
         }
 
-        /// <summary>Another brand's aids in range: GN one fitted P5 aid, Norlebex or Belmerex a binaural pair with their company id.</summary>
-        public static void OfBrand(string brand)
+        /// <summary>Another brand's aids in range (the first returned): GN one fitted P5 aid, Norlebex or Belmerex a binaural pair with their company id.</summary>
+        public static SimulatedPeripheral OfBrand(string brand)
         {
             if (brand == "GN")
             {
@@ -227,11 +227,12 @@ namespace Tests.Screens
                 aid.Find(new Guid("00002a50-0000-1000-8000-00805f9b34fb")).Value = new byte[] { 1, 0x89, 0, 0, 0, 0, 0 };
                 aid.Find(new Guid("df21400b-2515-4fdb-8886-f12c4d67927c")).Value = new byte[2];
                 aid.Find(new Guid("df21100c-2515-4fdb-8886-f12c4d67927c")).Value = new byte[28];
-                return;
+                return aid;
             }
             var (company, series) = brand == "NORLEBEX" ? ((ushort)642, (byte)1) : ((ushort)263, (byte)2);
             foreach (var left in new[] { true, false })
                 SimulatedHearingAid.Add(new HearingAidSettings { Address = $"00:1A:7D:00:0{series}:0{(left ? 1 : 2)}", Name = left ? "Left aid" : "Right aid", CompanyId = company, IsLeft = left, Serial = new byte[] { series, 2, 3, 4, (byte)(left ? 5 : 6) }, AvailablePrograms = new byte[] { 1, 8 } });
+            return SimulatedBluetooth.Peripherals[0];
         }
 
         /// <summary>The pair in range, paired and connected through the brand's SDK, as an earlier pairing left it.</summary>
