@@ -2,10 +2,10 @@
 // Android stand-in's Bluetooth. Scanning reads the advertisements that carry Belmerex's company id
 // and groups the ears of one binaural network into a pair; pairing bonds with each ear and then
 // connects it; the persisted pair is kept in a file of the app's data folder, read again on
-// activation, so the app finds it after a restart; a connected ear is a GATT link that reads battery, volume, programs, device
-// information, data logging and the stream status, and writes volume and program. Calls before
-// activation, and on a side the pair has no ear for, fail with SDKError. Listener callbacks come on
-// the main looper.
+// activation, so the app finds it after a restart; a connected ear is a GATT link that reads
+// battery, volume, programs, device information, data logging and the stream status, and writes
+// volume and program. Calls before activation, and on a side the pair has no ear for, fail with
+// SDKError. Listener callbacks come on the main looper.
 using System;
 using System.Collections.Generic;
 using System.IO;
