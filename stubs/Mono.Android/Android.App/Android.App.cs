@@ -321,8 +321,6 @@ namespace Android.App
         internal string Message { get; set; }
         internal Android.Views.View ContentView { get; private set; }
 
-        public event EventHandler DismissEvent;
-
         public void SetCancelable(bool flag) => Cancelable = flag;
 
         public void SetContentView(Android.Views.View view) => ContentView = view;
@@ -360,7 +358,6 @@ namespace Android.App
             IsShowing = false;
             lock (Android.Host.Lifecycle.Dialogs)
                 Android.Host.Lifecycle.Dialogs.Remove(this);
-            DismissEvent?.Invoke(this, EventArgs.Empty);
         }
 
         /// <summary>Back or a tap outside: only a cancelable dialog closes.</summary>

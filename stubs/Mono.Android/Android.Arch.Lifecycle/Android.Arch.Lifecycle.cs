@@ -21,7 +21,6 @@ namespace Android.Arch.Lifecycle
     public abstract class Lifecycle : Java.Lang.Object
     {
         public abstract void AddObserver(ILifecycleObserver observer);
-        public abstract void RemoveObserver(ILifecycleObserver observer);
 
         public sealed class Event
         {
@@ -72,8 +71,6 @@ namespace Android.Arch.Lifecycle
                 if (owner.started > 0)
                     Call(observer, typeof(Event.OnStartAttribute));
             }
-
-            public override void RemoveObserver(ILifecycleObserver observer) => observers.Remove(observer);
 
             internal void Dispatch(Type @event)
             {

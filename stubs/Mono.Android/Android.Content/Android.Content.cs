@@ -270,7 +270,6 @@ namespace Android.Content
         public Intent PutExtras(Bundle extras) { EnsureExtras().PutAll(extras); return this; }
 
         public string GetStringExtra(string name) => Extras?.GetString(name);
-        public bool GetBooleanExtra(string name, bool defaultValue) => Extras == null ? defaultValue : Extras.GetBoolean(name, defaultValue);
         public int GetIntExtra(string name, int defaultValue) => Extras == null ? defaultValue : Extras.GetInt(name, defaultValue);
         public Java.Lang.Object GetParcelableExtra(string name) => (Java.Lang.Object)Extras?.GetParcelable(name);
     }

@@ -1,7 +1,6 @@
 // Stand-in for Google Maps (Xamarin.GooglePlayServices.Maps): a map fragment whose map is ready on
 // the main looper once asked for, and the map keeping its markers, camera, padding and settings;
-// it is loaded at once (no tiles are drawn). The host taps the map or a marker through
-// PerformMapClick / PerformMarkerClick.
+// it is loaded at once (no tiles are drawn).
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -105,18 +104,6 @@ namespace Android.Gms.Maps
         /// <summary>The map is loaded at once: the callback comes on the main looper.</summary>
         public void SetOnMapLoadedCallback(IOnMapLoadedCallback callback)
             => new Handler(Looper.MainLooper).Post(() => callback?.OnMapLoaded());
-
-        /// <summary>The user taps the map at a point.</summary>
-        public void PerformMapClick(LatLng point) => MapClick?.Invoke(this, new MapClickEventArgs(point));
-
-        /// <summary>The user taps a marker; unless a handler handles it, the camera centres on the marker.</summary>
-        public void PerformMarkerClick(Marker marker)
-        {
-            var args = new MarkerClickEventArgs(false, marker);
-            MarkerClick?.Invoke(this, args);
-            if (!args.Handled)
-                CameraTarget = marker.Position;
-        }
 
         public interface IOnMapLoadedCallback : Android.Runtime.IJavaObject
         {

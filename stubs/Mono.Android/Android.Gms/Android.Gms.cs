@@ -98,7 +98,6 @@ namespace Android.Gms.Location
 
     public class LocationRequest : Java.Lang.Object
     {
-        public const int PriorityHighAccuracy = 100;
         public const int PriorityBalancedPowerAccuracy = 102;
 
         public long Interval { get; private set; }

@@ -10,7 +10,6 @@ namespace Android.Graphics.Drawables
         public virtual void SetColorFilter(ColorFilter colorFilter) => ColorFilter = colorFilter;
         public void SetColorFilter(Color color, PorterDuff.Mode mode) => ColorFilter = new PorterDuffColorFilter(color, mode);
         public void SetTint(int tintColor) => ColorFilter = new PorterDuffColorFilter(new Color(tintColor), PorterDuff.Mode.SrcIn);
-        public Drawable Mutate() => this;
         public int Level { get; private set; }
         public Rect Bounds { get; } = new Rect();
 

@@ -18,7 +18,6 @@ namespace Android.Media
         public MediaPlayer() { }
 
         public bool Looping { get; set; }
-        public bool IsPlaying => state == PlayerState.Started;
 
         /// <summary>The asset file being played.</summary>
         public string DataSource { get; private set; }

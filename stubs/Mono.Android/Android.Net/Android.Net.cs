@@ -1,5 +1,5 @@
 // Stand-in for Android.Net (Mono.Android): the connectivity service, reporting the host's network,
-// and Uri, an address parsed as System.Uri reads it.
+// and Uri, an address kept as its text.
 namespace Android.Net
 {
     public class Uri : Java.Lang.Object
@@ -11,16 +11,6 @@ namespace Android.Net
         public static Uri Parse(string uriString) => new Uri(uriString ?? throw new Java.Lang.NullPointerException("uriString"));
 
         public static Uri FromFile(Java.IO.File file) => new Uri(new System.Uri(file.AbsolutePath).AbsoluteUri);
-
-        /// <summary>The part before the first colon ("https", "tel", "mailto"); null for a relative reference.</summary>
-        public string Scheme
-        {
-            get
-            {
-                int colon = text.IndexOf(':');
-                return colon > 0 && text.IndexOf('/') is int slash && (slash < 0 || colon < slash) ? text.Substring(0, colon) : null;
-            }
-        }
 
         public override string ToString() => text;
     }

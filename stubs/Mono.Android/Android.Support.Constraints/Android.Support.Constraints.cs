@@ -27,7 +27,5 @@ namespace Android.Support.Constraints
     {
         public Guideline(Context context) : base(context) { }
         public Guideline(Context context, IAttributeSet attrs) : base(context, attrs) { }
-
-        public void SetGuidelinePercent(float ratio) => ((ConstraintLayout.LayoutParams)LayoutParameters).GuidePercent = ratio;
     }
 }

@@ -1,8 +1,8 @@
 // Stand-in for Android.Support.Design.Widget (the design support library): BottomNavigationView
 // with the menu its layout names (app:menu), one item view per menu item under the item's id, so
 // a tap on an item asks the listener and selects the item when the listener handles it;
-// TabLayout with a tab per page of the pager it is set up with; TextInputLayout keeping its hint
-// and error.
+// TabLayout, whose tabs show the pages of the pager it is set up with (nothing is drawn);
+// TextInputLayout keeping its hint and error.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -83,44 +83,11 @@ namespace Android.Support.Design.Widget
 
     public class TabLayout : FrameLayout
     {
-        readonly List<Tab> tabs = new List<Tab>();
-        Android.Support.V4.View.ViewPager pager;
-
         public TabLayout(Context context) : base(context) { }
         public TabLayout(Context context, IAttributeSet attrs) : base(context, attrs) { }
 
-        public int TabCount => tabs.Count;
-
-        public Tab GetTabAt(int index) => index >= 0 && index < tabs.Count ? tabs[index] : null;
-
-        public int SelectedTabPosition => pager?.CurrentItem ?? -1;
-
-        /// <summary>One tab per page, titled by the adapter; selecting a tab shows its page.</summary>
-        public void SetupWithViewPager(Android.Support.V4.View.ViewPager viewPager)
-        {
-            pager = viewPager;
-            tabs.Clear();
-            var adapter = viewPager?.Adapter;
-            for (int i = 0; i < (adapter?.Count ?? 0); i++)
-                tabs.Add(new Tab(this, i, adapter.GetPageTitleFormatted(i)?.ToString()));
-        }
-
-        public class Tab : Java.Lang.Object
-        {
-            readonly TabLayout parent;
-
-            internal Tab(TabLayout parent, int position, string text)
-            {
-                this.parent = parent;
-                Position = position;
-                Text = text;
-            }
-
-            public int Position { get; }
-            public string Text { get; set; }
-
-            public void Select() => parent.pager?.SetCurrentItem(Position, true);
-        }
+        /// <summary>The tabs show the pager's pages; nothing is drawn.</summary>
+        public void SetupWithViewPager(Android.Support.V4.View.ViewPager viewPager) { }
     }
 
     public class TextInputLayout : LinearLayout

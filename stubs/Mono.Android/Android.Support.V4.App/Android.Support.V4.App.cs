@@ -33,13 +33,9 @@ namespace Android.Support.V4.App
         public FragmentManager FragmentManager { get; internal set; }
         public Fragment ParentFragment => FragmentManager?.Parent;
         public bool IsAdded => FragmentManager != null && State >= FragmentState.Created;
-        public bool IsResumed => State == FragmentState.Resumed;
         public bool IsVisible => IsAdded && View != null && View.IsShown;
         public bool IsRemoving { get; internal set; }
-        public bool IsDetached => FragmentManager == null;
         public bool IsHidden { get; internal set; }
-        public bool RetainInstance { get; set; }
-        public virtual bool UserVisibleHint { get; set; } = true;
 
         /// <summary>The fragments this fragment holds in its own views.</summary>
         public FragmentManager ChildFragmentManager => childFragmentManager ?? (childFragmentManager = new FragmentManager(() => FragmentManager?.HostActivity, this));
@@ -66,7 +62,6 @@ namespace Android.Support.V4.App
         /// <summary>A fragment with an options menu adds its items to the screen's menu when it is created.</summary>
         public bool HasOptionsMenu { get; set; }
         internal IMenu OptionsMenu { get; private set; }
-        public virtual void OnHiddenChanged(bool hidden) { }
         public virtual void OnActivityResult(int requestCode, int resultCode, Intent data) { }
         public virtual void OnRequestPermissionsResult(int requestCode, string[] permissions, Android.Content.PM.Permission[] grantResults) { }
 
@@ -199,8 +194,6 @@ namespace Android.Support.V4.App
         public void Show(FragmentManager manager, string tag) => manager.BeginTransaction().Add(this, tag).Commit();
 
         public virtual void Dismiss() => FragmentManager?.BeginTransaction().Remove(this).Commit();
-
-        public void DismissAllowingStateLoss() => Dismiss();
     }
 
     public class FragmentActivity : Android.App.Activity
@@ -292,7 +285,6 @@ namespace Android.Support.V4.App
 
             public IntentBuilder SetType(string mimeType) { intent.SetType(mimeType); return this; }
             public IntentBuilder SetText(string text) { intent.PutExtra("android.intent.extra.TEXT", text); return this; }
-            public IntentBuilder SetChooserTitle(string title) { intent.PutExtra("android.intent.extra.TITLE", title); return this; }
             public void StartChooser() => activity.StartActivity(intent);
         }
     }
@@ -505,8 +497,6 @@ namespace Android.Support.V4.App
 
     public abstract class FragmentTransaction : Java.Lang.Object
     {
-        public const int TransitFragmentOpen = 4097;
-        public const int TransitFragmentClose = 8194;
         public const int TransitFragmentFade = 4099;
 
         public abstract FragmentTransaction Add(int containerViewId, Fragment fragment);

@@ -29,7 +29,6 @@ namespace Android.Support.V4.View
         public virtual void FinishUpdate(ViewGroup container) { }
         public virtual void SetPrimaryItem(ViewGroup container, int position, Java.Lang.Object @object) { }
         public virtual int GetItemPosition(Java.Lang.Object @object) => PositionUnchanged;
-        public virtual Java.Lang.ICharSequence GetPageTitleFormatted(int position) => null;
 
         public virtual void NotifyDataSetChanged() => changed?.Invoke(this, EventArgs.Empty);
 
@@ -52,8 +51,6 @@ namespace Android.Support.V4.View
         public ViewPager(Context context, IAttributeSet attrs) : base(context, attrs) { }
         protected ViewPager(IntPtr javaReference, Android.Runtime.JniHandleOwnership transfer) : base(javaReference, transfer) { }
 
-        public event EventHandler<PageSelectedEventArgs> PageSelected;
-        public event EventHandler<PageScrolledEventArgs> PageScrolled;
         public event EventHandler<PageScrollStateChangedEventArgs> PageScrollStateChanged;
 
         public int OffscreenPageLimit { get; set; } = 1;
@@ -97,10 +94,8 @@ namespace Android.Support.V4.View
             Populate();
             foreach (var listener in listeners.ToList())
                 listener.OnPageSelected(item);
-            PageSelected?.Invoke(this, new PageSelectedEventArgs(item));
             foreach (var listener in listeners.ToList())
                 listener.OnPageScrolled(item, 0, 0);
-            PageScrolled?.Invoke(this, new PageScrolledEventArgs(item, 0, 0));
             if (settles)
                 ScrollState(ScrollStateIdle);
         }
@@ -127,7 +122,6 @@ namespace Android.Support.V4.View
 
         public void AddOnPageChangeListener(IOnPageChangeListener listener) => listeners.Add(listener);
         public void RemoveOnPageChangeListener(IOnPageChangeListener listener) => listeners.Remove(listener);
-        public void ClearOnPageChangeListeners() => listeners.Clear();
 
         public IPageTransformer PageTransformer { get; private set; }
         public void SetPageTransformer(bool reverseDrawingOrder, IPageTransformer transformer) => PageTransformer = transformer;
@@ -188,26 +182,6 @@ namespace Android.Support.V4.View
         public interface IPageTransformer : Android.Runtime.IJavaObject
         {
             void TransformPage(Android.Views.View page, float position);
-        }
-
-        public class PageSelectedEventArgs : EventArgs
-        {
-            public PageSelectedEventArgs(int position) { Position = position; }
-            public int Position { get; }
-        }
-
-        public class PageScrolledEventArgs : EventArgs
-        {
-            public PageScrolledEventArgs(int position, float positionOffset, int positionOffsetPixels)
-            {
-                Position = position;
-                PositionOffset = positionOffset;
-                PositionOffsetPixels = positionOffsetPixels;
-            }
-
-            public int Position { get; }
-            public float PositionOffset { get; }
-            public int PositionOffsetPixels { get; }
         }
 
         public class PageScrollStateChangedEventArgs : EventArgs

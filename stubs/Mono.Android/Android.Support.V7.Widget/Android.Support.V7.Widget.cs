@@ -1,6 +1,5 @@
-// Stand-in for Android.Support.V7.Widget (the support library's widgets): Toolbar, whose
-// navigation button the host taps through PerformNavigationClick, the app compat text view, check
-// box and switch (the framework widgets), and RecyclerView, which holds a
+// Stand-in for Android.Support.V7.Widget (the support library's widgets): Toolbar, the app compat
+// text view, check box and switch (the framework widgets), and RecyclerView, which holds a
 // view for every item of its adapter (nothing is drawn, so nothing is recycled): each time the
 // adapter's data changes it asks the adapter again for holders and binds them.
 using System;
@@ -22,18 +21,9 @@ namespace Android.Support.V7.Widget
         public string Title { get; set; }
         public int NavigationIcon { get; private set; }
 
-        public event EventHandler NavigationClick;
-
         public void SetNavigationIcon(int resId) => NavigationIcon = resId;
 
         public void SetNavigationOnClickListener(View.IOnClickListener listener) => navigationListener = listener;
-
-        /// <summary>The user taps the navigation (up) button.</summary>
-        public void PerformNavigationClick()
-        {
-            navigationListener?.OnClick(this);
-            NavigationClick?.Invoke(this, EventArgs.Empty);
-        }
     }
 
     public class AppCompatTextView : Android.Widget.TextView
@@ -59,7 +49,6 @@ namespace Android.Support.V7.Widget
         Adapter adapter;
         LayoutManager layoutManager;
         readonly List<ViewHolder> holders = new List<ViewHolder>();
-        readonly List<OnScrollListener> scrollListeners = new List<OnScrollListener>();
 
         public const int NoPosition = -1;
 
@@ -85,18 +74,10 @@ namespace Android.Support.V7.Widget
                 layout.RecyclerView = this;
         }
 
-        public void AddOnScrollListener(OnScrollListener listener) => scrollListeners.Add(listener);
-
         /// <summary>The one scroll listener (replacing the one set before).</summary>
-        public void SetOnScrollListener(OnScrollListener listener)
-        {
-            scrollListeners.Remove(onlyListener);
-            onlyListener = listener;
-            if (listener != null)
-                scrollListeners.Add(listener);
-        }
+        public void SetOnScrollListener(OnScrollListener listener) => scrollListener = listener;
 
-        OnScrollListener onlyListener;
+        OnScrollListener scrollListener;
 
         public void ScrollToPosition(int position) => Scrolled(position);
 
@@ -107,8 +88,7 @@ namespace Android.Support.V7.Widget
             int old = FirstVisiblePosition;
             FirstVisiblePosition = Math.Max(0, Math.Min(position, (adapter?.ItemCount ?? 1) - 1));
             OnScrollChanged(0, FirstVisiblePosition, 0, old);
-            foreach (var listener in scrollListeners.ToList())
-                listener.OnScrolled(this, 0, 0);
+            scrollListener?.OnScrolled(this, 0, 0);
         }
 
         internal int FirstVisiblePosition { get; private set; }
@@ -126,20 +106,10 @@ namespace Android.Support.V7.Widget
             {
                 var holder = adapter.OnCreateViewHolder(this, adapter.GetItemViewType(position));
                 holder.AdapterPosition = position;
-                holder.ItemViewType = adapter.GetItemViewType(position);
                 adapter.OnBindViewHolder(holder, position);
                 holders.Add(holder);
                 AddView(holder.ItemView);
             }
-        }
-
-        internal void Rebind(int position)
-        {
-            var holder = FindViewHolderForAdapterPosition(position);
-            if (holder == null || adapter.GetItemViewType(position) != holder.ItemViewType)
-                Rebind();
-            else
-                adapter.OnBindViewHolder(holder, position);
         }
 
         public abstract class Adapter : Java.Lang.Object
@@ -171,10 +141,6 @@ namespace Android.Support.V7.Widget
             }
 
             public void NotifyDataSetChanged() => views.ForEach(v => v.Rebind());
-            public void NotifyItemChanged(int position) => views.ForEach(v => v.Rebind(position));
-            public void NotifyItemRangeChanged(int positionStart, int itemCount) => views.ForEach(v => v.Rebind());
-            public void NotifyItemInserted(int position) => views.ForEach(v => v.Rebind());
-            public void NotifyItemRemoved(int position) => views.ForEach(v => v.Rebind());
         }
 
         public abstract class ViewHolder : Java.Lang.Object
@@ -183,8 +149,6 @@ namespace Android.Support.V7.Widget
 
             public View ItemView { get; }
             public int AdapterPosition { get; internal set; } = NoPosition;
-            public int LayoutPosition => AdapterPosition;
-            public int ItemViewType { get; internal set; }
 
             /// <summary>Nothing is recycled here; the flag is kept.</summary>
             public bool IsRecyclable { get; set; } = true;
@@ -211,7 +175,6 @@ namespace Android.Support.V7.Widget
         public abstract class OnScrollListener : Java.Lang.Object
         {
             public virtual void OnScrolled(RecyclerView recyclerView, int dx, int dy) { }
-            public virtual void OnScrollStateChanged(RecyclerView recyclerView, int newState) { }
         }
     }
 

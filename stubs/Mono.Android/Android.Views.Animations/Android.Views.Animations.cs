@@ -15,18 +15,10 @@ namespace Android.Views.Animations
     {
     }
 
-    public class LinearInterpolator : Java.Lang.Object, IInterpolator
-    {
-    }
-
     public class DecelerateInterpolator : Java.Lang.Object, IInterpolator
     {
         public DecelerateInterpolator() { }
         public DecelerateInterpolator(float factor) { }
-    }
-
-    public class AccelerateDecelerateInterpolator : Java.Lang.Object, IInterpolator
-    {
     }
 
     public class OvershootInterpolator : Java.Lang.Object, IInterpolator
@@ -37,8 +29,6 @@ namespace Android.Views.Animations
     public abstract class Animation : Java.Lang.Object
     {
         public const int Infinite = -1;
-
-        IAnimationListener listener;
 
         protected Animation() { }
 
@@ -52,35 +42,23 @@ namespace Android.Views.Animations
 
         public event EventHandler<AnimationStartEventArgs> AnimationStart;
         public event EventHandler<AnimationEndEventArgs> AnimationEnd;
-        public event EventHandler<AnimationRepeatEventArgs> AnimationRepeat;
-
-        public void SetAnimationListener(IAnimationListener listener) => this.listener = listener;
 
         protected virtual void ApplyTransformation(float interpolatedTime, Transformation t) { }
 
         public virtual bool WillChangeBounds() => true;
 
-        /// <summary>Runs from start to end: the listener hears the start, the end state is applied, then the end.</summary>
+        /// <summary>Runs from start to end: the start is raised, the end state is applied, then the end.</summary>
         internal void Run()
         {
             HasStarted = true;
             HasEnded = false;
-            listener?.OnAnimationStart(this);
             AnimationStart?.Invoke(this, new AnimationStartEventArgs(this));
             ApplyTransformation(1f, new Transformation());
             HasEnded = true;
-            listener?.OnAnimationEnd(this);
             AnimationEnd?.Invoke(this, new AnimationEndEventArgs(this));
         }
 
         public void Cancel() => HasEnded = true;
-
-        public interface IAnimationListener : Android.Runtime.IJavaObject
-        {
-            void OnAnimationStart(Animation animation);
-            void OnAnimationEnd(Animation animation);
-            void OnAnimationRepeat(Animation animation);
-        }
 
         public class AnimationStartEventArgs : EventArgs
         {
@@ -91,12 +69,6 @@ namespace Android.Views.Animations
         public class AnimationEndEventArgs : EventArgs
         {
             public AnimationEndEventArgs(Animation animation) { Animation = animation; }
-            public Animation Animation { get; }
-        }
-
-        public class AnimationRepeatEventArgs : EventArgs
-        {
-            public AnimationRepeatEventArgs(Animation animation) { Animation = animation; }
             public Animation Animation { get; }
         }
     }
@@ -113,16 +85,6 @@ namespace Android.Views.Animations
         public ScaleAnimation(float fromX, float toX, float fromY, float toY) { }
         public ScaleAnimation(float fromX, float toX, float fromY, float toY, float pivotX, float pivotY) { }
         public ScaleAnimation(float fromX, float toX, float fromY, float toY, Dimension pivotXType, float pivotXValue, Dimension pivotYType, float pivotYValue) { }
-    }
-
-    public class TranslateAnimation : Animation
-    {
-        public TranslateAnimation(float fromXDelta, float toXDelta, float fromYDelta, float toYDelta) { }
-    }
-
-    public class AlphaAnimation : Animation
-    {
-        public AlphaAnimation(float fromAlpha, float toAlpha) { }
     }
 
     public enum Dimension

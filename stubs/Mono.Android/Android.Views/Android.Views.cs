@@ -86,7 +86,6 @@ namespace Android.Views
         public virtual bool Focusable { get; set; }
         public virtual float Alpha { get; set; } = 1;
         public virtual Java.Lang.Object Tag { get; set; }
-        public virtual string ContentDescription { get; set; }
         public ViewGroup.LayoutParams LayoutParameters { get; set; }
         public IViewParent Parent { get; internal set; }
         public bool IsFocused { get; private set; }
@@ -469,13 +468,8 @@ namespace Android.Views
         readonly View view;
         readonly List<Action> changes = new List<Action>();
         readonly Android.Animation.ValueAnimator animator = Android.Animation.ValueAnimator.OfFloat(0f, 1f);
-        Action endAction;
 
-        internal ViewPropertyAnimator(View view)
-        {
-            this.view = view;
-            animator.AnimationEnd += (s, e) => endAction?.Invoke();
-        }
+        internal ViewPropertyAnimator(View view) { this.view = view; }
 
         ViewPropertyAnimator Change(Action change)
         {
@@ -512,12 +506,6 @@ namespace Android.Views
             return this;
         }
 
-        public ViewPropertyAnimator WithEndAction(Action action)
-        {
-            endAction = action;
-            return this;
-        }
-
         public void Start()
         {
             animator.Update += (s, e) => changes.ForEach(c => c());
@@ -532,8 +520,6 @@ namespace Android.Views
         EventHandler globalLayout;
 
         internal ViewTreeObserver(View view) { this.view = view; }
-
-        public bool IsAlive => true;
 
         public event EventHandler GlobalLayout
         {

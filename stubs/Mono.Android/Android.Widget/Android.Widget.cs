@@ -112,14 +112,6 @@ namespace Android.Widget
 
         public Android.Content.Res.ColorStateList TextColors { get; private set; }
 
-        /// <summary>The user presses the keyboard's action key; true when a listener handled it.</summary>
-        public bool OnEditorAction(Android.Views.InputMethods.ImeAction actionCode)
-        {
-            var args = new EditorActionEventArgs(false, actionCode, null);
-            EditorAction?.Invoke(this, args);
-            return EditorAction != null && args.Handled;
-        }
-
         public override string ToString() => base.ToString() + " \"" + Text + "\"";
 
         public enum BufferType
@@ -271,9 +263,7 @@ namespace Android.Widget
 
         public void ClearColorFilter() => SetColorFilter((Android.Graphics.ColorFilter)null);
 
-        ScaleType scaleType = ScaleType.FitCenter;
-        public ScaleType GetScaleType() => scaleType;
-        public void SetScaleType(ScaleType scaleType) => this.scaleType = scaleType;
+        public void SetScaleType(ScaleType scaleType) { }
 
         public sealed class ScaleType : Java.Lang.Object
         {
@@ -341,8 +331,6 @@ namespace Android.Widget
         protected SeekBar(IntPtr javaReference, Android.Runtime.JniHandleOwnership transfer) : base(javaReference, transfer) { }
 
         public event EventHandler<ProgressChangedEventArgs> ProgressChanged;
-        public event EventHandler<StartTrackingTouchEventArgs> StartTrackingTouch;
-        public event EventHandler<StopTrackingTouchEventArgs> StopTrackingTouch;
 
         internal override void OnProgressRefresh(bool fromUser)
             => ProgressChanged?.Invoke(this, new ProgressChangedEventArgs(this, Progress, fromUser));
@@ -355,10 +343,8 @@ namespace Android.Widget
                 return;
             long now = System.Environment.TickCount64;
             DispatchTouchEvent(Android.Views.MotionEvent.Obtain(now, now, Android.Views.MotionEventActions.Down, 0, 0, 0));
-            StartTrackingTouch?.Invoke(this, new StartTrackingTouchEventArgs(this));
             SetProgress(value, true);
             DispatchTouchEvent(Android.Views.MotionEvent.Obtain(now, now + 100, Android.Views.MotionEventActions.Up, 0, 0, 0));
-            StopTrackingTouch?.Invoke(this, new StopTrackingTouchEventArgs(this));
         }
 
         public class ProgressChangedEventArgs : EventArgs
@@ -373,18 +359,6 @@ namespace Android.Widget
             public SeekBar SeekBar { get; }
             public int Progress { get; }
             public bool FromUser { get; }
-        }
-
-        public class StartTrackingTouchEventArgs : EventArgs
-        {
-            public StartTrackingTouchEventArgs(SeekBar seekBar) { SeekBar = seekBar; }
-            public SeekBar SeekBar { get; }
-        }
-
-        public class StopTrackingTouchEventArgs : EventArgs
-        {
-            public StopTrackingTouchEventArgs(SeekBar seekBar) { SeekBar = seekBar; }
-            public SeekBar SeekBar { get; }
         }
     }
 
@@ -468,8 +442,6 @@ namespace Android.Widget
     {
         public ScrollView(Context context) : base(context) { }
         public ScrollView(Context context, IAttributeSet attrs) : base(context, attrs) { }
-
-        public void SmoothScrollTo(int x, int y) => ScrollTo(x, y);
     }
 
     public class Space : View
@@ -590,41 +562,13 @@ namespace Android.Widget
         public RatingBar(Context context) : base(context) { }
         public RatingBar(Context context, IAttributeSet attrs) : base(context, attrs) { }
 
-        public event EventHandler<RatingBarChangeEventArgs> RatingBarChange;
-
         public int NumStars { get; set; } = 5;
         public float StepSize { get; set; } = 0.5f;
 
-        float rating;
-
-        public float Rating
-        {
-            get => rating;
-            set
-            {
-                if (value == rating)
-                    return;
-                rating = value;
-                RatingBarChange?.Invoke(this, new RatingBarChangeEventArgs(this, value, false));
-            }
-        }
-
-        public class RatingBarChangeEventArgs : EventArgs
-        {
-            public RatingBarChangeEventArgs(RatingBar ratingBar, float rating, bool fromUser)
-            {
-                RatingBar = ratingBar;
-                Rating = rating;
-                FromUser = fromUser;
-            }
-
-            public RatingBar RatingBar { get; }
-            public float Rating { get; }
-            public bool FromUser { get; }
-        }
+        public float Rating { get; set; }
     }
 
-    /// <summary>A number the user picks between MinValue and MaxValue, shown through the displayed values or the formatter.</summary>
+    /// <summary>A number the user picks between MinValue and MaxValue.</summary>
     public class NumberPicker : LinearLayout
     {
         int value;
@@ -632,11 +576,8 @@ namespace Android.Widget
         public NumberPicker(Context context) : base(context) { }
         public NumberPicker(Context context, IAttributeSet attrs) : base(context, attrs) { }
 
-        public event EventHandler<ValueChangeEventArgs> ValueChanged;
-
         public int MinValue { get; set; }
         public int MaxValue { get; set; }
-        public bool WrapSelectorWheel { get; set; } = true;
         public string[] DisplayedValues { get; private set; }
         IFormatter formatter;
 
@@ -651,21 +592,6 @@ namespace Android.Widget
             set => this.value = Math.Max(MinValue, Math.Min(MaxValue, value));
         }
 
-        /// <summary>The text shown for the current value.</summary>
-        public string DisplayedValue => DisplayedValues != null && value - MinValue < DisplayedValues.Length ? DisplayedValues[value - MinValue]
-            : formatter?.Format(value) ?? value.ToString();
-
-        /// <summary>The user scrolls to a value: ValueChanged is raised.</summary>
-        public void Pick(int newValue)
-        {
-            int old = value;
-            Value = newValue;
-            if (old == value)
-                return;
-            valueListener?.OnValueChange(this, old, value);
-            ValueChanged?.Invoke(this, new ValueChangeEventArgs(old, value));
-        }
-
         public interface IOnValueChangeListener : Android.Runtime.IJavaObject
         {
             void OnValueChange(NumberPicker picker, int oldVal, int newVal);
@@ -674,18 +600,6 @@ namespace Android.Widget
         public interface IFormatter : Android.Runtime.IJavaObject
         {
             string Format(int value);
-        }
-
-        public class ValueChangeEventArgs : EventArgs
-        {
-            public ValueChangeEventArgs(int oldVal, int newVal)
-            {
-                OldVal = oldVal;
-                NewVal = newVal;
-            }
-
-            public int OldVal { get; }
-            public int NewVal { get; }
         }
     }
 
@@ -728,8 +642,6 @@ namespace Android.Widget
             adapter.Observe((s, e) => Refresh());
             Refresh();
         }
-
-        public bool IsGroupExpanded(int groupPosition) => expanded.Contains(groupPosition);
 
         public bool ExpandGroup(int groupPosition)
         {

@@ -160,7 +160,6 @@ namespace Java.Interop
             public unsafe void InvokeVirtualVoidMethod(string encodedMember, IJavaObject self, JniArgumentValue* parameters) => Invoke(encodedMember, self, parameters);
             public unsafe bool InvokeVirtualBooleanMethod(string encodedMember, IJavaObject self, JniArgumentValue* parameters) => (bool)Invoke(encodedMember, self, parameters);
             public unsafe int InvokeVirtualInt32Method(string encodedMember, IJavaObject self, JniArgumentValue* parameters) => Convert.ToInt32(Invoke(encodedMember, self, parameters));
-            public unsafe long InvokeVirtualInt64Method(string encodedMember, IJavaObject self, JniArgumentValue* parameters) => Convert.ToInt64(Invoke(encodedMember, self, parameters));
             public unsafe JniObjectReference InvokeVirtualObjectMethod(string encodedMember, IJavaObject self, JniArgumentValue* parameters)
                 => new JniObjectReference(JavaVM.ToHandle(Invoke(encodedMember, self, parameters)));
         }
@@ -176,9 +175,6 @@ namespace Java.Interop
                 return JavaVM.CallStatic(members.JavaType, name, signature, parameters);
             }
 
-            public unsafe void InvokeVoidMethod(string encodedMember, JniArgumentValue* parameters) => Invoke(encodedMember, parameters);
-            public unsafe bool InvokeBooleanMethod(string encodedMember, JniArgumentValue* parameters) => (bool)Invoke(encodedMember, parameters);
-            public unsafe int InvokeInt32Method(string encodedMember, JniArgumentValue* parameters) => Convert.ToInt32(Invoke(encodedMember, parameters));
             public unsafe JniObjectReference InvokeObjectMethod(string encodedMember, JniArgumentValue* parameters)
                 => new JniObjectReference(JavaVM.ToHandle(Invoke(encodedMember, parameters)));
         }
@@ -212,7 +208,6 @@ namespace Java.Interop
             }
 
             public int GetInt32Value(string encodedMember, IJavaObject self) => Convert.ToInt32(Get(encodedMember, self));
-            public bool GetBooleanValue(string encodedMember, IJavaObject self) => (bool)Get(encodedMember, self);
             public JniObjectReference GetObjectValue(string encodedMember, IJavaObject self) => new JniObjectReference(JavaVM.ToHandle(Get(encodedMember, self)));
 
             public void SetValue(string encodedMember, IJavaObject self, int value) => Set(encodedMember, self, value);

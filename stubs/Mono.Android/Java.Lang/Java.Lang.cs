@@ -127,7 +127,6 @@ namespace Java.Lang
         public static Class Type { get; } = Class.FromType(typeof(int));
         /// <summary>The peer of a boxed int the Java side returns.</summary>
         internal Integer(IntPtr handle, JniHandleOwnership transfer) : base(handle, transfer) { value = Convert.ToInt32(Java.Interop.JavaVM.ToJava(handle)); }
-        public int IntValue() => value;
         public double DoubleValue() => value;
         public static Integer ValueOf(int value) => new Integer(value);
         public static explicit operator int(Integer value) => value.value;
