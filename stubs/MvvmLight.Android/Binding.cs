@@ -327,9 +327,16 @@ namespace GalaSoft.MvvmLight.Helpers
             Unlisten();
         }
 
+        // PropertyChanged may come from any thread: the listeners are changed under a lock.
         void Listen()
         {
-            Unlisten();
+            lock (listeners)
+                ListenUnlocked();
+        }
+
+        void ListenUnlocked()
+        {
+            UnlistenUnlocked();
             var owner = root;
             for (int i = 0; i < names.Length; i++)
             {
@@ -359,6 +366,12 @@ namespace GalaSoft.MvvmLight.Helpers
         }
 
         void Unlisten()
+        {
+            lock (listeners)
+                UnlistenUnlocked();
+        }
+
+        void UnlistenUnlocked()
         {
             foreach (var (owner, handler) in listeners)
                 owner.PropertyChanged -= handler;
