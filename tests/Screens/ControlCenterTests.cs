@@ -13,7 +13,7 @@ using Xunit;
 namespace Tests.Screens
 {
     [Collection("Android host")]
-    public class ControlCenterTests : IAsyncLifetime
+    public class ControlCenterTests : IClassFixture<Tests.App.AppBackendFixture>, IAsyncLifetime
     {
         static readonly Guid GainData = new Guid("df212102-2515-4fdb-8886-f12c4d67927c");
 
