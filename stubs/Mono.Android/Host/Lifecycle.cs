@@ -49,6 +49,10 @@ namespace Android.Host
             lock (stack)
                 stack.Remove(activity);
             MoveTo(activity, ActivityState.Destroyed);
+            // The activity's windows go with it: its dialogs are no longer shown.
+            lock (Dialogs)
+                foreach (var dialog in Dialogs.Where(d => d.Context == activity).ToList())
+                    Dialogs.Remove(dialog);
         }
 
         /// <summary>The process starts: the application (the app's own, already made) is created on the main looper.</summary>
