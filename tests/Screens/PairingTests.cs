@@ -59,16 +59,22 @@ namespace Tests.Screens
                 await ControlCenterTests.Forget();
         }
 
-        /// <summary>The brand's aids in range, found, chosen and paired through the pairing screens.</summary>
-        static void PairedThroughTheScreens(string brand)
+        /// <summary>The pairing screens from their start to the pair found and chosen (a rechargeable pair).</summary>
+        static void LaunchAndChooseThePairFound()
         {
-            Aids.InRange(pair: false);
-            Aids.OfBrand(brand);
             AppScreens.Launch(onboardingStarted: true, pairingEnded: false);
             Aids.Tap("button");
             Aids.Choose(BatteryType.Rechargeable);
             Aids.Tap("pairingTurnHearingAidsOnPage_BottomButton");
             Aids.Tap("controlcenter_hcp_hearingtype");
+        }
+
+        /// <summary>The brand's aids in range, found, chosen and paired through the pairing screens.</summary>
+        static void PairedThroughTheScreens(string brand)
+        {
+            Aids.InRange(pair: false);
+            Aids.OfBrand(brand);
+            LaunchAndChooseThePairFound();
             Aids.Tap("ContinueButton");
             AppScreens.Shows("fragment   PairingEndingPage", 30);
         }
@@ -144,11 +150,7 @@ namespace Tests.Screens
         public void APairWithAFirmwareTooOldShowsTheUnsupportedFirmwarePage()
         {
             Aids.InRange(firmware: "4.0");
-            AppScreens.Launch(onboardingStarted: true, pairingEnded: false);
-            Aids.Tap("button");
-            Aids.Choose(BatteryType.Rechargeable);
-            Aids.Tap("pairingTurnHearingAidsOnPage_BottomButton");
-            Aids.Tap("controlcenter_hcp_hearingtype");
+            LaunchAndChooseThePairFound();
             Aids.Tap("ContinueButton");
 
             AppScreens.Shows("TitleTextView: TextView \"" + Telriria.App.LabelProvider.Get("PF_26") + "\"", 30);
@@ -159,11 +161,7 @@ namespace Tests.Screens
         public void AConnectionLostWhilePairingShowsTheConnectionProblemAndItsRetryPairsAgain()
         {
             Aids.InRange();
-            AppScreens.Launch(onboardingStarted: true, pairingEnded: false);
-            Aids.Tap("button");
-            Aids.Choose(BatteryType.Rechargeable);
-            Aids.Tap("pairingTurnHearingAidsOnPage_BottomButton");
-            Aids.Tap("controlcenter_hcp_hearingtype");
+            LaunchAndChooseThePairFound();
             foreach (var aid in SimulatedBluetooth.Peripherals)
                 aid.InRange = false;
             Aids.Tap("ContinueButton");
