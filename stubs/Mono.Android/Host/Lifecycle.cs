@@ -248,10 +248,10 @@ namespace Android.Host
         /// <summary>Shown, not in a part collapsed to no height, and on the current page of each pager it lies in (a pager's other pages are off the screen).</summary>
         static bool OnScreen(View view)
         {
-            if (!view.IsShown || view.LayoutParameters?.Height == 0)
+            if (!view.IsShown)
                 return false;
-            for (var child = view; child.Parent is View parent; child = parent)
-                if (parent.LayoutParameters?.Height == 0 || parent is Android.Support.V4.View.ViewPager pager && pager.CurrentPage is View page && page != child)
+            for (var v = view; v != null; v = v.Parent as View)
+                if (v.LayoutParameters?.Height == 0 || v.Parent is Android.Support.V4.View.ViewPager pager && pager.CurrentPage is View page && page != v)
                     return false;
             return true;
         }
