@@ -301,6 +301,9 @@ namespace Android.Support.V4.App
         readonly Func<Android.App.Activity> host;
         readonly List<Fragment> added = new List<Fragment>();
         readonly List<BackStackRecord> backStack = new List<BackStackRecord>();
+        // An entry's id is its index among the manager's back-stack indices: a popped entry's index is
+        // free again, and the one freed last is given first (allocBackStackIndex), so ids repeat.
+        readonly List<int> freeIds = new List<int>();
         int nextId;
 
         /// <summary>The fragments of an activity (its host) or of a parent fragment.</summary>
@@ -398,7 +401,8 @@ namespace Android.Support.V4.App
             record.Apply();
             if (record.Name != null || record.AddedToBackStack)
             {
-                record.Id = nextId++;
+                record.Id = freeIds.Count > 0 ? freeIds[^1] : nextId++;
+                freeIds.Remove(record.Id);
                 backStack.Add(record);
                 BackStackChanged?.Invoke(this, EventArgs.Empty);
             }
@@ -467,6 +471,7 @@ namespace Android.Support.V4.App
             for (int i = backStack.Count - 1; i >= downTo; i--)
             {
                 backStack[i].Undo();
+                freeIds.Add(backStack[i].Id);
                 backStack.RemoveAt(i);
             }
             BackStackChanged?.Invoke(this, EventArgs.Empty);

@@ -114,10 +114,12 @@ namespace Android.Views
             return OnTouchEvent(e);
         }
 
+        /// <summary>A clickable view (one with a click listener is) takes the touch and clicks on its release; a disabled one takes it without a click.</summary>
         public virtual bool OnTouchEvent(MotionEvent e)
         {
-            if (!Enabled || !Clickable)
-                return false;
+            bool clickable = Clickable || HasOnClickListeners;
+            if (!Enabled || !clickable)
+                return clickable;
             if (e.Action == MotionEventActions.Up)
                 PerformClick();
             return true;

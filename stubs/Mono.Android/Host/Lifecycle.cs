@@ -257,15 +257,20 @@ namespace Android.Host
         }
 
         /// <summary>
-        /// The user taps the view. As Android's touch dispatch: a view that is not clickable hands the
-        /// tap to its nearest clickable parent (a row's text, its row); a disabled one swallows it.
+        /// The user taps the view: a press and a release, as Android's touch dispatch delivers them. The
+        /// press goes to the view, and while no view takes it (a touch listener, a clickable view) to its
+        /// parents (a row's text, its row); the one that took it gets the release, on which a clickable
+        /// view performs its click (a disabled one swallows it).
         /// </summary>
         public static void Tap(string idName) => Run(() =>
         {
+            long now = System.Environment.TickCount64;
             var view = Find(idName);
-            while (!view.Clickable && !view.HasOnClickListeners && view.Parent is View parent)
+            bool taken;
+            while (!(taken = view.DispatchTouchEvent(MotionEvent.Obtain(now, now, MotionEventActions.Down, 0, 0, 0))) && view.Parent is View parent)
                 view = parent;
-            view.PerformClick();
+            if (taken)
+                view.DispatchTouchEvent(MotionEvent.Obtain(now, now + 100, MotionEventActions.Up, 0, 0, 0));
         });
 
         /// <summary>The user touches the view: a press and a release at its origin.</summary>

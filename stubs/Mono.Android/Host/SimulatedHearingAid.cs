@@ -131,6 +131,16 @@ namespace Android.Host
                 .Add(GN(0x5004), R, new byte[] { 0, (byte)(settings.RemoteFirmwareUpdate ? 1 : 0) });
             foreach (var (uuid, properties) in HearingInstrument)
                 hi.Add(uuid, properties);
+            // Standard Features written are the current program's slots of All Standard Features (P1-P4): the aid keeps them.
+            aid.Written += (c, value) =>
+            {
+                int program = aid.Find(CurrentActiveProgram).Value[0];
+                if (c.Uuid != GN(0x2104) || value.Length != 8 || program >= 4)
+                    return;
+                var all = aid.Find(GN(0x2105)).Value.ToArray();
+                value.CopyTo(all, program * 8);
+                aid.Find(GN(0x2105)).Value = all;
+            };
             if (settings.UsageSeconds != null)
                 aid.AddService(DataLogService).Add(DataLog, R, BitConverter.GetBytes(settings.UsageSeconds.Value)
                     .Concat(BitConverter.GetBytes(new DateTimeOffset(settings.LoggingResetTime).ToUnixTimeMilliseconds())).ToArray());
