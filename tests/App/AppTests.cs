@@ -169,6 +169,8 @@ namespace Tests.App
             await Uploader.FlushAsync();
 
             Assert.Contains(AppBackend.StateOf(backend.Server).Received["dwh"], item => item.ToJsonString().Contains("2001"));
+            // Marked uploaded and so deleted: the next start's flush does not send it again.
+            Assert.DoesNotContain(global::LogTracker.LogItemsTracker.Instance.AllLogItems<Telriria.LogTracker.Entities.Dwh.Store>(), item => item.StoreId == "2001");
         }
 
         [Fact]

@@ -74,5 +74,22 @@ namespace Tests.Screens
 
             AppScreens.Until(() => Lifecycle.Describe().Contains("FindMyAidCoutesyPageNoPosition") && Lifecycle.Find("EnableLocation").IsShown);
         }
+
+        [Fact]
+        public void TheLostAidIsReconnectedFromItsRowAndItsSignalShown()
+        {
+            PairingTests.PairedThroughTheScreens("GN");
+            AppScreens.Launch(onboardingStarted: true, pairingEnded: true);
+            AppScreens.Shows("HomeControlCenterWidgetFragment", 30);
+            var aid = SimulatedBluetooth.Peripherals[0];
+            aid.InRange = false;
+            AppScreens.Until(() => global::SdkManager.SDKManager.Instance.PairedDevice.ConnectionState != global::SdkManager.ConnectionState.Connected);
+            Lifecycle.Tap("menu_services");
+            Tabs.TapRow("CC_31");
+            AppScreens.Shows("fragment   PairingFragmentReconnectingFMA");
+
+            aid.InRange = true;
+            AppScreens.Shows("fragment   FindMyAidSignalFragment", 30);
+        }
     }
 }

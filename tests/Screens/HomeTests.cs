@@ -121,5 +121,26 @@ namespace Tests.Screens
             SimulatedBluetooth.SetEnabled(true);
             AppScreens.Shows("HomeControlCenterWidgetFragment", 30);
         }
+
+        [Fact]
+        public async Task TheConnectionIssuePageGivesWayToTheControlCenterOnceTheAidsReconnect()
+        {
+            await Aids.Paired();
+            AppScreens.Launch(onboardingStarted: true, pairingEnded: true);
+            AppScreens.Shows("HomeControlCenterWidgetFragment", 30);
+            foreach (var aid in SimulatedBluetooth.Peripherals)
+                aid.InRange = false;
+            AppScreens.Shows("HomeReconnectFragment");
+            Aids.Tap("menu_dynamic");
+            Aids.Tap("ReconnectButton");
+            // The reconnection's 20 s timer fires.
+            AppScreens.Until(() => SDKManagerReconnectionHelper.Instance.CurrentReconnectionHelperState == ReconnectionHelperState.Failed, 30);
+
+            foreach (var aid in SimulatedBluetooth.Peripherals)
+                aid.InRange = true;
+            Aids.Tap("ReconnectButton");
+
+            AppScreens.Shows("fragment   ControlCenterFragment", 30);
+        }
     }
 }

@@ -70,7 +70,7 @@ namespace Tests.Screens
         }
 
         /// <summary>The brand's aids in range, found, chosen and paired through the pairing screens.</summary>
-        static void PairedThroughTheScreens(string brand)
+        internal static void PairedThroughTheScreens(string brand)
         {
             Aids.InRange(pair: false);
             Aids.OfBrand(brand);

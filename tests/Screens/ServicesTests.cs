@@ -54,7 +54,7 @@ namespace Tests.Screens
         }
 
         [Fact]
-        public void AnAppointmentIsBookedOnlyWithEveryDetailGivenAndListed()
+        public void AppointmentsAreBookedOnlyWithEveryDetailGivenAndAllListed()
         {
             MyStorageManager.RemoveSavedAccount();
             OpenStoreLocator();
@@ -74,10 +74,22 @@ namespace Tests.Screens
             Tabs.Shows("StoreName", "Telriria Westminster");
             Assert.Contains(AppBackend.StateOf(backend.Server).Appointments.Values, a => a.ShopNumber == "1001" && a.StartTime.Contains("T11:00"));
 
+            // A second booking, by another person: both are listed.
+            OpenStoreLocator();
+            Tabs.TapRow("Telriria Westminster");
+            Lifecycle.Tap("buttonMakeAnAppointment");
+            Tabs.TapRow("10:00");
+            foreach (var (id, text) in new[] { ("FirstName", "Bob"), ("LastName", "Hart"), ("Email", "bob@example.com"), ("ConfirmEmail", "bob@example.com"), ("PhoneNumber", "0123456780") })
+                Lifecycle.Type(id, text);
+            Lifecycle.Tap("SendInterestToCentre");
+            Lifecycle.Tap("btn_confirm_book_appointment_summary");
+            Tabs.Shows("StoreName", "Telriria Westminster");
+
             Tabs.Open("menu_services");
             Tabs.TapRow("SER_04");
             Tabs.TapRow("SER_02");
             Tabs.Shows("cell_appointment_shop_locator", "Telriria Westminster");
+            AppScreens.Until(() => new[] { "11:00", "10:00" }.All(time => Lifecycle.Describe().Contains("cell_appointment_hour: TextView \"" + time + "\"")));
         }
 
         [Fact]

@@ -16,10 +16,10 @@ namespace Telriria.Models
 	{
 		const int MAX_VISIBILTY = 2;
 		/// <summary>
-		/// Not serialized, so it resets with each run; SavedWhatsNew gives the stored object kept
-		/// by the storage, so it holds for the session.
+		/// Static, so it holds for the session although SavedWhatsNew loads a new instance from
+		/// storage on every access, and is never serialized, so it resets with each run.
 		/// </summary>
-		bool AlreadySeenInThisSession;
+		static bool AlreadySeenInThisSession;
 		public static WhatsNew SavedWhatsNew { get { return MyStorageManager.GetVisibilityWhatsNew(); } }
 		public static List<WhatsNewModel> WhatsNewList { get; private set; }
 

@@ -405,10 +405,14 @@ namespace Telriria.NavigationModel
                             break;
                         case BluetoothHelperState.ApplicationStateReady:
                             // Ready, but without always-on authorization, goes to the Bluetooth
-                            // screen. Otherwise the destination is unchanged.
+                            // screen. Otherwise the aid is reconnected on the connecting screen.
                             if (BluetoothHelper.Instance.Authorization != BluetoothHelperAuthorization.AllowedAlways)
                             {
                                 nd = NavigationDescriptionBuilder.NavigationDescriptorBy("find_hearing_aid_bt");
+                            }
+                            else
+                            {
+                                nd = NavigationDescriptionBuilder.NavigationDescriptorBy("find_hearing_aid_connecting");
                             }
                             break;
                         case BluetoothHelperState.CoreBluetoothIssue:

@@ -9,8 +9,7 @@ namespace StorageManager
 {
     /// <summary>
     /// The app's key-value store, kept across runs: each value is stored as JSON under its key in
-    /// one file of the documents folder, written again on every change. The object stored or read
-    /// under a key is kept, and a later read of the key gives that same object back.
+    /// one file of the documents folder, written again on every change.
     /// </summary>
     public class TelririaStorageManager
     {
@@ -21,7 +20,6 @@ namespace StorageManager
         readonly object sync = new object();
         readonly string filePath;
         readonly Dictionary<string, string> values;
-        readonly Dictionary<string, object> objects = new Dictionary<string, object>();
 
         TelririaStorageManager()
         {
@@ -40,15 +38,10 @@ namespace StorageManager
             string json;
             lock (sync)
             {
-                if (objects.TryGetValue(key, out var kept) && kept is T same)
-                    return same;
                 if (!values.TryGetValue(key, out json))
                     return default(T);
             }
-            var value = JsonConvert.DeserializeObject<T>(json);
-            lock (sync)
-                objects[key] = value;
-            return value;
+            return JsonConvert.DeserializeObject<T>(json);
         }
 
         public void SetObjectForKey(object value, string key)
@@ -56,7 +49,6 @@ namespace StorageManager
             lock (sync)
             {
                 values[key] = JsonConvert.SerializeObject(value);
-                objects[key] = value;
                 Write();
             }
         }
@@ -65,7 +57,6 @@ namespace StorageManager
         {
             lock (sync)
             {
-                objects.Remove(key);
                 if (values.Remove(key))
                     Write();
             }

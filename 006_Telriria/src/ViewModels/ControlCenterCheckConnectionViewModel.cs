@@ -101,8 +101,8 @@ namespace Telriria.ViewModels
         }
 
         /// <summary>
-        /// Leaves this screen on the first state change; the subscription is dropped in both
-        /// branches (directly or through GoTo) so it fires at most once per Initialize.
+        /// Leaves this screen on the first state change that leads to another page; the
+        /// subscription is dropped in both branches (directly or through GoTo) once it does.
         /// </summary>
         public void ShowNextPage(ReconnectionHelperState state)
         {
@@ -218,13 +218,15 @@ namespace Telriria.ViewModels
         }
 
         /// <summary>
-        /// Any navigation away stops listening for state changes, so a later change cannot trigger
-        /// a second push.
+        /// A navigation away stops listening for state changes, so a later change cannot trigger
+        /// a second push; one dropped (this page already on top) keeps listening.
         /// </summary>
         public override void GoTo(string destId, NavigationType navigationType = NavigationType.Push, string pageEntryPoint = "", params object[] parameters)
         {
-            SDKManagerReconnectionHelper.Instance.ReconnectionHelperStateChanged -= ShowNextPage;
+            var top = this.NavigationViewModel?.NavigationStack?.LastOrDefault();
             base.GoTo(destId, navigationType, pageEntryPoint, parameters);
+            if (this.NavigationViewModel?.NavigationStack?.LastOrDefault() != top)
+                SDKManagerReconnectionHelper.Instance.ReconnectionHelperStateChanged -= ShowNextPage;
         }
     }
 }

@@ -30,6 +30,6 @@ namespace Telriria.LogTracker.Entities
         /// </summary>
         [JsonIgnore]
         [Column("uploaded")]
-        public bool Uploaded { get; protected set; }
+        public bool Uploaded { get; set; }
     }
 }

@@ -48,7 +48,7 @@ namespace Telriria.LogTracker.Entities.Cloud
 
         [JsonConverter(typeof(StringEnumConverter)), JsonProperty("type")]
         [SQLite.Column("type")]
-        public LogItemType? Type { get; protected set; }
+        public LogItemType? Type { get; set; }
 
         [JsonProperty("country")]
         [SQLite.Column("country")]
