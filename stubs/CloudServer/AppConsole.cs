@@ -14,7 +14,8 @@ namespace CloudServer
         const string InstallationHeader = "x-telriria-installation-id";
 
         /// <summary>
-        /// An app start: a known installation keeps its id, any other gets a new one.
+        /// An app start: a known installation keeps its id and the devices it registered, any other
+        /// gets a new one.
         /// </summary>
         public static IResult AppStart(HttpRequest r)
         {
@@ -23,6 +24,8 @@ namespace CloudServer
             var id = (string)body["installationId"];
             if (string.IsNullOrEmpty(id) || !state.Installations.ContainsKey(id))
                 id = Guid.NewGuid().ToString("N");
+            else if (body["devices"] == null && state.Installations[id]["devices"] is JsonNode devices)
+                body["devices"] = devices.DeepClone();
             state.Installations[id] = body;
             return Json(new JsonObject { ["installationId"] = id });
         }

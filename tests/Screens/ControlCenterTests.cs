@@ -170,6 +170,7 @@ namespace Tests.Screens
         {
             var aid = await ControlCenter();
             TapOnCard(Resource.Id.ControlCenterViewHolder_LowMidHighFrequency_Button, Resource.Id.seekbar_rotate_left);
+            Assert.False(Control<View>(Resource.Id.SeekbarMaster).IsShown);
 
             var top = false;
 

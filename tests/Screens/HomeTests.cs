@@ -103,7 +103,7 @@ namespace Tests.Screens
             Lifecycle.Press(Android.Content.DialogButtonType.Positive);
 
             AppScreens.Shows("UnpairingTutorialFragment");
-            AppScreens.Shows("IN_04");
+            AppScreens.Shows(Telriria.App.LabelProvider.Get("IN_04"));
             Assert.Null(SDKManager.Instance.PairedDevice);
             AppScreens.Until(() => !Lifecycle.Describe().Contains("first_device_name"));
         }

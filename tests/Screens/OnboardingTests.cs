@@ -112,7 +112,7 @@ namespace Tests.Screens
             MyStorageManager.RemovePrivacyPolicyGroup();
             PrivacyPolicyGroup.PrivacyPolicyIsShowing = false;
             Assert.IsType<PrivacyPolicyActivity>(AppScreens.Launch(onboardingStarted: true, pairingEnded: true));
-            Shows("AcceptButton1: Button \"SET_69\" disabled");
+            Shows("AcceptButton1: Button \"" + Telriria.App.LabelProvider.Get("SET_69") + "\" disabled");
             Lifecycle.Tap("Checkbox1");
             Lifecycle.Tap("AcceptButton1");
             AppScreens.Until(() => Lifecycle.Current is HomeActivity);
@@ -124,7 +124,7 @@ namespace Tests.Screens
         {
             using var config = Configured(("MIN_APP_VERSION_ANDROID", "99.0.0"));
             Assert.IsType<WarningActivity>(AppScreens.Launch(onboardingStarted: true, pairingEnded: true));
-            Shows("WarningTitle: TextView \"FU_03\"");
+            Shows("WarningTitle: TextView \"" + Telriria.App.LabelProvider.Get("FU_03") + "\"");
             Lifecycle.OtherApps.Clear();
             Lifecycle.Tap("WarningButton");
             Assert.Equal("market://details?id=com.telriria.app", Lifecycle.OtherApps.Single().Data.ToString());
@@ -135,7 +135,7 @@ namespace Tests.Screens
         {
             using var config = Configured(("COURTESY_PAGE", "visible"));
             Assert.IsType<WarningActivity>(AppScreens.Launch(onboardingStarted: true, pairingEnded: true));
-            Shows("WarningTitle: TextView \"CP_01\"");
+            Shows("WarningTitle: TextView \"" + Telriria.App.LabelProvider.Get("CP_01") + "\"");
             Assert.Throws<InvalidOperationException>(() => Lifecycle.Find("WarningButton"));
         }
 

@@ -28,15 +28,15 @@ namespace Tests.Screens
             await ControlCenterTests.ConnectedHome(rfu: true);
             Lifecycle.Tap("menu_settings");
             Tabs.TapRow("RFU_01");
-            AppScreens.Until(() => Text() == "RFU_57");
+            AppScreens.Until(() => Text() == Telriria.App.LabelProvider.Get("RFU_57"));
 
             Lifecycle.Tap("btnGoNext");
-            AppScreens.Until(() => Text() == "RFU_59");
+            AppScreens.Until(() => Text() == Telriria.App.LabelProvider.Get("RFU_59"));
             Assert.Null(Telriria.MyStorageManager.GetGNDeviceId());
             var errorPage = Lifecycle.Find("Text");
 
             Lifecycle.Tap("btnGoNext");
-            AppScreens.Until(() => Lifecycle.Find("Text") != errorPage && Text() == "RFU_59");
+            AppScreens.Until(() => Lifecycle.Find("Text") != errorPage && Text() == Telriria.App.LabelProvider.Get("RFU_59"));
         }
 
         [Fact]

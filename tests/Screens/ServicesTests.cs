@@ -31,7 +31,7 @@ namespace Tests.Screens
             HostEnvironment.GrantedPermissions.Add(Android.Manifest.Permission.AccessFineLocation);
             Tabs.Open("menu_services");
             Tabs.TapRow("SER_04");
-            Tabs.TapRow("SER_01");
+            Tabs.TapRow("SL_00");
         }
 
         [Fact]
@@ -42,7 +42,7 @@ namespace Tests.Screens
             HostEnvironment.GrantedPermissions.Remove(Android.Manifest.Permission.AccessFineLocation);
             Tabs.Open("menu_services");
             Tabs.TapRow("SER_04");
-            Tabs.TapRow("SER_01");
+            Tabs.TapRow("SL_00");
 
             Lifecycle.Tap("searchLocationText");
             Lifecycle.Type("page_autocomplete_search_input", "Oxf");
@@ -95,6 +95,7 @@ namespace Tests.Screens
             Lifecycle.Tap("SendInterestToCentre");
 
             Tabs.Shows("StoreName", "Telriria Camden");
+            Assert.DoesNotContain("AppointmentDate", Lifecycle.Describe());
             Assert.Contains(AppBackend.StateOf(backend.Server).Callbacks, c => c.ToJsonString().Contains("1002"));
         }
 
@@ -163,6 +164,8 @@ namespace Tests.Screens
 
             Lifecycle.Back();
             Tabs.TapRow("SER_08");
+            Lifecycle.Tap("articles_tv");
+            Assert.Equal(1, ((Android.Support.V4.View.ViewPager)Lifecycle.Find("viewpager")).CurrentItem);
             Tabs.TapRow("Why hearing matters");
             Tabs.Shows("article_title", "Why hearing matters");
 
