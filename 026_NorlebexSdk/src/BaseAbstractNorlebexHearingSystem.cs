@@ -185,11 +185,11 @@ namespace Norlebex.Sdk
 
         /// <summary>
         /// If the system was fully connected and is binaural, losing one ear names the other ear as
-        /// the one still up. In any other case the result is NotConnected.
+        /// the one still up, while it is. In any other case the result is NotConnected.
         /// </summary>
         protected void InternalOnConnectionClosed(bool isLeft) {
             if (ConnectionState == ConnectionState.Connected) {
-                if (IsBinaural)
+                if (IsBinaural && (isLeft ? IsRightConnected : IsLeftConnected))
                     ConnectionState = isLeft ? ConnectionState.RightNotConnected : ConnectionState.LeftNotConnected;
                 else
                     ConnectionState = ConnectionState.NotConnected;

@@ -2,7 +2,8 @@
 // and reads what the controller answers from (battery, volume, active and fitted programs, stream
 // status, model and firmware, data logging); requests go one at a time. State changes reach the
 // connection listener: CONNECTING, CONNECTED, DISCONNECTED after a local disconnect, NOT_CONNECTED
-// after a lost link, FAILED (with an SDKError) when the ear cannot be reached.
+// after a lost link (connected again once the ear is back), FAILED (with an SDKError) when the ear
+// cannot be reached.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -63,6 +64,9 @@ namespace BelmerexJavaSdk
 
         public void Disconnect()
         {
+            // A lost link's automatic connection stops waiting for the ear.
+            if (State == ConnectionState.NOT_CONNECTED)
+                gatt?.Disconnect();
             if (gatt == null || State == ConnectionState.DISCONNECTED || State == ConnectionState.NOT_CONNECTED)
                 return;
             closing = true;
@@ -175,6 +179,12 @@ namespace BelmerexJavaSdk
             {
                 State = closing ? ConnectionState.DISCONNECTED : ConnectionState.NOT_CONNECTED;
                 Report(State);
+                // A lost link is taken up again by an automatic connection, once the ear is back.
+                if (!closing)
+                {
+                    gatt.Close();
+                    this.gatt = gatt.Device.ConnectGatt(controller.Context, true, this);
+                }
             }
         }
 

@@ -3,8 +3,8 @@
 // scans for advertisements carrying manufacturer data (with the whitelist, Norlebex's company id
 // only); pairing bonds with the device and keeps it as a paired device (in a file of the app's data
 // folder, so the app finds it after a restart); the remote control holds a
-// GATT link per side and reads and writes the hearing aid's characteristics. Callbacks reach the
-// app on the handler it gave the SDK.
+// GATT link per side (a lost link connected again once the aid is back) and reads and writes the
+// hearing aid's characteristics. Callbacks reach the app on the handler it gave the SDK.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -497,6 +497,12 @@ namespace Com.Norlebex.Mobilesdk.Chiavenna.Internal
             {
                 var reason = closing ? DisconnectReason.LocalTerminated : DisconnectReason.RemoteTerminated;
                 api.Handler.Post(() => listener.onConnectionClosed(side, reason));
+                // A lost link is taken up again by an automatic connection, once the aid is back.
+                if (!closing)
+                {
+                    gatt.Close();
+                    this.gatt = gatt.Device.ConnectGatt(api.Context, true, this);
+                }
             }
         }
 

@@ -145,5 +145,16 @@ namespace Tests.NorlebexSdk
             Assert.True(system.IsLeftConnected);
             Assert.False(system.IsRightConnected);
         }
+
+        [Fact]
+        public async Task BluetoothSwitchedOffLeavesTheSystemNotConnected()
+        {
+            var system = await Connected(await Maker());
+
+            SimulatedBluetooth.SetEnabled(false);
+
+            await Until(() => system.ConnectionState == ConnectionState.NotConnected);
+            SimulatedBluetooth.SetEnabled(true);
+        }
     }
 }

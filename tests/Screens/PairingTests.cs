@@ -97,6 +97,23 @@ namespace Tests.Screens
             AppScreens.Until(() => SDKManager.Instance.PairedDevice?.ConnectionState == ConnectionState.Connected);
         }
 
+        /// <summary>The other brands' SDKs report the lost link as NotConnected (Norlebex) and BluetoothPairing (Belmerex).</summary>
+        [Theory]
+        [InlineData("NORLEBEX")]
+        [InlineData("BELMEREX")]
+        public void AnotherBrandsPairOnHomeShowsTheReconnectPageWithBluetoothSwitchedOff(string brand)
+        {
+            PairedThroughTheScreens(brand);
+            AppScreens.Launch(onboardingStarted: true, pairingEnded: true);
+            AppScreens.Shows("HomeControlCenterWidgetFragment", 30);
+
+            SimulatedBluetooth.SetEnabled(false);
+            AppScreens.Shows("HomeReconnectFragment");
+
+            SimulatedBluetooth.SetEnabled(true);
+            AppScreens.Shows("HomeControlCenterWidgetFragment", 30);
+        }
+
         [Fact]
         public void WithBluetoothOffThePairingAsksToSwitchItOnAndGoesOn()
         {
@@ -288,6 +305,8 @@ namespace Tests.Screens
                 await Task.Delay(100);
             await Task.Delay(500);
             Telriria.Helpers.SDKManagerPairingHelper.Instance.StopPairingProcess(false);
+            // A battery type chosen in a pairing that found nothing goes with the app's process.
+            Telriria.Helpers.BatteryTypeConnectionHelper.Instance.batteryType = default;
         }
     }
 }

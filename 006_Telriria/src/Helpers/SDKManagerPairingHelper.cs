@@ -808,8 +808,11 @@ namespace Telriria.Helpers
                     break;
 
                 case ConnectionState.Disconnected:
-                // The Taltalin SDK reports a lost link (Bluetooth off, out of range) as Unknown.
+                // A lost link (Bluetooth off, out of range) as the Taltalin SDK reports it (Unknown),
+                // the Norlebex SDK (NotConnected) and the Belmerex SDK (BluetoothPairing).
                 case ConnectionState.Unknown:
+                case ConnectionState.NotConnected:
+                case ConnectionState.BluetoothPairing:
                     State = SDKManagerPairingHelperState.HearingSystemDisconnected;
                     Connection.LogDisconnection();
                     Telriria.LogTracker.Entities.Cloud.Connection.LogDisconnection();
