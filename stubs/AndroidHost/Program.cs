@@ -154,7 +154,7 @@ namespace AndroidHost
                 yield return line;
         }
 
-        /// <summary>The radio on and a binaural pair of the app's brand switched on nearby, advertising as the brand's aids do (with their own firmware, or the one given).</summary>
+        /// <summary>The radio on and a binaural pair of the app's brand switched on nearby, advertising as the brand's aids do (with their own firmware, or the one given), offering the spatial configurator in full (IntelliLook and SideLook).</summary>
         public static void PairInRange(string firmware = null)
         {
             NothingInRange();
@@ -163,6 +163,7 @@ namespace AndroidHost
             data.ConfigurationFile.BrandCode = (byte)EnumBrand.Telriria;
             data.ConfigurationFile.ARCEnabled = 1;
             data.ConfigurationFile.IntelliLookAvailable = 1;
+            data.ConfigurationFile.SideLookAvailable = 1;
             // The brand's company id, the hearing instrument service and the MFi service.
             var record = new byte[] { 5, 0xFF, 0x95, 0x02, 0x01, (byte)EnumBrand.Telriria, 17, 0x07 }
                 .Concat(Convert.FromHexString("8B8215720F0C40BBB4223770FA72A864").Reverse())
@@ -183,15 +184,16 @@ namespace AndroidHost
 
         /// <summary>
         /// The radio on and another brand's aids nearby, as the brand's tests make them: GN one aid with
-        /// its P5 fitting values, Norlebex and Belmerex a binaural pair with their company ids (Belmerex's
-        /// advertising its service first). False for a brand it does not know.
+        /// its P5 fitting values, allowing the remote firmware update, Norlebex and Belmerex a binaural
+        /// pair with their company ids (Belmerex's advertising its service first). False for a brand it
+        /// does not know.
         /// </summary>
         static bool BrandInRange(string brand)
         {
             NothingInRange();
             if (brand == "gn")
             {
-                var aid = SimulatedHearingAid.Add(new HearingAidSettings());
+                var aid = SimulatedHearingAid.Add(new HearingAidSettings { RemoteFirmwareUpdate = true });
                 aid.Find(new Guid("00002a50-0000-1000-8000-00805f9b34fb")).Value = new byte[] { 1, 0x89, 0, 0, 0, 0, 0 };
                 aid.Find(new Guid("df21400b-2515-4fdb-8886-f12c4d67927c")).Value = new byte[2];
                 aid.Find(new Guid("df21100c-2515-4fdb-8886-f12c4d67927c")).Value = new byte[28];

@@ -91,6 +91,27 @@ namespace Tests.Screens
         }
 
         [Fact]
+        public async Task UnmutingInTheControlCenterBringsBackTheVolumeSetBefore()
+        {
+            var system = await Aids.Paired();
+            AppScreens.Launch(onboardingStarted: true, pairingEnded: true);
+            Aids.Tap("menu_dynamic");
+            AppScreens.Until(() => Lifecycle.Find("SeekbarMaster") is SeekBar slider && slider.Enabled && slider.Max > 0);
+            Lifecycle.Run(() => ((SeekBar)Lifecycle.Find("SeekbarMaster")).Drag(3));
+            AppScreens.Until(() => system.LeftVolume == 3 && system.RightVolume == 3);
+            void TapMute() => Lifecycle.Run(() => ((CompoundButton)Lifecycle.Find("muteMaster")).PerformClick());
+            TapMute();
+            AppScreens.Until(() => system.IsLeftMute && system.IsRightMute);
+
+            TapMute();
+
+            AppScreens.Until(() => !system.IsLeftMute && !system.IsRightMute);
+            // The core gathers the aids' reports of a command for 2 s.
+            await Task.Delay(2500);
+            AppScreens.Until(() => system.LeftVolume == 3 && ((SeekBar)Lifecycle.Find("SeekbarMaster")).Progress == 3);
+        }
+
+        [Fact]
         public async Task UnpairingFromMyDevicesForgetsThePairAndShowsTheTutorial()
         {
             await Aids.Paired();

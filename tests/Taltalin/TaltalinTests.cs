@@ -226,6 +226,27 @@ namespace Tests.TaltalinSdk
         }
 
         [Fact]
+        public async Task AfterALostLinkTheAidsReportsReachTheSystemAgain()
+        {
+            await Start();
+            var system = await Connected();
+            foreach (var aid in _aids)
+                aid.InRange = false;
+            Assert.True(SpinWait.SpinUntil(() => !system.IsConnected, 10000));
+            foreach (var aid in _aids)
+                aid.InRange = true;
+            var heard = new ManualResetEventSlim();
+            system.OnConnectionStateChanged += (s, state) => { if (state == ConnectionState.Connected) heard.Set(); };
+            system.Connect();
+            Assert.True(heard.Wait(10000));
+
+            system.LeftVolume = 3;
+
+            // The volume shown is the one the aids report.
+            Assert.True(SpinWait.SpinUntil(() => system.LeftVolume == 3, 10000));
+        }
+
+        [Fact]
         public async Task PairingFailsWhenAnAidRefusesTheBond()
         {
             await Start();

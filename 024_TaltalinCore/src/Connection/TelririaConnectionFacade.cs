@@ -424,6 +424,9 @@ namespace Taltalin.Core.Connection
                )
             {
                 CurrentConnectionState = ConnectionState.Disconnected;
+                // The lost link's characteristics are let go, as the Bluetooth LE layer's own loss
+                // handling does, so the next connection subscribes on the new link's.
+                TelririaAutofacContainer.Resolve<BluetoothLE.Core.BusinessLayer.Communication.IBleNotificationManager>().UnRegisterNotifications();
                 // After a loss the adapter handler is removed, so ConnectAsync has to run again to
                 // get further events.
                 UnregisterCallback();

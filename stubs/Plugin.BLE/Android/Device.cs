@@ -120,13 +120,13 @@ namespace Plugin.BLE.Android
                 adapter.RaiseConnectionLost(this);
         }
 
-        /// <summary>One GATT request at a time: starts it and waits for its callback's status.</summary>
-        internal async Task<GattStatus> Request(Func<BluetoothGatt, bool> start)
+        /// <summary>One GATT request at a time: starts it (on the given client, else the current one) and waits for its callback's status.</summary>
+        internal async Task<GattStatus> Request(Func<BluetoothGatt, bool> start, BluetoothGatt on = null)
         {
             await requests.WaitAsync();
             try
             {
-                var g = gatt;
+                var g = on ?? gatt;
                 if (g == null || State != DeviceState.Connected)
                     throw new InvalidOperationException("The device is not connected");
                 pending = new TaskCompletionSource<GattStatus>(TaskCreationOptions.RunContinuationsAsynchronously);
@@ -163,7 +163,8 @@ namespace Plugin.BLE.Android
                 characteristics[native] = characteristic;
         }
 
-        internal bool SetNotification(BluetoothGattCharacteristic native, bool enable) => gatt?.SetCharacteristicNotification(native, enable) ?? false;
+        /// <summary>The GATT client of the current link, the one its services are discovered on.</summary>
+        internal BluetoothGatt Gatt => gatt;
 
         public override string ToString() => Name;
 

@@ -1,6 +1,7 @@
 // Stand-in for Plugin.BLE's Android service and characteristic: reads, writes and
-// notification subscriptions go through the device's GATT client; a failed read raises
-// CharacteristicReadException, a failed write answers false.
+// notification subscriptions go through the GATT client of the link they were discovered on (as
+// Plugin.BLE's: once that link is lost they fail, and the services are discovered anew on the
+// next); a failed read raises CharacteristicReadException, a failed write answers false.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -38,12 +39,14 @@ namespace Plugin.BLE.Android
     {
         readonly Device device;
         readonly BluetoothGattCharacteristic native;
+        readonly BluetoothGatt gatt;
 
         internal Characteristic(IService service, Device device, BluetoothGattCharacteristic native)
         {
             Service = service;
             this.device = device;
             this.native = native;
+            gatt = device.Gatt;
             Id = Guid.Parse(native.Uuid.ToString());
             device.Register(native, this);
         }
@@ -64,7 +67,7 @@ namespace Plugin.BLE.Android
         {
             if (!CanRead)
                 throw new InvalidOperationException("Characteristic does not support read.");
-            var status = await device.Request(g => g.ReadCharacteristic(native));
+            var status = await device.Request(g => g.ReadCharacteristic(native), gatt);
             if (status != GattStatus.Success)
                 throw new CharacteristicReadException($"Read of {Id} failed with status {(int)status}");
             return Value;
@@ -74,7 +77,7 @@ namespace Plugin.BLE.Android
         {
             if (!CanWrite)
                 throw new InvalidOperationException("Characteristic does not support write.");
-            return await device.Request(g => native.SetValue(data) && g.WriteCharacteristic(native)) == GattStatus.Success;
+            return await device.Request(g => native.SetValue(data) && g.WriteCharacteristic(native), gatt) == GattStatus.Success;
         }
 
         /// <summary>Routes the notifications here and switches them on in the client configuration descriptor.</summary>
@@ -82,7 +85,7 @@ namespace Plugin.BLE.Android
         {
             if (!CanUpdate)
                 throw new InvalidOperationException("Characteristic does not support update.");
-            if (!device.SetNotification(native, true))
+            if (!gatt.SetCharacteristicNotification(native, true))
                 throw new Exception("Could not enable notifications");
             var value = Properties.HasFlag(CharacteristicPropertyType.Notify) ? BluetoothGattDescriptor.EnableNotificationValue : BluetoothGattDescriptor.EnableIndicationValue;
             await WriteConfiguration(value.ToArray());
@@ -90,7 +93,7 @@ namespace Plugin.BLE.Android
 
         public async Task StopUpdatesAsync()
         {
-            device.SetNotification(native, false);
+            gatt.SetCharacteristicNotification(native, false);
             await WriteConfiguration(BluetoothGattDescriptor.DisableNotificationValue.ToArray());
         }
 
@@ -98,7 +101,7 @@ namespace Plugin.BLE.Android
         {
             var descriptor = native.Descriptors.FirstOrDefault(d => d.Uuid.ToString() == Device.ClientConfigurationUuid.ToString());
             if (descriptor != null)
-                await device.Request(g => descriptor.SetValue(value) && g.WriteDescriptor(descriptor));
+                await device.Request(g => descriptor.SetValue(value) && g.WriteDescriptor(descriptor), gatt);
         }
 
         internal void Changed() => ValueUpdated?.Invoke(this, new CharacteristicUpdatedEventArgs(this));

@@ -662,6 +662,10 @@ namespace BluetoothLE.Core.BusinessLayer.Communication
                     updatedRightActiveProgramInfo.UserControl.ReceiverMuted =
                         _leftActiveProgramInfo.UserControl.ReceiverMuted ||
                         _rightActiveProgramInfo.UserControl.ReceiverMuted;
+                // The pair muted reports the mute level, as a muted aid's own info does (0), not
+                // the mean of a muted and an unmuted side while a mute or unmute reaches them.
+                if (!_configFile.VcDecoupled && updatedLeftActiveProgramInfo.UserControl.ReceiverMuted)
+                    updatedLeftActiveProgramInfo.UserControl.CurrentVcPosition = updatedRightActiveProgramInfo.UserControl.CurrentVcPosition = 0;
                 // Sound balance is always averaged, whatever the decoupling flags say. For
                 // example, 3 and 4 give 3.
                 updatedLeftActiveProgramInfo.UserControl.SoundBalance = updatedRightActiveProgramInfo.UserControl.SoundBalance =

@@ -51,7 +51,9 @@ namespace BluetoothLE.Core.DeviceMock.Characteristic
             switch (classifier)
             {
                 case EnumCommandClassifier.Volume:
+                    // A volume set unmutes the receiver: the core unmutes with a volume command.
                     Set(UserControl.CurrentVcPosition, value);
+                    Set(UserControl.ReceiverMuted, 0);
                     break;
                 case EnumCommandClassifier.Program:
                     Set(UserControl.CurrentProgram, value);
