@@ -174,9 +174,9 @@ namespace LocationManager
         {
             get
             {
-                // True only when every entry is granted, so both coarse and fine permission are
-                // required.
-                return PermissionsLocation.All(p => Activity.CheckSelfPermission(p) == Permission.Granted);
+                // Fine location covers both the network and the GPS provider read here; the
+                // pairing and the onboarding ask for it alone.
+                return Activity.CheckSelfPermission(Manifest.Permission.AccessFineLocation) == Permission.Granted;
             }
 
         }

@@ -54,6 +54,21 @@ namespace Tests.Screens
         }
 
         [Fact]
+        public void LocationAllowedAsThePairingAsksListsTheStoresNearThePhone()
+        {
+            // The pairing and the onboarding ask for fine location alone.
+            SimulatedLocation.Reset();
+            SimulatedLocation.MoveTo(51.5390, -0.1426);
+            HostEnvironment.GrantedPermissions.Remove(Android.Manifest.Permission.AccessCoarseLocation);
+            HostEnvironment.GrantedPermissions.Add(Android.Manifest.Permission.AccessFineLocation);
+            Tabs.Open("menu_services");
+            Tabs.TapRow("SER_04");
+            Tabs.TapRow("SL_00");
+
+            AppScreens.Shows("shopText: TextView \"Telriria Camden\"");
+        }
+
+        [Fact]
         public void AppointmentsAreBookedOnlyWithEveryDetailGivenAndAllListed()
         {
             MyStorageManager.RemoveSavedAccount();
