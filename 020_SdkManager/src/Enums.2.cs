@@ -217,10 +217,12 @@ namespace SdkManager
         Right = 5,
         AutoSideNarrowFocus = 6,
         Bottom = 7,
-        FrontSideNarrowFocus = 8,
         LeftAndRightSidesNarrowFocus = 9,
         LeftSideNarrowFocus = 10,
         Narrow360 = 11,
+        // The app's name for the Taltalin SDK layer's Narrow360 (the front narrow focus that takes
+        // a zoom); declared after it, so the value's name is the one that layer maps by name.
+        FrontSideNarrowFocus = Narrow360,
         NotAvailable = 12,
         Off = 13,
         RearSideNarrowFocus = 14,
@@ -234,7 +236,8 @@ namespace SdkManager
         High = 2,
         Premium = 3,
         Complete = 4,
-        SpatialConfigurationAvailable = 5,
+        // The app's name for the Taltalin SDK layer's Complete (the spatial configurator in full).
+        SpatialConfigurationAvailable = Complete,
     }
     public enum StreamingSource
     {

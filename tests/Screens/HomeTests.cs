@@ -3,6 +3,9 @@ using System.Linq;
 using System.Threading.Tasks;
 using Android.Host;
 using Android.Widget;
+using Autofac;
+using BluetoothLE.Core.BusinessLayer.Communication;
+using Foundation.Core.BusinessLayer.Configuration;
 using SdkManager;
 using Telriria.Droid.Activities;
 using Telriria.Droid.Fragments.Main;
@@ -109,6 +112,25 @@ namespace Tests.Screens
             // The core gathers the aids' reports of a command for 2 s.
             await Task.Delay(2500);
             AppScreens.Until(() => system.LeftVolume == 3 && ((SeekBar)Lifecycle.Find("SeekbarMaster")).Progress == 3);
+        }
+
+        [Fact]
+        public async Task TheSpatialCards360ButtonAndZoomSliderReachTheAids()
+        {
+            await Aids.Paired();
+            AppScreens.Launch(onboardingStarted: true, pairingEnded: true);
+            Aids.Tap("menu_dynamic");
+            Aids.Tap("ControlCenterViewHolder_Spatial_Button");
+            int AidsZoom() => AutofacContainer.IoCContainer.Resolve<IActiveProgramInfoManager>().ReadActiveProgramInfo().Result[EnumEarSide.Left].UserControl.IntelliZoom;
+
+            Aids.Tap("spatial360Btn");
+
+            AppScreens.Until(() => AidsZoom() == 9);
+            // The slider runs over the zoom's 10 steps, counted down from the aids' zoom.
+            var zoom = (SeekBar)Lifecycle.Find("SeekBarSpatial");
+            Assert.Equal(10, zoom.Max);
+            Lifecycle.Run(() => zoom.Drag(3));
+            AppScreens.Until(() => AidsZoom() == 7);
         }
 
         [Fact]

@@ -16,10 +16,20 @@ namespace Taltalin.Core.SpatialConfigurator
 		DirMicAdaptive2,
 		DirMicAdaptive3,
 		NarrowFocus1,
-		NarrowFocus2,
-		// The names the SDK layer uses for these positions.
-		Off = DirMicStaticAdaptive,
-		MinusMinusMinusMinus = NarrowFocus1,
-		MinusMinusMinusMinusMinus = NarrowFocus2
+		NarrowFocus2
+	}
+
+	/// <summary>
+	/// The names the SDK layer uses for these positions, kept out of the enum's own names, which
+	/// that layer counts for the zoom range.
+	/// </summary>
+	public static class IntelliZoomNames
+	{
+		extension(IntelliZoom)
+		{
+			public static IntelliZoom Off => IntelliZoom.DirMicStaticAdaptive;
+			public static IntelliZoom MinusMinusMinusMinus => IntelliZoom.NarrowFocus1;
+			public static IntelliZoom MinusMinusMinusMinusMinus => IntelliZoom.NarrowFocus2;
+		}
 	}
 }
