@@ -1,12 +1,12 @@
 // Part of the Android stand-in, not of the app: the host runner. It does what Android does when the
 // user opens the app -- creates the app's MainApplication, calls OnCreate and starts the activity
 // marked MainLauncher -- with a binaural pair of the app's brand in range (or what the options
-// before the actions say) and the backend stand-in (CloudServer) on 127.0.0.1; the app's data and
-// the phone's bonds stay in appdata/ beside it from one run to the next. It then performs the
-// user's actions given as arguments (or on standard input, one a line), printing the current
-// activity, its fragments and its shown views after each, and the intents handed to other apps
-// (the app's own log lines go to standard error). A view is named by its id or, in quotes, by its
-// shown text; the topmost screen's view is taken.
+// before the actions say) and the backend stand-in (CloudServer) on 127.0.0.1; the app's data,
+// the phone's bonds and the permissions granted stay in appdata/ beside it from one run to the
+// next. It then performs the user's actions given as arguments (or on standard input, one a
+// line), printing the current activity, its fragments and its shown views after each, and the
+// intents handed to other apps (the app's own log lines go to standard error). A view is named
+// by its id or, in quotes, by its shown text; the topmost screen's view is taken.
 //   --no-aids           (option) no hearing aids in range
 //   --firmware <v>      (option) the pair of the app's brand with that firmware
 //   --brand <b>         (option) taltalin, gn, norlebex or belmerex: that brand's aids in range
@@ -81,6 +81,9 @@ namespace AndroidHost
                 screen.WriteLine("unknown brand " + brand);
                 return 2;
             }
+            // Android keeps the permissions the user granted from one start of the app to the next.
+            if (File.Exists(Permissions))
+                HostEnvironment.GrantedPermissions.UnionWith(File.ReadAllLines(Permissions));
             Lifecycle.StartApplication(new MainApplication(IntPtr.Zero, JniHandleOwnership.DoNotTransfer));
             var launcher = typeof(MainApplication).Assembly.GetTypes().Single(t => t.GetCustomAttribute<ActivityAttribute>()?.MainLauncher == true);
             Application.Context.StartActivity(new Intent(Application.Context, launcher));
@@ -131,6 +134,7 @@ namespace AndroidHost
             var nearby = SimulatedBluetooth.Peripherals;
             File.WriteAllLines(Bonds, (File.Exists(Bonds) ? File.ReadAllLines(Bonds) : new string[0]).Where(a => nearby.All(p => p.Address != a))
                 .Concat(nearby.Where(p => p.BondState == Android.Bluetooth.Bond.Bonded).Select(p => p.Address)));
+            File.WriteAllLines(Permissions, HostEnvironment.GrantedPermissions);
             server.StopAsync().GetAwaiter().GetResult();
             return result;
         }
@@ -227,6 +231,9 @@ namespace AndroidHost
 
         /// <summary>The phone's bonded devices (their addresses), which outlive the app's runs.</summary>
         static string Bonds => Path.Combine(HostEnvironment.DataDirectory, "bonded");
+
+        /// <summary>The permissions granted to the app, which outlive its runs.</summary>
+        static string Permissions => Path.Combine(HostEnvironment.DataDirectory, "permissions");
 
         /// <summary>Writes over the shipped file, as a download does.</summary>
         class DownloadedCopy : FileProviderLib.FileProvider
