@@ -1,4 +1,6 @@
+using System.Reflection;
 using Android.Host;
+using Telriria.Helpers;
 using Telriria.Droid.Activities.GetStarted;
 using Xunit;
 
@@ -12,6 +14,17 @@ namespace Tests.Screens
         {
             Assert.IsType<GetStartedActivity>(AppScreens.Launch(onboardingStarted: false, pairingEnded: false));
             AppScreens.Shows("onboarding_get_started_btn: Button");
+        }
+
+        /// <summary>The app opened again in its live process: the position tracker hears the pairing helper once.</summary>
+        [Fact]
+        public void AnAppOpenedAgainTracksTheAidsPositionOnce()
+        {
+            AppScreens.Launch(onboardingStarted: false, pairingEnded: false);
+            AppScreens.Launch(onboardingStarted: false, pairingEnded: false);
+
+            var handlers = (System.Delegate)typeof(SDKManagerPairingHelper).GetField("HelperStateChanged", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(SDKManagerPairingHelper.Instance);
+            Assert.Single(handlers.GetInvocationList(), h => h.Target == HearingAidPositionTracker.Instance);
         }
     }
 }

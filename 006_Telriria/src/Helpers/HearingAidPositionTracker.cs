@@ -99,7 +99,9 @@ namespace Telriria.Helpers
         public void Start()
         {
             // Calls the handler once with the current state so a system already connected starts
-            // the timer without waiting for a change.
+            // the timer without waiting for a change. Each app launch calls it: the handler of an
+            // earlier launch is taken off first, so the process holds one.
+            SDKManagerPairingHelper.Instance.HelperStateChanged -= Instance_HelperStateChanged;
             SDKManagerPairingHelper.Instance.HelperStateChanged += Instance_HelperStateChanged;
             Instance_HelperStateChanged(SDKManagerPairingHelper.Instance.State);
         }
