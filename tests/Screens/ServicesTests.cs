@@ -22,12 +22,12 @@ namespace Tests.Screens
             this.backend = backend;
         }
 
-        /// <summary>The store locator, the phone in Camden with location allowed.</summary>
+        /// <summary>The store locator, the phone in Camden with location allowed as the pairing and the onboarding ask (fine location alone).</summary>
         private static void OpenStoreLocator()
         {
             SimulatedLocation.Reset();
             SimulatedLocation.MoveTo(51.5390, -0.1426);
-            HostEnvironment.GrantedPermissions.Add(Android.Manifest.Permission.AccessCoarseLocation);
+            HostEnvironment.GrantedPermissions.Remove(Android.Manifest.Permission.AccessCoarseLocation);
             HostEnvironment.GrantedPermissions.Add(Android.Manifest.Permission.AccessFineLocation);
             Tabs.Open("menu_services");
             Tabs.TapRow("SER_04");
@@ -51,21 +51,6 @@ namespace Tests.Screens
 
             Tabs.TapRow("Telriria Oxford");
             Tabs.Shows("StoreLocatorStoreName", "Telriria Oxford");
-        }
-
-        [Fact]
-        public void LocationAllowedAsThePairingAsksListsTheStoresNearThePhone()
-        {
-            // The pairing and the onboarding ask for fine location alone.
-            SimulatedLocation.Reset();
-            SimulatedLocation.MoveTo(51.5390, -0.1426);
-            HostEnvironment.GrantedPermissions.Remove(Android.Manifest.Permission.AccessCoarseLocation);
-            HostEnvironment.GrantedPermissions.Add(Android.Manifest.Permission.AccessFineLocation);
-            Tabs.Open("menu_services");
-            Tabs.TapRow("SER_04");
-            Tabs.TapRow("SL_00");
-
-            AppScreens.Shows("shopText: TextView \"Telriria Camden\"");
         }
 
         [Fact]
