@@ -27,6 +27,30 @@ namespace Tests.Screens
 
         public Task DisposeAsync() => Aids.Forget();
 
+        /// <summary>The pair paired, the app open on its control center and the master slider taking touches.</summary>
+        static async Task<(IHearingSystem system, SeekBar master)> ControlCenterMasterSlider()
+        {
+            var system = await Aids.Paired();
+            AppScreens.Launch(onboardingStarted: true, pairingEnded: true);
+            Aids.Tap("menu_dynamic");
+            // The master slider the user sees and drags (the streamer's shows only with a streamer).
+            AppScreens.Until(() => Lifecycle.Find("SeekbarMaster") is SeekBar slider && slider.Enabled && slider.Max > 0);
+            return (system, (SeekBar)Lifecycle.Find("SeekbarMaster"));
+        }
+
+        /// <summary>Home opened on the paired pair: Bluetooth switched off shows the reconnect page, switched on again the pair reconnects.</summary>
+        internal static void HomeReconnectsOverBluetoothOffAndOn()
+        {
+            AppScreens.Launch(onboardingStarted: true, pairingEnded: true);
+            AppScreens.Shows("HomeControlCenterWidgetFragment", 30);
+
+            SimulatedBluetooth.SetEnabled(false);
+            AppScreens.Shows("HomeReconnectFragment");
+
+            SimulatedBluetooth.SetEnabled(true);
+            AppScreens.Shows("HomeControlCenterWidgetFragment", 30);
+        }
+
         [Fact]
         public async Task AStartWithPairingDoneOpensHomeWithThePairConnected()
         {
@@ -80,12 +104,7 @@ namespace Tests.Screens
         [Fact]
         public async Task TheControlCenterVolumeSliderSetsTheAidsVolume()
         {
-            var system = await Aids.Paired();
-            AppScreens.Launch(onboardingStarted: true, pairingEnded: true);
-            Aids.Tap("menu_dynamic");
-            // The master slider the user sees and drags (the streamer's shows only with a streamer).
-            AppScreens.Until(() => Lifecycle.Find("SeekbarMaster") is SeekBar slider && slider.Enabled && slider.Max > 0);
-            var master = (SeekBar)Lifecycle.Find("SeekbarMaster");
+            var (system, master) = await ControlCenterMasterSlider();
             var value = system.LeftVolume == 3 ? 4 : 3;
 
             Lifecycle.Run(() => master.Drag(value));
@@ -96,11 +115,8 @@ namespace Tests.Screens
         [Fact]
         public async Task UnmutingInTheControlCenterBringsBackTheVolumeSetBefore()
         {
-            var system = await Aids.Paired();
-            AppScreens.Launch(onboardingStarted: true, pairingEnded: true);
-            Aids.Tap("menu_dynamic");
-            AppScreens.Until(() => Lifecycle.Find("SeekbarMaster") is SeekBar slider && slider.Enabled && slider.Max > 0);
-            Lifecycle.Run(() => ((SeekBar)Lifecycle.Find("SeekbarMaster")).Drag(3));
+            var (system, master) = await ControlCenterMasterSlider();
+            Lifecycle.Run(() => master.Drag(3));
             AppScreens.Until(() => system.LeftVolume == 3 && system.RightVolume == 3);
             void TapMute() => Lifecycle.Run(() => ((CompoundButton)Lifecycle.Find("muteMaster")).PerformClick());
             TapMute();
@@ -155,14 +171,7 @@ namespace Tests.Screens
         public async Task BluetoothSwitchedOffShowsTheReconnectPageAndSwitchedOnReconnects()
         {
             await Aids.Paired();
-            AppScreens.Launch(onboardingStarted: true, pairingEnded: true);
-            AppScreens.Shows("HomeControlCenterWidgetFragment", 30);
-
-            SimulatedBluetooth.SetEnabled(false);
-            AppScreens.Shows("HomeReconnectFragment");
-
-            SimulatedBluetooth.SetEnabled(true);
-            AppScreens.Shows("HomeControlCenterWidgetFragment", 30);
+            HomeReconnectsOverBluetoothOffAndOn();
         }
 
         [Fact]

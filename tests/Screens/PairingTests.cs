@@ -104,14 +104,7 @@ namespace Tests.Screens
         public void AnotherBrandsPairOnHomeShowsTheReconnectPageWithBluetoothSwitchedOff(string brand)
         {
             PairedThroughTheScreens(brand);
-            AppScreens.Launch(onboardingStarted: true, pairingEnded: true);
-            AppScreens.Shows("HomeControlCenterWidgetFragment", 30);
-
-            SimulatedBluetooth.SetEnabled(false);
-            AppScreens.Shows("HomeReconnectFragment");
-
-            SimulatedBluetooth.SetEnabled(true);
-            AppScreens.Shows("HomeControlCenterWidgetFragment", 30);
+            HomeTests.HomeReconnectsOverBluetoothOffAndOn();
         }
 
         [Fact]
