@@ -772,7 +772,11 @@ namespace Telriria
 
             Telriria.Helpers.HearingAidPositionTracker.Instance.Start();
 
+            // Each app launch runs this: the handlers of an earlier launch are taken off first, so
+            // the process holds one of each.
+            LanguageCodeProvider.LanguageChanged -= LanguageCodeProvider_LanguageChanged;
             LanguageCodeProvider.LanguageChanged += LanguageCodeProvider_LanguageChanged;
+            SDKManagerPairingHelper.Instance.HelperStateChanged -= Instance_HelperStateChanged;
             SDKManagerPairingHelper.Instance.HelperStateChanged += Instance_HelperStateChanged;
 
         }

@@ -16,15 +16,16 @@ namespace Tests.Screens
             AppScreens.Shows("onboarding_get_started_btn: Button");
         }
 
-        /// <summary>The app opened again in its live process: the position tracker hears the pairing helper once.</summary>
+        /// <summary>The app opened again in its live process: the position tracker and the app hear the pairing helper once.</summary>
         [Fact]
-        public void AnAppOpenedAgainTracksTheAidsPositionOnce()
+        public void AnAppOpenedAgainHearsThePairingHelperOnce()
         {
             AppScreens.Launch(onboardingStarted: false, pairingEnded: false);
             AppScreens.Launch(onboardingStarted: false, pairingEnded: false);
 
             var handlers = (System.Delegate)typeof(SDKManagerPairingHelper).GetField("HelperStateChanged", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(SDKManagerPairingHelper.Instance);
             Assert.Single(handlers.GetInvocationList(), h => h.Target == HearingAidPositionTracker.Instance);
+            Assert.Single(handlers.GetInvocationList(), h => h.Method.DeclaringType == typeof(Telriria.App));
         }
     }
 }
