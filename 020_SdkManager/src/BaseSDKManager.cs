@@ -171,15 +171,17 @@ namespace SdkManager
             // Clears the saved manufacturer, so LastManufacturer returns null from now on.
             KeyValueStorageHandler?.Save(ManufacturerKey, null);
             PersonalProgramsStorage.ClearAll();
-            DetachEvents(PairedDevice);
-            PairedDevice?.Disconnect();
-            PairedDevice?.Forget();
+            // The slot is emptied first, so a reconnect during the wait below finds nothing to connect.
+            var device = PairedDevice;
+            PairedDevice = null;
+            DetachEvents(device);
+            device?.Disconnect();
+            device?.Forget();
 
             // Must run before Manufacturer is set to null, because it forgets through the current
             // manufacturer.
             var result = await ManageRemoveHaFromSettingsAsync(uuids);
 
-            PairedDevice = null;
             DetachEvents(Manufacturer);
             DetachEvents(Manufacturer?.DevicePairer);
             DetachEvents(Manufacturer?.DeviceScanner);

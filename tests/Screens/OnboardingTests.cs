@@ -56,10 +56,11 @@ namespace Tests.Screens
             {
                 var gb = Telriria.App.LanguageCodeProvider.Countries.First(c => c.Id == "GB");
                 Telriria.App.LanguageCodeProvider.SetLanguagePreference(gb, gb.Languages.First(l => l.Id == "en"));
+                // As the app does, the choice is committed once its download is complete.
+                AppScreens.Until(() => AssetDownloadHelper.Instance.DownloadState == AssetDownloadHelper.AssetDownloadState.AssetComplete);
                 Telriria.App.LanguageCodeProvider.CommitLanguagePreference();
                 MultiCountryManager.Instance.PreviousCountrySelected = null;
                 MultiCountryManager.Instance.PreviousLanguageSelected = null;
-                AppScreens.Until(() => AssetDownloadHelper.Instance.DownloadState == AssetDownloadHelper.AssetDownloadState.AssetComplete);
             }
         }
 
