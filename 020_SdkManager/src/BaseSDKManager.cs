@@ -171,12 +171,11 @@ namespace SdkManager
             // Clears the saved manufacturer, so LastManufacturer returns null from now on.
             KeyValueStorageHandler?.Save(ManufacturerKey, null);
             PersonalProgramsStorage.ClearAll();
-            // The slot is emptied first, so a reconnect during the wait below finds nothing to connect.
-            var device = PairedDevice;
+            DetachEvents(PairedDevice);
+            PairedDevice?.Disconnect();
+            PairedDevice?.Forget();
+            // Emptied before the wait below, so a reconnect arriving in it finds nothing to connect.
             PairedDevice = null;
-            DetachEvents(device);
-            device?.Disconnect();
-            device?.Forget();
 
             // Must run before Manufacturer is set to null, because it forgets through the current
             // manufacturer.
