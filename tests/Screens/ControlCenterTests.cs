@@ -218,6 +218,19 @@ namespace Tests.Screens
         }
 
         [Fact]
+        public async Task AReconnectWhileTheAidsAreForgottenConnectsNothing()
+        {
+            await ConnectedHome();
+            AppScreens.Launch(false, false);
+            var forgotten = SDKManager.Instance.PairedDevice;
+            var forgetting = Telriria.Helpers.SDKManagerPairingHelper.Instance.ForgetPairingAsync();
+            // A reconnect (such as the configuration refresh's) arrives while the forget waits for the phone's bonds.
+            Telriria.Helpers.SDKManagerPairingHelper.Instance.ConnectToPairedHearingSystem();
+            await forgetting;
+            Assert.Equal(ConnectionState.Disconnected, forgotten.ConnectionState);
+        }
+
+        [Fact]
         public async Task WithBluetoothOffTheControlCenterAsksToTurnItOnAndDoes()
         {
             await ConnectedHome();
