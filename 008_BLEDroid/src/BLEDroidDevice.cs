@@ -569,11 +569,16 @@ namespace BLE.Droid
                             
                             // Wrappers are invalidated and cleared so that the next
                             // DiscoverServices call builds fresh ones from the new connection.
-                            foreach (var ser in services.Values)
+                            // Under the lock: the waits they release can wake a Disconnect on
+                            // another thread, whose StateChanged tears down the same services.
+                            lock (services)
                             {
-                                ((BLEDroidService)ser).Disconnected();
+                                foreach (var ser in services.Values)
+                                {
+                                    ((BLEDroidService)ser).Disconnected();
+                                }
+                                services.Clear();
                             }
-                            services.Clear();
                             if (disconnected)
                             {
                                 discoverServicesHandle.Set();
