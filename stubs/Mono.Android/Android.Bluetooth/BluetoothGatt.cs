@@ -182,29 +182,32 @@ namespace Android.Bluetooth
         }
 
         /// <summary>Sends a request; the peripheral answers with its next status or the given one.</summary>
-        bool Request(Action<BluetoothGattCallback, GattStatus> answer, GattStatus status = GattStatus.Success, bool exclusive = false)
+        bool Request(Action<BluetoothGattCallback, GattStatus, SimulatedPeripheral> answer, GattStatus status = GattStatus.Success, bool exclusive = false)
         {
             lock (gate)
             {
                 if (closed || state != ProfileState.Connected || (exclusive && busy))
                     return false;
                 busy |= exclusive;
-                status = Peripheral.TakeRequestStatus(status);
+                // The peripheral the request reached answers it, also when a host's reset has taken
+                // it off the radio before the answer runs.
+                var peripheral = Peripheral;
+                status = peripheral.TakeRequestStatus(status);
                 Answer(c =>
                 {
                     if (exclusive)
                         lock (gate) busy = false;
-                    answer(c, status);
+                    answer(c, status, peripheral);
                 });
                 return true;
             }
         }
 
-        public bool DiscoverServices() => Request((c, status) =>
+        public bool DiscoverServices() => Request((c, status, peripheral) =>
         {
             if (status == GattStatus.Success)
             {
-                var found = Peripheral.Services.Select(s => new BluetoothGattService(s)).ToList();
+                var found = peripheral.Services.Select(s => new BluetoothGattService(s)).ToList();
                 lock (gate)
                 {
                     services.Clear();
@@ -220,7 +223,7 @@ namespace Android.Bluetooth
         {
             var remote = characteristic.Remote;
             var status = (remote.Properties & GattProperty.Read) != 0 ? GattStatus.Success : GattStatus.ReadNotPermitted;
-            return Request((c, s) =>
+            return Request((c, s, _) =>
             {
                 if (s == GattStatus.Success)
                     characteristic.SetValue((byte[])remote.Value.Clone());
@@ -233,12 +236,12 @@ namespace Android.Bluetooth
             var remote = characteristic.Remote;
             var value = (byte[])characteristic.GetValue()?.Clone() ?? new byte[0];
             var status = (remote.Properties & (GattProperty.Write | GattProperty.WriteNoResponse)) != 0 ? GattStatus.Success : GattStatus.WriteNotPermitted;
-            return Request((c, s) =>
+            return Request((c, s, peripheral) =>
             {
                 if (s == GattStatus.Success)
                 {
                     remote.Value = value;
-                    Peripheral.RaiseWritten(remote, value);
+                    peripheral.RaiseWritten(remote, value);
                 }
                 c.OnCharacteristicWrite(this, characteristic, s);
             }, status, true);
@@ -248,7 +251,7 @@ namespace Android.Bluetooth
         {
             var remote = descriptor.Characteristic.Remote;
             var value = (byte[])descriptor.GetValue()?.Clone() ?? new byte[0];
-            return Request((c, s) =>
+            return Request((c, s, _) =>
             {
                 if (s == GattStatus.Success)
                     remote.Descriptors[descriptor.Uuid.Guid] = value;
@@ -271,9 +274,9 @@ namespace Android.Bluetooth
             }
         }
 
-        public bool ReadRemoteRssi() => Request((c, s) => c.OnReadRemoteRssi(this, Peripheral.Rssi, s));
+        public bool ReadRemoteRssi() => Request((c, s, peripheral) => c.OnReadRemoteRssi(this, peripheral.Rssi, s));
 
-        public bool RequestMtu(int mtu) => Request((c, s) => c.OnMtuChanged(this, Math.Min(mtu, Peripheral.MaxMtu), s));
+        public bool RequestMtu(int mtu) => Request((c, s, peripheral) => c.OnMtuChanged(this, Math.Min(mtu, peripheral.MaxMtu), s));
 
         internal ProfileState State { get { lock (gate) return state; } }
 
