@@ -7,8 +7,8 @@ namespace Tests
     internal static class TestSettings
     {
         /// <summary>
-        /// The app's private folders (Personal, MyDocuments) lie under HOME: each test run gets its
-        /// own, as a fresh install does, shared with no other process.
+        /// The app's private folders (Personal, MyDocuments, and the host's data folder) lie under HOME:
+        /// each test run gets its own, as a fresh install does, shared with no other process.
         /// </summary>
         [System.Runtime.CompilerServices.ModuleInitializer]
         internal static void PrivateHome()
@@ -16,6 +16,7 @@ namespace Tests
             var home = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "telriria-tests-" + System.Environment.ProcessId);
             System.IO.Directory.CreateDirectory(System.IO.Path.Combine(home, "Documents"));
             System.Environment.SetEnvironmentVariable("HOME", home);
+            Android.Host.HostEnvironment.DataDirectory = System.IO.Path.Combine(home, "appdata");
         }
     }
 }

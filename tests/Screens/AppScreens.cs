@@ -1,6 +1,7 @@
 using System;
 using System.Linq;
 using System.Threading;
+using System.Threading.Tasks;
 using Android.App;
 using Android.Host;
 using Android.Runtime;
@@ -45,6 +46,14 @@ namespace Tests.Screens
                 Lifecycle.Idle();
             }
             Assert.True(condition(), Lifecycle.Describe());
+        }
+
+        /// <summary>Starts the app's work on the main thread, where its screens start it, and hands back its task.</summary>
+        public static Task<T> OnMainThread<T>(Func<Task<T>> work)
+        {
+            Task<T> task = null;
+            Lifecycle.Run(() => task = work());
+            return task;
         }
 
         /// <summary>Waits until the screen shows the text (a fragment, a view's id and type, its text).</summary>

@@ -25,7 +25,7 @@ namespace Tests.Screens
         internal static async Task Forget()
         {
             AppScreens.Launch(false, false);
-            await Telriria.Helpers.SDKManagerPairingHelper.Instance.ForgetPairingAsync();
+            await AppScreens.OnMainThread(Telriria.Helpers.SDKManagerPairingHelper.Instance.ForgetPairingAsync);
             global::Model.ModelPersistenceSettingsExtension.EntryFlowCompleted(await global::Common.Singleton.Get<global::Persistence.IPersistenceManager>(), false);
             await (await global::Common.Singleton.Get<global::Model.IConnectionManager>()).DisconnectAsync();
         }
@@ -39,7 +39,7 @@ namespace Tests.Screens
         {
             AppScreens.Launch(false, false);
             if (SDKManager.Instance.PairedDevice != null)
-                await Telriria.Helpers.SDKManagerPairingHelper.Instance.ForgetPairingAsync();
+                await AppScreens.OnMainThread(Telriria.Helpers.SDKManagerPairingHelper.Instance.ForgetPairingAsync);
             var consent = Telriria.Models.PrivacyPolicyGroup.GetFromConfig();
             consent.SensitiveData.Answer = Telriria.Models.AnswerType.Accepted;
             Telriria.MyStorageManager.SavePrivacyPolicyGroup(consent);
@@ -223,10 +223,13 @@ namespace Tests.Screens
             await ConnectedHome();
             AppScreens.Launch(false, false);
             var forgotten = SDKManager.Instance.PairedDevice;
-            var forgetting = Telriria.Helpers.SDKManagerPairingHelper.Instance.ForgetPairingAsync();
-            // A reconnect (such as the configuration refresh's) arrives while the forget waits for the phone's bonds.
-            Telriria.Helpers.SDKManagerPairingHelper.Instance.ConnectToPairedHearingSystem();
-            await forgetting;
+            await AppScreens.OnMainThread(() =>
+            {
+                var forgetting = Telriria.Helpers.SDKManagerPairingHelper.Instance.ForgetPairingAsync();
+                // A reconnect (such as the configuration refresh's) arrives while the forget waits for the phone's bonds.
+                Telriria.Helpers.SDKManagerPairingHelper.Instance.ConnectToPairedHearingSystem();
+                return forgetting;
+            });
             Assert.Equal(ConnectionState.Disconnected, forgotten.ConnectionState);
         }
 

@@ -287,7 +287,7 @@ namespace Tests.Screens
             }
             var system = SDKManager.Instance.PairedDevice;
             if (system != null || SDKManager.Instance.Manufacturer?.OldPairedDevice != null)
-                await SDKManager.Instance.ForgetPairedDeviceAsync();
+                await AppScreens.OnMainThread(SDKManager.Instance.ForgetPairedDeviceAsync);
             // The app's storage forgets the maker too, so the next start restores no pair.
             Telriria.MyStorageManager.SaveSdkManagerData("SDK_MANAGER_SAVED_MANUFACTURER_DATA", null);
             SimulatedBluetooth.Reset();

@@ -21,7 +21,7 @@ namespace Tests.Screens
         public static void Open(string tab, bool ratingDue = false)
         {
             if (global::SdkManager.SDKManager.Instance.PairedDevice != null)
-                SDKManagerPairingHelper.Instance.ForgetPairingAsync().GetAwaiter().GetResult();
+                AppScreens.OnMainThread(SDKManagerPairingHelper.Instance.ForgetPairingAsync).GetAwaiter().GetResult();
             var consent = PrivacyPolicyGroup.GetFromStorage();
             if (consent.SensitiveData.Answer != AnswerType.Accepted)
             {
