@@ -75,13 +75,24 @@ namespace Tests.Screens
             AppScreens.Until(() => Lifecycle.Describe().Contains("FindMyAidCoutesyPageNoPosition") && Lifecycle.Find("EnableLocation").IsShown);
         }
 
-        [Fact]
-        public void TheLostAidIsReconnectedFromItsRowAndItsSignalShown()
+        /// <summary>
+        /// A GN aid paired through the screens, connected on home once the pairing has read all of it
+        /// (carried away during that read, the GN connection manager gives it up and does not look for it again).
+        /// </summary>
+        static async Task<SimulatedPeripheral> GnAidOnHome()
         {
             PairingTests.PairedThroughTheScreens("GN");
             AppScreens.Launch(onboardingStarted: true, pairingEnded: true);
             AppScreens.Shows("HomeControlCenterWidgetFragment", 30);
-            var aid = SimulatedBluetooth.Peripherals[0];
+            var left = (await global::Common.Singleton.Get<global::Model.IHearingModel>()).LiveHearingSystem.HILeft;
+            AppScreens.Until(() => left.State == global::Model.HearingInstrumentState.Connected && !left.IsBatchUpdating);
+            return SimulatedBluetooth.Peripherals[0];
+        }
+
+        [Fact]
+        public async Task TheLostAidIsReconnectedFromItsRowAndItsSignalShown()
+        {
+            var aid = await GnAidOnHome();
             aid.InRange = false;
             AppScreens.Until(() => global::SdkManager.SDKManager.Instance.PairedDevice.ConnectionState != global::SdkManager.ConnectionState.Connected);
             Lifecycle.Tap("menu_services");
@@ -90,6 +101,24 @@ namespace Tests.Screens
 
             aid.InRange = true;
             AppScreens.Shows("fragment   FindMyAidSignalFragment", 30);
+        }
+
+        /// <summary>The reconnecting page between the two signal pages is popped with them, not shown again.</summary>
+        [Fact]
+        public async Task BackFromTheSignalPageAfterAReconnectionReachesTheServices()
+        {
+            var aid = await GnAidOnHome();
+            Lifecycle.Tap("menu_services");
+            Tabs.TapRow("CC_31");
+            AppScreens.Shows("fragment   FindMyAidSignalFragment");
+            aid.InRange = false;
+            AppScreens.Shows("fragment   PairingFragmentReconnectingFMA", 30);
+            aid.InRange = true;
+            AppScreens.Shows("fragment   FindMyAidSignalFragment", 30);
+
+            Lifecycle.Back();
+
+            AppScreens.Shows("fragment   StaticNavigationBottomGridFragment");
         }
     }
 }

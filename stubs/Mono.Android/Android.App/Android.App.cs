@@ -173,7 +173,7 @@ namespace Android.App
         }
         internal virtual void PerformDestroy()
         {
-            fragmentManager?.DestroyAll();
+            fragmentManager?.Destroy();
             IsDestroyed = true;
             OnDestroy();
             State = ActivityState.Destroyed;

@@ -1,9 +1,10 @@
 // Stand-in for Android.Support.V4.App (the support library's fragments): Fragment with its
 // lifecycle, FragmentActivity with its SupportFragmentManager, and FragmentManager running
 // transactions (add, replace, remove, back stack) on the main looper as Android does after Commit,
-// or at once with ExecutePendingTransactions / PopBackStackImmediate. A fragment added to a
-// container id gets its view (OnCreateView) put into the container view of that id; its lifecycle
-// follows its host's (activity or parent fragment). No animations are run.
+// or at once with ExecutePendingTransactions / PopBackStackImmediate; those still pending run as the
+// activity is destroyed, none after. A fragment added to a container id gets its view (OnCreateView)
+// put into the container view of that id; its lifecycle follows its host's (activity or parent
+// fragment). No animations are run.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -231,7 +232,7 @@ namespace Android.Support.V4.App
 
         internal override void PerformDestroy()
         {
-            SupportFragmentManager.DestroyAll();
+            SupportFragmentManager.Destroy();
             base.PerformDestroy();
         }
 
@@ -348,7 +349,8 @@ namespace Android.Support.V4.App
                 ?? throw new Java.Lang.IllegalArgumentException("No view found for id 0x" + id.ToString("x") + " for fragment");
         }
 
-        internal void AddFragment(Fragment fragment, int containerId, string tag)
+        /// <summary>Added, and given its view and its host's state at once, or at the end of the pop that adds it.</summary>
+        internal void AddFragment(Fragment fragment, int containerId, string tag, bool moveToState = true)
         {
             if (added.Contains(fragment))
                 throw new Java.Lang.IllegalStateException("Fragment already added: " + fragment);
@@ -357,7 +359,13 @@ namespace Android.Support.V4.App
             fragment.Tag = tag ?? fragment.Tag;
             fragment.IsRemoving = false;
             added.Add(fragment);
-            fragment.Attach(Container(containerId));
+            if (moveToState)
+                MoveToState(fragment);
+        }
+
+        void MoveToState(Fragment fragment)
+        {
+            fragment.Attach(Container(fragment.Id));
             fragment.MoveTo(HostState);
         }
 
@@ -388,8 +396,10 @@ namespace Android.Support.V4.App
                 fragment.MoveTo(state);
         }
 
+        /// <summary>The transactions still pending run first, while the host's views are there.</summary>
         internal void DestroyAll()
         {
+            ExecutePendingTransactions();
             foreach (var fragment in added.AsEnumerable().Reverse().ToList())
                 RemoveFragment(fragment);
             foreach (var fragment in backStack.SelectMany(r => r.Removed).Distinct().Where(f => f.State == FragmentState.Created).Reverse().ToList())
@@ -409,10 +419,20 @@ namespace Android.Support.V4.App
         }
 
         readonly List<Action> pending = new List<Action>();
+        bool destroyed;
 
-        /// <summary>Committed work runs on the main looper, in commit order.</summary>
+        /// <summary>The host activity is destroyed: what is pending runs now, and nothing committed later.</summary>
+        internal void Destroy()
+        {
+            DestroyAll();
+            destroyed = true;
+        }
+
+        /// <summary>Committed work runs on the main looper, in commit order; none once the host is destroyed.</summary>
         internal void Enqueue(BackStackRecord record)
         {
+            if (destroyed)
+                return;
             lock (pending)
                 pending.Add(() => Run(record));
             new Handler(Looper.MainLooper).Post(() => ExecutePendingTransactions());
@@ -464,6 +484,10 @@ namespace Android.Support.V4.App
             return index >= 0 && Pop((flags & (int)PopBackStackFlags.Inclusive) != 0 ? index : index + 1);
         }
 
+        /// <summary>
+        /// The entries are undone together, as Android runs the popped transactions: only the fragments
+        /// still added at the end get their views back, one added and removed again in between never does.
+        /// </summary>
         bool Pop(int downTo)
         {
             if (downTo < 0 || downTo >= backStack.Count)
@@ -474,6 +498,8 @@ namespace Android.Support.V4.App
                 freeIds.Add(backStack[i].Id);
                 backStack.RemoveAt(i);
             }
+            foreach (var fragment in added.Where(f => f.State < FragmentState.ActivityCreated).ToList())
+                MoveToState(fragment);
             BackStackChanged?.Invoke(this, EventArgs.Empty);
             return true;
         }
@@ -607,7 +633,7 @@ namespace Android.Support.V4.App
                 if (op != "remove")
                     manager.RemoveFragment(fragment);
             foreach (var (fragment, container, tag) in removed.AsEnumerable().Reverse())
-                manager.AddFragment(fragment, container, tag);
+                manager.AddFragment(fragment, container, tag, false);
         }
     }
 }
