@@ -843,6 +843,11 @@ namespace Model
                     this.hearingInstrument.LastFittedId = (ulong)lfidnew;
                 }
 
+                // The link can drop (Bluetooth off detaches this binding) while the last read is
+                // answered; a platform no longer trusted-connected fails the connect, as a later read would.
+                if (hiPlatform.State != HIPlatformConnectionState.TrustedConnected)
+                    throw new BLEDeviceDisconnectedException(hiPlatform.Device);
+
                 this.hearingInstrument.ConnectingProgress = 1;
                 this.hearingInstrument.State = HearingInstrumentState.Connected;
 
