@@ -8,12 +8,15 @@ namespace Tests
     {
         /// <summary>
         /// The app's private folders (Personal, MyDocuments, and the host's data folder) lie under HOME:
-        /// each test run gets its own, as a fresh install does, shared with no other process.
+        /// each test run gets its own, as a fresh install does, shared with no other process. A folder an
+        /// earlier run left under the same process id (ids are reused) is removed first.
         /// </summary>
         [System.Runtime.CompilerServices.ModuleInitializer]
         internal static void PrivateHome()
         {
             var home = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "telriria-tests-" + System.Environment.ProcessId);
+            if (System.IO.Directory.Exists(home))
+                System.IO.Directory.Delete(home, true);
             System.IO.Directory.CreateDirectory(System.IO.Path.Combine(home, "Documents"));
             System.Environment.SetEnvironmentVariable("HOME", home);
             Android.Host.HostEnvironment.DataDirectory = System.IO.Path.Combine(home, "appdata");
