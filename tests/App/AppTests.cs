@@ -124,6 +124,8 @@ namespace Tests.App
         [Fact]
         public void TheRuleEngineChoosesTheTeaserForTheDailyUsage()
         {
+            // No teaser shown yet, as after a change of country (home shows the welcome teaser once).
+            MyStorageManager.ResetTeasers();
             var vm = new TeaserViewModel();
             vm.LoadTeaser();
 
