@@ -1,6 +1,6 @@
 // Stand-in for Android.Bluetooth.LE (Mono.Android): LE scanning that reports the simulated
-// peripherals in range to a ScanCallback on a binder thread, at once and then every second, until
-// the scan stops or the radio goes off.
+// peripherals in range to a ScanCallback on the main looper, as Android's scanner posts them, at
+// once and then every second, until the scan stops or the radio goes off.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -66,26 +66,22 @@ namespace Android.Bluetooth.LE
         {
             lock (scans)
             {
+                var main = new Android.OS.Handler(Android.OS.Looper.MainLooper);
                 if (scans.ContainsKey(callback))
                 {
-                    ThreadPool.QueueUserWorkItem(_ => callback.OnScanFailed(ScanFailure.AlreadyStarted));
+                    main.Post(() => callback.OnScanFailed(ScanFailure.AlreadyStarted));
                     return;
                 }
-                // One report at a time per scan, as from one binder thread.
-                var reporting = new object();
-                scans[callback] = new Timer(_ =>
+                scans[callback] = new Timer(_ => main.Post(() =>
                 {
-                    lock (reporting)
+                    foreach (var p in Android.Host.SimulatedBluetooth.Peripherals.Where(p => p.InRange))
                     {
-                        foreach (var p in Android.Host.SimulatedBluetooth.Peripherals.Where(p => p.InRange))
-                        {
-                            lock (scans)
-                                if (!scans.ContainsKey(callback))
-                                    return;
-                            callback.OnScanResult(ScanCallbackType.AllMatches, new ScanResult(new BluetoothDevice(p.Address), p.Rssi, new ScanRecord(p.ScanRecord)));
-                        }
+                        lock (scans)
+                            if (!scans.ContainsKey(callback))
+                                return;
+                        callback.OnScanResult(ScanCallbackType.AllMatches, new ScanResult(new BluetoothDevice(p.Address), p.Rssi, new ScanRecord(p.ScanRecord)));
                     }
-                }, null, 0, ReportMillis);
+                }), null, 0, ReportMillis);
             }
         }
 
