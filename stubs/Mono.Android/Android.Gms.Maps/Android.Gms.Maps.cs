@@ -1,6 +1,6 @@
 // Stand-in for Google Maps (Xamarin.GooglePlayServices.Maps): a map fragment whose map is ready on
 // the main looper once asked for, and the map keeping its markers, camera, padding and settings;
-// it is loaded at once (no tiles are drawn).
+// it is loaded a moment after it is ready, as its tiles take to fetch and draw (none are drawn).
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -101,9 +101,12 @@ namespace Android.Gms.Maps
 
         public void SetPadding(int left, int top, int right, int bottom) { }
 
-        /// <summary>The map is loaded at once: the callback comes on the main looper.</summary>
+        /// <summary>The tiles of a ready map take this long to fetch and draw.</summary>
+        const long LoadMillis = 250;
+
+        /// <summary>The map is loaded once its tiles are drawn: the callback comes on the main looper then.</summary>
         public void SetOnMapLoadedCallback(IOnMapLoadedCallback callback)
-            => new Handler(Looper.MainLooper).Post(() => callback?.OnMapLoaded());
+            => new Handler(Looper.MainLooper).PostDelayed(() => callback?.OnMapLoaded(), LoadMillis);
 
         public interface IOnMapLoadedCallback : Android.Runtime.IJavaObject
         {
