@@ -195,7 +195,7 @@ namespace Tests.Screens
             Tabs.TapRow("SER_07");
             Tabs.TapRow("SER_08");
             Tabs.TapRow("Pair your hearing aids");
-            AppScreens.Until(() => Lifecycle.Find("play_rectangle_image").IsShown);
+            AppScreens.Shows("play_rectangle_image: ");
 
             Lifecycle.Tap("play_rectangle_image");
             AppScreens.Until(() => Lifecycle.Current is YoutubeActivity && Lifecycle.Describe().Contains("youtube_player: YouTubePlayerView"));
