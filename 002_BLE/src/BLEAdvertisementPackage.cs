@@ -147,6 +147,9 @@ namespace BLE
             catch (IndexOutOfRangeException)
             {
             }
+            catch (ArgumentException)
+            {
+            }
         }
 
         private void Parse16BitServiceUUID(byte[] uuids)
@@ -157,7 +160,7 @@ namespace BLE
             {
                 Array.Copy(uuids, i, uuid, 0, uuid.Length);
                 i += uuid.Length;
-                Guid service = Guid.Parse(string.Format("0000{0:x2}{1:x2}-0000-1000-8000-00805F9B34FB", uuid[0], uuid[1]));
+                Guid service = Guid.Parse(string.Format("0000{0:x2}{1:x2}-0000-1000-8000-00805F9B34FB", uuid[1], uuid[0]));
                 if (!Services.Contains(service))
                 {
                     Services.Add(service);
@@ -173,7 +176,7 @@ namespace BLE
             {
                 Array.Copy(uuids, i, uuid, 0, uuid.Length);
                 i += uuid.Length;
-                Guid service = Guid.Parse(string.Format("{0:x2}{1:x2}{2:x2}{3:x2}-0000-1000-8000-00805F9B34FB", uuid[0], uuid[1], uuid[2], uuid[3]));
+                Guid service = Guid.Parse(string.Format("{0:x2}{1:x2}{2:x2}{3:x2}-0000-1000-8000-00805F9B34FB", uuid[3], uuid[2], uuid[1], uuid[0]));
                 if (!Services.Contains(service))
                 {
                     Services.Add(service);
