@@ -10,7 +10,7 @@ namespace BLE.GATT {
 
         public void ReadXml(System.Xml.XmlReader reader)
         {
-            HTML = reader.ReadContentAsString();
+            HTML = reader.ReadElementContentAsString();
         }
 
         public void WriteXml(System.Xml.XmlWriter writer)
