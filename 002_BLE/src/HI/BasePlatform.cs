@@ -127,10 +127,10 @@ namespace BLE.HI
 
 			if (device.State == BLEDeviceState.Connected) // Reconnected
             {
-				await this.device.RequestMTU(GNConstants.NormalMTU);
 				disconnectedWasCalled = false;
 
 				try {
+					await this.device.RequestMTU(GNConstants.NormalMTU);
 					// While waiting for boot, the reconnect handshake is skipped and the state is
 					// left as it is; the event is still set.
 					if (State != HIPlatformConnectionState.WaitingForBoot) {
@@ -407,7 +407,8 @@ namespace BLE.HI
 		/// </summary>
 		internal virtual void Disconnected() {
 			connectedEvent.Set();
-			State = HIPlatformConnectionState.Disconnected;
+			if (State != HIPlatformConnectionState.WaitingForBoot)
+				State = HIPlatformConnectionState.Disconnected;
 			foreach (var pp in properties.Values.OfType<BLE.HI.PlatformProperty>()) {
 				pp.DeviceDisconnected();
 			}
@@ -432,7 +433,8 @@ namespace BLE.HI
 				hic.Services.Add(sic);
 				foreach (var chara in gsd.Characteristics) {
 
-						IHIProperty hip = await GetProperty(Type.GetType(chara.RefName));
+						var propertyType = Type.GetType(chara.RefName);
+						IHIProperty hip = propertyType != null ? await GetProperty(propertyType) : null;
 						if (hip != null) {
 
 							if (hip.Readable)
