@@ -456,9 +456,9 @@ namespace BLE.HI
 	[Flags]
 	public enum PlatformHandleOperation 
 	{
-		Read,
-		Write,
-		Notify
+		Read = 1,
+		Write = 2,
+		Notify = 4
 	}
 
 	/// <summary>
