@@ -147,7 +147,15 @@ namespace BLE.HI
                             if (platform != null)
                             {
                                 devices.Add(device, platform);
-                                await platform.InitializePlatform(device, description);
+                                try
+                                {
+                                    await platform.InitializePlatform(device, description);
+                                }
+                                catch
+                                {
+                                    devices.Remove(device);
+                                    throw;
+                                }
                             }
                         }
                     }
