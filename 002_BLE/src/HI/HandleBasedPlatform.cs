@@ -250,7 +250,7 @@ namespace BLE.HI
 				Guid uuid = new Guid(guidReversed);
 	
 				BitVector bits = new BitVector(new byte[]{nProp}, 3, new string[]{"Read", "Write", "Notification"});	
-				PlatformHandleOperation operation = PlatformHandleOperation.Read;
+				PlatformHandleOperation operation = 0;
 				
 				if (bits[0])
 					operation |= PlatformHandleOperation.Read;
@@ -1044,7 +1044,9 @@ namespace BLE.HI
 		private async Task WaitForResponse(byte handle) {
 			OutstandingWait wait;
 			if (waitQueue.TryGetValue (handle, out wait)) {
-				await Task.Run(delegate { return wait.Handle.WaitOne(5000); });
+				bool signalled = await Task.Run(delegate { return wait.Handle.WaitOne(5000); });
+				if (!signalled)
+					throw new BLEDeviceException(device, "No response received for handle read");
 				if(!wait.Success) {
 					if (wait.Disconnected) {
 		                throw new BLEDeviceDisconnectedException(device);
