@@ -15,7 +15,7 @@ namespace Dranoza.Sdk
             if (lastFittedID != 0)
             {
                 uint highestWord = (uint)(lastFittedID & 0xFFFFFFFF);
-                if (highestWord >= 1356998400 && highestWord <= 1735689600)
+                if (highestWord >= 1356998400 && highestWord <= (uint)DateTimeOffset.UtcNow.ToUnixTimeSeconds())
                 {
                     // An example of the swap: 0xAAAAAAAA_BBBBBBBB becomes 0xBBBBBBBB_AAAAAAAA.
                     ulong swappedWords = ((lastFittedID & 0xFFFFFFFF) << 32) + (lastFittedID >> 32);

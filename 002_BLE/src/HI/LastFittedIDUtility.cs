@@ -9,8 +9,8 @@ namespace BLE.HI
 	{
 		// 2013-01-01 00:00:00 UTC
 		private const uint MinTimestamp = 1356998400u;
-		// 2025-01-01 00:00:00 UTC
-		private const uint MaxTimestamp = 1735689600u;
+		// Current time UTC
+		private static uint MaxTimestamp { get { return (uint)DateTimeOffset.UtcNow.ToUnixTimeSeconds(); } }
 
 		/// <summary>
 		/// When the low dword holds a plausible timestamp the halves are treated as stored swapped,
