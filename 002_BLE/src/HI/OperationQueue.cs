@@ -81,7 +81,7 @@ namespace BLE.HI {
                 finally {
                     // Only the head removes itself and starts its successor; a cancelled or
                     // timed-out operation that is not the head leaves the list unchanged.
-                    if (operation == operations[0]) {
+                    if (operations.Count > 0 && operation == operations[0]) {
                         operations.RemoveAt(0);
 
                         if (operations.Count > 0) {
