@@ -81,6 +81,7 @@ namespace BLE.HI {
         internal async Task Invoke() {
             try {
                 this.completed = false;
+                this.failedException = null;
                 this.handle.Reset();
                 var result = await this.operation();
                 this.Succeeded(result);
