@@ -378,7 +378,13 @@ namespace BLE.Remote
             var position = 0;
 
             Guid uuid = MarshallingUtility.DeserializeUUID(data, ref position);
-            await GetDevice(uuid).Connect();
+            try
+            {
+                await GetDevice(uuid).Connect();
+            }
+            catch (BLEDeviceException)
+            {
+            }
 
         }
 
