@@ -159,7 +159,10 @@ namespace BLE.Remote
                         while (State == BLEDeviceState.Connecting)
                         {
                             connectionStateHandle.Reset();
-                            connectionStateHandle.WaitOne(timeout);
+                            if (State == BLEDeviceState.Connecting)
+                            {
+                                connectionStateHandle.WaitOne(timeout);
+                            }
                         }
                     }
                     else
