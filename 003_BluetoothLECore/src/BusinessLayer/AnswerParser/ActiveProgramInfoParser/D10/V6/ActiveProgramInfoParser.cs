@@ -608,8 +608,9 @@ namespace BluetoothLE.Core.BusinessLayer.AnswerParser.ActiveProgramInfoParser.D1
             // 14 (LSS_RIGHT_SIDE_STREAMING_ON) == 4
             switch (slnf)
             {
-                // Consumer inputs 0 to 4 map to the device values 15, 11, 13, 12 and 14. For
-                // example, 2 gives 13.
+                // Inputs 0 to 4 map to the device values 15, 11, 13, 12 and 14. For example, 2
+                // gives 13. A device value 11 to 15 is already what the consumer reads, so it is
+                // kept as it is.
                 case 0:
                     return 15;
                 case 1:
@@ -620,7 +621,13 @@ namespace BluetoothLE.Core.BusinessLayer.AnswerParser.ActiveProgramInfoParser.D1
                     return 12;
                 case 4:
                     return 14;
-                // Any value outside 0 to 4 falls back to 0.
+                case 11:
+                case 12:
+                case 13:
+                case 14:
+                case 15:
+                    return slnf;
+                // Any other value falls back to 0.
                 default:
                     return 0;
             }
