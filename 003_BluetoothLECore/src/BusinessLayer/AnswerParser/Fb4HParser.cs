@@ -32,7 +32,7 @@ namespace BluetoothLE.Core.BusinessLayer.AnswerParser
                     IList <byte> totalAnswerData = answerData.ToList();
                     // The whole reply is reversed first, so the first 90 bytes taken here are the
                     // last 90 received, and the package order runs from the end of the reply.
-                    totalAnswerData.Reverse();
+                    totalAnswerData = totalAnswerData.Reverse().ToList();
 
                     IList<Fb4HPackage> fb4HPackages = new List<Fb4HPackage>();
                     IList<byte> tmpList = totalAnswerData.Take(90).ToList();
