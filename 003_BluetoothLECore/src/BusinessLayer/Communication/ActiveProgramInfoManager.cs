@@ -237,8 +237,7 @@ namespace BluetoothLE.Core.BusinessLayer.Communication
                 ICharacteristic characteristic = _pairedHis.GetCharacteristic(hi, TaltalinHiService.ActiveProgramInfo);
                 // The await does not cover StopNotify on unregister, which is called without
                 // awaiting.
-                await _bleAdapter.StartNotify(characteristic, ActiveProgramInfoNotificationReceived);
-                return true;
+                return await _bleAdapter.StartNotify(characteristic, ActiveProgramInfoNotificationReceived);
             }
 
             return false;
@@ -394,6 +393,7 @@ namespace BluetoothLE.Core.BusinessLayer.Communication
             // In binaural mode the UI is notified with both sides when volume and tinnitus are
             // both decoupled. Otherwise the coupled merge is used, which sends nothing unless both
             // sides have data.
+            _receivedSide = EnumEarSide.Error;
             if (_configurationManager.IsBinuaralPairing)
             {
                 if (_configFile.VcDecoupled && _configFile.TinnitusDecoupled)
