@@ -197,12 +197,12 @@ namespace BluetoothLE.Core.BusinessLayer.Communication
 
             catch (DeviceConnectionException deviceConnectionException)
             {
-                throw new BluetoothLeException("DeviceConnectionException occured in Connect()", deviceConnectionException);
+                Log.Exception(new BluetoothLeException("DeviceConnectionException occured in Connect()", deviceConnectionException));
             }
 
             catch (Exception exception)
             {
-                throw new Exception("An unknown exception occured in Connect()", exception);
+                Log.Exception(new Exception("An unknown exception occured in Connect()", exception));
             }
             
         }
@@ -403,8 +403,8 @@ namespace BluetoothLE.Core.BusinessLayer.Communication
 
             _bluetoothLe.StateChanged += BluetoothLeStateChanged;
 
-            // Device connect, disconnect and loss events are wired only if Bluetooth is on when
-            // registering. Turning Bluetooth on later does not wire them.
+            // Device connect, disconnect and loss events are wired here if Bluetooth is on when
+            // registering. Turning Bluetooth on later wires them from the state change handler.
             if (GetBleState())
             {
                 _adapter.DeviceConnected += DeviceConnect;
@@ -474,15 +474,15 @@ namespace BluetoothLE.Core.BusinessLayer.Communication
 
                 _adapter.ScanTimeout = HiScanDuration;
 
-                // These handlers are added anonymously on every call to the shared static adapter
-                // and are never removed. Repeated scans add more handlers, and older ones keep
-                // adding to lists from earlier calls.
-                _adapter.ScanTimeoutElapsed += (sender, e) =>
+                // These handlers are added on every call to the shared static adapter and are
+                // removed once the scan ends, so each scan fills only its own list.
+                EventHandler scanTimeoutHandler = (sender, e) =>
                 {
                     _adapter.StopScanningForDevicesAsync();
                 };
+                _adapter.ScanTimeoutElapsed += scanTimeoutHandler;
 
-                _adapter.DeviceDiscovered += (sender, e) =>
+                EventHandler<DeviceEventArgs> deviceDiscoveredHandler = (sender, e) =>
                 {
                     if (IsValidHi(e.Device))
                     {
@@ -490,11 +490,20 @@ namespace BluetoothLE.Core.BusinessLayer.Communication
                     }
                     Log.Message(string.Format("{0} Discovered: {1}", LogTag, e.Device.Name));
                 };
+                _adapter.DeviceDiscovered += deviceDiscoveredHandler;
 
                 // Returns once the scan ends, either when ScanTimeoutElapsed stops it after
                 // HiScanDuration or when it completes. The list holds only devices that passed
                 // IsValidHi.
-                await _adapter.StartScanningForDevicesAsync();
+                try
+                {
+                    await _adapter.StartScanningForDevicesAsync();
+                }
+                finally
+                {
+                    _adapter.ScanTimeoutElapsed -= scanTimeoutHandler;
+                    _adapter.DeviceDiscovered -= deviceDiscoveredHandler;
+                }
 
                 return devices;
             }
@@ -627,6 +636,12 @@ namespace BluetoothLE.Core.BusinessLayer.Communication
             // Only On and Off are forwarded. Other transitional states are just logged.
             if (Plugin.BLE.Abstractions.Contracts.BluetoothState.On == args.NewState)
             {
+                _adapter.DeviceConnected -= DeviceConnect;
+                _adapter.DeviceDisconnected -= DeviceDisconnect;
+                _adapter.DeviceConnectionLost -= DeviceConnectionLoss;
+                _adapter.DeviceConnected += DeviceConnect;
+                _adapter.DeviceDisconnected += DeviceDisconnect;
+                _adapter.DeviceConnectionLost += DeviceConnectionLoss;
                 _connectionChangeCallback?.Invoke(null, EnumBleConnectionState.BluetoothTurnedOn);
             }
             else if (Plugin.BLE.Abstractions.Contracts.BluetoothState.Off == args.NewState)
