@@ -127,6 +127,7 @@ namespace BluetoothLE.Core.BusinessLayer.Communication
         public async Task<bool> ExecuteCommand(ICommand command)
         {
             var cmdExecutionStatus = false;
+            var anyWriteFailed = false;
             // A command the factory cannot map returns false without any Bluetooth traffic.
             var bleCommand = this._commandFactory.GetCommand(command);
 
@@ -155,9 +156,10 @@ namespace BluetoothLE.Core.BusinessLayer.Communication
                         switch (bleCommand.Operation)
                         {
                             case EnumBleOperation.Write:
-                                // cmdExecutionStatus is overwritten per device, so the result
-                                // reflects only the last device in the list.
+                                // cmdExecutionStatus is overwritten per device, so a failed
+                                // write on any device is also recorded separately.
                                 cmdExecutionStatus = await this._bleAdapter.Write(characteristic, bleCommand.GetCommandString());
+                                anyWriteFailed |= !cmdExecutionStatus;
                                 break;
                             case EnumBleOperation.Read:
                                 // Read is served through StartNotify with no handler, same as
@@ -196,7 +198,7 @@ namespace BluetoothLE.Core.BusinessLayer.Communication
                 }
             }
 
-            return cmdExecutionStatus;
+            return cmdExecutionStatus && !anyWriteFailed;
         }
         #endregion
 
