@@ -334,7 +334,11 @@ EnumBlePairingStatus pairingStatus;
 do{if(EnumAppMode.Talrotro==_configurationManager.AppMode){
 _isPairing=false;
 return;
-}pairingStatus=await _blePairingManager.Pair(new List<IDevice>{_pairedHis.LeftHi,_pairedHis.RightHi});
+}try{pairingStatus=await _blePairingManager.Pair(new List<IDevice>{_pairedHis.LeftHi,_pairedHis.RightHi});
+}catch(Exception ex){Log.Exception(ex);
+_isPairing=false;
+return;
+}
 if(EnumBlePairingStatus.PairingSuccess==pairingStatus){
 _configurationManager.AppMode=EnumAppMode.Talrotro;
 NotifyConnectionChangeToUi(EnumBleConnectionState.RfModeConnected);
