@@ -177,8 +177,7 @@ namespace BluetoothLE.Core.BusinessLayer.BondedDevices
                 // The bonded-device characteristic; its notifications are parsed by
                 // ParseBondedDevice through BleAnswerParser.
                 var characteristic = _pairedHis.GetCharacteristic(hi, "34DFC7CB-5252-430B-BA6D-DF2FE87914E7");
-                await _bleAdapter.StartNotify(characteristic, BondedDeviceInfoNotificationReceived);
-                return true;
+                return await _bleAdapter.StartNotify(characteristic, BondedDeviceInfoNotificationReceived);
             }
             return false;
         }

@@ -216,14 +216,13 @@ namespace BluetoothLE.Core.BusinessLayer.Communication
         public async Task<bool> RegisterBatteryStatus(IDevice hi)
         {
             // A null device is reported as false without touching the adapter. A non-null device
-            // always returns true, whatever StartNotify reports.
+            // returns what StartNotify reports.
             if (hi != null)
             {
                 // Uses the characteristic cached in PairedHis. If nothing was cached for this
                 // device, null is passed to StartNotify.
                 var batteryStatusCharacteristic = this._pairedHis.GetCharacteristic(hi, BatteryLevelCharacteristicUuid);
-                await this._bleAdapter.StartNotify(batteryStatusCharacteristic, this.BatteryStatusNotificationReceived);
-                return true;
+                return await this._bleAdapter.StartNotify(batteryStatusCharacteristic, this.BatteryStatusNotificationReceived);
             }
 
             return false;

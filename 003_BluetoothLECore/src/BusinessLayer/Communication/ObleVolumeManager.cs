@@ -197,8 +197,7 @@ namespace BluetoothLE.Core.BusinessLayer.Communication
             if (hi != null)
             {
                 var obleVolumeCharacteristic = this._pairedHis.GetCharacteristic(hi, ObleCharacteristicUuid);
-                await this._bleAdapter.StartNotify(obleVolumeCharacteristic, this.ObleVolumeNotificationReceived);
-                return true;
+                return await this._bleAdapter.StartNotify(obleVolumeCharacteristic, this.ObleVolumeNotificationReceived);
             }
 
             return false;
