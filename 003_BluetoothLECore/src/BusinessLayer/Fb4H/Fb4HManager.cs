@@ -704,6 +704,10 @@ namespace BluetoothLE.Core.BusinessLayer.Fb4H
                         lastMeanWindlessValues.AddRange(windlessList);
                         _sharedPreference.SetStringList(WindlessMeanValuesKey, lastMeanWindlessValues);
                     }
+                    else
+                    {
+                        _sharedPreference.SetStringList(WindlessMeanValuesKey, windlessList);
+                    }
 
                     var lastMeanWindnoiseValues =
                         _sharedPreference.GetStringList(WindnoiseMeanValuesKey);
@@ -1183,7 +1187,7 @@ namespace BluetoothLE.Core.BusinessLayer.Fb4H
             // midnight, from 0 to 1439.
             string format = "MMddyyyy H:mm";
             var currentDateTime = System.DateTime.ParseExact(
-                System.DateTime.Now.ToString(format),
+                System.DateTime.Now.ToString(format, System.Globalization.CultureInfo.InvariantCulture),
                 format,
                 System.Globalization.CultureInfo.InvariantCulture);
             var hour = currentDateTime.Hour;
