@@ -401,7 +401,8 @@ namespace BluetoothLE.Core.BusinessLayer.Fb4H
                 {
                     System.String week0 = year + "-01";
                     System.String week52 = (year-1) + "-53";
-                    if (voiceActivityWeekMap.ContainsKey(week0) && voiceActivityWeekMap.ContainsKey(week52))
+                    if (voiceActivityWeekMap.ContainsKey(week0) && voiceActivityWeekMap.ContainsKey(week52)
+                        && voiceActivityWeekMap[week0].FromDate == voiceActivityWeekMap[week52].FromDate)
                     {
                         VoiceActivityWeek mergedWeek = new VoiceActivityWeek();
                         // The week 53 entry is updated in place; the new instance is replaced at
