@@ -38,9 +38,9 @@ namespace BluetoothLE.Core.BusinessLayer.Mock.D10
         /// </summary>
         public async Task<EnumBlePairingStatus> Pair(IList<IDevice> devices = null)
         {
-            // Not awaited, because DeviceInfoService is async void. Its reads may still be running
-            // when Pair returns, and any exception it throws does not reach this method.
-            DeviceInfoService();
+            // Awaited, so the reads have finished when Pair returns and any exception they throw
+            // reaches the caller.
+            await DeviceInfoService();
 
             var configFiles = new Dictionary<EnumEarSide, ConfigFile>();
             byte[] configFileBytes;
@@ -73,7 +73,7 @@ namespace BluetoothLE.Core.BusinessLayer.Mock.D10
         /// service. Each GetCharacteristic selects the characteristic that the following Read(null)
         /// returns.
         /// </summary>
-        private async void DeviceInfoService()
+        private async Task DeviceInfoService()
         {
             // Selects the service that the later characteristic lookups belong to.
             _bleAdapter.GetService(null, "0000180A-0000-1000-8000-00805F9B34FB");
