@@ -630,7 +630,7 @@ namespace BluetoothLE.Core.BusinessLayer.PairingManager
                     return EnumBlePairingStatus.CrcAuthenticationFailed;
                 }
 
-                if (rightHiDevice != null && oldRightConfig != null && crcRight != oldRightConfig.CrcLeft)
+                if (rightHiDevice != null && oldRightConfig != null && crcRight != oldRightConfig.CrcRight)
                 {
                     return EnumBlePairingStatus.CrcAuthenticationFailed;
                 }
