@@ -62,12 +62,14 @@ namespace Tests.BluetoothLECore
         /// <summary>
         /// Connects to the simulated hearing instrument, reads its active program info and parses
         /// it with the parser of the firmware: version 5, version 6, and an unknown version, which
-        /// falls back to the version 6 layout. Volume levels count down from 16 (version 5) or 15.
+        /// falls back to the version 6 layout; a revision with its hardware prefix reads as its
+        /// version. Volume levels count down from 16 (version 5) or 15.
         /// </summary>
         [Theory]
         [InlineData("5.0", "5.0", "8B821572-0F0C-40BB-B422-3770FA72A864", "8B8225E0-0F0C-40BB-B422-3770FA72A864", 11)]
         [InlineData("6.2", "6.2", "C8F7D5AD-21B2-45B8-87F8-BD49A13EFF49", "C8F7FAC0-21B2-45B8-87F8-BD49A13EFF49", 10)]
         [InlineData("6.2", "9.1", "C8F7D5AD-21B2-45B8-87F8-BD49A13EFF49", "C8F7FAC0-21B2-45B8-87F8-BD49A13EFF49", 11)]
+        [InlineData("6.2", "01-02-6.2.3.4", "C8F7D5AD-21B2-45B8-87F8-BD49A13EFF49", "C8F7FAC0-21B2-45B8-87F8-BD49A13EFF49", 10)]
         public async Task ActiveProgramInfoIsReadAndParsedPerFirmware(string firmware, string revision, string service, string characteristic, int volumeLevel)
         {
             var data = new MockData { FirmwareVersion = firmware };

@@ -56,11 +56,16 @@ namespace BluetoothLE.Core.BusinessLayer.Configuration
         public static bool IsHigherFirwareVersion(string firmwareVersion, int supportedLowerMinorVersion)
         {
             int indexOfDot = firmwareVersion.IndexOf(".", StringComparison.Ordinal);
-            // The second Substring argument is a length, and indexOfDot is 1 for "6.1", so this
-            // reads one digit each side. Example: "6.1" gives major 6 and minor 1. A single-digit
-            // major is assumed.
-            int major = Convert.ToInt32(firmwareVersion.Substring(indexOfDot-1, indexOfDot));
-            int minor = Convert.ToInt32(firmwareVersion.Substring(indexOfDot+1, indexOfDot));
+            // Reads the digit before the first dot and the digits after it up to the next dot or
+            // the end. Example: "6.1" and "1-2-6.1.3.4" both give major 6 and minor 1. A
+            // single-digit major is assumed.
+            int endOfMinor = firmwareVersion.IndexOf(".", indexOfDot+1, StringComparison.Ordinal);
+            if (endOfMinor < 0)
+            {
+                endOfMinor = firmwareVersion.Length;
+            }
+            int major = Convert.ToInt32(firmwareVersion.Substring(indexOfDot-1, 1));
+            int minor = Convert.ToInt32(firmwareVersion.Substring(indexOfDot+1, endOfMinor-indexOfDot-1));
 
             if ((major == 6 && minor >= supportedLowerMinorVersion) || (major == 7 && minor >= 0))
             {

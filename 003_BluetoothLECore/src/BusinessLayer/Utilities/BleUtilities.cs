@@ -114,8 +114,14 @@ namespace BluetoothLE.Core.BusinessLayer.Utilities
         {
             // Pattern of the FW version is HI_PLUS-HW_ASIC-FW_MAJOR_VERSION.FW_MINOR_VERSION.SPC.SPCD
             int minorVersionCharIndex = firmwareVersion.IndexOf(".", StringComparison.Ordinal);
-            var firwmareMajorVersion = Convert.ToInt32(firmwareVersion.Substring(minorVersionCharIndex - 1, minorVersionCharIndex));
-            var firwmareMinorVersion = Convert.ToInt32(firmwareVersion.Substring(minorVersionCharIndex + 1, minorVersionCharIndex));
+            var firwmareMajorVersion = Convert.ToInt32(firmwareVersion.Substring(minorVersionCharIndex - 1, 1));
+            // The minor version ends at the next dot, or at the end of a short "6.2" revision.
+            int minorVersionEndIndex = firmwareVersion.IndexOf(".", minorVersionCharIndex + 1, StringComparison.Ordinal);
+            if (minorVersionEndIndex < 0)
+            {
+                minorVersionEndIndex = firmwareVersion.Length;
+            }
+            var firwmareMinorVersion = Convert.ToInt32(firmwareVersion.Substring(minorVersionCharIndex + 1, minorVersionEndIndex - minorVersionCharIndex - 1));
             if ((firwmareMajorVersion == 6 && firwmareMinorVersion >= supportedLowerMinorVersion) ||
                 (firwmareMajorVersion == 7 && firwmareMinorVersion >= 0)) {
                 return true;
