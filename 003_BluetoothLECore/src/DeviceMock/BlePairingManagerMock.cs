@@ -178,23 +178,24 @@ namespace BluetoothLE.Core.DeviceMock
         /// </returns>
         public async Task<EnumBlePairingStatus> Pair(IList<IDevice> hiList = null)
         {
-            // Mock data must be loaded before MockDevices, because each MockDevice receives
-            // _mockDataManager.MockData at construction.
-            _mockDataManager.LoadMockData();
-            MockDevices();
             ResolveContainerObjects();
 
             try
             {
-                // Only one pairing may run at a time. A second call returns PairingInProgress, but
-                // it still reloads mock data and rebuilds _hiList before reaching this check.
+                // Only one pairing may run at a time. A second call returns PairingInProgress
+                // without reloading mock data or rebuilding _hiList.
                 if (!_isPairingInProgress)
                 {
                     _isPairingInProgress = true;
 
+                    // Mock data must be loaded before MockDevices, because each MockDevice receives
+                    // _mockDataManager.MockData at construction.
+                    _mockDataManager.LoadMockData();
+                    MockDevices();
+
                     // Every simulated device must connect within ConnectionTimeout milliseconds.
                     // The first failure returns HiConnectFailed, leaves any device already
-                    // connected as it is, and leaves _isPairingInProgress set to true.
+                    // connected as it is, and clears _isPairingInProgress.
                     foreach (var hi in _hiList)
                     {
                         try
@@ -205,11 +206,13 @@ namespace BluetoothLE.Core.DeviceMock
                         }
                         catch (TaskCanceledException exception)
                         {
+                            _isPairingInProgress = false;
                             Log.Exception(exception);
                             return EnumBlePairingStatus.HiConnectFailed;
                         }
                         catch (Exception exception)
                         {
+                            _isPairingInProgress = false;
                             Log.Exception(exception);
                             return EnumBlePairingStatus.HiConnectFailed;
                         }
@@ -275,10 +278,10 @@ namespace BluetoothLE.Core.DeviceMock
                 // PairMethod's continuations not needing that same scheduler. A fault in
                 // PairMethod surfaces as an AggregateException and is mapped to PairingFailed.
                 Task<EnumBlePairingStatus> task = PairMethod();
-                // The flag is cleared before Result is read, so it can already be false while
-                // PairMethod is still running.
+                // The flag is cleared only after Result has been read, once PairMethod has finished.
+                var result = task.Result;
                 _isPairingInProgress = false;
-                return task.Result;
+                return result;
             }
             catch (Exception error)
             {
@@ -385,7 +388,7 @@ namespace BluetoothLE.Core.DeviceMock
 
                 // The value 254 appears to act as an address-not-yet-set marker. Only in that case
                 // is acoustic pairing repeated with the stored config file.
-                if (254 == _configurationManager.AcousticAddressLeft && 254 == _configurationManager.AcousticAddressLeft)
+                if (254 == _configurationManager.AcousticAddressLeft && 254 == _configurationManager.AcousticAddressRight)
                 {
                     configFileMerged = _configFileManager.GetConfigFile();
                     var acousticPairingStatus = await PerformAcousticPairing(configFileMerged);
@@ -1187,10 +1190,18 @@ namespace BluetoothLE.Core.DeviceMock
                         }
                         else
                         {
-                            // Adopts the stored id as the address to send. The
-                            // _left/_rightAcousticAddress field is not updated on this path, so
-                            // the configuration manager later receives 0 for this side.
+                            // Adopts the stored id as the address to send and keeps it in the
+                            // _left/_rightAcousticAddress field, so the configuration manager
+                            // later receives it for this side.
                             acousticAddress = acousticAddressShared;
+                            if (earside == EnumEarSide.LeftEar)
+                            {
+                                _leftAcousticAddress = acousticAddress;
+                            }
+                            else if (earside == EnumEarSide.RightEar)
+                            {
+                                _rightAcousticAddress = acousticAddress;
+                            }
                             if (!configFile.ArcPairingOverRfDisabled)
                             {
                                 _bleDeviceAccess.SendAcousticPairingCommand(acousticAddress, earside);
