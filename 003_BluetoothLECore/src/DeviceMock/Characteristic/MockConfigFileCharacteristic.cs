@@ -31,18 +31,18 @@ namespace BluetoothLE.Core.DeviceMock.Characteristic
 		{
 			var value = e.Characteristic.Value;
 			// Byte 0 holds the command and byte 1 the handler.
-			if (value[1] != (byte) EnumCommandHandler.System || value[0] != (byte) EnumSystemCommand.Read_ConfigFileFrame)
+			if (value.Length < 5 || value[1] != (byte) EnumCommandHandler.System || value[0] != (byte) EnumSystemCommand.Read_ConfigFileFrame)
 				return;	// Not my command
 
 			// Byte 4 of the command is the requested frame number, counting from 0.
 			var currentFrameNumber = value[4];
-			if (currentFrameNumber > _maxNumberOfFrames)
+			if (currentFrameNumber >= _maxNumberOfFrames)
 				return; // Last frame was already sent
 
 			var dataStartNumber = currentFrameNumber > 0 ? (currentFrameNumber * MaxFrameLength) : 0;
 			// The frame that reaches the end of the file holds only the remainder; a length that
 			// is an exact multiple of 19 yields an empty last frame.
-			var dataLength = (currentFrameNumber + 1) * MaxFrameLength >= Value.Length ? Value.Length%MaxFrameLength : MaxFrameLength;
+			var dataLength = (currentFrameNumber + 1) * MaxFrameLength >= Value.Length ? Value.Length - dataStartNumber : MaxFrameLength;
 
 			var arrayWithFrameNumber = new byte[dataLength + 1];
 			// Each reply starts with its frame number, followed by up to 19 data bytes.
@@ -52,7 +52,9 @@ namespace BluetoothLE.Core.DeviceMock.Characteristic
 			Log.Message($"{LogTag} {info}");
 			// The frame goes out as a new, short-lived characteristic so that this
 			// characteristic's value stays the whole file.
-			RaiseValueUpdated(new MockConfigFileCharacteristic(Id, Name, arrayWithFrameNumber, Service, this));
+			var frame = new MockConfigFileCharacteristic(Id, Name, arrayWithFrameNumber, Service, this);
+			frame._characteristic.ValueUpdated -= frame.SendConfigFileFrame;
+			RaiseValueUpdated(frame);
 		}
 	}
 }
