@@ -63,7 +63,7 @@ namespace Foundation.Droid.ApplicationLayer.Manager
                 // FirstOrDefault on a dictionary yields a default pair when nothing matches, so
                 // the key is null rather than an exception.
                 var key = _supportedLanguages.FirstOrDefault(x => x.Value.Equals(language)).Key;
-                ((Context)AppData.ApplicationContext).Resources.Configuration.Locale = new Java.Util.Locale(key);
+                ((Context)AppData.ApplicationContext).Resources.Configuration.Locale = key == "zh_TW" || key == "zh_tw" ? Java.Util.Locale.Taiwan : new Java.Util.Locale(key);
                 _configurationManager.Language = language;
                 // The flag is set only on success, so the catch path leaves IsLanguageInitialized
                 // untouched even though it sets a language.
