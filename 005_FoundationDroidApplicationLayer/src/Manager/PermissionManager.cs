@@ -40,11 +40,15 @@ namespace Foundation.Droid.ApplicationLayer.Manager
                 var permissions = _permissionCategory.GetPermissions(requestedPermission);
                 bool hasPermission = false;
 
-                // Only the last permission's state survives the loop. For multi-permission groups
-                // such as Storage, the result reflects the final entry alone.
+                // The loop stops at the first permission not granted. For multi-permission groups
+                // such as Storage, the result is true only when every entry is granted.
                 foreach (string permission in permissions)
                 {
                     hasPermission = ((Activity)AppData.ActivityContext).CheckSelfPermission(permission) == Permission.Granted;
+                    if (!hasPermission)
+                    {
+                        break;
+                    }
                 }
 
                 if (!hasPermission)
@@ -98,7 +102,7 @@ namespace Foundation.Droid.ApplicationLayer.Manager
             bool permissionGranted = false;
 
             // Results arrive boxed, and dynamic lets the int cast work whatever enum type is
-            // boxed. The last entry decides: Granted gives true, -1 (Denied) gives false.
+            // boxed. Granted gives true; any -1 (Denied) entry gives false and ends the loop.
             foreach (dynamic result in grantResults)
             {
                 int resultValue = (int)result;
@@ -110,6 +114,7 @@ namespace Foundation.Droid.ApplicationLayer.Manager
                 else if (-1 == resultValue)
                 {
                     permissionGranted = false;
+                    break;
                 }
             }
 
