@@ -229,10 +229,9 @@ namespace Foundation.Droid.ApplicationLayer.Utilities
         ISharedPreferencesEditor editor = _preferences.Edit();
 
         Log.Message(string.Format("{0} Clearing key.", LogTag));
-        // The key is not removed. It is overwritten with an empty string, so Contains stays true
-        // afterwards. Reading a key blanked this way with GetInteger or GetBoolean makes
-        // SharedPreferences throw a ClassCastException, because the stored type is now a string.
-        editor.PutString(key, string.Empty);
+        // The key is removed, so Contains is false afterwards and each typed getter returns its
+        // default value.
+        editor.Remove(key);
 
         Log.Message(string.Format("{0} Saving Preference.", LogTag));
         editor.Apply();

@@ -289,6 +289,7 @@ namespace Android.Content
         ISharedPreferencesEditor PutString(string key, string value);
         ISharedPreferencesEditor PutInt(string key, int value);
         ISharedPreferencesEditor PutBoolean(string key, bool value);
+        ISharedPreferencesEditor Remove(string key);
         void Apply();
         bool Commit();
     }
@@ -355,7 +356,10 @@ namespace Android.Content
             lock (values)
             {
                 foreach (var change in changes)
-                    values[change.Key] = change.Value;
+                    if (change.Value == null)
+                        values.Remove(change.Key);
+                    else
+                        values[change.Key] = change.Value;
                 Directory.CreateDirectory(Path.GetDirectoryName(file));
                 File.WriteAllText(file, JsonSerializer.Serialize(values));
             }
@@ -372,6 +376,7 @@ namespace Android.Content
             public ISharedPreferencesEditor PutString(string key, string value) => Put(key, value);
             public ISharedPreferencesEditor PutInt(string key, int value) => Put(key, value);
             public ISharedPreferencesEditor PutBoolean(string key, bool value) => Put(key, value);
+            public ISharedPreferencesEditor Remove(string key) => Put(key, null);
 
             public void Apply() => store.Save(changes);
 
