@@ -26,6 +26,7 @@ namespace Foundation.Droid.ApplicationLayer.Utilities
             _timerInstance.Enabled = true;
             // The handler is kept in a field so StopTimer can unsubscribe exactly the same
             // delegate.
+            _timerInstance.Elapsed -= EventHandler;
             EventHandler = (sender, e) => TimerElapsedMethod(sender, e, callback);
             _timerInstance.Elapsed += EventHandler;
             _timerInstance.Start();
