@@ -143,10 +143,10 @@ namespace Telriria.Connect.Base
                 Headers = new List<KeyValuePair<string, string>>();
             }
 
-            // The id is appended on every build, so a descriptor used to build twice carries the
-            // header twice.
+            // The id replaces any earlier installation id header on every build.
             if (InstallationId != null)
             {
+                Headers.RemoveAll(kvp => kvp.Key == "x-telriria-installation-id");
                 Headers.Add(new KeyValuePair<string, string>("x-telriria-installation-id", InstallationId));
             }
 
