@@ -479,7 +479,10 @@ namespace Telriria.Droid.Activities
             catch (IllegalStateException)
             {
                 this.Log($"CommitAllowingStateLoss in modal this: {this.GetType().Name} new: {fragment.GetType().Name} ");
-                transaction.CommitAllowingStateLoss();
+                SupportFragmentManager.BeginTransaction()
+                    .Add(Resource.Id.modal_fragment_container, fragment, fragment.GetType().Name)
+                    .AddToBackStack(fragment.GetType().Name)
+                    .CommitAllowingStateLoss();
             }
         }
 
