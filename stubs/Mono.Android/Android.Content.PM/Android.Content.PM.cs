@@ -13,6 +13,7 @@ namespace Android.Content.PM
     public enum ConfigChanges
     {
         Orientation = 128,
+        ScreenSize = 1024,
     }
 
     public enum Permission

@@ -17,10 +17,10 @@ using YouTube.Player;
 namespace Telriria.Droid.Activities
 {
 	/// <summary>
-	/// Only orientation changes are handled in place, so rotating keeps the player alive and
+	/// Only orientation and screen size changes are handled in place, so rotating keeps the player alive and
 	/// OnConfigurationChanged toggles full screen instead of recreating the activity.
 	/// </summary>
-	[Activity(Label = "YoutubeActivity", ScreenOrientation = ScreenOrientation.FullSensor, ConfigurationChanges = Android.Content.PM.ConfigChanges.Orientation)]
+	[Activity(Label = "YoutubeActivity", ScreenOrientation = ScreenOrientation.FullSensor, ConfigurationChanges = Android.Content.PM.ConfigChanges.Orientation | Android.Content.PM.ConfigChanges.ScreenSize)]
 	public class YoutubeActivity : YouTubeBaseActivity, IYouTubePlayerOnInitializedListener, IYouTubePlayerOnFullscreenListener, IYouTubePlayerPlayerStateChangeListener
 	{
 
