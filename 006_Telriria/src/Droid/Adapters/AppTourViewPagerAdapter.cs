@@ -33,8 +33,8 @@ namespace Telriria.Droid.Adapters
 
             this.List.CollectionChanged += List_CollectionChanged;
 
-            // The listener array is sized once from the initial count. Positions added later fall
-            // outside it.
+            // The listener array is sized from the initial count. It grows when positions added
+            // later are instantiated.
             this.CustomPageListenerList = new CustomPageListener[List.Count];
             this.Vm = Vm;
         }
@@ -81,6 +81,8 @@ namespace Telriria.Droid.Adapters
             frameAnimation.SetOneShot(Vm.Animation(position).AnimationRepeatCount != 0);
 
             var customPageListener = new CustomPageListener(frameAnimation, position);
+            if (position >= CustomPageListenerList.Length)
+                System.Array.Resize(ref CustomPageListenerList, List.Count);
             CustomPageListenerList[position] = customPageListener;
             MyViewPager.AddOnPageChangeListener(customPageListener);
 
