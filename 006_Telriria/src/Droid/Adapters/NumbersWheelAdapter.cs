@@ -73,10 +73,11 @@ namespace Telriria.Droid.Adapters
             get => this._Position;
             set
             {
-                // Snaps to the nearest step multiple, then needs an exact float match in Numbers.
-                // Values outside the range, or ones hit by drift, are ignored and leave Position
-                // unchanged. The stored value is the raw input, not the snapped one.
-                var pos = (float)Math.Round(value / Step, MidpointRounding.AwayFromZero) * Step;
+                // Snaps to the nearest start plus a step multiple, then needs an exact float match
+                // in Numbers. Values outside the range, or ones hit by drift, are ignored and leave
+                // Position unchanged. The stored value is the raw input, not the snapped one.
+                var start = Numbers.FirstOrDefault();
+                var pos = (float)Math.Round((value - start) / Step, MidpointRounding.AwayFromZero) * Step + start;
 
 
                 var index = Numbers.IndexOf(pos);

@@ -36,7 +36,7 @@ namespace Telriria.Droid.Adapters
                 return false;
             }
 
-            // OnTouchEvent gets an event already swapped by DispatchTouchEvent. Here only the raw
+            // OnTouchEvent gets the event in its original axes. Here only the raw
             // coordinates are swapped, without the width/height scaling of swapXY.
             e.SetLocation(e.GetY(), e.GetX());
             return base.OnTouchEvent(e);
@@ -79,7 +79,7 @@ namespace Telriria.Droid.Adapters
 
         public override bool DispatchTouchEvent(MotionEvent e)
         {
-            return base.DispatchTouchEvent(swapXY(e));
+            return base.DispatchTouchEvent(e);
         }
     }
 
@@ -192,7 +192,7 @@ namespace Telriria.Droid.Adapters
                 // instead of being ignored. It is still ignored if the snapped float misses a list
                 // entry.
                 var pos1 = Math.Max(Math.Min(value, end), start);
-                var pos = (float)Math.Round(pos1 / Step, MidpointRounding.AwayFromZero) * Step;
+                var pos = (float)Math.Round((pos1 - start) / Step, MidpointRounding.AwayFromZero) * Step + start;
 
                 var index = Numbers.IndexOf(pos);
 
