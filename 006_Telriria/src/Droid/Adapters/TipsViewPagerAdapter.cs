@@ -14,8 +14,8 @@ using Android.Runtime;
 namespace Telriria.Droid.Adapters
 {
     /// <summary>
-    /// Pages for tips or onboarding cards. DestroyItem leaves views in the container, so pages are
-    /// added and never removed.
+    /// Pages for tips or onboarding cards. DestroyItem removes each page view from the container
+    /// when the pager lets it go.
     /// </summary>
     public class TipsViewPagerAdapter : PagerAdapter
     {
@@ -44,7 +44,7 @@ namespace Telriria.Droid.Adapters
 
         public override void DestroyItem(ViewGroup container, int position, Java.Lang.Object @object)
         {
-
+            container.RemoveView(@object.JavaCast<View>());
         }
 
         public event Action<IDialogModel> OnClick;
