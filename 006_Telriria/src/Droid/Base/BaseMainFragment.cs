@@ -233,9 +233,9 @@ namespace Telriria.Droid.Base
         public void MyVm_OnNavigation(NavigationDescriptor descriptor, NavigationType navigationType)
         {
             // When the view model's stack holds exactly one entry, the request is forced to
-            // NoAnimation whatever type it came with, so the first page appears without a slide
+            // NoAnimation unless it is an alert, so the first page appears without a slide
             // and Push-based animation flags below become false.
-            if (NavigationViewModel?.NavigationStack?.Count == 1)
+            if (NavigationViewModel?.NavigationStack?.Count == 1 && descriptor.NavType != NavigationType.Alert)
                 descriptor.NavType = NavigationType.NoAnimation;
 
             switch (descriptor.NavType)
