@@ -30,7 +30,7 @@ namespace Telriria.Droid.Base
             // the UI thread here would deadlock.
             GoogleMap m = await Task.Run(() =>
             {
-                Mre = new ManualResetEvent(false);
+                Interlocked.CompareExchange(ref Mre, new ManualResetEvent(false), null);
                 Console.WriteLine("Getting map: Task Start");
 
                 ((Activity)Activity).RunOnUiThread(() => { GetMapAsync(this); });
