@@ -225,9 +225,9 @@ namespace Telriria.Droid
             if (backStackEntryCount == 0)
                 return toReturn;
 
-            // Walks from the newest entry down to the oldest and overwrites the result on every
-            // match, so the BaseMainFragment returned is the one nearest the bottom of the stack,
-            // not the newest. Returns null on an empty stack or when no entry matches.
+            // Walks from the newest entry down to the oldest and returns the first match, so the
+            // BaseMainFragment returned is the newest one on the stack. Returns null on an empty
+            // stack or when no entry matches.
             for (int i = backStackEntryCount - 1; i >= 0; i--)
             {
                 string tag = _fragmentMgr.GetBackStackEntryAt(i).Name;
@@ -235,7 +235,7 @@ namespace Telriria.Droid
                 Android.Support.V4.App.Fragment fragmentByTag = _fragmentMgr.FindFragmentByTag(tag);
 
                 if (fragmentByTag is BaseMainFragment)
-                    toReturn = fragmentByTag as BaseMainFragment;
+                    return fragmentByTag as BaseMainFragment;
             }
 
             return toReturn;
