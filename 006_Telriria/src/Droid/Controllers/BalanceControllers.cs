@@ -115,8 +115,8 @@ namespace Telriria.Droid.Controllers
             // pushes a progress value back to the slider through this binding.
             this.AddBinding(() => vm.BalanceProgress, () => SeekProgress, BindingMode.OneWayToSource, 0, 0);
             // The IsEnabled setter only clears filters when enabling. Greying out on disable
-            // happens here, after IsEnabled is set. The setter also returns early because
-            // _IsEnabled starts false, so an initial disabled state does nothing there.
+            // happens here, after IsEnabled is set. _IsEnabled starts unset, so the first value,
+            // enabled or disabled, is always applied.
             this.AddBinding(() => vm.IsControlCenterEnabled, BindingMode.TwoWay, false, false).WhenSourceChanges(() =>
             {
                 this.IsEnabled = (vm.IsControlCenterEnabled);
@@ -160,9 +160,9 @@ namespace Telriria.Droid.Controllers
         }
 
         /// <summary>
-        /// Sends the current progress to the view model only on press and release, not on every
-        /// move while dragging. A listener runs before the SeekBar handles the event itself, so
-        /// Down sends the value from before the press.
+        /// Sends the current progress to the view model only on press and release (or cancel), not
+        /// on every move while dragging. A listener runs before the SeekBar handles the event
+        /// itself, so Down sends the value from before the press.
         /// </summary>
         private void SeekBar_Touch(object sender, View.TouchEventArgs e)
         {
@@ -174,6 +174,7 @@ namespace Telriria.Droid.Controllers
                     UpdateValueFromSeekBar(seekBar);
                     break;
 
+                case MotionEventActions.Cancel:
                 case MotionEventActions.Up:
                     UpdateValueFromSeekBar(seekBar);
                     break;
@@ -182,15 +183,15 @@ namespace Telriria.Droid.Controllers
             // thumb.
             e.Handled = false;
         }
-        bool _IsEnabled;
+        bool? _IsEnabled;
         public bool IsEnabled
 
         {
-            get => _IsEnabled;
+            get => _IsEnabled == true;
             // Comparing first means repeated values do not clear the filters or reset the text
             // colours again.
-            set { if (_IsEnabled == value) return; _IsEnabled = value; SeekbarBalance.Enabled = _IsEnabled;
-                if (_IsEnabled)
+            set { if (_IsEnabled == value) return; _IsEnabled = value; SeekbarBalance.Enabled = value;
+                if (value)
                 {
                     // Clearing drops the grey and also the step-specific blue and transparent
                     // filters, so the TV and Other icons show unfiltered until the slider moves
