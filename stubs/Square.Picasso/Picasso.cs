@@ -17,6 +17,9 @@ namespace Square.Picasso
 
         public RequestCreator Load(string path) => new RequestCreator(this, path);
 
+        /// <summary>Nothing is pending to cancel: a request's fetch is done when Into returns.</summary>
+        public void CancelRequest(ImageView view) { }
+
         /// <summary>The connection a request opened; null for a request with no address.</summary>
         internal HttpURLConnection Fetch(string path) =>
             string.IsNullOrEmpty(path) ? null : downloader.Load(Android.Net.Uri.Parse(path));

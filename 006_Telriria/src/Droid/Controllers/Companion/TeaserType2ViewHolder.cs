@@ -132,12 +132,17 @@ namespace Telriria.Droid.Controllers.Companion
             ImageView BackgroundImageView = ItemView.FindViewById<ImageView>(Resource.Id.BackgroundImageView);
 
             // The check is on BackgroundImage, but the load uses BackgroundImageURL. With no image
-            // the view keeps whatever it showed before.
+            // the view is cleared.
             if (!string.IsNullOrEmpty(Teaser.BackgroundImage))
             {
                 Picasso picasso = PicassoHolder.Picasso;
                 // The loading_teaser placeholder stays until the download completes.
                 picasso.Load(Teaser.BackgroundImageURL).Placeholder(Resource.Drawable.loading_teaser).Into(BackgroundImageView);
+            }
+            else
+            {
+                PicassoHolder.Picasso.CancelRequest(BackgroundImageView);
+                BackgroundImageView.SetImageDrawable(null);
             }
 
             // Inside a list the close image is hidden but still takes its space (Invisible, not
@@ -219,6 +224,7 @@ namespace Telriria.Droid.Controllers.Companion
                     LayoutDoubleButton.Visibility = ViewStates.Gone;
                     LayoutIconButtons.Visibility = ViewStates.Gone;
 
+                    FirstButtonCenter.Click -= Button_Click;
                     FirstButtonCenter.Click += Button_Click;
                     // The Tag carries the CtaTeaser that Button_Click reads back and hands to
                     // listeners.
@@ -255,6 +261,7 @@ namespace Telriria.Droid.Controllers.Companion
                     LayoutIconButtons.Visibility = ViewStates.Gone;
 
 
+                    FirstButtonLeft.Click -= Button_Click;
                     FirstButtonLeft.Click += Button_Click;
                     // The left layout reuses the first button's properties: Vp.FirstButton as the
                     // tag and ButtonOneLabel as the text.
@@ -311,9 +318,11 @@ namespace Telriria.Droid.Controllers.Companion
 
                     // Each button gets its own tag, so a single shared Button_Click can tell them
                     // apart by the CtaTeaser it carries.
+                    SecondButton.Click -= Button_Click;
                     SecondButton.Click += Button_Click;
                     SecondButton.Tag = Vp.SecondButton;
 
+                    FirstButton.Click -= Button_Click;
                     FirstButton.Click += Button_Click;
                     FirstButton.Tag = Vp.FirstButton;
                     //Set Text
@@ -332,14 +341,15 @@ namespace Telriria.Droid.Controllers.Companion
                     LayoutDoubleButton.Visibility = ViewStates.Gone;
                     LayoutIconButtons.Visibility = ViewStates.Visible;
 
-                    // One icon per cta entry. The list has five slots, so teaser.cta must hold at
-                    // most five entries.
-                    for (int i = 0; i < teaser.cta.Count; i++)
+                    // One icon per cta entry. The list has five slots, so cta entries beyond the
+                    // fifth are not shown.
+                    for (int i = 0; i < teaser.cta.Count && i < icons.Count; i++)
                     {
                         icons[i].Visibility = ViewStates.Visible;
                         // The tag holds the whole cta entry so that IconButton_Click can report it
                         // without needing the index.
                         icons[i].Tag = teaser.cta[i];
+                        icons[i].Click -= IconButton_Click;
                         icons[i].Click += IconButton_Click;
                         if (IsRecyclerViewItem)
                             icons[i].Clickable = false;
