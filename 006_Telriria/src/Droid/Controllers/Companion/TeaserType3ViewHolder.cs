@@ -199,6 +199,7 @@ namespace Telriria.Droid.Controllers.Companion
                     LayoutDoubleButton.Visibility = ViewStates.Gone;
                     LayoutIconButtons.Visibility = ViewStates.Gone;
 
+                    FirstButtonCenter.Click -= Button_Click;
                     FirstButtonCenter.Click += Button_Click;
                     // The CtaTeaser in the Tag is what ButtonClick listeners receive.
                     FirstButtonCenter.Tag = Vp.FirstButton;
@@ -234,6 +235,7 @@ namespace Telriria.Droid.Controllers.Companion
                     LayoutIconButtons.Visibility = ViewStates.Gone;
 
 
+                    FirstButtonLeft.Click -= Button_Click;
                     FirstButtonLeft.Click += Button_Click;
                     // The left variant takes its tag and label from the first button's properties.
                     FirstButtonLeft.Tag = Vp.FirstButton;
@@ -286,9 +288,11 @@ namespace Telriria.Droid.Controllers.Companion
                     LayoutIconButtons.Visibility = ViewStates.Gone;
 
 
+                    SecondButton.Click -= Button_Click;
                     SecondButton.Click += Button_Click;
                     SecondButton.Tag = Vp.SecondButton;
 
+                    FirstButton.Click -= Button_Click;
                     FirstButton.Click += Button_Click;
                     // Both buttons share Button_Click and are told apart only by their tags.
                     FirstButton.Tag = Vp.FirstButton;
@@ -309,10 +313,11 @@ namespace Telriria.Droid.Controllers.Companion
                     LayoutIconButtons.Visibility = ViewStates.Visible;
 
                     // At most five entries can be shown, one per icon slot in the list above.
-                    for (int i = 0; i < teaser.cta.Count; i++)
+                    for (int i = 0; i < teaser.cta.Count && i < icons.Count; i++)
                     {
                         icons[i].Visibility = ViewStates.Visible;
                         icons[i].Tag = teaser.cta[i];
+                        icons[i].Click -= IconButton_Click;
                         icons[i].Click += IconButton_Click;
                         if (IsRecyclerViewItem)
                             icons[i].Clickable = false;
