@@ -128,11 +128,14 @@ namespace Telriria.Droid.Controllers.Companion
             TeaserTitle.Text = Teaser.Title;
             TeaserSubtitle.Text = Teaser.Subtitle;
             // An icon name with no matching drawable makes GetIdentifier return 0, and the image
-            // then gets no resource background. The image is not cleared when Icon is empty, so a
-            // recycled holder can still show the previous teaser's icon.
+            // then gets no resource background. The image is cleared when Icon is empty.
             if (!String.IsNullOrEmpty(Teaser.Icon))
             {
                 TeaserImage.SetBackgroundResource(Application.Context.Resources.GetIdentifier(Teaser.Icon, "drawable", Application.Context.PackageName));
+            }
+            else
+            {
+                TeaserImage.SetBackgroundResource(0);
             }
         }
 
@@ -191,8 +194,9 @@ namespace Telriria.Droid.Controllers.Companion
                     LayoutDoubleButton.Visibility = ViewStates.Gone;
                     LayoutIconButtons.Visibility = ViewStates.Gone;
 
-                    // Click is added with += on every bind, so a reused holder gains one more
-                    // handler per bind and one tap then raises ButtonClick several times.
+                    // The handler is removed before it is added, so a reused holder keeps a
+                    // single handler and one tap raises ButtonClick once.
+                    oneButtonCenter.Click -= Button_Click;
                     oneButtonCenter.Click += Button_Click;
                     // The tag carries the CtaTeaser that Button_Click hands to ButtonClick
                     // subscribers.
@@ -231,6 +235,7 @@ namespace Telriria.Droid.Controllers.Companion
                     LayoutDoubleButton.Visibility = ViewStates.Gone;
                     LayoutIconButtons.Visibility = ViewStates.Gone;
 
+                    oneButtonLeft.Click -= Button_Click;
                     oneButtonLeft.Click += Button_Click;
                     oneButtonLeft.Tag = Vp.FirstButton;
                     oneButtonLeft.Text = Vp.ButtonOneLabel;
@@ -285,10 +290,12 @@ namespace Telriria.Droid.Controllers.Companion
                     LayoutDoubleButton.Visibility = ViewStates.Visible;
                     LayoutIconButtons.Visibility = ViewStates.Gone;
 
+                    secondButton.Click -= Button_Click;
                     secondButton.Click += Button_Click;
                     secondButton.Tag = Vp.SecondButton;
                     secondButton.Text = Vp.ButtonTwoLabel;
 
+                    firstButton.Click -= Button_Click;
                     firstButton.Click += Button_Click;
                     firstButton.Tag = Vp.FirstButton;
                     firstButton.Text = Vp.ButtonOneLabel;
@@ -307,13 +314,13 @@ namespace Telriria.Droid.Controllers.Companion
                     LayoutDoubleButton.Visibility = ViewStates.Gone;
                     LayoutIconButtons.Visibility = ViewStates.Visible;
 
-                    // Only five toggle buttons exist, so a teaser with more than five cta entries
-                    // throws an index error here. Icons beyond cta.Count stay hidden from the
-                    // reset above.
-                    for (int i = 0; i < teaser.cta.Count; i++)
+                    // Only five toggle buttons exist, so cta entries beyond the fifth are not
+                    // shown. Icons beyond cta.Count stay hidden from the reset above.
+                    for (int i = 0; i < teaser.cta.Count && i < buttonList.Count; i++)
                     {
                         buttonList[i].Visibility = ViewStates.Visible;
                         buttonList[i].Tag = teaser.cta[i];
+                        buttonList[i].Click -= IconButton_Click;
                         buttonList[i].Click += IconButton_Click;
 
                         if (IsRecyclerViewItem)
