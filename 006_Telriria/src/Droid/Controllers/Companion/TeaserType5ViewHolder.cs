@@ -240,8 +240,9 @@ namespace Telriria.Droid.Controllers.Companion
                     LayoutDoubleButton.Visibility = ViewStates.Gone;
                     LayoutIconButtons.Visibility = ViewStates.Gone;
 
-                    // Handlers are added on every bind, so after several binds on one holder a tap
-                    // raises ButtonClick once per bind.
+                    // The handler is removed before it is added, so a tap raises ButtonClick once
+                    // however often the holder is bound.
+                    oneButtonCenter.Click -= Button_Click;
                     oneButtonCenter.Click += Button_Click;
                     oneButtonCenter.Tag = Vp.FirstButton;
                     oneButtonCenter.Text = Vp.ButtonOneLabel;
@@ -275,6 +276,7 @@ namespace Telriria.Droid.Controllers.Companion
                     LayoutDoubleButton.Visibility = ViewStates.Gone;
                     LayoutIconButtons.Visibility = ViewStates.Gone;
 
+                    oneButtonLeft.Click -= Button_Click;
                     oneButtonLeft.Click += Button_Click;
                     oneButtonLeft.Tag = Vp.FirstButton;
                     oneButtonLeft.Text = Vp.ButtonOneLabel;
@@ -328,10 +330,12 @@ namespace Telriria.Droid.Controllers.Companion
 
 
 
+                    secondButton.Click -= Button_Click;
                     secondButton.Click += Button_Click;
                     secondButton.Tag = Vp.SecondButton;
                     secondButton.Text = Vp.ButtonTwoLabel;
 
+                    firstButton.Click -= Button_Click;
                     firstButton.Click += Button_Click;
                     firstButton.Tag = Vp.FirstButton;
                     firstButton.Text = Vp.ButtonOneLabel;
@@ -350,12 +354,12 @@ namespace Telriria.Droid.Controllers.Companion
                     LayoutDoubleButton.Visibility = ViewStates.Gone;
                     LayoutIconButtons.Visibility = ViewStates.Visible;
 
-                    // There are only five toggle buttons; more than five cta entries throw an
-                    // index error here.
-                    for (int i = 0; i < teaser.cta.Count; i++)
+                    // There are only five toggle buttons; cta entries beyond five are not shown.
+                    for (int i = 0; i < teaser.cta.Count && i < buttonList.Count; i++)
                     {
                         buttonList[i].Visibility = ViewStates.Visible;
                         buttonList[i].Tag = teaser.cta[i];
+                        buttonList[i].Click -= IconButton_Click;
                         buttonList[i].Click += IconButton_Click;
                         if (IsRecyclerViewItem)
                         {
