@@ -167,8 +167,9 @@ namespace Telriria.Droid.Controllers.Companion
                     LayoutButtonLeft.Visibility = ViewStates.Gone;
                     LayoutDoubleButton.Visibility = ViewStates.Gone;
                     LayoutIconButtons.Visibility = ViewStates.Gone;
-                    // The handler is added on every bind and never removed, so a rebound holder
-                    // can raise ButtonClick more than once per tap.
+                    // The handler is removed before it is added, so a rebound holder raises
+                    // ButtonClick once per tap.
+                    button.Click -= Button_Click;
                     button.Click += Button_Click;
                     // The tag carries the action model that Button_Click hands to ButtonClick
                     // subscribers.
@@ -200,6 +201,7 @@ namespace Telriria.Droid.Controllers.Companion
                     LayoutButtonLeft.Visibility = ViewStates.Visible;
                     LayoutDoubleButton.Visibility = ViewStates.Gone;
                     LayoutIconButtons.Visibility = ViewStates.Gone;
+                    buttonLeft.Click -= Button_Click;
                     buttonLeft.Click += Button_Click;
                     buttonLeft.Tag = Vp.FirstButton;
                     buttonLeft.Text = Vp.ButtonOneLabel;
@@ -246,9 +248,11 @@ namespace Telriria.Droid.Controllers.Companion
                     LayoutButtonLeft.Visibility = ViewStates.Gone;
                     LayoutDoubleButton.Visibility = ViewStates.Visible;
                     LayoutIconButtons.Visibility = ViewStates.Gone;
+                    buttonTwo.Click -= Button_Click;
                     buttonTwo.Click += Button_Click;
                     buttonTwo.Tag = Vp.SecondButton;
                     buttonTwo.Text = Vp.ButtonTwoLabel;
+                    buttonOne.Click -= Button_Click;
                     buttonOne.Click += Button_Click;
                     buttonOne.Tag = Vp.FirstButton;
                     buttonOne.Text = Vp.ButtonOneLabel;
@@ -263,12 +267,13 @@ namespace Telriria.Droid.Controllers.Companion
                     LayoutButtonLeft.Visibility = ViewStates.Gone;
                     LayoutDoubleButton.Visibility = ViewStates.Gone;
                     LayoutIconButtons.Visibility = ViewStates.Visible;
-                    // Only the first cta.Count icons are shown; more than five actions would index
-                    // past the five-item list and throw.
-                    for (int i = 0; i < teaser.cta.Count; i++)
+                    // Only the first cta.Count icons are shown; actions beyond the five-item list
+                    // are not displayed.
+                    for (int i = 0; i < teaser.cta.Count && i < iconButtonsList.Count; i++)
                     {                        
                         iconButtonsList[i].Visibility = ViewStates.Visible;
                         iconButtonsList[i].Tag = teaser.cta[i];
+                        iconButtonsList[i].Click -= IconButton_Click;
                         iconButtonsList[i].Click += IconButton_Click;
                         if (IsRecyclerViewItem)
                         {
