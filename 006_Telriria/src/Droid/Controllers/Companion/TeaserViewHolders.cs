@@ -236,8 +236,9 @@ namespace Telriria.Droid.Controllers.Companion
                     LayoutButtonLeft.Visibility = ViewStates.Gone;
                     LayoutDoubleButton.Visibility = ViewStates.Gone;
                     LayoutIconButtons.Visibility = ViewStates.Gone;
-                    // Click handlers are added on every redraw without removing the old ones. A
-                    // recycled holder can therefore raise ButtonClick more than once per tap.
+                    // The click handler is removed before it is added on every redraw, so a
+                    // recycled holder raises ButtonClick once per tap.
+                    buttonOne.Click -= Button_Click;
                     buttonOne.Click += Button_Click;
                     // The tag carries the CtaTeaser that Button_Click passes on to subscribers.
                     buttonOne.Tag = Vp.FirstButton;
@@ -270,6 +271,7 @@ namespace Telriria.Droid.Controllers.Companion
                     LayoutButtonLeft.Visibility = ViewStates.Visible;
                     LayoutDoubleButton.Visibility = ViewStates.Gone;
                     LayoutIconButtons.Visibility = ViewStates.Gone;
+                    buttonL.Click -= Button_Click;
                     buttonL.Click += Button_Click;
                     buttonL.Tag = Vp.FirstButton;
                     buttonL.Text = Vp.ButtonOneLabel;
@@ -318,9 +320,11 @@ namespace Telriria.Droid.Controllers.Companion
                     LayoutButtonLeft.Visibility = ViewStates.Gone;
                     LayoutDoubleButton.Visibility = ViewStates.Visible;
                     LayoutIconButtons.Visibility = ViewStates.Gone;
+                    buttonRight.Click -= Button_Click;
                     buttonRight.Click += Button_Click;
                     buttonRight.Tag = Vp.SecondButton;
                     buttonRight.Text = Vp.ButtonTwoLabel;
+                    buttonLeft.Click -= Button_Click;
                     buttonLeft.Click += Button_Click;
                     buttonLeft.Tag = Vp.FirstButton;
                     buttonLeft.Text = Vp.ButtonOneLabel;
@@ -336,12 +340,13 @@ namespace Telriria.Droid.Controllers.Companion
                     LayoutButtonLeft.Visibility = ViewStates.Gone;
                     LayoutDoubleButton.Visibility = ViewStates.Gone;
                     LayoutIconButtons.Visibility = ViewStates.Visible;
-                    // Only five icon slots exist, so more than five cta entries would index past
-                    // the list.
-                    for (int i = 0; i < teaser.cta.Count; i++)
+                    // Only five icon slots exist, so cta entries beyond the fifth are not
+                    // shown.
+                    for (int i = 0; i < teaser.cta.Count && i < ToggleButtonIcons.Count; i++)
                     {
                         ToggleButtonIcons[i].Visibility = ViewStates.Visible;
                         ToggleButtonIcons[i].Tag = teaser.cta[i];
+                        ToggleButtonIcons[i].Click -= IconButton_Click;
                         ToggleButtonIcons[i].Click += IconButton_Click;
                         if (IsRecyclerViewItem)
                         {
