@@ -46,17 +46,18 @@ namespace Telriria.Droid.Controllers {
         readonly Color Color10;
 
 
-        bool _IsEnabled = false;
+        bool? _IsEnabled;
         /// <summary>
         /// Bool to check if equalizer can be enabled or disabled.
         /// Should be in sync between tatget and source (VM and Fragment).
         /// </summary>
         public bool IsEnabled {
             get {
-                return this._IsEnabled;
+                return this._IsEnabled == true;
             }
             set {
-                // Avoid trigger set property when update the same value
+                // Avoid trigger set property when update the same value; the first value is
+                // always applied
                 if (this._IsEnabled == value) {
                     return;
                 }
@@ -65,8 +66,8 @@ namespace Telriria.Droid.Controllers {
 
                 // Update UI
                 this.SeekBarBass.Pressed = this.SeekBarMiddle.Pressed = this.SeekBarTreble.Pressed = false;
-                this.SeekBarBass.Enabled = this.SeekBarMiddle.Enabled = this.SeekBarTreble.Enabled = this._IsEnabled;
-                this.BezierViewLeft.StrokeColorSolid = this.BezierViewRight.StrokeColorSolid = this._IsEnabled ? this.Color12 : this.Color13;
+                this.SeekBarBass.Enabled = this.SeekBarMiddle.Enabled = this.SeekBarTreble.Enabled = value;
+                this.BezierViewLeft.StrokeColorSolid = this.BezierViewRight.StrokeColorSolid = value ? this.Color12 : this.Color13;
             }
         }
 
@@ -271,6 +272,7 @@ namespace Telriria.Droid.Controllers {
             var senderBar = sender as View;
 
             switch (e.Event.Action) {
+                case MotionEventActions.Cancel:
                 case MotionEventActions.Up: { // Released
                         // Show default colors for bezierview
                         this.UpdateColorBezierView(this.BezierViewLeft, null, null);
@@ -348,6 +350,7 @@ namespace Telriria.Droid.Controllers {
                         wheel.Animate().Alpha(1).SetDuration(animationDurationVisible).Start();
                     }
                     break;
+                case MotionEventActions.Cancel:
                 case MotionEventActions.Up://RELEASED
                     //On release could cause second event PRESSED on button, after check button pressing status
                     Handler mainRepeater = new Handler();
