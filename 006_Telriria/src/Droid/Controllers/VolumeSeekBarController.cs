@@ -330,6 +330,7 @@ namespace Telriria.Droid.Controllers
                         GetLabelFromSeekBar(seekBar)?.Animate().Alpha(0).SetDuration(collapseTime).Start();
                     }
                     break;
+                case MotionEventActions.Cancel:
                 case MotionEventActions.Up:
                     var recyclerUp = GetRecyclerFromSeekBar(seekBar);
                     recyclerUp.Pressed = false;

@@ -198,11 +198,11 @@ namespace Telriria.Droid.Controllers.ControlCenter
 
         /// <summary>
         /// The image follows the slider on every touch event, down, move and up alike. The view
-        /// model value is only committed on Up.
+        /// model value is only committed on Up or Cancel.
         /// </summary>
         void Seekbar_Touch(object sender, View.TouchEventArgs e)
         {
-            if (e.Event.Action == MotionEventActions.Up)
+            if (e.Event.Action == MotionEventActions.Up || e.Event.Action == MotionEventActions.Cancel)
             {
                 this.Slider = this.SeekBarSpatial.Progress;
             }
