@@ -234,8 +234,8 @@ namespace Telriria.Droid.Fragments
         AlertDialog alertDialog;
 
         /// <summary>
-        /// On a load error the positive button reloads with a null page type and the negative one
-        /// leaves the page.
+        /// On a load error the positive button reloads with the page type from the arguments and
+        /// the negative one leaves the page.
         /// </summary>
         private void PresentAlert(string title, string message)
         {
@@ -244,7 +244,7 @@ namespace Telriria.Droid.Fragments
             builder.SetMessage(message);
             builder.SetPositiveButton(App.LabelProvider.Get("AL_05"), (sender, e) =>
             {
-                Vm.Init(null);
+                Vm.Init(Arguments?.GetString(PAGE_TYPE));
                 alertDialog.Dismiss();
             });
             builder.SetNegativeButton(App.LabelProvider.Get("AL_04"), (sender, e) =>
