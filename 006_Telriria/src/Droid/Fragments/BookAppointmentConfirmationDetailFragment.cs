@@ -247,6 +247,7 @@ namespace Telriria.Droid.Fragments
         async void InitMap(Store currentStore, TelririaCoordinate selectedLocation)
         {
             var map = await GetMap();
+            if (!IsAdded) return;
             // Gestures are off, so the map works as a static preview of the store and the user
             // position.
             map.UiSettings.SetAllGesturesEnabled(false);

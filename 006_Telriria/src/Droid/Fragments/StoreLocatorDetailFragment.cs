@@ -358,6 +358,7 @@ namespace Telriria.Droid.Fragments
             // This is async void and runs after OnViewCreated has returned, so the markers appear
             // only once the map is ready. The first result is cached in _Map.
             var map = await GetMap();
+            if (!IsAdded) return;
             // The detail map is a static preview, so all gestures are turned off.
             map.UiSettings.SetAllGesturesEnabled(false);
 
