@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
+using System.Collections.Specialized;
 using System.Linq;
 using System.Xml;
 using Android.Content;
@@ -317,14 +318,7 @@ namespace Telriria.Droid.Fragments
 
             // Jumps the pager to the week holding the target day. Each page holds 7 days, so index
             // 10 gives page 1.
-            Vm.MustSelectCalendarAtIndex += indexOfNextAvailability =>
-            {
-                // Integer division gives the week page, so day index 13 gives page 1.
-                int destinationPage = indexOfNextAvailability / 7;
-                ViewPagerDays.SetCurrentItem(destinationPage, true);
-                
-                var childView = ViewPagerDays.GetChildAt(ViewPagerDays.CurrentItem);
-            };
+            Vm.MustSelectCalendarAtIndex += OnMustSelectCalendarAtIndex;
 
 
             // Spinner
@@ -342,12 +336,7 @@ namespace Telriria.Droid.Fragments
             var hoursAdapter = Vm.ListOfSlots.GetRecyclerAdapter(BindViewHolderHours, Resource.Layout.item_history_sessions, ResultClickHours);
             // Any change to the slot list drops the highlighted row, so a stale position cannot
             // mark a slot from another day or specialist.
-            Vm.ListOfSlots.CollectionChanged += (sender, e) =>
-            {
-                // -1 matches no adapter position, so BindViewHolderHours leaves every row
-                // unselected.
-                SelectedPositionHours = -1;
-            };
+            Vm.ListOfSlots.CollectionChanged += ListOfSlots_CollectionChanged;
             RecyclerHours.SetAdapter(hoursAdapter);
 
             // Pager Days
@@ -377,6 +366,32 @@ namespace Telriria.Droid.Fragments
                    }
                    Vm.SelectEmployee(Vm.ListOfEmployees[args.Position]);
                };
+        }
+
+        public override void OnDestroyView()
+        {
+            Vm.ShouldPresentNetworkErrorAlert -= PresentNetworkAlert;
+            Vm.MustSelectCalendarAtIndex -= OnMustSelectCalendarAtIndex;
+            Vm.ListOfSlots.CollectionChanged -= ListOfSlots_CollectionChanged;
+            // Clearing the adapter destroys the live week pages, so their adapters unsubscribe too.
+            ViewPagerDays.Adapter = null;
+            base.OnDestroyView();
+        }
+
+        private void OnMustSelectCalendarAtIndex(int indexOfNextAvailability)
+        {
+            // Integer division gives the week page, so day index 13 gives page 1.
+            int destinationPage = indexOfNextAvailability / 7;
+            ViewPagerDays.SetCurrentItem(destinationPage, true);
+
+            var childView = ViewPagerDays.GetChildAt(ViewPagerDays.CurrentItem);
+        }
+
+        private void ListOfSlots_CollectionChanged(object sender, NotifyCollectionChangedEventArgs e)
+        {
+            // -1 matches no adapter position, so BindViewHolderHours leaves every row
+            // unselected.
+            SelectedPositionHours = -1;
         }
 
         private void OnCalendarDisplayStateChanged()
@@ -679,6 +694,7 @@ namespace Telriria.Droid.Fragments
             public override void DestroyItem(ViewGroup container, int position, Java.Lang.Object view)
             {
                 var viewPager = Android.Runtime.Extensions.JavaCast<Android.Support.V4.View.ViewPager>(container);
+                (view as View)?.FindViewById<RecyclerView>(Resource.Id.TApageViewerRecycler)?.SetAdapter(null);
                 viewPager.RemoveView(view as View);
             }
             #region DaysRecyclerAdapter
@@ -692,6 +708,7 @@ namespace Telriria.Droid.Fragments
                 ObservableCollection<CalendarItem> currentCalendarItems;
                 public int Page;
                 RecyclerView view;
+                Spinner spinner;
                 public DaysRecyclerAdapter(
                     DaysPagerAdapter daysPagerAdapter,
                     RecyclerView view,
@@ -703,14 +720,12 @@ namespace Telriria.Droid.Fragments
                     this.Page = page;
 
                     // Rebinds this week when the calendar collection changes.
-                    this.currentCalendarItems.CollectionChanged += (sender, e) =>
-                    {
-                        this.NotifyDataSetChanged();
-                    };
+                    this.currentCalendarItems.CollectionChanged += CurrentCalendarItems_CollectionChanged;
                     // These subscriptions rebind the week when the VM jumps to another day or the
                     // specialist changes, so availability colours and the selection stay current.
                     daysPagerAdapter.fragment.Vm.MustSelectCalendarAtIndex += Vm_MustSelectCalendarAtIndex;
-                    daysPagerAdapter.fragment.AudiologistSpinner.ItemSelected += (object sender, AdapterView.ItemSelectedEventArgs e) => { this.NotifyDataSetChanged(); }; ;
+                    this.spinner = daysPagerAdapter.fragment.AudiologistSpinner;
+                    this.spinner.ItemSelected += AudiologistSpinner_ItemSelected;
                     this.view = view;
                 }
                 public override RecyclerView.ViewHolder OnCreateViewHolder(ViewGroup parent, int viewType)
@@ -726,6 +741,24 @@ namespace Telriria.Droid.Fragments
                 private void Vm_MustSelectCalendarAtIndex(int obj)
                 {
                     this.NotifyDataSetChanged();
+                }
+
+                private void CurrentCalendarItems_CollectionChanged(object sender, NotifyCollectionChangedEventArgs e)
+                {
+                    this.NotifyDataSetChanged();
+                }
+
+                private void AudiologistSpinner_ItemSelected(object sender, AdapterView.ItemSelectedEventArgs e)
+                {
+                    this.NotifyDataSetChanged();
+                }
+
+                public override void OnDetachedFromRecyclerView(RecyclerView recyclerView)
+                {
+                    this.currentCalendarItems.CollectionChanged -= CurrentCalendarItems_CollectionChanged;
+                    daysPagerAdapter.fragment.Vm.MustSelectCalendarAtIndex -= Vm_MustSelectCalendarAtIndex;
+                    this.spinner.ItemSelected -= AudiologistSpinner_ItemSelected;
+                    base.OnDetachedFromRecyclerView(recyclerView);
                 }
 
                 public override void OnBindViewHolder(RecyclerView.ViewHolder holder, int position)
