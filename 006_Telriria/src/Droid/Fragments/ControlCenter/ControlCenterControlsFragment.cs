@@ -181,6 +181,16 @@ namespace Telriria.Droid.Fragments.ControlCenter
         public override void OnDestroyView()
         {
             base.OnDestroyView();
+            BalanceControllers = null;
+            HearingDirectionController = null;
+            SoundproofingController = null;
+            EqualizerController = null;
+            SpatialController = null;
+            Balance = null;
+            HearingContainer = null;
+            TrebleBass = null;
+            Noise = null;
+            Spatial = null;
         }
 
         /// <summary>
@@ -377,7 +387,7 @@ namespace Telriria.Droid.Fragments.ControlCenter
         /// <summary>
         /// Maps a frame-index range to drawable IDs named IMAGE_NAME_PREFIX plus a number. Going up
         /// uses start through end-1, for example 5 to 11 uses frames 5 to 10. Going down uses
-        /// start-1 through end-1, for example 11 to 5 uses frames 10 down to 4. Equal indexes give
+        /// start-1 through end-1 but never below 0, for example 11 to 5 uses frames 10 down to 4. Equal indexes give
         /// a single frame, and 16 is mapped to 15. GetIdentifier returns 0 for a name that does not
         /// exist.
         /// </summary>
@@ -410,7 +420,7 @@ namespace Telriria.Droid.Fragments.ControlCenter
             }
             else
             {
-                for (; startIndex >= endIndex; startIndex--)
+                for (; startIndex >= endIndex && startIndex > 0; startIndex--)
                 {
                     currImageResourceID = Resources.GetIdentifier(IMAGE_NAME_PREFIX + (startIndex - 1).ToString(), "drawable", Android.App.Application.Context.PackageName);
                     imageResourcesIDs.Add(currImageResourceID);
