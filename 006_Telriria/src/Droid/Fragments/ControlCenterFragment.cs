@@ -337,6 +337,8 @@ namespace Telriria.Droid.Fragments
 
         private void RemoveFocus(object sender, View.TouchEventArgs e)
         {
+            // Left unhandled so the scroll view still receives the gesture.
+            e.Handled = false;
             Root.RequestFocus();
             Activity.HideSoftKeyboard();
         }
