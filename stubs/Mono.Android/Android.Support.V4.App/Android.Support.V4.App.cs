@@ -195,6 +195,8 @@ namespace Android.Support.V4.App
         public void Show(FragmentManager manager, string tag) => manager.BeginTransaction().Add(this, tag).Commit();
 
         public virtual void Dismiss() => FragmentManager?.BeginTransaction().Remove(this).Commit();
+
+        public void DismissAllowingStateLoss() => FragmentManager?.BeginTransaction().Remove(this).CommitAllowingStateLoss();
     }
 
     public class FragmentActivity : Android.App.Activity

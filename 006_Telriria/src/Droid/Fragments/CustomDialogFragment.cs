@@ -24,9 +24,13 @@ namespace Telriria.Droid.Fragments
         private OnboardingViewModel vm;
 
         /// <summary>
-        /// Android recreates fragments through the default constructor, which this class lacks, so
-        /// recreation after process death cannot pass the view model back in.
+        /// Android recreates fragments through the default constructor, which cannot pass the
+        /// view model back in, so a recreated dialog closes itself.
         /// </summary>
+        public CustomDialogFragment()
+        {
+        }
+
         public CustomDialogFragment(OnboardingViewModel vm)
         {
             this.vm = vm;
@@ -34,6 +38,11 @@ namespace Telriria.Droid.Fragments
 
         public override View OnCreateView(LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState)
         {
+            if (vm == null)
+            {
+                DismissAllowingStateLoss();
+                return null;
+            }
             View view = inflater.Inflate(Resource.Layout.alert_on_boarding_types_info, container);
             // Must run before the dialog window is shown; requesting a window feature after its
             // content is added throws.
