@@ -66,9 +66,11 @@ namespace Telriria.Droid.Fragments.Home
 
             HomePageBackgroundCarousel.SetDynamicImageSafe("home_background_reconnet");
 
+            Vm.ReconnectionStateChanged -= Vm_ReconnectionHelperStateChanged;
             Vm.ReconnectionStateChanged += Vm_ReconnectionHelperStateChanged;
             // Both handlers are removed again in OnDetach so the view model does not call into a
             // detached fragment.
+            Vm.TriggerHomeStateAndroid -= TrackState;
             Vm.TriggerHomeStateAndroid += TrackState;
 
             // Each change in FeatureAvailability replaces the top child fragment.
@@ -104,7 +106,7 @@ namespace Telriria.Droid.Fragments.Home
             }
 
              ChildFragmentManager.BeginTransaction()
-                .Replace(FragmentTopContainerLayoutId, fragment, fragment.GetType().Name).Commit();
+                .Replace(FragmentTopContainerLayoutId, fragment, fragment.GetType().Name).CommitAllowingStateLoss();
 
         }
         
