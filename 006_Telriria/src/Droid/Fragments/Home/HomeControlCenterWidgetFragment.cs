@@ -74,7 +74,9 @@ namespace Telriria.Droid.Fragments.Home
 
             // Subscribe before Vm.Init so that events raised during initialisation reach this
             // fragment.
+            Vm.ProgramListChanged -= ProgramsList_CollectionChanged;
             Vm.ProgramListChanged += ProgramsList_CollectionChanged;
+            Vm.TriggerChangeProgramAction -= SendTrackChangeProgram;
             Vm.TriggerChangeProgramAction += SendTrackChangeProgram;
 
             Vm.Init();
@@ -152,7 +154,9 @@ namespace Telriria.Droid.Fragments.Home
             // change in the program list.
             SetCarouselLayoutForNumberOfPrograms();
 
+            Vm.CurrentProgramChanged -= Vm_CurrentProgramChanged;
             Vm.CurrentProgramChanged += Vm_CurrentProgramChanged;
+            Vm.ShouldUpdateCurrentProgram -= refreshCurrentProgram;
             Vm.ShouldUpdateCurrentProgram += refreshCurrentProgram;
         }
 
@@ -476,9 +480,9 @@ namespace Telriria.Droid.Fragments.Home
 
             var contentHeight = Activity.FindViewById(Resource.Id.home_control_center_relativelayout).Height;
             int[] location = new int[2];
-            // This depends on LastActivatedPage having been set by an enable animation; otherwise
-            // the tag lookup has no target.
-            programViewPager.FindViewWithTag(ProgramVPAdapter.LastActivatedPage).FindViewById(Resource.Id.programSelected).GetLocationInWindow(location);
+            // This uses the page recorded by an enable animation; if none was recorded yet, the
+            // current item is used.
+            programViewPager.FindViewWithTag(ProgramVPAdapter.LastActivatedPage ?? "View" + programViewPager.CurrentItem.ToString()).FindViewById(Resource.Id.programSelected).GetLocationInWindow(location);
             var space = layout.FindViewById<Space>(Resource.Id.didyouknow_space);
             LinearLayout.LayoutParams layoutParams = (LinearLayout.LayoutParams)space.LayoutParameters;
             // The spacer height is the distance from the card's top to the bottom of the content
