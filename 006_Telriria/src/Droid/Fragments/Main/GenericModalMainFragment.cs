@@ -21,7 +21,7 @@ namespace Telriria.Droid.Fragments.Main
     public class GenericModalMainFragment : BaseHomeModalMainFragment
     {
         /// <summary>
-        /// Held only in a field, not in Arguments, so it is null if the system recreates the
+        /// Held in a field and in Arguments, so it can be restored if the system recreates the
         /// fragment.
         /// </summary>
         private string GoToPage;
@@ -29,12 +29,14 @@ namespace Telriria.Droid.Fragments.Main
         {
             GenericModalMainFragment frag = new GenericModalMainFragment { Arguments = new Android.OS.Bundle() };
             frag.GoToPage = nextPage;
+            frag.Arguments.PutString("GoToPage", nextPage);
             return frag;
         }
 
         public override void OnViewCreated(View view, Android.OS.Bundle savedInstanceState)
         {
             base.OnViewCreated(view, savedInstanceState);
+            GoToPage = GoToPage ?? Arguments?.GetString("GoToPage");
             Vm.GoTo(GoToPage, Telriria.NavigationModel.NavigationType.Push, "");
         }
     }
