@@ -35,7 +35,7 @@ namespace Telriria.Droid.Fragments.Main
             return new TipsmainFragment() { Arguments = bnd };
         }
 
-        protected override string ScreenName => "Settings";
+        protected override string ScreenName => "Tips";
 
         public override void OnViewCreated(Android.Views.View view, Android.OS.Bundle savedInstanceState)
         {
