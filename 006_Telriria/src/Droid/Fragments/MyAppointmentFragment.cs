@@ -178,6 +178,7 @@ namespace Telriria.Droid.Fragments
             // past header.
             if (myPosition == 0)
             {
+                NewMessLayout.Visibility = ViewStates.Visible;
                 if (nextAppoint > 0)
                 {
                     holder.FindCachedViewById<LinearLayout>(Resource.Id.hedarTitleLabel).Visibility = ViewStates.Visible;
