@@ -436,7 +436,7 @@ namespace Telriria.Droid.Fragments
 
         private void Vm_FaqListEmpty(string obj)
         {
-            Placeholder.Visibility = ViewStates.Gone;
+            Placeholder.Visibility = ViewStates.Visible;
             Placeholder.Text = obj;
         }
 
