@@ -55,8 +55,7 @@ namespace Telriria.Droid.Fragments
             // request location permission
             if (Context.CheckSelfPermission(Manifest.Permission.AccessFineLocation) != Permission.Granted)
             {
-                // The explanation dialog is shown, yet the request below still runs right away, so
-                // a second request follows when Ok is tapped.
+                // The explanation dialog is shown first, and the request runs only when Ok is tapped.
                 if (ShouldShowRequestPermissionRationale(Manifest.Permission.AccessFineLocation))
                 {
                     var alert = new AlertDialog.Builder(Context);
@@ -69,7 +68,10 @@ namespace Telriria.Droid.Fragments
                     });
                     alert.Show();
                 }
-                RequestPermissions(LocationPermissions, 99);
+                else
+                {
+                    RequestPermissions(LocationPermissions, 99);
+                }
             }
             else
             {
