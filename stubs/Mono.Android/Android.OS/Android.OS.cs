@@ -30,7 +30,7 @@ namespace Android.OS
 
         [ThreadStatic] static Looper current;
 
-        readonly List<(long due, long seq, Action work)> queue = new List<(long, long, Action)>();
+        readonly List<(long due, long seq, Action work, Handler owner)> queue = new List<(long, long, Action, Handler)>();
         long sequence;
 
         Looper(string name)
@@ -41,13 +41,13 @@ namespace Android.OS
 
         public Thread Thread { get; }
 
-        internal void Enqueue(Action work, long delayMillis)
+        internal void Enqueue(Action work, long delayMillis, Handler owner = null)
         {
             lock (queue)
             {
                 long due = System.Environment.TickCount64 + Math.Max(0, delayMillis);
                 int i = queue.FindIndex(e => e.due > due);
-                queue.Insert(i < 0 ? queue.Count : i, (due, sequence++, work));
+                queue.Insert(i < 0 ? queue.Count : i, (due, sequence++, work, owner));
                 Monitor.Pulse(queue);
             }
         }
@@ -56,6 +56,12 @@ namespace Android.OS
         {
             lock (queue)
                 queue.RemoveAll(e => e.work == work);
+        }
+
+        internal void RemoveAll(Handler owner)
+        {
+            lock (queue)
+                queue.RemoveAll(e => e.owner == owner);
         }
 
         void Loop()
@@ -119,11 +125,18 @@ namespace Android.OS
 
         public bool PostDelayed(Action action, long delayMillis)
         {
-            looper.Enqueue(action, delayMillis);
+            looper.Enqueue(action, delayMillis, this);
             return true;
         }
 
         public void RemoveCallbacks(Action action) => looper.Remove(action);
+
+        /// <summary>With a null token, takes off all the work this handler posted that has not run.</summary>
+        public void RemoveCallbacksAndMessages(Java.Lang.Object token)
+        {
+            if (token == null)
+                looper.RemoveAll(this);
+        }
     }
 
     public class Bundle : Java.Lang.Object

@@ -73,6 +73,12 @@ namespace Telriria.Droid.Fragments
             Vm.GoTo("pairing_successfully_connected", NavigationModel.NavigationType.Push);
         }
 
+        public override void OnDestroyView()
+        {
+            myHandler?.RemoveCallbacksAndMessages(null);
+            base.OnDestroyView();
+        }
+
         #endregion
 
         public void AnimationStopped()
