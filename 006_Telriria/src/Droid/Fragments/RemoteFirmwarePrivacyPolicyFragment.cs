@@ -88,7 +88,12 @@ namespace Telriria.Droid.Fragments
             catch (IllegalStateException) // может случится
             {
                 this.Log($"CommitAllowingStateLoss in modal this: {GetType().Name} new: {fragment.GetType().Name} ");
-                fragmentTransaction.CommitAllowingStateLoss();
+                var retryTransaction = activity.SupportFragmentManager.BeginTransaction();
+                retryTransaction.SetCustomAnimations(Resource.Animation.fade_in, Resource.Animation.fade_out,
+                    Resource.Animation.fade_in, Resource.Animation.fade_out);
+                retryTransaction.Add(Resource.Id.remote_firmware_update_fragment_container, fragment, fragment.GetType().Name)
+                    .AddToBackStack(fragment.GetType().Name);
+                retryTransaction.CommitAllowingStateLoss();
             }
         }
     }
