@@ -53,6 +53,10 @@ namespace Tests.Screens
                 Lifecycle.Tap("buttonReset");
 
                 AppScreens.Until(() => Lifecycle.Describe().Contains("RemoteFirmwareDialogReset") && Lifecycle.Find("resetButton").IsShown);
+
+                // The dialog closes first; the reset screen opens 250 ms later.
+                Lifecycle.Tap("resetButton");
+                AppScreens.Until(() => Lifecycle.Current is Telriria.Droid.Activities.RemoteFirmware.RemoteFirmwareActivity);
             }
             finally
             {

@@ -94,18 +94,19 @@ namespace Telriria.Droid.Fragments.RemoteFirmwareUpdate
             Vm.TrackReset();
             // The intent is built before OnBackPressed, while Activity is still set.
             Intent intent = RemoteFirmwareActivity.GetIntent(Activity, "remote_firmware_update_resetting_firmware");
+            var activity = Activity;
 
             // The dialog is dismissed first so the new activity is not started on top of it.
             OnBackPressed();
 
             // The 250 ms wait lets the dismissal finish before the next screen opens. By then the
-            // fragment may be detached, so Activity is checked again on the UI thread.
+            // fragment may be detached, so the host activity captured above is used and checked on the UI thread.
             Task.Delay(250).ContinueWith(task => UiThreadRunner.Run(() =>
             {
-                if (Activity != null && !Activity.IsFinishing)
+                if (activity != null && !activity.IsFinishing)
                 {
-                    Activity.StartActivity(intent);
-                    Activity.OverridePendingTransition(Resource.Animation.slide_in_right, Resource.Animation.cross_fade_animation_activity);
+                    activity.StartActivity(intent);
+                    activity.OverridePendingTransition(Resource.Animation.slide_in_right, Resource.Animation.cross_fade_animation_activity);
                 }
             }));
         }
