@@ -125,9 +125,8 @@ namespace Telriria.Droid.Fragments.SettingsNavigation
             // starts it disabled.
             this.AddBinding(() => Vm.ButtonEnabled, () => EditInformation.Enabled, BindingMode.OneWay);
 
-            // The delete button is wired only in this case. Every path that leaves the screen or
-            // opens the dialog detaches the handler again, so repeated visits do not stack
-            // subscriptions.
+            // The delete button is wired only in this case. Every path that leaves the screen
+            // detaches the handler again, so repeated visits do not stack subscriptions.
             if (!NoInfo)
             {
                 ParentMainFragment.ImageButtonToolbar.Visibility = ViewStates.Visible;
@@ -437,12 +436,12 @@ namespace Telriria.Droid.Fragments.SettingsNavigation
         string _EmailErrorText;
 
         /// <summary>
-        /// The handler detaches itself once the dialog is shown, which prevents a second dialog on
-        /// a double tap.
+        /// A tap while the dialog is showing is ignored, which prevents a second dialog on a double
+        /// tap; the handler stays attached, so the button works again however the dialog closes.
         /// </summary>
         void ImageButtonToolbar_Click(object sender, EventArgs e)
         {
-            if (Context != null)
+            if (Context != null && alert?.IsShowing != true)
             {
                 alert = new AlertDialog.Builder(Context)
                 .SetTitle(Vm.DialogCancelTitle)
@@ -450,7 +449,6 @@ namespace Telriria.Droid.Fragments.SettingsNavigation
                 .SetPositiveButton(Vm.PositiveButtonText, HandleEventHandler1)
                 .SetNegativeButton(Vm.NegativeButtonText, HandleEventHandler)
                 .Show();
-                ParentMainFragment.ImageButtonToolbar.Click -= ImageButtonToolbar_Click;
             }
         }
 
