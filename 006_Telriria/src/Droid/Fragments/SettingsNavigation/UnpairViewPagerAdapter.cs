@@ -78,6 +78,7 @@ namespace Telriria.Droid.Fragments.SettingsNavigation
 
         public override void DestroyItem(ViewGroup container, int position, Java.Lang.Object @object)
         {
+            container.RemoveView((global::Android.Views.View)@object);
         }
 
         public override Java.Lang.Object InstantiateItem(ViewGroup container, int position)
