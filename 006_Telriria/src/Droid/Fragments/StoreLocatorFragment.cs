@@ -257,6 +257,7 @@ namespace Telriria.Droid.Fragments
             ShowResultCallout(null);
 
             //Observe VM
+            Vm.OnStateChanged -= Vm_OnStateChanged;
             Vm.OnStateChanged += Vm_OnStateChanged;
             SearchLocationText.Text = "";
 
@@ -297,7 +298,9 @@ namespace Telriria.Droid.Fragments
             Vm.ResultDidUpdate += Vm_ResultDidUpdate;
 
             Vm.MustShowResults += delegate { };
+            Vm.MustPresentSettingsAlert -= Vm_MustPresentSettingsAlert;
             Vm.MustPresentSettingsAlert += Vm_MustPresentSettingsAlert;
+            Vm.ShouldPresentNetworkErrorAlert -= PresentNetworkAlert;
             Vm.ShouldPresentNetworkErrorAlert += PresentNetworkAlert;
 
             BtnGeocode.PaintFlags |= PaintFlags.UnderlineText;
@@ -356,10 +359,8 @@ namespace Telriria.Droid.Fragments
             // with the layout's default visibility.
             Vm_OnStateChanged(stateOld, stateOld);
 
-            Vm.ResultDidUpdate += () =>
-            {
-                showResults();
-            };
+            Vm.ResultDidUpdate -= showResults;
+            Vm.ResultDidUpdate += showResults;
         }
 
         void showResults()
