@@ -34,6 +34,18 @@ namespace Telriria.Droid.Helpers
             _max = max;
             _current = current;
             _listener = listener;
+            var args = new Bundle();
+            args.PutInt("min", min);
+            args.PutInt("max", max);
+            args.PutInt("current", current);
+            Arguments = args;
+        }
+
+        /// <summary>
+        /// Used by the system when the fragment is re-created; the range is read from Arguments.
+        /// </summary>
+        public GenericPickerDialogFragment()
+        {
         }
 
         public override View OnCreateView(LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState)
@@ -43,10 +55,11 @@ namespace Telriria.Droid.Helpers
             // resource table.
             var view = inflater.Inflate(2131427388, null);
             NumberPicker np = view.FindViewById<NumberPicker>(2131231137);
-            np.MaxValue = _max;
-            np.MinValue = _min;
+            var args = Arguments ?? new Bundle();
+            np.MaxValue = args.GetInt("max", _max);
+            np.MinValue = args.GetInt("min", _min);
             // The bounds are set before Value so NumberPicker can clamp the value to the range.
-            np.Value = _current;
+            np.Value = args.GetInt("current", _current);
             np.SetOnValueChangedListener(_listener);
 
             // This builder is never shown or returned; the dialog displays only the inflated view,
