@@ -27,7 +27,7 @@ namespace Telriria.Droid.Helpers
             ElementUntilEnd = elementUntilEnd;
         }
 
-        public override void OnScrolled(RecyclerView recyclerView, int dx, int dy) // RecyclerView implementation
+        public override async void OnScrolled(RecyclerView recyclerView, int dx, int dy) // RecyclerView implementation
         {
             base.OnScrolled(recyclerView, dx, dy);
 
@@ -42,12 +42,20 @@ namespace Telriria.Droid.Helpers
                 && !IsLoading
                 && dy > 0)
             {
-                // The handler's returned Task is not awaited, so IsLoading is cleared as soon as
-                // the synchronous part returns; handlers that set IsLoading themselves keep the
-                // guard active.
+                // The handler's returned Task is awaited, so IsLoading stays set until the
+                // load completes. As before, a failed load is not rethrown here (this method is
+                // async void); the guard is released either way.
                 IsLoading = true;
 
-                LoadMoreEvent?.Invoke(this, null);
+                var loadTask = LoadMoreEvent?.Invoke(this, null);
+                try
+                {
+                    if (loadTask != null)
+                        await loadTask;
+                }
+                catch (Exception)
+                {
+                }
 
                 IsLoading = false;
             }
