@@ -100,12 +100,14 @@ namespace Telriria.Droid.Views
             var Progress = ta.GetInt(Resource.Styleable.CircularView_progress, 0);
             // Unlike CircularView, the maximum defaults to 100 when the attribute is absent.
             var MaxProgress = ta.GetInt(Resource.Styleable.CircularView_maxprogress, 100);
-            // The colour is read with a TelririaButton styleable index against the CircularView
-            // array and falls back to telririaColor.
-            var textColor = ta.GetColor(Resource.Styleable.TelririaButton_ATextColor, Resources.GetColor(Resource.Color.telririaColor));
+            // The colour is read from the TelririaButton styleable array and falls back to
+            // telririaColor.
+            TypedArray colorTa = base.Context.ObtainStyledAttributes(attrs, Resource.Styleable.TelririaButton, 0, 0);
+            var textColor = colorTa.GetColor(Resource.Styleable.TelririaButton_ATextColor, Resources.GetColor(Resource.Color.telririaColor));
+            colorTa.Recycle();
             var PowerProgressside = ta.GetString(Resource.Styleable.CircularView_powerProgressSide);
 
-            power_progress_text.Text = PowerProgressside;
+            power_progress_side.Text = PowerProgressside;
             power_progress_text.SetTextColor(textColor);
             setTextViewDrawableColor(power_progress_text, textColor);
             power_progress_side.SetTextColor(textColor);
