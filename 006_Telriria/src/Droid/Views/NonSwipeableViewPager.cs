@@ -254,9 +254,9 @@ namespace Telriria.Droid.Views
             {
                 return base.OnTouchEvent(e);
             }
-            // An Up event ends the gesture; it is passed to the base class only if the thumb was
-            // being dragged, so the drag finishes properly.
-            if (e.Action == MotionEventActions.Up)
+            // An Up or Cancel event ends the gesture; it is passed to the base class only if the
+            // thumb was being dragged, so the drag finishes properly.
+            if (e.Action == MotionEventActions.Up || e.Action == MotionEventActions.Cancel)
             { // Reset 
                 if (thumbPressed == true)
                 {
