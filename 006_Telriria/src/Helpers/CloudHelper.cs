@@ -343,9 +343,11 @@ case CloudExceptionType.LICENSE_REVOKED:
             DeviceID = MyStorageManager.GetGNDeviceId();
             var newHis = his.Select(x => x.ToCommon()).ToList();
             CloudManager.Instance.CreateMobileDeviceWithHearingInstruments(newHis);
-            await CloudManager.Instance.InitCloudAsync(URLCloudGN);
             try
             {
+                var env = App.UrlFactory.GetEnvironment();
+                URLCloudGN = env["GNCloud"];
+                await CloudManager.Instance.InitCloudAsync(URLCloudGN);
                 if (retryLogStatus.retryList.Contains(UpdateStatus.UpdateRFUHIStatusDownloadingGNCloud))
                 {
                     var result = await UpdateRFUHIStatusDownloadingGNCloud();
