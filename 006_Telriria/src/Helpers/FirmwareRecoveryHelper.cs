@@ -159,9 +159,9 @@ namespace Telriria.Helpers
 
 		private bool IsSystemPartiallyUpdated()
         {
-			// Only a system whose fitting configuration is Undefined can be judged partially
-			// updated. Any other configuration returns false.
-			if (System.FittingConfiguration != HearingSystemFittingConfiguration.Undefined) return false;
+			// Only a system with both sides paired can be judged partially
+			// updated. Any other system returns false.
+			if (!System.HasLeft || !System.HasRight) return false;
 
 			var sideVersionLeft = System.Info.FirmwareRevisionLeft;
 			var sideVersionRight = System.Info.FirmwareRevisionRight;
