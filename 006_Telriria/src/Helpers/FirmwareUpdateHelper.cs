@@ -473,7 +473,7 @@ namespace Telriria.Helpers
 				// Only UpdatingFirmware maps to a helper state. Every other manager state yields
 				// null, so the handler emits nothing for it.
 				case FirmwareUpdateManagerState.UpdatingFirmware:
-                    s = FirmwareUpdateHelperState.ErrorRecovery;
+                    s = SideBeingUpdated == HearingAidSide.Right ? FirmwareUpdateHelperState.ApplyingFirmwareRight : FirmwareUpdateHelperState.ApplyingFirmwareLeft;
                     break;
 				case FirmwareUpdateManagerState.Completed:
 					break;
