@@ -789,7 +789,7 @@ namespace Telriria.Helpers
                         Connection.LogConnection();
                         Telriria.LogTracker.Entities.Cloud.Connection.LogConnection();
 
-                        if (SDKManager.Instance.PairedDevice.Usage.IsEnabled)
+                        if (SDKManager.Instance.PairedDevice.Usage?.IsEnabled == true)
                         {
                             ControlCenterEvent.LogUsage(SDKManager.Instance.PairedDevice.Usage.HearingAidUsageTime);
                             DailyUsageHelper.Instance.SampleForHourlyUsage();
