@@ -134,6 +134,17 @@ namespace Tests.App
         }
 
         [Fact]
+        public void ATeasersButtonsWithoutAStyleArePlainButtons()
+        {
+            CtaTeaser Button() => new CtaTeaser { Title = "Open" };
+            var one = new TeaserViewProperties(new TeaserModel { Type = "type3", cta = new System.Collections.Generic.List<CtaTeaser> { Button() } });
+            var two = new TeaserViewProperties(new TeaserModel { Type = "type3", cta = new System.Collections.Generic.List<CtaTeaser> { Button(), Button() } });
+
+            Assert.Equal(NumberOfButtons.OneButtonCenter, one.ButtonNumber);
+            Assert.Equal(NumberOfButtons.TwoButtons, two.ButtonNumber);
+        }
+
+        [Fact]
         public void TheConsentGivenIsKept()
         {
             var vm = new PrivacyPolicyViewModel();

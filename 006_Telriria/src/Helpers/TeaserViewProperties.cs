@@ -79,8 +79,8 @@ namespace Telriria.Helpers
                             break;
                     }
                     // Style is compared after the colour switch. A null style reaches the default
-                    // case above and then throws here.
-                    if (buttons[0].Style.Equals("ImageButton"))
+                    // case above and is not treated as an image button here.
+                    if ("ImageButton".Equals(buttons[0].Style))
                     {
                         ButtonNumber = NumberOfButtons.ImageButton;
                     }
@@ -122,7 +122,7 @@ namespace Telriria.Helpers
                         }
 
                     }
-                    if (buttons[0].Style.Equals("ImageButton"))
+                    if ("ImageButton".Equals(buttons[0].Style))
                     {
                         // For two buttons, ImageButton on the first overrides the colour chosen in
                         // the loop. The second button's colour is kept.

@@ -264,7 +264,7 @@ namespace Telriria.ViewModels
                     {
                         // A single button uses a left-aligned layout only for types 1, 2, 5 and 6;
                         // an image button overrides this.
-                        if (buttons[0].Style.Equals("imageButton"))
+                        if ("imageButton".Equals(buttons[0].Style))
                         {
                             return NumberOfButtons.ImageButton;
                         }
@@ -277,7 +277,7 @@ namespace Telriria.ViewModels
                     }
                 case 2:
                     {
-                        if (buttons[0].Style.Equals("imageButton"))
+                        if ("imageButton".Equals(buttons[0].Style))
                         {
                             return NumberOfButtons.ImageButton;
                         }
