@@ -58,9 +58,9 @@ namespace Telriria.Helpers
 		{
 			if (value != null)
 			{
-				// The domain must end in one or more 2–3 character parts, such as ".co.uk"; a
-				// single-label domain does not match.
-				Match match = Regex.Match(value, @"^([\w\.\-]+)@([\w\-]+)((\.(\w){2,3})+)$");
+				// The domain must end in one or more further parts, the last of at least two
+				// characters, such as ".co.uk"; a single-label domain does not match.
+				Match match = Regex.Match(value, @"^([\w\.\-]+)@([\w\-]+)((\.[\w\-]+)*(\.\w{2,}))$");
 				if (match.Success)
 				{
 					return true;
