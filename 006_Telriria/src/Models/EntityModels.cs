@@ -75,8 +75,8 @@ namespace Telriria.Models
     public class BaseSlot : IComparable<BaseSlot>, IEquatable<BaseSlot>
     {
         /// <summary>
-        /// The parsed wall-clock time is labelled UTC without conversion, so an offset in the
-        /// server string is discarded and not applied.
+        /// The parsed time is labelled UTC; an offset in the server string is applied when
+        /// converting to UTC.
         /// </summary>
         [JsonIgnore]
         public DateTime StartTime
@@ -101,16 +101,16 @@ namespace Telriria.Models
                 serverStartTime,
                 formats,
                 CultureInfo.InvariantCulture,
-                DateTimeStyles.None,
+                DateTimeStyles.AssumeUniversal,
                 out outParsed);
 
             if (success)
             {
-                return outParsed.DateTime;
+                return outParsed.UtcDateTime;
             }
 
-            DateTimeOffset.TryParse(serverStartTime, out outParsed);
-            return outParsed.DateTime;
+            DateTimeOffset.TryParse(serverStartTime, null, DateTimeStyles.AssumeUniversal, out outParsed);
+            return outParsed.UtcDateTime;
         }
 
         [JsonProperty("startTime")]
