@@ -36,10 +36,13 @@ namespace Telriria.Models
                 Telriria.LogTracker.Entities.Cloud.PrivacyPolicy.LogDenyAll(SensitiveData.Version.ToString(), countryCode, languageCode);
                 return;
             }
-            // Only reached when SensitiveData is not Declined, so it is logged as accepted even
-            // when the answer is NotSet.
-            Telriria.LogTracker.Entities.Dwh.PrivacyPolicy.LogAcceptance(true, ConsentType.sensitive_data, SensitiveData.Version.ToString(), countryCode, languageCode);
-            Telriria.LogTracker.Entities.Cloud.PrivacyPolicy.LogAcceptance(true, PrivacyPolicyConsentType.sensitive_data, SensitiveData.Version.ToString(), countryCode, languageCode);
+            // Only reached when SensitiveData is not Declined, so it is logged as accepted unless
+            // the answer is NotSet.
+            if (SensitiveData.Answer != AnswerType.NotSet)
+            {
+                Telriria.LogTracker.Entities.Dwh.PrivacyPolicy.LogAcceptance(true, ConsentType.sensitive_data, SensitiveData.Version.ToString(), countryCode, languageCode);
+                Telriria.LogTracker.Entities.Cloud.PrivacyPolicy.LogAcceptance(true, PrivacyPolicyConsentType.sensitive_data, SensitiveData.Version.ToString(), countryCode, languageCode);
+            }
             if (PromotionalInformation.Answer != AnswerType.NotSet)
             {
                 Telriria.LogTracker.Entities.Dwh.PrivacyPolicy.LogAcceptance(PromotionalInformation.Answer == AnswerType.Accepted, ConsentType.promotional_information, PromotionalInformation.Version.ToString(), countryCode, languageCode);
