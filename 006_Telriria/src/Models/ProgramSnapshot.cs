@@ -148,12 +148,13 @@ namespace Telriria.Models
 
         /// <summary>
         /// Called with a property name, but the name is not used. A null CurrentProgram leads to a
-        /// null handler and then a NullReferenceException on the next line.
+        /// null handler, and then nothing is done.
         /// </summary>
         public void OnProgramPropertyModified([CallerMemberName] string propertyName = "")
         {
             if (Vm == null) { return; }
             var programSnapshot = GetByProgram(Vm.CurrentProgram);
+            if (programSnapshot == null) { return; }
             programSnapshot.CreateSnapshotIfNeeded(Vm.CurrentProgram);
             programSnapshot.CanCreatePersonalProgram = CheckIfCanCreatePersonalProgram(Vm, programSnapshot);
         }
