@@ -115,9 +115,11 @@ namespace Telriria.Models
 				savedWhatsNew = new WhatsNew();
 			}
 			// Once set, the updated flag is never cleared here, so only the counter stops the
-			// screen from showing again.
-			if(App.AppHasBeenUpdated )
+			// screen from showing again. Every launch in the updated process runs this, so the
+			// counter is reset only until the screen has been seen in this process.
+			if(App.AppHasBeenUpdated && !AlreadySeenInThisSession)
 			{
+				savedWhatsNew.NumberOfShownTimes = 0;
 				savedWhatsNew.AppWasUpdated = true;
 			}
 			MyStorageManager.SaveVisibilityWhatsNew(savedWhatsNew);
