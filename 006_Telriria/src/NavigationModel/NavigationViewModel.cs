@@ -229,10 +229,15 @@ namespace Telriria.NavigationModel
             {
                 //override navigation for booking
                 var account = MyStorageManager.RetrieveAccount();
-                // Booking returns early, so the booking-disabled check and the page-entry restore
-                // below do not run on this path. Without a favourite store, the original
-                // descriptor is returned.
-                if (account != null && account.FavouriteStore != null)
+                // Booking returns early, so the booking-disabled check is made here and the
+                // page-entry restore below does not run on this path. Without a favourite store,
+                // the original descriptor is returned.
+                if (AppConfigurationExtensions.HasBookAppointmentDisabled())
+                {
+                    nd = NavigationDescriptionBuilder.NavigationDescriptorBy("BookAppointmentForbidden");
+                    nd.Parameters = new object[] { TypeWarning.Disabled };
+                }
+                else if (account != null && account.FavouriteStore != null)
                 {
                     // The store is set on the shared appointment flow before either booking screen
                     // opens.
@@ -279,6 +284,15 @@ namespace Telriria.NavigationModel
                 }
             }
             
+            if (nd.Destination == "services_my_appointments")
+            {
+                if (AppConfigurationExtensions.HasMyAppointmentsDisabled())
+                {
+                    // The nearby-list rule further down can still redirect this result.
+                    nd = NavigationDescriptionBuilder.NavigationDescriptorBy("services_store_locator");
+                }
+            }
+
             if (nd.Destination == "services_store_locator" ||
                 nd.Destination == "store_locator_findaddress" ||
                 nd.Destination == "store_locator_nearby_stores_list" ||
@@ -289,15 +303,6 @@ namespace Telriria.NavigationModel
                 if (AppConfigurationExtensions.HasStoreLocatorDisabled())
                 {
                     nd = NavigationDescriptionBuilder.NavigationDescriptorBy("StoreLocatorForbidden");
-                }
-            }
-
-            if (nd.Destination == "services_my_appointments")
-            {
-                if (AppConfigurationExtensions.HasMyAppointmentsDisabled())
-                {
-                    // The nearby-list rule further down can still redirect this result.
-                    nd = NavigationDescriptionBuilder.NavigationDescriptorBy("services_store_locator");
                 }
             }
 
