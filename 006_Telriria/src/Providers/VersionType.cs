@@ -62,16 +62,17 @@ namespace Telriria.Providers
             return Compare(emp1, emp2) > 0;
         }
         /// <summary>
-        /// Compare dereferences both arguments, so comparing with null throws instead of returning
-        /// false.
+        /// Compare dereferences both arguments, so null is checked here before calling it.
         /// </summary>
         public static bool operator ==(VersionType emp1, VersionType emp2)
         {
+            if (ReferenceEquals(emp1, emp2)) return true;
+            if (ReferenceEquals(emp1, null) || ReferenceEquals(emp2, null)) return false;
             return Compare(emp1, emp2) == 0;
         }
         public static bool operator !=(VersionType emp1, VersionType emp2)
         {
-            return Compare(emp1, emp2) != 0;
+            return !(emp1 == emp2);
         }
         public override bool Equals(object version)
         {
