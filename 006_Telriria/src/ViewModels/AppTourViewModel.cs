@@ -89,8 +89,8 @@ namespace Telriria.ViewModels
         {
             var action = AdobeAnalytics.Action.App_Tour_Skip;
 
-            // Indexes the list directly, so with an empty tour list this throws.
-            action.Track(NavigationViewModel?.NavigationStack?.LastOrDefault(), null, List[currentItemPosition].Title);
+            // Uses the title of the current page, or null when the tour list is empty.
+            action.Track(NavigationViewModel?.NavigationStack?.LastOrDefault(), null, List.ElementAtOrDefault(currentItemPosition)?.Title);
         }
     }
 
