@@ -31,9 +31,11 @@ namespace Telriria.ViewModels
 
         private bool ArticlesHasEnded { get; set; }
 
+        private string CurrentCategoryId = "all";
+
         /// <summary>
-        /// Only ever appended to, never cleared, so calling Init or FilterByCategory again adds to
-        /// the rows already shown.
+        /// Appended to by each page. FilterByCategory clears it first, while calling Init again adds
+        /// to the rows already shown.
         /// </summary>
         public ObservableRangeCollection<ArticleDetails> ArticlesList { get; } = new ObservableRangeCollection<ArticleDetails>();
 
@@ -67,6 +69,7 @@ namespace Telriria.ViewModels
         public void Init(string typeId = null)
         {
             OffSet = 0;
+            CurrentCategoryId = "all";
             Title = NavigationViewModel?.NavigationStack?.LastOrDefault()?.MenuItem?.Title ?? "";
             // An explicit typeId wins over the navigation stack. Any value other than the two
             // checked below loads nothing.
@@ -104,7 +107,10 @@ namespace Telriria.ViewModels
         public void FilterByCategory(ArticleCategory articleCategory)
         {
             OffSet = 0;
-            GetTutorialsArticlesCall(Section.Articles, OffSet, articleCategory.Id);
+            ArticlesHasEnded = false;
+            CurrentCategoryId = articleCategory.Id;
+            ArticlesList.Clear();
+            GetTutorialsArticlesCall(Section.Articles, OffSet, CurrentCategoryId);
         }
 
         public Task RefreshItemList()
@@ -119,7 +125,7 @@ namespace Telriria.ViewModels
             }
             else
             {
-                return ArticlesHasEnded ? null : GetTutorialsArticlesCall(Section.Articles, OffSet);
+                return ArticlesHasEnded ? null : GetTutorialsArticlesCall(Section.Articles, OffSet, CurrentCategoryId);
             }
         }
 
@@ -203,15 +209,15 @@ namespace Telriria.ViewModels
                 var splitedTag = trimedTag.Split("/").ToList();
                 if (splitedTag.Count == 2)
                 {
-                    if (dict.ContainsKey(splitedTag[0].ToLower()))
-                        dict[splitedTag[0].ToLower()].Add(splitedTag[1].ToLower());
+                    if (dict.ContainsKey(splitedTag[0].ToLowerInvariant()))
+                        dict[splitedTag[0].ToLowerInvariant()].Add(splitedTag[1].ToLowerInvariant());
                     else
-                        dict.Add(splitedTag[0].ToLower(), new List<string> { splitedTag[1].ToLower() });
+                        dict.Add(splitedTag[0].ToLowerInvariant(), new List<string> { splitedTag[1].ToLowerInvariant() });
                 }
             }
 
-            var currentManufacturer = SDKManager.Instance.Manufacturer?.NameKey?.ToLower();
-            var currentFormFactor = HearingAidTypeProvider.SelectedHearingAidType?.FormFactor.ToString().ToLower();
+            var currentManufacturer = SDKManager.Instance.Manufacturer?.NameKey?.ToLowerInvariant();
+            var currentFormFactor = HearingAidTypeProvider.SelectedHearingAidType?.FormFactor.ToString().ToLowerInvariant();
 
             // The left aid's battery is used when present, otherwise the right one. With no paired
             // device this is null.
