@@ -122,6 +122,26 @@ namespace Tests.App
         }
 
         [Fact]
+        public async Task BackToNoPreferenceAfterAClinicianWithFewerDaysTheWholeCalendarIsShown()
+        {
+            var flow = AppointmentFlow.Instance;
+            flow.Store = await Telriria.App.ConnectionHandler.GetStoreDetails("store", "2001");
+            var day = DateTime.Today.AddDays(1);
+            var vm = new BookAppointmentCalendarViewModel();
+            vm.Initialize();
+            vm.Free = await Telriria.App.ConnectionHandler.GetSlots(flow, day, "2001");
+            // No preference also over the next week's days; the clinician over the first days only.
+            var noPreference = vm.Free.Availability[Employee.NoPreference];
+            foreach (var date in (await Telriria.App.ConnectionHandler.GetSlots(flow, day.AddDays(7), "2001")).Availability[Employee.NoPreference].SlotsByDate)
+                noPreference.SlotsByDate[date.Key] = date.Value;
+
+            vm.SelectEmployee(vm.Free.Availability.Keys.First(e => !e.Equals(Employee.NoPreference)));
+            vm.SelectEmployee(Employee.NoPreference);
+
+            Assert.Equal(vm.CalendarItemsForEmployee(noPreference).Count, vm.CurrentCalendarItems.Count);
+        }
+
+        [Fact]
         public void TheRuleEngineChoosesTheTeaserForTheDailyUsage()
         {
             // No teaser shown yet, as after a change of country (home shows the welcome teaser once).

@@ -391,9 +391,8 @@ namespace Telriria.ViewModels
             // Throws if the employee has no entry in the availability map.
             List<CalendarItem> newItems = CalendarItemsForEmployee(Free.Availability[employee]);
 
-            // Replacing items in place keeps the collection instance bound to the view; this
-            // assumes the new list is no longer than the current one, since the indexer does not
-            // grow the collection, and leftover old items beyond the new count stay.
+            // Replacing items in place keeps the collection instance bound to the view; extra new
+            // items are appended and leftover old items beyond the new count are removed.
             if (CurrentCalendarItems.Count() == 0)
             {
                 foreach (var item in newItems)
@@ -405,7 +404,18 @@ namespace Telriria.ViewModels
             {
                 for (int index = 0; index < newItems.Count(); index++)
                 {
-                    CurrentCalendarItems[index] = newItems[index];
+                    if (index < CurrentCalendarItems.Count)
+                    {
+                        CurrentCalendarItems[index] = newItems[index];
+                    }
+                    else
+                    {
+                        CurrentCalendarItems.Add(newItems[index]);
+                    }
+                }
+                while (CurrentCalendarItems.Count > newItems.Count)
+                {
+                    CurrentCalendarItems.RemoveAt(CurrentCalendarItems.Count - 1);
                 }
             }
 
