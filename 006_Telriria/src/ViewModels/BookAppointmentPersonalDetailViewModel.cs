@@ -453,7 +453,7 @@ namespace Telriria.ViewModels
         {
             if (Email != null)
             {
-                var match = Regex.Match(Email, @"^([\w\.\-]+)@([\w\-]+)((\.(\w){2,3})+)$");
+                var match = Regex.Match(Email, @"^([\w\.\-]+)@([\w\-]+)((\.(\w){2,})+)$");
                 if (match.Success)
                     return true;
                 return false;
@@ -505,11 +505,11 @@ namespace Telriria.ViewModels
 
         public void updateContinueButtonEnabled()
         {
-            // Enabled only when every field has been set at least once and all five error labels
-            // are hidden.
+            // Enabled only when no network call is in progress, every field has been set at least
+            // once and all five error labels are hidden.
             if (!FirstNameFirstTime && !LastNameFirstTime &&  !EmailFirstTime && !ConfirmEmailFirstTime && !PhoneNumberFirstTime)
             {
-                ContinueButtonEnabled = FirstNameErrorLabelHidden && LastNameErrorLabelHidden && EmailErrorLabelHidden && ConfirmEmailErrorLabelHidden && PhoneNumberErrorLabelHidden;
+                ContinueButtonEnabled = !NetworkCallInProgress && FirstNameErrorLabelHidden && LastNameErrorLabelHidden && EmailErrorLabelHidden && ConfirmEmailErrorLabelHidden && PhoneNumberErrorLabelHidden;
             }
             else
             {
