@@ -54,7 +54,11 @@ namespace Telriria.ViewModels.ControlCenter
 
                 // Only the control-center page listens for charging ending; any other page stays
                 // open.
-                SDKManager.Instance.PairedDevice.PropertyChanged += PairedDevice_PropertyChanged;
+                var pairedDevice = SDKManager.Instance.PairedDevice;
+                if (pairedDevice != null)
+                {
+                    pairedDevice.PropertyChanged += PairedDevice_PropertyChanged;
+                }
             }
         }
 
@@ -73,7 +77,11 @@ namespace Telriria.ViewModels.ControlCenter
         {
             base.DetachEvents();
             // Detaches the close handler too, in case the page leaves while still charging.
-            SDKManager.Instance.PairedDevice.PropertyChanged -= PairedDevice_PropertyChanged;
+            var pairedDevice = SDKManager.Instance.PairedDevice;
+            if (pairedDevice != null)
+            {
+                pairedDevice.PropertyChanged -= PairedDevice_PropertyChanged;
+            }
         }
     }
 }
