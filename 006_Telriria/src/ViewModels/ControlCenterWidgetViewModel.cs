@@ -86,9 +86,9 @@ namespace Telriria.ViewModels
                 SDKManager.Instance.PairedDevice.PropertyChanged -= PairedDevice_PropertyChanged;
                 SDKManager.Instance.PairedDevice.OnAutoProgramSelected -= PairedDevice_OnAutoProgramSelected;
                 SDKManager.Instance.PairedDevice.Programs.CollectionChanged -= Programs_CollectionChanged;
-
-                SDKManagerPairingHelper.Instance.HelperStateChanged -= PairingState_Changed;
             }
+
+            SDKManagerPairingHelper.Instance.HelperStateChanged -= PairingState_Changed;
 
             // Subscribers are cleared so a later Init starts without stale handlers.
             _CurrentProgramChanged = null;
@@ -475,6 +475,11 @@ namespace Telriria.ViewModels
             }
 
             var activeIndex = ProgramsList.IndexOf(device.ActiveProgram);
+            if (activeIndex < 0)
+            {
+                this.Log("active program is not contained in the program list");
+                activeIndex = SelectedProgramIndex;
+            }
             // While the carousel is scrolling or a program activation timer is pending, the local
             // selection wins over the device's active program, so a device echo cannot snap the
             // carousel back mid-gesture.
