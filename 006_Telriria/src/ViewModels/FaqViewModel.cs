@@ -1,6 +1,7 @@
 using MvvmHelpers;
 using System;
 using System.Collections.Generic;
+using System.Threading.Tasks;
 using Telriria.Helpers;
 using Telriria.Models;
 using Telriria.Providers;
@@ -48,6 +49,8 @@ namespace Telriria.ViewModels
             {
                 // The list comes from the provider synchronously; any exception, including a null
                 // result, ends in the error branch.
+                // Let the constructor return so views can subscribe to the events first.
+                await Task.Yield();
                 FaqList faqItem = App.FaqsProvider.Get();
                 FaqList.Clear();
                 FaqList.AddRange(faqItem.Faqs);

@@ -639,7 +639,9 @@ namespace Android.Widget
         public void SetAdapter(BaseExpandableListAdapter value)
         {
             adapter = value;
-            adapter.Observe((s, e) => Refresh());
+            // As on Android, a change of the data is laid out in a later turn of the main looper,
+            // not while NotifyDataSetChanged runs.
+            adapter.Observe((s, e) => new Android.OS.Handler(Android.OS.Looper.MainLooper).Post(Refresh));
             Refresh();
         }
 
