@@ -109,7 +109,10 @@ namespace Telriria.ViewModels
 
         public void GoToChangeHAType()
         {
-            if(NavigationViewModel.NavigationStack.LastOrDefault().Destination == "services_ha_type")
+            // The services list page is either the change-type list or "services_ha_type" itself,
+            // which shows the list while no type is selected.
+            var destination = NavigationViewModel.NavigationStack.LastOrDefault().Destination;
+            if(destination == "services_ha_type" || destination == "services_for_your_ha_change_ha")
                 GoTo("services_ha_type");
             else
                 GoTo("settings_ha_type");
