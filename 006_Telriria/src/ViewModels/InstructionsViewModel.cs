@@ -42,10 +42,11 @@ namespace Telriria.ViewModels
 
             // GroupList is read without a null check, so a null model from the provider throws
             // here even though the log line above tolerates it.
+            InstructionDictionary.Clear();
             foreach (var item in instructionModel.GroupList)
             {
-                // Dictionary.Add throws on a repeated key, so calling Initialize twice on the same
-                // instance, or a model with two groups of the same instructionType, fails here.
+                // Dictionary.Add throws on a repeated key, so a model with two groups of the same
+                // instructionType fails here.
                 InstructionDictionary.Add(item.instructionType, new ObservableCollection<InstructionItem>(item.InstructionList));
             }
             // Clear then AddRange replaces the whole page list, so the view never sees pages of a
