@@ -553,7 +553,7 @@ namespace Telriria.Providers
                         sanitizedKey = sanitizedKey.Trim('*');
                         if (isWildcardRight && isWildcardLeft)
                         {
-                            output = toMatch.ToLower().Contains(sanitizedKey.ToLower());
+                            output = toMatch.ToLowerInvariant().Contains(sanitizedKey.ToLowerInvariant());
                         }
                         else if (isWildcardRight)
                         {

@@ -288,7 +288,7 @@ namespace Telriria.ViewModels
             if (AppConfigurationProvider.Instance.LookupSettingsKeyTable.ContainsKey(k))
                  key = AppConfigurationProvider.Instance.LookupSettingsKeyTable[k];
             else
-                key = "SETTINGS_" + k.ToUpper();
+                key = "SETTINGS_" + k.ToUpperInvariant();
 
             // The string key is resolved to the enum through InverseLookupKey. What happens for an
             // unknown key is decided there.
@@ -305,7 +305,7 @@ namespace Telriria.ViewModels
             if (AppConfigurationProvider.Instance.LookupServicesKeyTable.ContainsKey(k))
                 key = AppConfigurationProvider.Instance.LookupServicesKeyTable[k];
             else
-                key = "SERVICES_" + k.ToUpper();
+                key = "SERVICES_" + k.ToUpperInvariant();
 
             return AppConfigurationProvider.Instance.InverseLookupKey(key);
         }
