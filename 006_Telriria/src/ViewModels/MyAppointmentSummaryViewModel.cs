@@ -54,11 +54,18 @@ namespace Telriria.ViewModels
                     );
 
                     // The callback request runs only when this flag is off, and only after
-                    // logging, so a failure here skips saving and navigation even though the
-                    // booking already exists on the server.
+                    // logging; a failure here is logged and does not stop saving and navigation,
+                    // since the booking already exists on the server.
                     if (!ConditionalLogicProvider.Logics.ShouldUseSyleVoAPI)
                     {
-                        await App.ConnectionHandler.RequestCallback(AppointmentFlow.Instance.Account, AppointmentFlow.Instance.Store, appointmentId);
+                        try
+                        {
+                            await App.ConnectionHandler.RequestCallback(AppointmentFlow.Instance.Account, AppointmentFlow.Instance.Store, appointmentId);
+                        }
+                        catch (Exception ex)
+                        {
+                            this.Log("Network Error: " + ex);
+                        }
                     }
                 }
 
