@@ -161,16 +161,22 @@ namespace Telriria.ViewModels
 
             Title = LabelProvider.Get(Providers.LabelKeys.SET_00);
 
-            // With no paired device both names become null and Heading keeps its previous value.
+            // With no paired device both names become null.
             LeftDeviceName = SDKManager.Instance.PairedDevice?.LeftBluetoothName;
             RightDeviceName = SDKManager.Instance.PairedDevice?.RightBluetoothName;
 
-            ButtonText = App.LabelProvider.Get(Providers.LabelKeys.SET_58);
-            Description = LabelProvider.Get(Providers.LabelKeys.SET_57);
             if (SDKManager.Instance.PairedDevice != null)
             {
+                ButtonText = App.LabelProvider.Get(Providers.LabelKeys.SET_58);
+                Description = LabelProvider.Get(Providers.LabelKeys.SET_57);
                 // The heading differs when only one side of the pair is present.
                 Heading = AreBothConnectedDevices() ? App.LabelProvider.Get(Providers.LabelKeys.SET_55) : App.LabelProvider.Get(Providers.LabelKeys.SET_98);
+            }
+            else
+            {
+                ButtonText = App.LabelProvider.Get(Providers.LabelKeys.SET_07);
+                Heading = App.LabelProvider.Get(Providers.LabelKeys.SET_03);
+                Description = App.LabelProvider.Get(Providers.LabelKeys.SET_06);
             }
         }
 
