@@ -32,9 +32,9 @@ namespace Telriria.ViewModels
             set
             {
                 Set(ref _selectedAiringsAid, value);
-                // IsReady follows whether the chosen system is complete. A null value throws here,
-                // because the getter result is dereferenced without a check.
-                IsReady = _selectedAiringsAid.IsComplete;
+                // IsReady follows whether the chosen system is complete and is false while nothing
+                // is chosen.
+                IsReady = _selectedAiringsAid?.IsComplete ?? false;
 
             }
         }
@@ -331,10 +331,10 @@ namespace Telriria.ViewModels
                 // two steps were swapped, Undefined would be stored.
                 case SDKManagerPairingHelperState.HearingSystemConnected:
                     BatteryTypeConnectionHelper.Instance.SavebatteryType();
-                    ClosePairing();
                     // The stop is reported with the page current at the time of closing, which is
-                    // still not the success screen, because navigation happens after ClosePairing.
+                    // the success screen, because navigation happens before ClosePairing.
                     GoTo(Constants.PairingViewModelScreenHandler.SuccessfullyConnected);
+                    ClosePairing();
                     break;
                 case SDKManagerPairingHelperState.HearingSystemFailedFirmwareUnsupported:
                     GoTo(Constants.PairingViewModelScreenHandler.FirmwareUnsupported);
