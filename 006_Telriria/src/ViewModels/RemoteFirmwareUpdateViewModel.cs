@@ -346,6 +346,8 @@ namespace Telriria.ViewModels
                         // A successful result is reported to the cloud only for an upgrade; a
                         // downgrade reaches the success page without that report.
                         case FirmwareUpdateHelperState.Completed:
+                            FirmwareUpdateManager.PropertyChanged -= FirmwareUpdateManager_PropertyChanged;
+                            FirmwareUpdateHelper.Instance.PropertyChanged -= FirmwareUpdateHelper_PropertyChanged;
                             if (!FirmwareUpdateHelper.Instance.IsDowngrading)
                                 await CloudHelper.Instance.LogUpdateStatus(true, null);
 
@@ -412,7 +414,7 @@ namespace Telriria.ViewModels
             DetachEvents();
         }
         /// <summary>
-        /// FirmwareUpdateManager.PropertyChanged is not removed here; Init removes it before
+        /// FirmwareUpdateManager.PropertyChanged is also removed here; Init removes it before
         /// deciding whether to subscribe it again.
         /// </summary>
         protected override void DetachEvents()
@@ -424,6 +426,7 @@ namespace Telriria.ViewModels
             FirmwareRecoveryHelper.Instance.PropertyChanged -= FirmwareRecoveryHelper_PropertyChanged;
             CloudHelper.PropertyChanged -= CloudHelper_PropertyChanged;
             CloudHelper.RFUStatusDetailedTrigger -= UpdateDBLog;
+            FirmwareUpdateManager.PropertyChanged -= FirmwareUpdateManager_PropertyChanged;
         }
 
         /// <summary>
