@@ -135,9 +135,9 @@ namespace Telriria.ViewModels
                     }
                     else
                     {
-                       // With no parent program this dereferences null, unlike the
+                       // With no parent program the display name is null, as in the
                        // null-conditional chain above.
-                       return PopulateName(ParentProgram.GetDisplayName(), 2);
+                       return PopulateName(ParentProgram?.GetDisplayName(), 2);
                     }
                 }
 
@@ -535,7 +535,7 @@ namespace Telriria.ViewModels
 
                 // ProgramSnapshot is set only for non-personal programs, which is the same
                 // condition that leads here.
-                ProgramSnapshot.Reset();
+                ProgramSnapshot?.Reset();
             }
 
             // Making the saved program active means the next Init starts from it.
