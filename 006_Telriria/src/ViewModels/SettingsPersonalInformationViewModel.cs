@@ -986,7 +986,7 @@ namespace Telriria.ViewModels
                     // Pick a date just over a year back: it must fall before Today.AddYears(-1),
                     // so that GeType's ThisYear test fails and the saved date reads back as More
                     // rather than ThisYear.
-                    MyStorageManager.SaveFittingDate(Today.AddDays(-366));
+                    MyStorageManager.SaveFittingDate(Today.AddYears(-1).AddDays(-1));
                     break;
                 case HearingAidTime.ThisYear:
                     // Exactly one year back still satisfies GeType's ">= Today.AddYears(-1)" test,
