@@ -232,8 +232,8 @@ namespace Telriria.ViewModels
                     return;
                 }
 
-                // After the personal-info redirect the generic GoTo below still runs with the
-                // original type id, so two navigations are issued.
+                // The personal-info entry is redirected by the stored state and returns without
+                // running the generic GoTo below.
                 if (item.TypeId == "settings_personal_info")
                 {
                     if (MyStorageManager.RetrieveAccount() != null)
@@ -252,6 +252,7 @@ namespace Telriria.ViewModels
                     {
                         GoTo("personal_information_account_notsaved");
                     }
+                    return;
                 }
 
                 GoTo(item.TypeId, navigationType);
@@ -325,9 +326,8 @@ namespace Telriria.ViewModels
             var currentItem = CurrentMenuItem;
             if (Provider != null)
             {
-                // A null current item yields an empty list; null MenuItems on a non-null item
-                // throws.
-                return currentItem?.MenuItems.Select(item => Provider.Get(item)).Where(item => item != null && Provider.TestReachability(item) == MenuItemVisibility.Visible).ToList() ?? new List<MenuItem>();
+                // A null current item, or one without children, yields an empty list.
+                return currentItem?.MenuItems?.Select(item => Provider.Get(item)).Where(item => item != null && Provider.TestReachability(item) == MenuItemVisibility.Visible).ToList() ?? new List<MenuItem>();
             }
 
             // Always-visible items pass in every state; the other states are added below from the
@@ -386,7 +386,7 @@ namespace Telriria.ViewModels
             }
 
 
-            return currentItem?.MenuItems.Select(item => NavigationDescriptionBuilder.NavigationDescriptorBy(item).MenuItem).Where(item => item != null && visibilityStateList.Contains(item.ShowOnlyWhen) && IsVisible(item)).ToList() ?? new List<MenuItem>();
+            return currentItem?.MenuItems?.Select(item => NavigationDescriptionBuilder.NavigationDescriptorBy(item).MenuItem).Where(item => item != null && visibilityStateList.Contains(item.ShowOnlyWhen) && IsVisible(item)).ToList() ?? new List<MenuItem>();
         }
 
         private bool IsVisible(MenuItem item)
