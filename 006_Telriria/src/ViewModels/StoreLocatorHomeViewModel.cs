@@ -108,18 +108,29 @@ namespace Telriria.ViewModels
                 State = StoreLocatorHomeState.NoGeo;
             }
 
-            // A handler is added on each call to the shared location manager, so calling
-            // Initialize more than once runs Geocode once per call when authorization arrives.
-            LocationManager.TelririaLocationManager.Instance.ReportsAuthorizationStatusEvent += (locationManager, status) => {
-                Console.WriteLine ("ReportsAuthorizationStatus " + status.ToString ());
+            // The handler is removed before it is added to the shared location manager, so calling
+            // Initialize more than once still runs Geocode once when authorization arrives;
+            // DetachEvents removes it when the view is destroyed.
+            LocationManager.TelririaLocationManager.Instance.ReportsAuthorizationStatusEvent -= Location_ReportsAuthorizationStatus;
+            LocationManager.TelririaLocationManager.Instance.ReportsAuthorizationStatusEvent += Location_ReportsAuthorizationStatus;
+        }
 
-                if (status == LocationManager.TelririaAuthorizationStatus.AuthorizedAlways ||
-                    status == LocationManager.TelririaAuthorizationStatus.AuthorizedWhenInUse) {
-                    Console.WriteLine ("Got Authorization. StartUpdatingLocations");
-                    LocationManager.TelririaLocationManager.Instance.StartUpdatingLocations ();
-                    Geocode ();
-                }
-            };
+        void Location_ReportsAuthorizationStatus (LocationManager.TelririaLocationManager locationManager, LocationManager.TelririaAuthorizationStatus status)
+        {
+            Console.WriteLine ("ReportsAuthorizationStatus " + status.ToString ());
+
+            if (status == LocationManager.TelririaAuthorizationStatus.AuthorizedAlways ||
+                status == LocationManager.TelririaAuthorizationStatus.AuthorizedWhenInUse) {
+                Console.WriteLine ("Got Authorization. StartUpdatingLocations");
+                LocationManager.TelririaLocationManager.Instance.StartUpdatingLocations ();
+                Geocode ();
+            }
+        }
+
+        protected override void DetachEvents ()
+        {
+            base.DetachEvents ();
+            LocationManager.TelririaLocationManager.Instance.ReportsAuthorizationStatusEvent -= Location_ReportsAuthorizationStatus;
         }
 
         public override void HandleApplyArguments (AdobeAnalytics.ContextData ctxData)
