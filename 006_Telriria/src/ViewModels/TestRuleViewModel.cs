@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using Telriria.Models;
 using FileProviderLib;
 using GalaSoft.MvvmLight.Command;
@@ -54,20 +55,20 @@ namespace Telriria.ViewModels
             if (!String.IsNullOrWhiteSpace(todayDateTextTMP))
             {
                 // Dates must be typed exactly as dd/MM/yyyy, e.g. "05/03/2021"; parsing uses the
-                // current culture and throws on any other form.
-                Request.TodayDate = DateTime.ParseExact(todayDateTextTMP, "dd/MM/yyyy", null);
+                // invariant culture and throws on any other form.
+                Request.TodayDate = DateTime.ParseExact(todayDateTextTMP, "dd/MM/yyyy", CultureInfo.InvariantCulture);
             }
             if (!String.IsNullOrWhiteSpace(onboardingCompletionDateTextTMP))
             {
-                Request.OnboardingCompletionDate = DateTime.ParseExact(onboardingCompletionDateTextTMP, "dd/MM/yyyy", null);
+                Request.OnboardingCompletionDate = DateTime.ParseExact(onboardingCompletionDateTextTMP, "dd/MM/yyyy", CultureInfo.InvariantCulture);
             }
             if (!String.IsNullOrWhiteSpace(fittingDateTextTMP))
             {
-                Request.FittingDate = DateTime.ParseExact(fittingDateTextTMP, "dd/MM/yyyy", null);
+                Request.FittingDate = DateTime.ParseExact(fittingDateTextTMP, "dd/MM/yyyy", CultureInfo.InvariantCulture);
             }
             if (!String.IsNullOrWhiteSpace(dateOfAppointmentTextTMP))
             {
-                Request.DateOfNextUpcomingAppointmentDate = DateTime.ParseExact(dateOfAppointmentTextTMP, "dd/MM/yyyy", null);
+                Request.DateOfNextUpcomingAppointmentDate = DateTime.ParseExact(dateOfAppointmentTextTMP, "dd/MM/yyyy", CultureInfo.InvariantCulture);
             }
 
             Request.FormFactor = deviceTypeTextTMP;
