@@ -653,8 +653,9 @@ namespace BLE.Droid
             // and the queue is not popped. FindCharacteristics may have returned null here.
             if (d.State == BLEDeviceState.Disconnected && status != GattStatus.Success)
             {
-                using (var handler = new Handler(global::Android.OS.Looper.MainLooper))
-                    handler.Post(ch.ReadFailed);
+                if (ch != null)
+                    using (var handler = new Handler(global::Android.OS.Looper.MainLooper))
+                        handler.Post(ch.ReadFailed);
                 return;
             }
             using (var handler = new Handler(global::Android.OS.Looper.MainLooper))
@@ -679,9 +680,11 @@ namespace BLE.Droid
 
                             retryCount--;
 
-                            // A retry issues the same read again, but the pop below still runs, so
-                            // the queue advances before the retried read completes.
-                            gatt.ReadCharacteristic(characteristic);
+                            // A retry issues the same read again and leaves the queue as it is,
+                            // so the retried read's completion pops this action.
+                            if (gatt.ReadCharacteristic(characteristic))
+                                return;
+                            ch.ReadFailed();
                         }
                         else
                         {
@@ -707,8 +710,9 @@ namespace BLE.Droid
             // failure without popping the queue.
             if (d.State == BLEDeviceState.Disconnected && status != GattStatus.Success)
             {
-                using (var handler = new Handler(global::Android.OS.Looper.MainLooper))
-                    handler.Post(ch.WriteFailed);
+                if (ch != null)
+                    using (var handler = new Handler(global::Android.OS.Looper.MainLooper))
+                        handler.Post(ch.WriteFailed);
                 return;
             }
 
@@ -728,7 +732,9 @@ namespace BLE.Droid
 
                             retryCount--;
 
-                            gatt.WriteCharacteristic(characteristic);
+                            if (gatt.WriteCharacteristic(characteristic))
+                                return;
+                            ch.WriteFailed();
 
                         }
                         else
