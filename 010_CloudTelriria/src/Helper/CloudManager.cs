@@ -205,7 +205,7 @@ namespace CloudTelriria.Helper
 
         public async Task<bool> SubmitPatientConsent(string patientName, string consentId, ConsentStatus status, HearingInstrumentDataModel hiRight, HearingInstrumentDataModel hiLeft, string deviceId, string language, string optionalConsent)
         {
-            return await HandleCloudCall(() => CloudAgent.SubmitPatientConsent(patientName, consentId, status, hiRight, hiLeft, deviceId, language, optionalConsent));
+            return await HandleCloudCall(() => CloudAgent.SubmitPatientConsent(patientName, consentId, status, hiRight, hiLeft, deviceId, language, optionalConsent), true);
         }
 
         public async Task<List<ConsentModel>> GetPatientConsentAsync(string deviceId, List<HearingInstrumentDataModel> HearingInstruments)
@@ -222,7 +222,7 @@ namespace CloudTelriria.Helper
 
         public async Task<bool> UpdatePatientConsentAsync(string consentId, ConsentStatus status, string deviceId, HearingInstrumentDataModel hiRight, HearingInstrumentDataModel hiLeft)
         {
-            return await HandleCloudCall(() => CloudAgent.UpdatePatientConsent(consentId, status, deviceId, hiRight, hiLeft));
+            return await HandleCloudCall(() => CloudAgent.UpdatePatientConsent(consentId, status, deviceId, hiRight, hiLeft), true);
         }
 
         public async Task<bool> IsRemoteFirmwareUpdateServiceAvailableAsync()
@@ -469,7 +469,7 @@ namespace CloudTelriria.Helper
         /// hooks. The compiled delegate is invoked again on a retry. It reads fields such as
         /// LicenseString at each call, so a retry after a renewal sends the renewed license.
         /// </summary>
-        public async Task<T> HandleCloudCall<T>(Expression<Func<Task<T>>> action)
+        public async Task<T> HandleCloudCall<T>(Expression<Func<Task<T>>> action, bool rethrow = false)
         {
             LogRequest(action.Body as MethodCallExpression);
 
@@ -568,8 +568,8 @@ namespace CloudTelriria.Helper
                 // result still holds default(T) here, because the exception came from the first
                 // await. For reference types it is null, so the exception is rethrown after the
                 // event. For value types it is never null, so a bool call returns false and the
-                // exception does not reach the caller.
-                if(result == null){
+                // exception does not reach the caller, unless rethrow is set (the consent calls).
+                if(result == null || rethrow){
 
                     throw;
                 }
