@@ -117,7 +117,7 @@ namespace Dranoza.Sdk
             {
                 if (device.ServiceUuid.HasValue)
                 {
-                    if (this.ServiceUuids.Contains(device.ServiceUuid.Value)) return true;
+                    if (this.ServiceUuids?.Contains(device.ServiceUuid.Value) == true) return true;
                 }
             }
             if (device.IsLocalName(NAME)) return true;
