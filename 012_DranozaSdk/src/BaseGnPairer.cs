@@ -87,6 +87,9 @@ namespace Dranoza.Sdk
         /// </summary>
         public virtual async void Pair(IHearingSystem hearingDevice)
         {
+            ConnectionManager = ConnectionManager ?? await Singleton.Get<IConnectionManager>();
+            BLEManager = BLEManager ?? await Singleton.Get<IBLEManager>();
+
             ConnectionManager.DiscoverStateChanged -= ConnectionManager_DiscoverStateChanged;
             ConnectionManager.DiscoverStateChanged += ConnectionManager_DiscoverStateChanged;
 
