@@ -99,6 +99,8 @@ namespace Dranoza.Sdk
 
                 isP4P5 = true;
 
+                try
+                {
                 foreach (var service in services)
                 {
                     var characteristics = await service.DiscoverCharacteristics(GNCharacteristicsGuidList);
@@ -178,6 +180,15 @@ namespace Dranoza.Sdk
                             }
                         }
                     }
+                }
+                }
+                catch (Exception ex)
+                {
+                    // A failed discovery or read leaves the device Undecided, as a failed connect
+                    // does, so it is tried again on a later advertisement.
+                    LogUtils.SdkLog(this, ex);
+                    IsConnected = false;
+                    return PairingType.Undecided;
                 }
             }
 
