@@ -567,6 +567,8 @@ namespace Dranoza.Sdk
         private ConnectionState? GetConnectionState()
         {
             ConnectionState? connectionState = null;
+            if (this.HearingSystem == null)
+                return connectionState;
 
             this.SdkLog($"FittingConfiguration: {this.FittingConfiguration}");
             // A one-sided fitting looks only at the fitted instrument and ignores the other side.
@@ -742,7 +744,7 @@ namespace Dranoza.Sdk
                 return;
             }
 
-            if (e.PropertyName == nameof(IHearingInstrument.SelectedProgramIndex))
+            if (e.PropertyName == nameof(IHearingInstrument.SelectedProgramIndex) && this.ActiveProgram != null)
             {
                 // The auto-program event fires once for each newly selected auto program. Repeated
                 // notifications for the same id, or a manual program, only record the id.
