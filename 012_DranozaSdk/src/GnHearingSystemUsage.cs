@@ -99,6 +99,8 @@ namespace Dranoza.Sdk
             // when callers stay on one thread.
             if (isRefreshing) return;
             isRefreshing = true;
+            try
+            {
 
             if (GnSystem.HasLeft() && ShouldRefreshLeft)
             {
@@ -159,7 +161,11 @@ namespace Dranoza.Sdk
                 LogUtils.SdkLog(this, $"Right usage {LastUsageRefreshRightTimestamp} {AdlPropertiesRight?.TotalUseTime}");
             }
 
-            isRefreshing = false;
+            }
+            finally
+            {
+                isRefreshing = false;
+            }
         }
 
         public override DateTime FittingDate
