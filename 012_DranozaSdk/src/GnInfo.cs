@@ -283,7 +283,7 @@ namespace Dranoza.Sdk
                 // null UUID, GuidToAddress then returns null, and the lookup is retried on the
                 // next call.
                 if (_UUIDLeft == null)
-                    _UUIDLeft = GuidToAddress(System.HILeft?.UUID);
+                    _UUIDLeft = GuidToAddress(System?.HILeft?.UUID);
                 
                 return _UUIDLeft;
             }
@@ -295,7 +295,7 @@ namespace Dranoza.Sdk
             get
             {
                 if (_UUIDRight == null)
-                    _UUIDRight = GuidToAddress(System.HIRight?.UUID);
+                    _UUIDRight = GuidToAddress(System?.HIRight?.UUID);
                 
                 return _UUIDRight;
             }
