@@ -291,7 +291,7 @@ namespace LocationManager
 
         /// <summary>
         /// False for any other request code. An empty grant array, as when the request is
-        /// cancelled, gives true because All() on no elements is true.
+        /// cancelled, gives false.
         /// </summary>
         public Boolean ArePermissionsGranted(int requestCode, string[] permissions, Permission[] grantResults)
         {
@@ -300,7 +300,7 @@ namespace LocationManager
                 return false;
             }
 
-            return grantResults.All(p => p == Permission.Granted);
+            return grantResults.Length > 0 && grantResults.All(p => p == Permission.Granted);
         }
 
         /// <summary>
@@ -379,7 +379,8 @@ namespace LocationManager
 
         /// <summary>
         /// Distance is in meters by default. With useMiles it uses a factor of 0.6213711922 per
-        /// meter, so 1000 m gives about 621.37.
+        /// meter, so 1000 m gives about 621.37 (thousandths of a mile); callers divide by 1000 in
+        /// either unit.
         /// </summary>
         public double Distance(TelririaCoordinate coord1, TelririaCoordinate coord2, bool useMiles)
         {
