@@ -41,8 +41,8 @@ namespace MockManager
             return Task.Run(async () =>
             {
                 string responseBody = await GetResponseBody(request);
-                // Null means no rule matched. A matching rule whose file fails to load yields an
-                // empty string and still gives 200.
+                // Null means no rule matched. A matching rule whose file fails to load throws
+                // an IOException from FileManager.LoadFile.
                 if (responseBody == null)
                 {
                     if (Config.Forward)

@@ -1,3 +1,4 @@
+using System;
 using System.IO;
 using Xamarin.Essentials;
 
@@ -17,8 +18,8 @@ namespace MockManager.FileManagerNamespace
 
         public string LoadFile(string fileName)
         {
-            // Any failure gives an empty string, so callers cannot tell a missing file from an
-            // empty one.
+            // Any failure is raised as an IOException naming the file, so callers can tell a
+            // missing file from an empty one.
             try
             {
                 string filePath = Path.Combine(BasePath, fileName);
@@ -29,9 +30,9 @@ namespace MockManager.FileManagerNamespace
                     return reader.ReadToEnd();
                 }
             }
-            catch
+            catch (Exception ex)
             {
-                return string.Empty;
+                throw new IOException($"Could not load file '{fileName}'.", ex);
             }
         }
     }
