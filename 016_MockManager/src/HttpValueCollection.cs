@@ -106,8 +106,8 @@ namespace MockManager
                 if (excludeKeys == null || !excludeKeys.Contains(key))
                 {
                     string value = item.Value;
-                    if (urlencoded)
-                        key = WebUtility.UrlDecode(key);
+                    if (urlencoded && key != null)
+                        key = Uri.EscapeDataString(key);
                     if (builder.Length > 0)
                         builder.Append('&');
                     // A pair with a null key is written as its value alone, e.g.

@@ -150,9 +150,9 @@ namespace Telriria.Connect.Base
                     continue;
 
                 var value = item.Value;
-                // Keys are unescaped, not escaped, when written; only values get percent-encoded.
-                if (urlencoded)
-                    key = WebUtility.UrlDecode(key);
+                // Keys and values are both percent-encoded when written.
+                if (urlencoded && key != null)
+                    key = Uri.EscapeDataString(key);
                 if (builder.Length > 0)
                     builder.Append('&');
                 // A null key writes the bare value with no "=", which keeps entries that were
