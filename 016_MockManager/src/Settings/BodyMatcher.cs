@@ -34,6 +34,11 @@ namespace MockManager.Settings
         /// </summary>
         public async Task<bool> MatchBody(HttpRequestMessage request)
         {
+            if (request.Content == null)
+            {
+                return false;
+            }
+
             string requestBody = await request.Content.ReadAsStringAsync();
 
             bool hasRequestBody = !string.IsNullOrWhiteSpace(requestBody);
