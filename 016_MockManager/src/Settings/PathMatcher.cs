@@ -22,7 +22,7 @@ namespace MockManager.Settings
                 {
                     string host = "http://localhost:8081";
 
-                    string url = Path.Combine(host, Base);
+                    string url = Path.Combine(host, Base.TrimStart('/'));
                     _Url = new Uri(url);
                 }
 
