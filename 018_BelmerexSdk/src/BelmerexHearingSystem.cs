@@ -32,7 +32,7 @@ namespace Belmerex.Sdk
         internal MyBelmerexPair SystemFromPairing;
         /// <summary>
         /// Last program chosen through SetActiveProgram. GetActiveProgram returns it when reading
-        /// from the SDK throws, and SetActiveProgram uses it to skip repeat selections.
+        /// from the SDK throws.
         /// </summary>
         private BelmerexProgram _ActiveProgram;
 
@@ -418,7 +418,7 @@ namespace Belmerex.Sdk
         {
             // Returns false, and sends nothing, when the program is null, already active or
             // unknown to the SDK. A valid selection is sent to both sides at once.
-            if (program == null || _ActiveProgram?.Id == program.Id) return false;
+            if (program == null || GetActiveProgram()?.Id == program.Id) return false;
             var hearingAidProgram = BelmerexManufacturer.Api.ProgramList?.FirstOrDefault(x => x.Identifier == program.Id);
             if (hearingAidProgram == null) return false;
             LogUtils.SdkLog(this, string.Format("[Belmerex] setting program {0} at {1}", hearingAidProgram.Name, hearingAidProgram.Identifier));
