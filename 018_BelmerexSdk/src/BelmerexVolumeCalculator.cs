@@ -47,7 +47,7 @@ namespace Belmerex.Sdk
             }
         }
 
-        protected override int NativeMinVolume => Range.Min;
-        protected override int NativeMaxVolume => Range.Max;
+        protected override int NativeMinVolume => Range?.Min ?? 0;
+        protected override int NativeMaxVolume => Range?.Max ?? 0;
     }
 }
