@@ -131,6 +131,7 @@ namespace Persistence.Droid
             SQLiteConnection conn = GetConnectionAndroid();
             if (conn != null)
             {
+                conn.Close();
                 var sql = PersistenceGlobals.GetFeaturesSQL(criteria);
                 // The path must stay in step with GetConnectionAndroid, or the query would open a
                 // fresh, empty database.
