@@ -309,7 +309,7 @@ namespace SdkManager
             {
                 // Setting null, or the program that is already active, changes nothing. Reading
                 // ActiveProgram here can query the device when no program is cached yet.
-                if (value == null || this.ActiveProgram.Equals(value))
+                if (value == null || object.Equals(this.ActiveProgram, value))
                     return;
 
                 // A personal program is accepted only while it is listed in Programs, so a deleted
