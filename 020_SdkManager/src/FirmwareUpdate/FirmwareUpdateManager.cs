@@ -127,7 +127,7 @@ public class EmptyFirmwareUpdateManager : FirmwareUpdateManager
 
     public override Task<byte[]> GetDeviceHistoryRecordAsync(HearingAidSide side, byte[] challenge)
     {
-        return null;
+        return Task.FromResult<byte[]>(null);
     }
 
     public override Task<FirmwareUpdateManagerHIMode> GetFirmwareUpdateHIModeAsync(HearingAidSide side, bool awaitConnectedStateInNormalMode = true)
