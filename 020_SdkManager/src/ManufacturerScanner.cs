@@ -16,6 +16,10 @@ namespace SdkManager
 
         private ManufacturerScannerState _State;
 
+        private readonly object ScanLock = new object();
+
+        private int ScanGeneration;
+
         /// <summary>
         /// The timeout handler is attached once per scanner and stays attached for the scanner's
         /// whole life.
@@ -121,24 +125,34 @@ namespace SdkManager
 
         public void Start(bool stopOnFirst = false)
         {
-            // A scan already running keeps its current handler and its stopOnFirst setting.
-            if (Adapter.IsScanning)
+            lock (ScanLock)
             {
-                this.SdkLog("[ManufacturerScanner] Already scanning: not started");
-                return;
+                // A stop still waiting for its background task is finished here, so the adapter
+                // is free for this scan and the pending task leaves the new scan running.
+                if (State == ManufacturerScannerState.StoppingScan)
+                    Adapter.StopScanningForDevices();
+
+                // A scan already running keeps its current handler and its stopOnFirst setting.
+                if (Adapter.IsScanning)
+                {
+                    this.SdkLog("[ManufacturerScanner] Already scanning: not started");
+                    return;
+                }
+
+                ScanGeneration++;
+
+                // Subscribed here and removed in Stop so that each scan holds only one handler.
+                Adapter.DeviceDiscovered += Adapter_DeviceDiscovered;
+
+                StopOnFirst = stopOnFirst;
+
+                State = ManufacturerScannerState.StartingScan;
+
+                // Scans only for the service UUIDs of every registered manufacturer.
+                var registeredServiceUuids = Manufacturer.GetRegisteredServiceUuids();
+
+                Adapter.StartScanningForDevices(registeredServiceUuids);
             }
-
-            // Subscribed here and removed in Stop so that each scan holds only one handler.
-            Adapter.DeviceDiscovered += Adapter_DeviceDiscovered;
-
-            StopOnFirst = stopOnFirst;
-
-            State = ManufacturerScannerState.StartingScan;
-
-            // Scans only for the service UUIDs of every registered manufacturer.
-            var registeredServiceUuids = Manufacturer.GetRegisteredServiceUuids();
-
-            Adapter.StartScanningForDevices(registeredServiceUuids);
 
             this.SdkLog("adapter.StartScanningForDevices()");
             OnStartScanning?.Invoke();
@@ -151,7 +165,12 @@ namespace SdkManager
 
             StopOnFirst = false;
 
-            State = ManufacturerScannerState.StoppingScan;
+            int generation;
+            lock (ScanLock)
+            {
+                State = ManufacturerScannerState.StoppingScan;
+                generation = ScanGeneration;
+            }
 
             // The adapter stop runs on a background task, so ScanningStopped and OnStoppedScanning
             // are raised off the calling thread.
@@ -159,9 +178,15 @@ namespace SdkManager
             {
                 this.SdkLog("Stopping the scan");
 
-                Adapter.StopScanningForDevices();
+                lock (ScanLock)
+                {
+                    if (generation != ScanGeneration)
+                        return;
 
-                State = ManufacturerScannerState.ScanningStopped;
+                    Adapter.StopScanningForDevices();
+
+                    State = ManufacturerScannerState.ScanningStopped;
+                }
 
                 OnStoppedScanning?.Invoke();
             }).Start();
