@@ -143,7 +143,10 @@ public class ReadOnlyProgram {
     /// </summary>
     void ActionUpdateBaseProgram(IHearingSystem system, IProgram baseProgram) { 
         LogUtils.SdkLog(this, $"*** CONTINUED AFTER LOCK {DateTime.UtcNow.Ticks}");
-        baseProgram.BalanceVolume.Value = BalanceVolume;
+        if (baseProgram.BalanceVolume != null)
+        {
+            baseProgram.BalanceVolume.Value = BalanceVolume;
+        }
         system.SideLookNarrowFocus = SpatialConfiguration.SideLookNarrowFocus;
         system.IntelliZoom = SpatialConfiguration.IntelliZoom;
         baseProgram.BassMiddleTrebleVolume.Update(
