@@ -40,8 +40,8 @@ namespace Dranoza.Sdk
         public GnBassMiddleTrebleVolume(SdkManager.BaseHearingSystem system) : base(system) { }
 
         /// <summary>
-        /// Returns false only when a UI value cannot be normalized; nothing is written to any aid
-        /// in that case.
+        /// Returns false when a UI value cannot be normalized, and nothing is written to any aid
+        /// then, or when writing to an aid throws.
         /// </summary>
         public override bool Update(int bass, int middle, int treble)
         {
@@ -96,10 +96,9 @@ namespace Dranoza.Sdk
             catch (global::System.Exception e)
             {
                 this.SdkLog($"exception {e}");
+                return false;
             }
 
-            // Reached after a caught exception too, so true means the values were valid, not that
-            // they were applied.
             return true;
         }
     }

@@ -30,8 +30,8 @@ namespace Taltalin.Sdk
         {
             try
             {
-                // Returns false only when normalizing fails; an SDK exception is logged and still
-                // returns true.
+                // Returns false when normalizing fails; an SDK exception is logged and also
+                // returns false.
                 if (!this.TrebleVolumeCalculator.NormalizeValueFromUiToSdk(treble, out int sdkTreble))
                 {
                     return false;
@@ -44,6 +44,7 @@ namespace Taltalin.Sdk
             catch (Exception ex)
             {
                 LogUtils.SdkLog(this, $"exception {ex}");
+                return false;
             }
 
             return true;
