@@ -89,7 +89,12 @@ namespace Taltalin.Core.Bluetooth.Connection
             }
             catch (Exception)
             {
+                _connectionProcessCallback.ConnectionProcessStatus = ConnectionProcessStatus.Disconnected;
                 return ConnectionResult.Failed;
+            }
+            finally
+            {
+                _currentCancellationToken = null;
             }
         }
 
@@ -108,8 +113,8 @@ namespace Taltalin.Core.Bluetooth.Connection
                     cancellationTokenSource.Token.ThrowIfCancellationRequested();
                     _currentCancellationToken = cancellationTokenSource;
                     _connectionProcessCallback.ConnectionProcessStatus = ConnectionProcessStatus.Connecting;
-                    // The left side is connected first; result holds the last side tried, so the
-                    // outcome of the left side is lost when a right aid is present.
+                    // The left side is connected first; result is Connected only when every side
+                    // present connected.
                     if (hearingSystem?.LeftHearingAid != null)
                     {
                         result = await Connect(hearingSystem.LeftHearingAid, _connectionTimeout);
@@ -121,15 +126,24 @@ namespace Taltalin.Core.Bluetooth.Connection
                     }
                     if (hearingSystem?.RightHearingAid != null)
                     {
-                        result = await Connect(hearingSystem.RightHearingAid, _connectionTimeout);
-                        if (result == ConnectionResult.Connected)
+                        var rightResult = await Connect(hearingSystem.RightHearingAid, _connectionTimeout);
+                        if (rightResult == ConnectionResult.Connected)
                         {
                             _connectionProcessCallback.ConnectionProcessStatus =
                                 ConnectionProcessStatus.ConnectedRight;
                         }
+                        // A left side that did not connect keeps its result.
+                        if (hearingSystem.LeftHearingAid == null || result == ConnectionResult.Connected)
+                        {
+                            result = rightResult;
+                        }
                     }
-                    // Set whether or not either side connected.
-                    _connectionProcessCallback.ConnectionProcessStatus = ConnectionProcessStatus.Connected;
+                    // Set Connected only when every side present connected; a failure leaves the
+                    // status as it was.
+                    if (result == ConnectionResult.Connected)
+                    {
+                        _connectionProcessCallback.ConnectionProcessStatus = ConnectionProcessStatus.Connected;
+                    }
                 }
                 _currentCancellationToken = null;
                 return result;
@@ -144,7 +158,12 @@ namespace Taltalin.Core.Bluetooth.Connection
             }
             catch (Exception)
             {
+                _connectionProcessCallback.ConnectionProcessStatus = ConnectionProcessStatus.Disconnected;
                 return ConnectionResult.Failed;
+            }
+            finally
+            {
+                _currentCancellationToken = null;
             }
         }
 

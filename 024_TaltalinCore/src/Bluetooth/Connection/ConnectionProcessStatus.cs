@@ -6,7 +6,7 @@ namespace Taltalin.Core.Bluetooth.Connection
     public enum ConnectionProcessStatus
     {
         /// <summary>
-        /// The facade maps only Connecting; a None or Aborted value reaching it throws.
+        /// The facade maps only Connecting; it ignores None, Aborted and the other values.
         /// </summary>
         None,
         Connecting,
