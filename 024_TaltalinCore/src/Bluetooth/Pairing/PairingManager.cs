@@ -43,7 +43,14 @@ namespace Taltalin.Core.Bluetooth.Pairing
                 return;
             }
 
-            _currentCancellationTokenSource?.Cancel();
+            try
+            {
+                _currentCancellationTokenSource?.Cancel();
+            }
+            catch (ObjectDisposedException)
+            {
+                return;
+            }
             _pairingCallback.PairingStatus = PairingStatus.Cancelled;
         }
 
