@@ -127,10 +127,14 @@ namespace Taltalin.Core.Connection
 
         private void ConnectionProcessStatusChanged(ConnectionProcessStatusChangedArgs obj)
         {
-            // Only Connecting is reported from here; None and Aborted are not listed, so they
-            // reach the default branch and throw.
+            // Only Connecting is reported from here; None and Aborted are ignored and unknown
+            // values throw.
             switch (obj.NewProcessStatus)
             {
+                case ConnectionProcessStatus.None:
+                    break;
+                case ConnectionProcessStatus.Aborted:
+                    break;
                 case ConnectionProcessStatus.Connecting:
                     CurrentConnectionState = ConnectionState.Connecting;
                     break;
