@@ -9,6 +9,7 @@ using BluetoothLE.Core.BusinessLayer.Communication;
 using BluetoothLE.Core.DeviceMock.Data;
 using BluetoothLE.Core.DeviceMock.Device;
 using Foundation.Core.BusinessLayer.Configuration;
+using Foundation.Core.BusinessLayer.DBManager;
 using Plugin.BLE.Android;
 using SdkManager;
 using Taltalin.Sdk;
@@ -167,6 +168,22 @@ namespace Tests.TaltalinSdk
             Assert.Equal(1, aid.CurrentProgram);
             Assert.NotEqual(7, aid.SoundBalance);
             Assert.Equal(system.IntelliZoom360, aid.IntelliZoom);
+        }
+
+        [Fact]
+        public async Task TheSystemsTinnitusMaskerIsStoredAndLeavesTheStoredVolume()
+        {
+            await Start();
+            var system = await Connected();
+            var config = AutofacContainer.IoCContainer.Resolve<IFoundationConfigurationManager>();
+            var programs = AutofacContainer.IoCContainer.Resolve<IProgramManager>();
+            var before = programs.GetProgram(config.CurrentProgram);
+
+            Core.GetSoundManager().SetTinnitusMaskerOnHearingSystem(system.HearingSystem, 5);
+
+            var stored = programs.GetProgram(config.CurrentProgram);
+            Assert.Equal((5, 5), (stored.TinnitusValueLeft, stored.TinnitusValueRight));
+            Assert.Equal((before.VcValueLeft, before.VcValueRight), (stored.VcValueLeft, stored.VcValueRight));
         }
 
         [Fact]

@@ -432,7 +432,7 @@ namespace Taltalin.Core.Sound
 			}
 			var command = new Command(EnumCommand.TinnitusVolume, (byte)tinnitusMaskerVolume, EnumAppMode.E_APP_Normal);
 			_commandProcessor.Process(command);
-			_commandPersistence.SaveVolumeValue((byte)tinnitusMaskerVolume);
+			_commandPersistence.SaveTinnitusVolumeValue((byte)tinnitusMaskerVolume);
 		}
 
 		public void SetSoundControlOnHearingSystem(HearingSystem hearingSystem, SoundControlValue soundControlValue)
