@@ -53,7 +53,12 @@ namespace Norlebex.Sdk
                 SdkManager.UiThreadRunner.Run(() =>
                 {
                     _NativeVolume = value;
-                    SdkManager.UiThreadRunner.Run(() => RemoteControl.AmbientBalance = value);
+                    SdkManager.UiThreadRunner.Run(() =>
+                    {
+                        var remoteControl = RemoteControl;
+                        if (remoteControl != null)
+                            remoteControl.AmbientBalance = value;
+                    });
                 });
             }
         }
