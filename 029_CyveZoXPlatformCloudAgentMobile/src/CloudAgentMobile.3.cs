@@ -5,6 +5,7 @@ using CyveZo.XPlatform.CloudCommonData.Models;
 using CyveZo.XPlatform.Helpers;
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Threading.Tasks;
 
 namespace CyveZo.XPlatform.CloudAgentMobile
@@ -101,10 +102,10 @@ namespace CyveZo.XPlatform.CloudAgentMobile
                 data.Add("LeftFittingID", hiModelLeft.LastFittedID.ToString());
             }
 
-            // DateTimeOffset.ToString with no format follows the current culture, so the text sent
-            // for "from" and "to" depends on the phone's regional settings.
-            data.Add("from", from.ToString());
-            data.Add("to", to.ToString());
+            // "from" and "to" are sent as UTC in _DateFormat with the invariant culture, so the
+            // text does not depend on the phone's regional settings.
+            data.Add("from", from.UtcDateTime.ToString(_DateFormat, CultureInfo.InvariantCulture));
+            data.Add("to", to.UtcDateTime.ToString(_DateFormat, CultureInfo.InvariantCulture));
             // The udid key is sent only when a device ID is given; a null ID leaves the key out
             // instead of sending it empty.
             if (deviceID != null)

@@ -4,6 +4,7 @@ using CyveZo.XPlatform.CloudCommonData.Models;
 using CyveZo.XPlatform.Helpers;
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Threading.Tasks;
 
 namespace CyveZo.XPlatform.CloudAgentMobile
@@ -36,8 +37,8 @@ namespace CyveZo.XPlatform.CloudAgentMobile
             }
             // Both bounds are converted to UTC before formatting, so callers in any time zone send
             // the same instant for the same range.
-            parameters.Add("from", from.UtcDateTime.ToString(_DateFormat));
-            parameters.Add("to", to.UtcDateTime.ToString(_DateFormat));
+            parameters.Add("from", from.UtcDateTime.ToString(_DateFormat, CultureInfo.InvariantCulture));
+            parameters.Add("to", to.UtcDateTime.ToString(_DateFormat, CultureInfo.InvariantCulture));
 
             // A null, empty or whitespace device ID leaves the key out altogether rather than
             // sending an empty value.
