@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
+using System.Globalization;
 using CyveZo.XPlatform.Helpers;
 using System.Runtime.Serialization.Json;
 using CyveZo.XPlatform.CloudAgentMobile.Models;
@@ -390,13 +391,13 @@ namespace CyveZo.XPlatform.CloudAgentMobile
         /// <returns>Returns MyUsage Collection</returns>
         internal async Task<MyUsageCollection> GetMyUsageAsync(HearingInstrumentDataModel hiModelRight, HearingInstrumentDataModel hiModelLeft, DateTimeOffset from, DateTimeOffset to, string deviceID)
         {
-            // The dates are sent as DateTimeOffset.ToString() with the current culture, not in
-            // _DateFormat, so the text depends on the phone's regional settings.
+            // The dates are sent as UTC in _DateFormat with the invariant culture, so the text
+            // does not depend on the phone's regional settings.
             var request = new
             {
                 deviceID = deviceID,
-                from = from.ToString(),
-                to = to.ToString(),
+                from = from.ToUniversalTime().ToString(_DateFormat, CultureInfo.InvariantCulture),
+                to = to.ToUniversalTime().ToString(_DateFormat, CultureInfo.InvariantCulture),
                 right = hiModelRight == null ? new HearingInstrumentDataModel() : hiModelRight,
                 left = hiModelLeft == null ? new HearingInstrumentDataModel() : hiModelLeft
             };
