@@ -159,8 +159,9 @@ namespace RuleEngine.Service
 
                     }
                 }
-                catch (Exception)
+                catch (Exception ex)
                 {
+                    Console.WriteLine(string.Format("Error while loading rules:\n{0}", ex));
                 }
             }
         }
@@ -251,6 +252,10 @@ namespace RuleEngine.Service
         /// </summary>
         private LogicRule GetLogicRules(BaseRuleModel baseRule)
         {
+            if (baseRule == null)
+            {
+                return null;
+            }
             if (baseRule.Left != null && baseRule.Right != null && ((EqualsRules.ContainsKey(baseRule.Left) && EqualsRules.ContainsKey(baseRule.Right))))
             {
                 EqualRule primaryRule = this.EqualsRules[baseRule.Left];
@@ -261,16 +266,24 @@ namespace RuleEngine.Service
             {
                 EqualRule primaryRule = this.EqualsRules[baseRule.Left];
                 LogicRule secondaryRule = this.GetLogicRules(baseRule.RightRule);
+                if (secondaryRule == null)
+                {
+                    return null;
+                }
                 return new LogicRule(primaryRule, (LogicOperationEnum)baseRule.Operator_, secondaryRule);
             }
             else if (baseRule.Right != null && this.EqualsRules.ContainsKey(baseRule.Right))
             {
                 LogicRule primaryRule = this.GetLogicRules(baseRule.LeftRule);
+                if (primaryRule == null)
+                {
+                    return null;
+                }
                 EqualRule secondaryRule = this.EqualsRules[baseRule.Right];
                 return new LogicRule(primaryRule, (LogicOperationEnum)baseRule.Operator_, secondaryRule);
             }
             // Returns null when neither side names a known simple rule. A null branch from the
-            // nested cases still reaches the LogicRule constructor.
+            // nested cases also returns null.
             return null;
         }
 
