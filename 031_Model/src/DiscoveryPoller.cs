@@ -37,7 +37,10 @@ namespace Model
             timer.timerExpired += async (object sender, EventArgs e) =>
             {
                 await StartDiscoveryIfNeeded();
-                timer.Restart();
+                if (isStarted)
+                {
+                    timer.Restart();
+                }
             };
         }
 
