@@ -1115,8 +1115,9 @@ namespace Model
 
 		/// <summary>
 		/// Returns true when a stored or in-session bond was used, and also when the token is
-		/// cancelled, so a cancelled attempt never falls through to creating a new bond. Auth and
-		/// write failures retry with no limit. Only SharedIndexNotSupported or having no bond
+		/// cancelled, so a cancelled attempt never falls through to creating a new bond. Write
+		/// failures retry with no limit; auth failures retry every 2 seconds, up to 10 attempts.
+		/// Only SharedIndexNotSupported, an auth still rejected after that or having no bond
 		/// information gives false.
 		/// </summary>
 		async Task<bool> EstablishTrustedBond(IHIPlatform platform, CancellationToken cancellationToken)
@@ -1124,6 +1125,7 @@ namespace Model
 			var info = GetTrustedBondInformation(platform.Device.UUID);
 			if (info != null)
 			{
+				int authAttempts = 0;
 				while (true)
 				{
 					try
@@ -1139,7 +1141,8 @@ namespace Model
 					}
 					catch (AuthException)
 					{
-						continue;
+						if (++authAttempts >= 10) { return false; }
+						await Task.Delay(2000);
 					}
 					catch (BLEDeviceWriteException)
 					{
@@ -1368,6 +1371,7 @@ namespace Model
 				{
 					hearingSystemDescriptor.DiscoveredHearingSystemStatus = DiscoveredHearingSystemStatus.IncompleteBothSidesMissing;
 					this.SetStates(ConnectionManagerDiscoverState.Idle, ConnectionManagerDiscoverIdleStatus.FailedUnsupportedHIs);
+					throw new TerminateDiscoveryException();
 				}
 			}
 		}
