@@ -44,6 +44,11 @@ namespace Model
             logManagerTask.Wait();
             this.logManager = logManagerTask.Result;
 
+            // The persistence manager is also fetched blocking, so DemoMode below can read it.
+            Task<IPersistenceManager> persistenceManagerTask = Singleton.Get<IPersistenceManager>();
+            persistenceManagerTask.Wait();
+            this.persistenceManager = persistenceManagerTask.Result;
+
             // This method is async void. It returns at its first await, so persistence setup,
             // version checks and demo instrument creation finish after the constructor has
             // returned.
