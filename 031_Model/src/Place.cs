@@ -44,6 +44,7 @@ namespace Model
         }
         public static Boolean operator ==(Place x, Place y)
         {
+            if (ReferenceEquals(x, null) || ReferenceEquals(y, null)) return ReferenceEquals(x, y);
             return x.Name == y.Name && Math.Abs(x.Latitude - y.Latitude) < Double.Epsilon && Math.Abs(x.Longitude - y.Longitude) < Double.Epsilon && x.Timestamp == y.Timestamp;
         }
         public static Boolean operator !=(Place x, Place y)
