@@ -3,6 +3,7 @@ using Foundation.Core.BusinessLayer;
 using Foundation.Core.BusinessLayer.Configuration;
 using Foundation.Core.BusinessLayer.DBManager;
 using Foundation.Core.BusinessLayer.Logger;
+using BluetoothLE.Core.BusinessLayer.Configuration;
 
 namespace BluetoothLE.Core.BusinessLayer.Utilities
 {
@@ -113,20 +114,7 @@ namespace BluetoothLE.Core.BusinessLayer.Utilities
         public bool IsHigherFirwareVersion(string firmwareVersion, int supportedLowerMinorVersion)
         {
             // Pattern of the FW version is HI_PLUS-HW_ASIC-FW_MAJOR_VERSION.FW_MINOR_VERSION.SPC.SPCD
-            int minorVersionCharIndex = firmwareVersion.IndexOf(".", StringComparison.Ordinal);
-            var firwmareMajorVersion = Convert.ToInt32(firmwareVersion.Substring(minorVersionCharIndex - 1, 1));
-            // The minor version ends at the next dot, or at the end of a short "6.2" revision.
-            int minorVersionEndIndex = firmwareVersion.IndexOf(".", minorVersionCharIndex + 1, StringComparison.Ordinal);
-            if (minorVersionEndIndex < 0)
-            {
-                minorVersionEndIndex = firmwareVersion.Length;
-            }
-            var firwmareMinorVersion = Convert.ToInt32(firmwareVersion.Substring(minorVersionCharIndex + 1, minorVersionEndIndex - minorVersionCharIndex - 1));
-            if ((firwmareMajorVersion == 6 && firwmareMinorVersion >= supportedLowerMinorVersion) ||
-                (firwmareMajorVersion == 7 && firwmareMinorVersion >= 0)) {
-                return true;
-            }
-            return false;
+            return TaltalinHiService.IsHigherFirwareVersion(firmwareVersion, supportedLowerMinorVersion);
         }
     }
 }
