@@ -76,7 +76,6 @@ namespace Taltalin.Core.Bluetooth.Connection
                     _connectionProcessCallback.ConnectionProcessStatus = ConnectionProcessStatus.Connected;
                 }
 
-                _currentCancellationToken = null;
                 return result;
             }
             catch (TaskCanceledException)
@@ -145,7 +144,6 @@ namespace Taltalin.Core.Bluetooth.Connection
                         _connectionProcessCallback.ConnectionProcessStatus = ConnectionProcessStatus.Connected;
                     }
                 }
-                _currentCancellationToken = null;
                 return result;
             }
             catch (TaskCanceledException)
