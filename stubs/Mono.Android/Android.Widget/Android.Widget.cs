@@ -641,7 +641,7 @@ namespace Android.Widget
             adapter = value;
             // As on Android, a change of the data is laid out in a later turn of the main looper,
             // not while NotifyDataSetChanged runs.
-            adapter.Observe((s, e) => new Android.OS.Handler(Android.OS.Looper.MainLooper).Post(Refresh));
+            adapter.Observe((s, e) => Post(Refresh));
             Refresh();
         }
 
