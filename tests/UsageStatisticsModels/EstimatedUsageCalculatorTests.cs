@@ -28,11 +28,11 @@ namespace Tests.UsageStatisticsModels
 
         private static readonly DateTime Monday = new DateTime(2024, 1, 1, 0, 0, 0, DateTimeKind.Utc);
 
-        private static EstimatedUsages Calculate(decimal usage, int minutesT1 = 120) =>
+        private static EstimatedUsages Calculate(decimal usage, int minutesT1 = 120, IPartialEstimatedUsageForSlot partialSlot = null) =>
             new EstimatedUsageCalculator().Calculate(
                 new Point { Timestamp = Monday.AddMinutes(630), Value = 100 },
                 new Point { Timestamp = Monday.AddMinutes(630 + minutesT1), Value = 100 + usage },
-                DispatchProxy.Create<IDistribution, Distribution>(), 0m, 10m);
+                DispatchProxy.Create<IDistribution, Distribution>(), 0m, 10m, partialSlot);
 
         [Fact]
         public void SpreadsUsageOverTheHoursByCoverageAndWeightUpToEachHoursLimit()
@@ -45,6 +45,18 @@ namespace Tests.UsageStatisticsModels
             Assert.Equal(12, usages.PartialSlot.Hour);
             Assert.Equal(1800m, usages.PartialSlot.Usage);
             Assert.Equal(new[] { 1200m, 1200m }, Calculate(3600).FullSlots.Select(slot => Math.Round(slot.Usage, 6)));
+        }
+
+        [Fact]
+        public void StoredOverflowThatDoesNotFitTheFirstHourIsCarriedToTheNextPartialSlot()
+        {
+            // 10:00-10:30 was stored with 1500 s and 500 s of overflow; 10:00 now holds 1800 + 1500
+            // and takes 300 of the overflow.
+            var stored = PartialHourSlot.From(new HourSlot(Monday.AddHours(10), 1800m, 1500m), 500m);
+            var usages = Calculate(6000, partialSlot: stored);
+
+            Assert.Equal(3600m, Math.Round(usages.FullSlots[0].Usage, 6));
+            Assert.Equal(200m, Math.Round(usages.PartialSlot.UsageOverflow, 6));
         }
 
         [Fact]

@@ -136,10 +136,11 @@ namespace UsageStatistics
             {
                 var partialSlotOverflow = partialSlot != null ? partialSlot.UsageOverflow : 0;
                 // With several slots, the stored overflow fills the first slot, and any excess
-                // beyond its limit is held in localOverflow and not passed on.
+                // beyond its limit is held in localOverflow and carried forward.
                 var localOverflow = firstFullSlot.IncreaseCurrentTotalUsageAndReturnExcess(partialSlotOverflow);
                 if (incomingOverflow > 0)
                     incomingOverflow = firstFullSlot.IncreaseCurrentTotalUsageAndReturnExcess(incomingOverflow);
+                incomingOverflow += localOverflow;
             }
             var usages = new EstimatedUsages();
             // A last slot that covers the whole hour ends the period exactly on the hour, so there
