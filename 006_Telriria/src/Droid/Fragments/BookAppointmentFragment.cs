@@ -318,7 +318,14 @@ namespace Telriria.Droid.Fragments
 
             // Jumps the pager to the week holding the target day. Each page holds 7 days, so index
             // 10 gives page 1.
-            Vm.MustSelectCalendarAtIndex += OnMustSelectCalendarAtIndex;
+            Vm.MustSelectCalendarAtIndex += indexOfNextAvailability =>
+            {
+                // Integer division gives the week page, so day index 13 gives page 1.
+                int destinationPage = indexOfNextAvailability / 7;
+                ViewPagerDays.SetCurrentItem(destinationPage, true);
+                
+                var childView = ViewPagerDays.GetChildAt(ViewPagerDays.CurrentItem);
+            };
 
 
             // Spinner
@@ -370,21 +377,11 @@ namespace Telriria.Droid.Fragments
 
         public override void OnDestroyView()
         {
-            Vm.ShouldPresentNetworkErrorAlert -= PresentNetworkAlert;
-            Vm.MustSelectCalendarAtIndex -= OnMustSelectCalendarAtIndex;
+            // The view model's own events are cleared by base.OnDestroyView; the slot list's are not.
             Vm.ListOfSlots.CollectionChanged -= ListOfSlots_CollectionChanged;
             // Clearing the adapter destroys the live week pages, so their adapters unsubscribe too.
             ViewPagerDays.Adapter = null;
             base.OnDestroyView();
-        }
-
-        private void OnMustSelectCalendarAtIndex(int indexOfNextAvailability)
-        {
-            // Integer division gives the week page, so day index 13 gives page 1.
-            int destinationPage = indexOfNextAvailability / 7;
-            ViewPagerDays.SetCurrentItem(destinationPage, true);
-
-            var childView = ViewPagerDays.GetChildAt(ViewPagerDays.CurrentItem);
         }
 
         private void ListOfSlots_CollectionChanged(object sender, NotifyCollectionChangedEventArgs e)
