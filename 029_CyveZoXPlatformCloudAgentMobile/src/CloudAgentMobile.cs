@@ -396,8 +396,8 @@ namespace CyveZo.XPlatform.CloudAgentMobile
             var request = new
             {
                 deviceID = deviceID,
-                from = from.ToUniversalTime().ToString(_DateFormat, CultureInfo.InvariantCulture),
-                to = to.ToUniversalTime().ToString(_DateFormat, CultureInfo.InvariantCulture),
+                from = from.UtcDateTime.ToString(_DateFormat, CultureInfo.InvariantCulture),
+                to = to.UtcDateTime.ToString(_DateFormat, CultureInfo.InvariantCulture),
                 right = hiModelRight == null ? new HearingInstrumentDataModel() : hiModelRight,
                 left = hiModelLeft == null ? new HearingInstrumentDataModel() : hiModelLeft
             };
