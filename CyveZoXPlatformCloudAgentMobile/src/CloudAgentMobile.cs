@@ -146,7 +146,7 @@ namespace CyveZo.XPlatform.CloudAgentMobile
             return null;
         }
 
-        // Left out: repeat of IsTokenExpired; the fuller copy in CloudAgentMobile.2.cs (server clock) is built.
+        // Left out: repeat of IsTokenExpired; the fuller copy in CloudAgentMobile_Implementation.cs (server clock) is built.
 #if false
         /// <summary>
         /// Check to see if the token is expired
@@ -168,7 +168,7 @@ namespace CyveZo.XPlatform.CloudAgentMobile
         #endregion
 
         #region private
-        // Left out: repeat of LoginAsync; the copy in CloudAgentMobile.2.cs, on which GetTokenAsync and its refresh token rest, is built.
+        // Left out: repeat of LoginAsync; the copy in CloudAgentMobile_Implementation.cs, on which GetTokenAsync and its refresh token rest, is built.
 #if false
         /// <Summary>
         /// Logs into the cloud service and extracts a token
@@ -711,7 +711,7 @@ namespace CyveZo.XPlatform.CloudAgentMobile
             return response == null ? false : true;
         }
 
-        // Left out: repeat of the dispose pattern; the fuller copy in CloudAgentMobile.3.cs is built.
+        // Left out: repeat of the dispose pattern; the fuller copy in CloudAgentMobile_DeviceDataAndServiceRequests.cs is built.
 #if false
         /// <summary>
         /// No resources are held, so this only records that disposal happened. Repeated calls do
@@ -729,7 +729,7 @@ namespace CyveZo.XPlatform.CloudAgentMobile
 
 
 
-        // Left out: repeat of the dispose pattern; the fuller copy in CloudAgentMobile.3.cs is built.
+        // Left out: repeat of the dispose pattern; the fuller copy in CloudAgentMobile_DeviceDataAndServiceRequests.cs is built.
 #if false
         #region IDisposable Support
         /// <summary>

@@ -323,7 +323,7 @@ namespace CyveZo.XPlatform.CloudAgentMobile
 
         #endregion
 
-        // Left out: repeat of the dispose pattern; the fuller copy in CloudAgentMobile.3.cs is built.
+        // Left out: repeat of the dispose pattern; the fuller copy in CloudAgentMobile_DeviceDataAndServiceRequests.cs is built.
 #if false
         #region IDisposable Support
         /// <summary>
