@@ -156,8 +156,8 @@ namespace Acoustic.Core.BusinessLayer.ToneGeneration
 
                 // Expects exactly one 1 among the four rows, so the weights 0..3 pick the active
                 // frequency; a column holding more than one 1 gives a wrong index.
-                freqIndex = freqIndex + (int)((freqValue1)) * 0 + (int)((freqValue2)) * 1 + (int)((freqValue3)) * 2
-                              + (int)((freqValue4)) * 3;
+                freqIndex = freqIndex + freqValue1 * 0 + freqValue2 * 1 + freqValue3 * 2
+                              + freqValue4 * 3;
 
                 for (var i = 0; i < tempArray.Length; i++)
                 {

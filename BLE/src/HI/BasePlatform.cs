@@ -116,7 +116,7 @@ namespace BLE.HI
 
         #region Trusted Bond Support
 
-        public virtual TrustedBondInformation? CurrentTrustedBondInformation { get { return (TrustedBondInformation?) null; } }
+        public virtual TrustedBondInformation? CurrentTrustedBondInformation { get { return null; } }
         public virtual bool InTrustedBondCreation { get { return false; } }
 
         /// <summary>

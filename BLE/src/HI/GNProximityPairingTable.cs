@@ -31,7 +31,7 @@ namespace BLE.HI
         {
             // Zero doubles as "no valid record" and falls to "Unknown" in ToString.
             if (Data == null || Data.Length != 22)
-                return (byte)0;
+                return 0;
 
             byte[] accessoryType = new byte[1];
             Buffer.BlockCopy(Data, 4, accessoryType, 0, 1);

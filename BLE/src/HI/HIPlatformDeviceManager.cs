@@ -35,7 +35,7 @@ namespace BLE.HI
                 // A null placeholder plus an unsignalled event mark the device as connecting, so a
                 // concurrent Connect waits instead of detecting again.
                 deviceTokens.Add(device, new ManualResetEvent(false));
-                devices.Add(device, (IHIPlatform)null);
+                devices.Add(device, null);
                 try
                 {
                     //Do we have DFU?

@@ -379,7 +379,7 @@ namespace Taltalin.Core.Sound
 			// volume of zero; the persisted value is still the requested zero.
 			if((int)volume == 0 && _firmwareVolumeTuning.IsLowerVersionFirmware())
 			{
-				command = new Command(EnumCommand.Mute, (byte)1, earSide, EnumAppMode.E_APP_Normal);
+				command = new Command(EnumCommand.Mute, 1, earSide, EnumAppMode.E_APP_Normal);
 			}
 			else
 			{
@@ -402,7 +402,7 @@ namespace Taltalin.Core.Sound
 			// a mute sent to the whole system.
 			if((int)volume == 0 && _firmwareVolumeTuning.IsLowerVersionFirmware())
 			{
-				command = new Command(EnumCommand.Mute, (byte)1, EnumAppMode.E_APP_Normal);
+				command = new Command(EnumCommand.Mute, 1, EnumAppMode.E_APP_Normal);
 			}
 			else
 			{
@@ -449,7 +449,7 @@ namespace Taltalin.Core.Sound
 			{
 				return;
 			}
-			var program = programManager.GetProgram((int)hsProgram.Object.ProgramId);
+			var program = programManager.GetProgram(hsProgram.Object.ProgramId);
 			if(program == null)
 			{
 				return;
@@ -887,7 +887,7 @@ namespace Taltalin.Core.Sound
 			{
 				return false;
 			}
-			var program = programManager.GetProgram((int)hsProgram.Object.ProgramId);
+			var program = programManager.GetProgram(hsProgram.Object.ProgramId);
 			if(program == null)
 			{
 				return false;
@@ -907,7 +907,7 @@ namespace Taltalin.Core.Sound
 			{
 				return false;
 			}
-			var program = programManager.GetProgram((int)hsProgram.Object.ProgramId);
+			var program = programManager.GetProgram(hsProgram.Object.ProgramId);
 			if(program == null)
 			{
 				return false;

@@ -25,7 +25,7 @@ namespace BluetoothLE.Core.BusinessLayer.Commands
                         (byte)((byte)Trigger | (byte)Ack | CommandId),
                         (byte)((byte)SoundIndicator << 7 | Value6 << 3 | Value5),
                         (byte)(Value4 << 4 | Value3),
-                        (byte)Value1
+                        Value1
                     };
 		}
 	}

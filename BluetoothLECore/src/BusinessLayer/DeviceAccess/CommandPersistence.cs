@@ -119,7 +119,7 @@ namespace BluetoothLE.Core.BusinessLayer.DeviceAccess
                 Program programData = _programManager.GetProgram(_foundationConfigurationManager.CurrentProgram);
                 if (null != programData)
                 {
-                    programData.ScValue = (int) value;
+                    programData.ScValue = value;
                     _programManager.SaveProgram(programData);
                 }
             }
@@ -132,7 +132,7 @@ namespace BluetoothLE.Core.BusinessLayer.DeviceAccess
                 Program programData = _programManager.GetProgram(_foundationConfigurationManager.CurrentProgram);
                 if (null != programData)
                 {
-                    programData.CrossVcValue = (int)value;
+                    programData.CrossVcValue = value;
                     _programManager.SaveProgram(programData);
                 }
             }

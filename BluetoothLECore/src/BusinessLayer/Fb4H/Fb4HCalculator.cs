@@ -495,7 +495,7 @@ namespace BluetoothLE.Core.BusinessLayer.Fb4H
         private double GetCommunicationData(List<int> eval_data)
         {
             var ND = (double)eval_data.Count;
-            var comm_data = (double)eval_data.Sum() / ND;
+            var comm_data = eval_data.Sum() / ND;
 
             return comm_data;
         }

@@ -1342,7 +1342,7 @@ namespace BluetoothLE.Core.BusinessLayer.PairingManager
             // The branded value is what gets stored, both in the shared channel and in the
             // configuration, not the raw address.
             byte brandedAcousticAddress = this._bleUtilities.GetBrandedPairingAddress(address);
-            this._sharedPairingChannel.SavePairingId((int)brandedAcousticAddress, earSide);
+            this._sharedPairingChannel.SavePairingId(brandedAcousticAddress, earSide);
             if (earSide == EnumEarSide.Left)
             {
                 this._configurationManager.AcousticAddressLeft = brandedAcousticAddress;
@@ -1442,7 +1442,7 @@ namespace BluetoothLE.Core.BusinessLayer.PairingManager
                             // If the acoustic address have to be overriden by new fresh arc address
                             if (tempAddress != 0)
                             {
-                                this._sharedPairingChannel.SavePairingId((int)tempAddress, earside);
+                                this._sharedPairingChannel.SavePairingId(tempAddress, earside);
 
                                 // update HI's random address with cached one (via ShareChannel)
                                 if (!configFile.ArcPairingOverRfDisabled)
@@ -1472,7 +1472,7 @@ namespace BluetoothLE.Core.BusinessLayer.PairingManager
                     // If the acoustic address have to be overriden by new fresh arc address
                     if (tempAddress != 0)
                     {
-                        this._sharedPairingChannel.SavePairingId((int)tempAddress, earside);
+                        this._sharedPairingChannel.SavePairingId(tempAddress, earside);
                         if (!configFile.ArcPairingOverRfDisabled)
                         {
                             // send the ARC address to the device
@@ -1500,7 +1500,7 @@ namespace BluetoothLE.Core.BusinessLayer.PairingManager
 
                         // The address is saved to the shared channel even when RF sending is
                         // disabled. Only the status then stays failed.
-                        this._sharedPairingChannel.SavePairingId((int)tempAddress, earside);
+                        this._sharedPairingChannel.SavePairingId(tempAddress, earside);
                         if (!configFile.ArcPairingOverRfDisabled)
                         {
                             // send the ARC address to the device

@@ -35,14 +35,14 @@ namespace BluetoothLE.Core.DeviceMock.Device
             _services = new List<IService>
             {
                 isLeft
-                    ? (IService)new MockDeviceInformationServiceLeft(Guid.Parse(Services.DeviceInformation), "DeviceInformationService", this, mockData)
+                    ? new MockDeviceInformationServiceLeft(Guid.Parse(Services.DeviceInformation), "DeviceInformationService", this, mockData)
                     : new MockDeviceInformationServiceRight(Guid.Parse(Services.DeviceInformation), "DeviceInformationService", this, mockData),
                 isLeft
-                    ? (IService)new MockBatteryServiceLeft(Guid.Parse(Services.BatteryService), "BatteryService", this, mockData)
+                    ? new MockBatteryServiceLeft(Guid.Parse(Services.BatteryService), "BatteryService", this, mockData)
                     : new MockBatteryServiceRight(Guid.Parse(Services.BatteryService), "BatteryService", this, mockData),
                 isFirmware6
-                    ? (isLeft ? (IService)new MockFW6ServiceLeft(hiService, "TaltalinHiService", this, mockData) : new MockFW6ServiceRight(hiService, "TaltalinHiService", this, mockData))
-                    : (isLeft ? (IService)new MockFW5ServiceLeft(hiService, "TaltalinHiService", this, mockData) : new MockFW5ServiceRight(hiService, "TaltalinHiService", this, mockData)),
+                    ? (isLeft ? new MockFW6ServiceLeft(hiService, "TaltalinHiService", this, mockData) : new MockFW6ServiceRight(hiService, "TaltalinHiService", this, mockData))
+                    : (isLeft ? new MockFW5ServiceLeft(hiService, "TaltalinHiService", this, mockData) : new MockFW5ServiceRight(hiService, "TaltalinHiService", this, mockData)),
                 new MockBondingService(Guid.Parse(Services.TaltalinBonding), "TaltalinBondingService", this, mockData),
                 new MockTerminalIoService(Guid.Parse(Services.TaltalinTerminalIo), "TaltalinTerminalIoService", this, mockData),
                 new MockProgrammingService(Guid.Parse(Services.TaltalinProgrammingService), "TaltalinProgrammingService", this, mockData),

@@ -284,7 +284,7 @@ namespace Taltalin.Core.Bluetooth.Adapter
                 // an earlier call therefore changes when a new scan starts.
                 _devices.Clear();
                 _scanCallbackRegistry.ScanStatus = ScanStatus.Starting;
-                _adapter.ScanTimeout = (int) HiScanDuration;
+                _adapter.ScanTimeout = HiScanDuration;
                 // Handlers are added on each scan and removed only in StopScanning. If a scan
                 // starts again without StopScanning having run, each event is handled twice.
                 _adapter.ScanTimeoutElapsed += ScanTimedOut;
