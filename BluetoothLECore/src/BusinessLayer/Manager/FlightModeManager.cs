@@ -99,7 +99,7 @@ namespace BluetoothLE.Core.BusinessLayer.Manager
                 // The wait gives the instrument time to reconnect before AppMode is checked. iOS
                 // waits 20 s, other platforms 10 s.
                 if(EnumPlatform.Ios == _foundationConfigurationManager.AppPlatform)
-                    await Task.Delay(20000).ConfigureAwait(false);//Introduced due to bug 1069:- High delay in FM off on ios
+                    await Task.Delay(20000).ConfigureAwait(false);//Introduced due to high delay in FM off on ios
                 else
                     await Task.Delay(10000).ConfigureAwait(false);
 
