@@ -30,8 +30,7 @@ namespace BLE
                 {
                     byte[] longBytes = new byte[8];
                     System.Buffer.BlockCopy(Serialnumber, 0, longBytes, 0, Serialnumber.Length);
-                    UInt64 longVal = BitConverter.ToUInt64(longBytes, 0);
-                    return longVal;
+                    return BitConverter.ToUInt64(longBytes, 0);
                 }
                 return 0;
             }

@@ -50,8 +50,7 @@ namespace Acoustic.Core.BusinessLayer.AcousticInterface
         private byte GetBrandedPairingAddress(byte addr)
         {
             var brand = _configurationManager.AppBrand;
-            var pairingAddr = (byte) (addr + (byte) brand*16);
-            return pairingAddr;
+            return (byte) (addr + (byte) brand*16);
         }
 
         #endregion

@@ -63,9 +63,7 @@ namespace BLE.HI
         public static ECDomainParameters GenerateParameters() {
 
             X9ECParameters ps = SecNamedCurves.GetByName (ECDHCurveType);
-			ECDomainParameters dp = new ECDomainParameters (ps.Curve, ps.G, ps.N, ps.H, ps.GetSeed ());
-
-            return dp;
+			return new ECDomainParameters (ps.Curve, ps.G, ps.N, ps.H, ps.GetSeed ());
         }
 
         public static byte[] GetPublicKey(AsymmetricCipherKeyPair keyPair) {

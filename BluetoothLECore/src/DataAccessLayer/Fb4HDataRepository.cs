@@ -35,13 +35,11 @@ namespace BluetoothLE.Core.DataAccessLayer
             // entirely by BleDataBase.SaveFb4HCalculationDetails.
             if (defaultItem == false)
             {
-                var result = _database.SaveFb4HCalculationDetails(fb4HCalculationDetails, false);
-                return result;
+                return _database.SaveFb4HCalculationDetails(fb4HCalculationDetails, false);
             }
             else
             {
-                var result = _database.SaveFb4HCalculationDetails(fb4HCalculationDetails, true);
-                return result;
+                return _database.SaveFb4HCalculationDetails(fb4HCalculationDetails, true);
             }
         }
 
@@ -60,13 +58,11 @@ namespace BluetoothLE.Core.DataAccessLayer
             // given.
             if (defaultItem == false)
             {
-                var result = _database.SaveFb4HSummary(fb4HSummary, false);
-                return result;
+                return _database.SaveFb4HSummary(fb4HSummary, false);
             }
             else
             {
-                var result = _database.SaveFb4HSummary(fb4HSummary, true);
-                return result;
+                return _database.SaveFb4HSummary(fb4HSummary, true);
             }
         }
 
@@ -148,8 +144,7 @@ namespace BluetoothLE.Core.DataAccessLayer
         {
             // Reads all summaries, not a date range, so the week grouping sees the full history.
             var fb4HSummariesList = GetAllFb4HSummary();
-            var listOfVoiceActivityWeek = _fb4hUtils.GetVoiceActivityWeeks(fb4HSummariesList);
-            return listOfVoiceActivityWeek;
+            return _fb4hUtils.GetVoiceActivityWeeks(fb4HSummariesList);
         }
     }
 }

@@ -35,8 +35,7 @@ namespace Foundation.Droid.ApplicationLayer.Utilities
             try
             {
                 var webClient = new System.Net.WebClient();
-                string data = webClient.DownloadString(uri);
-                return data;
+                return webClient.DownloadString(uri);
             }
             catch (Exception)
             {

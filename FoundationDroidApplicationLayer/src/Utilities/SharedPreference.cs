@@ -73,8 +73,7 @@ namespace Foundation.Droid.ApplicationLayer.Utilities
 
             // An absent key reads as 0, so a stored zero cannot be told apart from a missing
             // value.
-            int value = _preferences.GetInt(key, 0);
-            return value;
+            return _preferences.GetInt(key, 0);
         }
 
         /// <summary>
@@ -105,8 +104,7 @@ namespace Foundation.Droid.ApplicationLayer.Utilities
 
             // An absent key reads as an empty string, the same result as a key blanked by
             // ClearValue.
-            string value = _preferences.GetString(key, string.Empty);
-            return value;
+            return _preferences.GetString(key, string.Empty);
         }
 
         /// <summary>
@@ -136,8 +134,7 @@ namespace Foundation.Droid.ApplicationLayer.Utilities
             GetSharedPreferences(AppData.ApplicationContext);
 
             // An absent key reads as false.
-            bool value = _preferences.GetBoolean(key, false);
-            return value;
+            return _preferences.GetBoolean(key, false);
         }
 
         /// <summary>

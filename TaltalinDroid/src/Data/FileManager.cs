@@ -37,8 +37,7 @@ namespace Taltalin.Droid.Data
                 return string.Empty;
             }
 
-            var fileContent = File.ReadAllText(filePath);
-            return fileContent;
+            return File.ReadAllText(filePath);
         }
     }
 }

@@ -156,8 +156,7 @@ namespace BluetoothLE.Core.BusinessLayer.Communication
         /// <returns> Paired devices</returns>
         public List<IDevice> GetPairedDevicesAndroid()
         {
-            var devices = _adapter.GetSystemConnectedOrPairedDevices();
-            return devices;
+            return _adapter.GetSystemConnectedOrPairedDevices();
         }
 
         /// <summary>
@@ -228,8 +227,7 @@ namespace BluetoothLE.Core.BusinessLayer.Communication
             // FormatException from Guid.Parse.
             if (DeviceState.Connected == connectedDevice.State)
             {
-                var service = await connectedDevice.GetServiceAsync(Guid.Parse(serviceUuid));
-                return service;
+                return await connectedDevice.GetServiceAsync(Guid.Parse(serviceUuid));
             }
             return null;
         }
@@ -244,8 +242,7 @@ namespace BluetoothLE.Core.BusinessLayer.Communication
         {
                 if (service != null)
             {
-                var characteristic = await service.GetCharacteristicAsync(Guid.Parse(characteristicUuid));
-                return characteristic;
+                return await service.GetCharacteristicAsync(Guid.Parse(characteristicUuid));
             }
             return null;
         }
@@ -450,8 +447,7 @@ namespace BluetoothLE.Core.BusinessLayer.Communication
                 // Ignores the guids parameter and always asks for devices that expose either of
                 // the two hearing-instrument service IDs.
                 var serviceIds = new[] { Guid.Parse(HiInformation.TaltalinHiServiceV5),Guid.Parse(HiInformation.TaltalinHiServiceV6)};
-                var devices = _adapter.GetSystemConnectedOrPairedDevices(serviceIds);
-                return devices;
+                return _adapter.GetSystemConnectedOrPairedDevices(serviceIds);
             }
             catch (ArgumentNullException argumentNullException)
             {

@@ -164,9 +164,7 @@ namespace BluetoothLE.Core.BusinessLayer.Fb4H
 
         public int CalculateAverageDb(List<int> allMeanLevels)
         {
-            var median = CalculateMedian(allMeanLevels);
-
-            return median;
+            return CalculateMedian(allMeanLevels);
         }
 
         #endregion
@@ -183,9 +181,7 @@ namespace BluetoothLE.Core.BusinessLayer.Fb4H
                 meanValuesArray = meanValuesArray.Skip(meanValuesArray.Length - 5).ToArray();
             }
 
-            var averageDbEma = (int)meanValuesArray.Average();
-
-            return averageDbEma;
+            return (int)meanValuesArray.Average();
         }
         #endregion
 
@@ -441,9 +437,7 @@ namespace BluetoothLE.Core.BusinessLayer.Fb4H
             }
 
             // An empty list gives 0/0, so the noise level is NaN and the lelvlLow clamp yields 0.
-            var noiseLevel = (10 * Math.Log10(sum / totalEpochs));
-
-            return noiseLevel;
+            return 10 * Math.Log10(sum / totalEpochs);
         }
         #endregion
 
@@ -495,9 +489,7 @@ namespace BluetoothLE.Core.BusinessLayer.Fb4H
         private double GetCommunicationData(List<int> eval_data)
         {
             var ND = (double)eval_data.Count;
-            var comm_data = eval_data.Sum() / ND;
-
-            return comm_data;
+            return eval_data.Sum() / ND;
         }
 
         private List<int> GetEvalData(List<int> data_sum_median)

@@ -101,8 +101,7 @@ namespace BluetoothLE.Core.BusinessLayer.Manager
 
                 // Receives 0 when no side matched, so whatever the program manager returns for id
                 // 0 is returned.
-                var currentProgram = _programManager.GetProgram(currentProgramId);
-                return currentProgram;
+                return _programManager.GetProgram(currentProgramId);
             }
         }
 

@@ -246,8 +246,7 @@ namespace BluetoothLE.Droid.ApplicationLayer.PairingManager
             }
             // The RF state flag is set once bonding succeeds, before the connection attempt.
             SetHiRfStateFlag(true);
-            var connectionStatus = await ConnectToHis(devicesTobePaired);
-            return connectionStatus;
+            return await ConnectToHis(devicesTobePaired);
         }
 
         /// <summary>
@@ -332,8 +331,7 @@ namespace BluetoothLE.Droid.ApplicationLayer.PairingManager
                 });
 
                 // Wait for bonding complete
-                var status = await tsBondingCompletionSource.Task;
-                return status;
+                return await tsBondingCompletionSource.Task;
             }
         }
 
