@@ -642,9 +642,9 @@ namespace BLE.HI
 					}
 					return response;
 				}
-				throw new DecryptError(device, 11);
+				throw new DecryptError(device, AuthException.FAIL_DECRYPT_ERROR);
 			} else {
-				throw new AuthException(device, 19);
+				throw new AuthException(device, AuthException.FAIL_AUTH_NOT_ACCEPTED);
 			}
 		}
 		

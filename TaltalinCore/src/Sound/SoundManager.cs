@@ -526,13 +526,13 @@ namespace Taltalin.Core.Sound
 			}
 			// The value is clamped to the range 0 to 19 before sending; for example, 25 becomes 19
 			// and -3 becomes 0.
-			if((int)streamingVolume > 19)
+			if((int)streamingVolume > StreamingVolume.MaxValue)
 			{
-				streamingVolume = (StreamingVolume)19;
+				streamingVolume = (StreamingVolume)StreamingVolume.MaxValue;
 			}
-			else if((int)streamingVolume < 0)
+			else if((int)streamingVolume < StreamingVolume.MinValue)
 			{
-				streamingVolume = (StreamingVolume)0;
+				streamingVolume = (StreamingVolume)StreamingVolume.MinValue;
 			}
 			_obleVolumeManager.SendObleVolumeCommand((int)streamingVolume);
 			// The local state is updated and subscribers are notified right after sending, without

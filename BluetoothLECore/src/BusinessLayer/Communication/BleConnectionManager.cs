@@ -128,7 +128,7 @@ if(_configurationManager.IsAcousticPairingDone){
 _configurationManager.AppMode=EnumAppMode.Acoustic;
 }Log.Message(string.Format("{0} Foreground Reconnection failed : {1}",LogTag,pairingstatus));
 Log.Message(string.Format("{0}",LogTag)+"Please make sure both HIs are CONNECTED in iOS SETTINGS, in case of  a binaural pair.");
-_timer.StartTimer(2000,TryReconnection);
+_timer.StartTimer(ForegroundReconnectionTimerInterval,TryReconnection);
 }}else if(EnumAppState.Background==AppData.AppState){
 var pairingstatus=await _blePairingManager.Pair();
 Log.Message(string.Format("{0} Background Reconnection : {1}",LogTag,pairingstatus));
@@ -145,7 +145,7 @@ NotifyConnectionChangeToUi(EnumBleConnectionState.FirmwareUpdatReconnectionFaile
 if(_configurationManager.IsAcousticPairingDone){
 _configurationManager.AppMode=EnumAppMode.Acoustic;
 }Log.Message(string.Format("{0} Background Reconnection failed",LogTag));
-_timer.StartTimer(5000,TryReconnection);
+_timer.StartTimer(BackgroundReconnectionTimerInterval,TryReconnection);
 }}}}
 
 
