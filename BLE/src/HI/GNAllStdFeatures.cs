@@ -28,12 +28,12 @@ namespace BLE.HI
 				if (Data.Length == 32)
 				{
 					nbOfListenningPrograms = NbOfProgramsWithStdFeaturesP5P6;
-					offset = 8;
+					offset = StandardFeaturesBLE.NbOfStandardFeaturesP5P6;
 				}
 				else if (Data.Length == 81)
 				{
 					nbOfListenningPrograms = NbOfProgramsWithStdFeaturesD1;
-					offset = 9;
+					offset = StandardFeaturesBLE.NbOfStandardFeaturesD1;
 				}
 			}
 			if (nbOfListenningPrograms == 0)
@@ -96,7 +96,7 @@ namespace BLE.HI
 		{
 			// Nothing is written unless there are exactly 4 or 9 entries and every entry has a
 			// byte array.
-			if (allStdFeatures == null || (allStdFeatures.Length != 4 && allStdFeatures.Length != 9))
+			if (allStdFeatures == null || (allStdFeatures.Length != NbOfProgramsWithStdFeaturesP5P6 && allStdFeatures.Length != NbOfProgramsWithStdFeaturesD1))
 				return;
 			for (var i = 0; i < allStdFeatures.Length; i++)
 			{
@@ -107,7 +107,7 @@ namespace BLE.HI
 			// The layout comes from the data last read, not from the length of the argument, so
 			// four entries passed against a 9-byte layout would be read past their end.
 			int nbOfListenningPrograms = IsP5P6 ? NbOfProgramsWithStdFeaturesP5P6 : NbOfProgramsWithStdFeaturesD1;
-			int sizeOfStdFeature = IsP5P6 ? 8 : 9;
+			int sizeOfStdFeature = IsP5P6 ? StandardFeaturesBLE.NbOfStandardFeaturesP5P6 : StandardFeaturesBLE.NbOfStandardFeaturesD1;
 
 			var allStdFeaturesList = new byte[nbOfListenningPrograms * sizeOfStdFeature];
 			for (byte i = 0; i < nbOfListenningPrograms; i++)
