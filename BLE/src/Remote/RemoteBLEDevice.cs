@@ -354,20 +354,19 @@ namespace BLE.Remote
         /// <summary>
         /// Internal method to map requested services to found services.
         /// </summary>
-        /// <param name="characteristicsUUID">List of requested services.</param>
+        /// <param name="serviceUUIDs">List of requested services.</param>
         /// <returns>List of found services that has been requested.</returns>
-        private List<IBLEService> MapRequestedToFoundServices(List<Guid> characteristicsUUID)
+        private List<IBLEService> MapRequestedToFoundServices(List<Guid> serviceUUIDs)
         {
             List<IBLEService> foundServices = new List<IBLEService>();
-            // The parameter holds service UUIDs despite its name; an empty list returns every
-            // cached service.
-            if (characteristicsUUID == null || characteristicsUUID.Count == 0)
+            // An empty list returns every cached service.
+            if (serviceUUIDs == null || serviceUUIDs.Count == 0)
             {
                 foundServices.AddRange(services);
             }
             else
             {
-                foreach (Guid serviceUUID in characteristicsUUID)
+                foreach (Guid serviceUUID in serviceUUIDs)
                 {
                     IBLEService service = GetService(serviceUUID);
                     if (service != null)
