@@ -121,7 +121,7 @@ namespace Dranoza.Sdk
                 }
             }
             if (device.IsLocalName(NAME)) return true;
-            if (device.IsManufacturer((ushort)137)) return true;
+            if (device.IsManufacturer(137)) return true;
             return false;
         }
         protected override List<Guid> ServiceUuids

@@ -227,7 +227,7 @@ namespace Model
 					deviceConfiguration = (DeviceConfiguration)Enum.ToObject(typeof (DeviceConfiguration), receiverConfiguration);
 				}
 
-				var bleIdentifier = new CyveZo.XPlatform.BleIdentifier.BleIdentifier((int)deviceInfoDeviceId, brand)
+				var bleIdentifier = new CyveZo.XPlatform.BleIdentifier.BleIdentifier(deviceInfoDeviceId, brand)
 				{
 					CalibrationPowerlevel = deviceConfiguration
 				};

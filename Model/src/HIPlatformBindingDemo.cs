@@ -170,7 +170,7 @@ namespace Model
 			{
 				// The descriptor list must hold at least NbOfHearingInstrumentPrograms entries, or the
 				// index in this loop throws.
-				BitVector fittedPrograms = new BitVector(HearingGlobals.NbOfHearingInstrumentPrograms, (string[])null);
+				BitVector fittedPrograms = new BitVector(HearingGlobals.NbOfHearingInstrumentPrograms, null);
 
 				// Fitted programs as given by the demo program descriptors
 				for (int i = 0; i < HearingGlobals.NbOfHearingInstrumentPrograms; ++i)
@@ -180,7 +180,7 @@ namespace Model
                 ApplyProgramIsFitted(fittedPrograms);
 
 				// P1-4 are available, P7-9 when fitted
-				BitVector availablePrograms = new BitVector(HearingGlobals.NbOfHearingInstrumentPrograms, (string[])null);
+				BitVector availablePrograms = new BitVector(HearingGlobals.NbOfHearingInstrumentPrograms, null);
 
 				for (int i = 0; i < HearingGlobals.NbOfHearingInstrumentPrograms; ++i)
 				{

@@ -753,8 +753,8 @@ namespace Model
                 var fittedPrograms = root.LookupProperty(typeof(GNFittedPrograms));
                 var lastFittingID = root.LookupProperty(typeof(GNLastFittedID));
                 var firmwareRW = root.LookupProperty(typeof(DevInfoFWRevision));
-                uint pvid = (uint)((programsVersion != null && programsVersion.CachedValue != null && programsVersion.CachedValue.Length == 4) ? BitConverter.ToUInt32(programsVersion.CachedValue, 0) : 0);
-                uint fp = (uint)((fittedPrograms != null && fittedPrograms.CachedValue != null && fittedPrograms.CachedValue.Length == 4) ? BitConverter.ToUInt32(fittedPrograms.CachedValue, 0) : 0);
+                uint pvid = ((programsVersion != null && programsVersion.CachedValue != null && programsVersion.CachedValue.Length == 4) ? BitConverter.ToUInt32(programsVersion.CachedValue, 0) : 0);
+                uint fp = ((fittedPrograms != null && fittedPrograms.CachedValue != null && fittedPrograms.CachedValue.Length == 4) ? BitConverter.ToUInt32(fittedPrograms.CachedValue, 0) : 0);
                 long lfid = (lastFittingID != null && lastFittingID.CachedValue != null && lastFittingID.CachedValue.Length == 8) ? BitConverter.ToInt64(lastFittingID.CachedValue, 0) : (long)0;
                 string fwid = ((firmwareRW != null && firmwareRW.CachedValue != null && firmwareRW.CachedValue.Length != 0) ? StringProperty.GetStringFromBytes(firmwareRW.CachedValue) : "");
                 this.hearingInstrument.State = HearingInstrumentState.Connecting;
@@ -820,7 +820,7 @@ namespace Model
                     else
                     {
                         int newpvid = (int)((programsVersion != null && programsVersion.CachedValue != null && programsVersion.CachedValue.Length == 4) ? BitConverter.ToUInt32(programsVersion.CachedValue, 0) : 0);
-                        uint newfp = (uint)((fittedPrograms != null && fittedPrograms.CachedValue != null && fittedPrograms.CachedValue.Length == 4) ? BitConverter.ToUInt32(fittedPrograms.CachedValue, 0) : 0);
+                        uint newfp = ((fittedPrograms != null && fittedPrograms.CachedValue != null && fittedPrograms.CachedValue.Length == 4) ? BitConverter.ToUInt32(fittedPrograms.CachedValue, 0) : 0);
                         // With the fitting unchanged, programs are read again only when the
                         // program version or the fitted-program flags changed.
                         if ((newpvid != (int)pvid) || (newfp != fp))

@@ -269,7 +269,7 @@ namespace Model
                 {
                     var od1hi = Side == HearingInstrumentSide.Right ? OwnerHI.OwnerHS.HILeft : OwnerHI.OwnerHS.HIRight;
                     if (od1hi.State != HearingInstrumentState.Paired &&
-                        ((IAdvancedFeatures)od1hi.GetProgramForIndex(Index)).TSGEnabled)
+                        od1hi.GetProgramForIndex(Index).TSGEnabled)
                     {
                         return false;
                     }
@@ -310,7 +310,7 @@ namespace Model
                 {
                     var od1hi = Side == HearingInstrumentSide.Right ? OwnerHI.OwnerHS.HILeft : OwnerHI.OwnerHS.HIRight;
                     if (od1hi.State != HearingInstrumentState.Paired &&
-                        ((IAdvancedFeatures)od1hi.GetProgramForIndex(Index)).TSGEnabled)
+                        od1hi.GetProgramForIndex(Index).TSGEnabled)
                     {
                         return ProgramDeviceType.NoDevice;
                     }

@@ -159,7 +159,7 @@ namespace Taltalin.Sdk
             try {
                 var args = new GetAvailableHearingSystemsArgs()
                 {
-                    ScanTimeoutInMs = (int) ScanTimeout
+                    ScanTimeoutInMs = ScanTimeout
                 };
                 var result = await ConnectionManager.GetAllAvailableHearingSystemsAsync(args);
                 // Any state other than Finished stops scanning for good; only a new Start resumes

@@ -110,7 +110,7 @@ namespace UsageStatistics.Models
                 hourSlots[i] = new HourSlot(slot, SecondsInHour, 0m);
             }
 
-            var usageT1 = (decimal) t1.TotalSeconds();
+            var usageT1 = t1.TotalSeconds();
             // The last slot's limit is the seconds elapsed in t1's hour; at exactly the hour this
             // is 0.
             hourSlots[totalHours] = new HourSlot(t1.StripMinutes(), usageT1, 0);
