@@ -23,8 +23,8 @@ namespace SdkManager
         {
             var bleDevice = new BleDevice(device);
             bleDevice.Manufacturer = Manufacturer.GetManufacturer(bleDevice);
-            // With no owning manufacturer the state is cast from 0.
-            bleDevice.MfiState = (MfiState) (bleDevice.Manufacturer?.GetMfiState(bleDevice) ?? 0);
+            // With no owning manufacturer the state is NoMfi (0).
+            bleDevice.MfiState = bleDevice.Manufacturer?.GetMfiState(bleDevice) ?? MfiState.NoMfi;
 
             return bleDevice;
         }
