@@ -213,9 +213,9 @@ namespace CloudTelriria.Helper
             List<ConsentModel> consentModel = new List<ConsentModel>();
             // Makes one call per instrument, in sequence. An empty list returns an empty result
             // and makes no calls.
-            foreach (HearingInstrumentDataModel temp in HearingInstruments)
+            foreach (HearingInstrumentDataModel hearingInstrument in HearingInstruments)
             {
-                consentModel.Add(await HandleCloudCall(() => CloudAgent.GetPatientConsentedInfoAsync(deviceId, temp)));
+                consentModel.Add(await HandleCloudCall(() => CloudAgent.GetPatientConsentedInfoAsync(deviceId, hearingInstrument)));
             }
             return consentModel;
         }
@@ -372,9 +372,9 @@ namespace CloudTelriria.Helper
                 ConsentState = ConsentStatus.TIMEOUT;
                 return false;
             }
-            foreach (ConsentModel temp in consentModel)
+            foreach (ConsentModel consent in consentModel)
             {
-                if (temp.Status != ConsentStatus.ACCEPT)
+                if (consent.Status != ConsentStatus.ACCEPT)
                 {
                     await DownloadLatestConsent(DeviceID);
                     ConsentState = ConsentStatus.STOP;
@@ -426,25 +426,25 @@ namespace CloudTelriria.Helper
         /// </summary>
         private void ThrowAvailableUpdateStatus(List<RemoteFirmwareUpdateDataModel> remoteFirmwares)
         {
-            foreach (var temp in DeviceCached.HearingInstruments)
+            foreach (var hearingInstrument in DeviceCached.HearingInstruments)
             {
                 var update = false;
-                foreach (var temp2 in remoteFirmwares)
+                foreach (var remoteFirmware in remoteFirmwares)
                 {
-                    if (temp2.RFUType == RemotePackageDataTypeRFU.NewFirmware & temp.EarSide == temp2.HearingInstrument.EarSide)
+                    if (remoteFirmware.RFUType == RemotePackageDataTypeRFU.NewFirmware & hearingInstrument.EarSide == remoteFirmware.HearingInstrument.EarSide)
                     {
                         update = true;
                     }
                 }
-                ThrowAvailableUpdateStatus(update, temp.EarSide, RFUStatusDetailed.LogType.AVAILABILITY_CHECK);
+                ThrowAvailableUpdateStatus(update, hearingInstrument.EarSide, RFUStatusDetailed.LogType.AVAILABILITY_CHECK);
             }
         }
 
         private void ThrowNoUpdateAvailableStatus()
         {
-            foreach (var temp in DeviceCached.HearingInstruments)
+            foreach (var hearingInstrument in DeviceCached.HearingInstruments)
             {
-                ThrowAvailableUpdateStatus(false, temp.EarSide, RFUStatusDetailed.LogType.AVAILABILITY_CHECK);
+                ThrowAvailableUpdateStatus(false, hearingInstrument.EarSide, RFUStatusDetailed.LogType.AVAILABILITY_CHECK);
             }
         }
 
@@ -639,9 +639,9 @@ namespace CloudTelriria.Helper
                     {
                         result = await Instance.GetReleaseNotes(this.DeviceCached.HearingInstruments, this.remoteFirmwares.FirstOrDefault()?.FirmwareVersion);
                     }
-                    foreach (var temp in result)
+                    foreach (var notes in result)
                     {
-                        releaseNote.Add(temp.MarketingInfo);
+                        releaseNote.Add(notes.MarketingInfo);
                     }
                 }
             }
@@ -658,13 +658,13 @@ namespace CloudTelriria.Helper
         {
             RemoteFirmwarePackages packages = new RemoteFirmwarePackages();
 
-            foreach (var temp in remoteFirmwares)
+            foreach (var remoteFirmware in remoteFirmwares)
             {
-                if (temp.RFUType == RemotePackageDataTypeRFU.NewFirmware)
+                if (remoteFirmware.RFUType == RemotePackageDataTypeRFU.NewFirmware)
                 {
-                    string rfuId = temp.RFUID;
+                    string rfuId = remoteFirmware.RFUID;
 
-                    EarSide earSide = temp.HearingInstrument.EarSide;
+                    EarSide earSide = remoteFirmware.HearingInstrument.EarSide;
 
                     RemoteFirmwareUpdateDataModel rfuDataModel;
                     try
@@ -698,7 +698,7 @@ namespace CloudTelriria.Helper
                                     packages.Left.NewFirmware = new Package()
                                     {
                                         PackageData = rfuPackageData.PayLoadContent,
-                                        Version = temp.FirmwareVersion
+                                        Version = remoteFirmware.FirmwareVersion
                                     };
                                 }
                                 else
@@ -706,7 +706,7 @@ namespace CloudTelriria.Helper
                                     packages.Right.NewFirmware = new Package()
                                     {
                                         PackageData = rfuPackageData.PayLoadContent,
-                                        Version = temp.FirmwareVersion
+                                        Version = remoteFirmware.FirmwareVersion
                                     };
                                 }
 
@@ -723,7 +723,7 @@ namespace CloudTelriria.Helper
                                     packages.Left.OldFirmware = new Package()
                                     {
                                         PackageData = rfuPackageData.PayLoadContent,
-                                        Version = temp.FirmwareVersion
+                                        Version = remoteFirmware.FirmwareVersion
                                     };
                                 }
                                 else
@@ -731,7 +731,7 @@ namespace CloudTelriria.Helper
                                     packages.Right.OldFirmware = new Package
                                     {
                                         PackageData = rfuPackageData.PayLoadContent,
-                                        Version = temp.FirmwareVersion
+                                        Version = remoteFirmware.FirmwareVersion
                                     };
                                 }
 
