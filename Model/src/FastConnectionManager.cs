@@ -115,7 +115,7 @@ namespace Model
 
 			var discover = Singleton.Get<IHIPlatformDeviceManager>().Result;
 			var cd = this.connectedDevice.ToArray();
-			var db = this.hiPlatformBindings.ToArray();
+			var bindings = this.hiPlatformBindings.ToArray();
 			var plts = this.cachedPlatforms.ToArray();
 
             this.TrustedBondPhase = ConnectionManagerTrustedBondPhase.None;
@@ -131,18 +131,18 @@ namespace Model
 			{
 				try { tasks.Add(device.Disconnect()); } catch { }
 			}
-			foreach (var bind in db)
+			foreach (var bind in bindings)
 			{
 				try { bind.DetachHearingInstrumentFromHIPlatform(descriptorState); } catch { }
 				bind.HearingInstrument.ConnectionProgressChanged -= HearingInstrument_ConnectionProgressChanged;
 			}
-			foreach (var tplt in plts)
+			foreach (var cachedPlatform in plts)
 			{
 				try
 				{
-					tplt.Value.OnConnectionStateChanged -= Platform_OnConnectionStateChanged;
-					tplt.Value.OnLostTrustedConnection -= Platform_OnLostTrustedConnection;
-					discover.Disconnect(tplt.Value);
+					cachedPlatform.Value.OnConnectionStateChanged -= Platform_OnConnectionStateChanged;
+					cachedPlatform.Value.OnLostTrustedConnection -= Platform_OnLostTrustedConnection;
+					discover.Disconnect(cachedPlatform.Value);
 				}
 				catch { }
 			}
