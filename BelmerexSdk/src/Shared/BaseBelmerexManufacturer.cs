@@ -42,8 +42,8 @@ namespace Belmerex.Sdk.Shared
             
             // The activation state is only logged, so a Failed result does not stop Init or reach
             // the caller.
-            var bt = await InternalInit();
-            LogUtils.SdkLog(this, $"Activation state: {bt}", nameof(Init));
+            var activationState = await InternalInit();
+            LogUtils.SdkLog(this, $"Activation state: {activationState}", nameof(Init));
         }
 
         internal abstract Task<ActivationState> InternalInit();
