@@ -149,8 +149,7 @@ namespace Dranoza.Sdk
         /// </summary>
         readonly Lazy<SdkManager.FirmwareUpdate.FirmwareUpdateManager> LazyFirmwareUpdateManager = new Lazy<SdkManager.FirmwareUpdate.FirmwareUpdateManager>(() =>
         {
-            var firmwareUpdateManager = new GnFirmwareUpdateManager();
-            return firmwareUpdateManager;
+            return new GnFirmwareUpdateManager();
         });
 
         public override SdkManager.FirmwareUpdate.FirmwareUpdateManager FirmwareUpdateManager

@@ -29,8 +29,7 @@ namespace Dranoza.Sdk
         private IHearingInstrument GetHearingInstrument(HearingAidSide side)
         {
             var hearingInstrumentSide = side == HearingAidSide.Left ? HearingInstrumentSide.Left : HearingInstrumentSide.Right;
-            IHearingInstrument hearingInstrument = HearingModel.LiveHearingSystem.GetHearingInstrumentForSide(hearingInstrumentSide);
-            return hearingInstrument;
+            return HearingModel.LiveHearingSystem.GetHearingInstrumentForSide(hearingInstrumentSide);
         }
 
         /// <summary>
@@ -78,16 +77,14 @@ namespace Dranoza.Sdk
             }
 
             CyveZo.XPlatform.CommonDataFormatAPI.Models.FirmwareUpdatePackageData firmwareUpdatePackageData = JsonConvert.DeserializeObject<CyveZo.XPlatform.CommonDataFormatAPI.Models.FirmwareUpdatePackageData>(firmwareUpdatePackageDataRaw);
-            SdkManager.FirmwareUpdate.FirmwareUpdatePackageData fwuPackageData = new SdkManager.FirmwareUpdate.FirmwareUpdatePackageData(firmwareUpdatePackageData.FirmwareData.FirmwareVersion, firmwareUpdatePackageData);
-            return fwuPackageData;
+            return new SdkManager.FirmwareUpdate.FirmwareUpdatePackageData(firmwareUpdatePackageData.FirmwareData.FirmwareVersion, firmwareUpdatePackageData);
         }
 
         public override async Task<byte[]> GetDeviceHistoryRecordAsync(HearingAidSide side, byte[] challenge)
         {
             var hearingInstrumentSide = side == HearingAidSide.Left ? HearingInstrumentSide.Left : HearingInstrumentSide.Right;
             IHearingInstrument hearingInstrument = HearingModel.LiveHearingSystem.GetHearingInstrumentForSide(hearingInstrumentSide);
-            byte[] result = await hearingInstrument.GetDeviceHistoryRecordAsync(challenge);
-            return result;
+            return await hearingInstrument.GetDeviceHistoryRecordAsync(challenge);
         }
 
         /// <summary>

@@ -1520,10 +1520,9 @@ namespace Model
         /// </summary>
         internal void SetStates(ConnectionManagerDiscoverState ds, ConnectionManagerDiscoverIdleStatus dis)
         {
-            var d = ds;
             var i = this.bleManager.State == BLEState.On ? dis : Model.ConnectionManagerDiscoverIdleStatus.FailedBluetoothOff;
 
-			if (d != this.discoverState || i != this.discoverIdleStatus)
+			if (ds != this.discoverState || i != this.discoverIdleStatus)
 			{
 				this.discoverState = ds;
 				this.discoverIdleStatus = i;

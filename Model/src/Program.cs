@@ -1456,9 +1456,7 @@ namespace Model
         /// </summary>
         public bool RequiredNoiseWithSoundVariationTinnitusManagerFeaturesEnabled()
         {
-            bool enabled = AdvancedFeaturesGlobals.RequiredFeatureNamesForTinnitusManagerNoiseWithSoundVariation.All(featureName => GetFeatureDescriptorForFeatureWithName(featureName) != null);
-
-            return enabled;
+            return AdvancedFeaturesGlobals.RequiredFeatureNamesForTinnitusManagerNoiseWithSoundVariation.All(featureName => GetFeatureDescriptorForFeatureWithName(featureName) != null);
         }
 
         /// <summary>
@@ -1469,9 +1467,7 @@ namespace Model
         /// </summary>
         public bool RequiredNatucyveZosTinnitusManagerFeaturesEnabled()
         {
-            bool enabled = AdvancedFeaturesGlobals.RequiredFeatureNamesForTinnitusManagerNatucyveZos.All(featureName => GetFeatureDescriptorForFeatureWithName(featureName) != null);
-
-            return enabled;
+            return AdvancedFeaturesGlobals.RequiredFeatureNamesForTinnitusManagerNatucyveZos.All(featureName => GetFeatureDescriptorForFeatureWithName(featureName) != null);
         }
 
         public bool AnyEnabledHighLevelTinnitusManagerFeatures()

@@ -117,9 +117,7 @@ namespace SdkManager
                 if (connectedMfis == null || connectedMfis.Any() == false)
                     return null;
 
-                var bleDeviceMfis = connectedMfis.Select(device => BleDevice.From(device)).Where(bleDevice => bleDevice.Manufacturer != null).ToList();
-
-                return bleDeviceMfis;
+                return connectedMfis.Select(device => BleDevice.From(device)).Where(bleDevice => bleDevice.Manufacturer != null).ToList();
             }
         }
 

@@ -645,8 +645,7 @@ namespace CloudTelriria.Helper
                     }
                 }
             }
-            var releaseNoteConcat = string.Join(",", releaseNote);
-            return releaseNoteConcat;
+            return string.Join(",", releaseNote);
         }
 
         /// <summary>
