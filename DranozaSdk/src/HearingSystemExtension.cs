@@ -100,7 +100,7 @@ namespace Dranoza.Sdk
             var brAddressBytes = BitConverter.GetBytes(hi.Info.BluetoothAddress);
             // GetBytes on the address gives its bytes in platform order, and trimming to 6 keeps
             // the low six bytes on a little-endian device.
-            Array.Resize(ref brAddressBytes, 6);
+            Array.Resize(ref brAddressBytes, HearingGlobals.BluetoothAddressLength);
             hidata.BTAddress = CyveZo.XPlatform.Helpers.ConversionHelpers.GetBase64StringFromBytes(brAddressBytes);
             return hidata;
         }

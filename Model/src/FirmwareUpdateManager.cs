@@ -301,9 +301,9 @@ namespace Model
                 throw new ArgumentNullException("hiid");
             }
 
-            if (hiid.Length != 20)
+            if (hiid.Length != HearingGlobals.HIIDLength)
             {
-                throw new ArgumentException(string.Format("Length of hiid must be {0}", 20));
+                throw new ArgumentException(string.Format("Length of hiid must be {0}", HearingGlobals.HIIDLength));
             }
 
             // This overwrites the instrument field that an update in progress also uses.
@@ -392,9 +392,9 @@ namespace Model
                     throw new ArgumentNullException("hiid");
                 }
 
-                if (hiid.Length != 20)
+                if (hiid.Length != HearingGlobals.HIIDLength)
                 {
-                    throw new ArgumentException(string.Format("Length of hiid must be {0}", 20));
+                    throw new ArgumentException(string.Format("Length of hiid must be {0}", HearingGlobals.HIIDLength));
                 }
 
                 if (firmwareUpdateData == null)

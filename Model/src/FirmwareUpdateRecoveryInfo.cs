@@ -39,15 +39,15 @@ namespace Model
             // HIID is always a new 20-byte array, and the caller's bytes are copied into it. Later
             // changes to the caller's array do not affect this value. A null hiid leaves the new
             // array unfilled.
-            HIID = new byte[20];
+            HIID = new byte[HearingGlobals.HIIDLength];
             if (hiid != null)
             {
-                if (hiid.Length != 20)
+                if (hiid.Length != HearingGlobals.HIIDLength)
                 {
                     // Any length other than 20 is rejected.
                     throw new ArgumentException("Length of HIID must be 20", hiid.Length.ToString());
                 }
-                Buffer.BlockCopy(hiid, 0, HIID, 0, 20);
+                Buffer.BlockCopy(hiid, 0, HIID, 0, HearingGlobals.HIIDLength);
             }
 
             TrustedBondInformation = trustedBondInformation;

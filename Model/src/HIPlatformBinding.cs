@@ -391,7 +391,7 @@ namespace Model
 				this.discoveredHIInfo.BluetoothAddress = bluetoothAddress;
 				// When the address characteristic is missing, the HIID is stored as 20 zero bytes
 				// and the address as 0.
-				this.discoveredHIInfo.HIID = hiid != null ? hiid : new byte[20];
+				this.discoveredHIInfo.HIID = hiid != null ? hiid : new byte[HearingGlobals.HIIDLength];
 				this.ApplyHearingInstrumentInfo(this.discoveredHIInfo);
 			}
 			else
@@ -498,7 +498,7 @@ namespace Model
 
 					// Eleven program slots, 0 to 10, are checked. TSG is forced off on products
 					// whose checker says the tinnitus manager is unsupported.
-					for (int programArrayIndex = 0; programArrayIndex < 11; programArrayIndex++)
+					for (int programArrayIndex = 0; programArrayIndex < HearingGlobals.NbOfHearingInstrumentPrograms; programArrayIndex++)
 					{
                         var program = this.hearingInstrument.GetProgramForIndex((ProgramIndex) programArrayIndex) as Program;
 						bool tsgIsEnabled = this.criticalAlgoStatusProperty.GetTSGEnabled((byte)programArrayIndex);

@@ -577,7 +577,7 @@ namespace Model
 
             // A vector that is null or does not hold exactly 11 flags is ignored, and the fitted
             // state is left unchanged.
-            if (fittedPrograms != null && fittedPrograms.FlagCount == 11)
+            if (fittedPrograms != null && fittedPrograms.FlagCount == HearingGlobals.NbOfHearingInstrumentPrograms)
             {
                 hearingInstrument.ApplyFittedPrograms(fittedPrograms);
             }
@@ -594,9 +594,9 @@ namespace Model
 
             // The whole update is dropped unless the vector holds 11 flags and flag 0 is set, so a
             // partial or malformed vector cannot clear the availability of every program.
-            if (availablePrograms != null && availablePrograms.FlagCount == 11 && availablePrograms[0])   // i.e. BF mandatory
+            if (availablePrograms != null && availablePrograms.FlagCount == HearingGlobals.NbOfHearingInstrumentPrograms && availablePrograms[0])   // i.e. BF mandatory
             {
-                for (int programIndex = 0; programIndex < 11; ++programIndex)
+                for (int programIndex = 0; programIndex < HearingGlobals.NbOfHearingInstrumentPrograms; ++programIndex)
                 {
                     (hearingInstrument.GetProgramForIndex((ProgramIndex)programIndex) as Program).IsAvailable = availablePrograms[programIndex];
                 }
@@ -616,7 +616,7 @@ namespace Model
             // to its preset slot, so several programs may read the same entry.
             if (environmentIds != null && environmentIds.Length == HearingGlobals.NbOfHearingInstrumentPresets)
             {
-                for (int programIndex = 0; programIndex < 11; ++programIndex)
+                for (int programIndex = 0; programIndex < HearingGlobals.NbOfHearingInstrumentPrograms; ++programIndex)
                 {
                     Program program = hearingInstrument.GetProgramForIndex((ProgramIndex)programIndex) as Program;
                     

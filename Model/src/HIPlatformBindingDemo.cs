@@ -133,7 +133,7 @@ namespace Model
             // Init fakes for values that may change through life of client code.
             
             hearingInstrument.State = HearingInstrumentState.Connected;
-            hearingInstrument.SetRSSI(-32);
+            hearingInstrument.SetRSSI(HearingGlobals.RSSIFullSignalInDb);
 			
 			// Init fakes for values that don't change through life of client code.
 			//     Allow update of HearingInstrumentInfo "once for all" : i.e. cannot be changed by GUI in demo mode !!!/
@@ -157,7 +157,7 @@ namespace Model
                 hearingInstrument.Info = info;
 			}
             
-			hearingInstrument.BatteryLevel = 10;
+			hearingInstrument.BatteryLevel = HearingGlobals.MaxBatteryLevel;
 			hearingInstrument.BatteryChargerState = Model.HIBatteryChargerState.NotCharging;
 			
 			hearingInstrument.MixInState = HIMixInState.NoMixIn;

@@ -263,8 +263,8 @@ namespace Model
 
                     if (IsInDemoMode() && (State == HearingInstrumentState.Connected))
                     {
-                        defaultRSSIInfo.CurrentValuedB = -32;
-                        defaultRSSIInfo.MovingAveragedB = -32;
+                        defaultRSSIInfo.CurrentValuedB = HearingGlobals.RSSIFullSignalInDb;
+                        defaultRSSIInfo.MovingAveragedB = HearingGlobals.RSSIFullSignalInDb;
                     }
 
                     return defaultRSSIInfo;
@@ -1143,7 +1143,7 @@ namespace Model
         }
 
 
-        private MovingAverage rssiMovingAverage = new MovingAverage(4);
+        private MovingAverage rssiMovingAverage = new MovingAverage(HearingGlobals.RSSISizeOfMovingAverage);
 
         [JsonIgnore]
         public HearingInstrumentMelody Melody
@@ -1335,7 +1335,7 @@ namespace Model
 
             // The list must hold one entry per ProgramIndex, 11 in all, because programs are
             // looked up by list position through a cast of the index.
-            if ((allPrograms == null) || (allPrograms.Count != 11))
+            if ((allPrograms == null) || (allPrograms.Count != HearingGlobals.NbOfHearingInstrumentPrograms))
             {
                 return false;
             }
@@ -1575,15 +1575,15 @@ namespace Model
             // -108..-32 dBm, so -20 becomes -32 and -120 becomes -108.
             if (rssiValue == 0)
             {
-                maxRSSIValue = -108;
+                maxRSSIValue = HearingGlobals.RSSINoSignalInDb;
             }
-            else if (rssiValue < -108)
+            else if (rssiValue < HearingGlobals.RSSINoSignalInDb)
             {
-                maxRSSIValue = -108;
+                maxRSSIValue = HearingGlobals.RSSINoSignalInDb;
             }
-            else if (rssiValue > -32)
+            else if (rssiValue > HearingGlobals.RSSIFullSignalInDb)
             {
-                maxRSSIValue = -32;
+                maxRSSIValue = HearingGlobals.RSSIFullSignalInDb;
             }
             rssiMovingAverage.AddValue(maxRSSIValue);
             OnRSSIUpdated(RSSI);

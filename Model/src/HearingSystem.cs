@@ -252,7 +252,7 @@ namespace Model
         {
             // An HIID must be exactly 20 bytes, and anything else throws. Returns null when no
             // side matches.
-            if (hiid is null || hiid.Length != 20)
+            if (hiid is null || hiid.Length != HearingGlobals.HIIDLength)
             {
                 throw new ArgumentException();
             }
@@ -457,7 +457,7 @@ namespace Model
         {
             // A battery level of exactly 1 counts as empty, and only on connected instruments.
             return HearingInstruments.Any(hi => hi.State == HearingInstrumentState.Connected &&
-                                                hi.BatteryLevel == 1);
+                                                hi.BatteryLevel == HearingGlobals.MinBatteryLevel);
         }
 
         /// <summary>
@@ -814,7 +814,7 @@ namespace Model
         private void ApplyProgramNames(IReadOnlyList<IProgram> programs, IList<string> names)
         {
             // We should have at least the same number of defaultNames as Programs.AllPrograms
-            for (var index = 0; index < 11; index++)
+            for (var index = 0; index < HearingGlobals.NbOfHearingInstrumentPrograms; index++)
             {
                 var program = programs[index];
 
@@ -911,8 +911,8 @@ namespace Model
                 // level and charger state. The gain info is reset to default for the instrument's
                 // info.
                 hearingInstrument.State = HearingInstrumentState.Connected;
-                hearingInstrument.SetRSSI(-32); // Signal seems to be near
-                hearingInstrument.BatteryLevel = 10;
+                hearingInstrument.SetRSSI(HearingGlobals.RSSIFullSignalInDb); // Signal seems to be near
+                hearingInstrument.BatteryLevel = HearingGlobals.MaxBatteryLevel;
                 hearingInstrument.BatteryChargerState = HIBatteryChargerState.NotCharging;  // While in demo mode battery charging shouldn't be active.
                 hearingInstrument.MixInState = HIMixInState.NoMixIn;
                 hearingInstrument.IsStreamingAudio = false;

@@ -34,7 +34,7 @@ namespace Model
 
         public static RSSIInfo Default()
         {
-            return new RSSIInfo(-108, -108);
+            return new RSSIInfo(HearingGlobals.RSSINoSignalInDb, HearingGlobals.RSSINoSignalInDb);
         }
 
         public static RSSIInfo NoSignal()
@@ -44,7 +44,7 @@ namespace Model
 
         public static RSSIInfo FullSignal()
         {
-            return new RSSIInfo(-32, -32);
+            return new RSSIInfo(HearingGlobals.RSSIFullSignalInDb, HearingGlobals.RSSIFullSignalInDb);
         }
 
         public override String ToString()
@@ -55,13 +55,13 @@ namespace Model
 
         private static int ConvertdBValueToValidRange(int dBValue)
         {
-            if (dBValue < -108)
+            if (dBValue < HearingGlobals.RSSINoSignalInDb)
             {
-                return -108;
+                return HearingGlobals.RSSINoSignalInDb;
             }
-            else if (dBValue > -32)
+            else if (dBValue > HearingGlobals.RSSIFullSignalInDb)
             {
-                return -32;
+                return HearingGlobals.RSSIFullSignalInDb;
             }
             else
             {
