@@ -82,7 +82,7 @@ namespace Dranoza.Sdk
                 // D1 instruments use a fixed range of -24..24 instead of the range reported in
                 // their gain info.
                 if (MainInstrument.Info.IsD1)
-                    return -24;
+                    return Model.GainInfo.GainBandMinValue;
 
                 return MainInstrument.GainInfo.MinValue;
 			}
@@ -93,7 +93,7 @@ namespace Dranoza.Sdk
 			get
 			{
                 if (MainInstrument.Info.IsD1)
-                    return 24;
+                    return Model.GainInfo.GainBandMaxValue;
 
                 return MainInstrument.GainInfo.MaxValue;
 			}
