@@ -360,10 +360,10 @@ namespace Taltalin.Sdk
             ConnectionState = SdkManager.ConnectionState.Connecting;
 
 
-            var x = await ConnectionManager.ConnectAsync(HearingSystem);
+            var connectResult = await ConnectionManager.ConnectAsync(HearingSystem);
             // The state returned by ConnectAsync is applied directly, in addition to any
             // state-change events.
-            ProcessConnectionStatus(x.State);
+            ProcessConnectionStatus(connectResult.State);
 
         }
 

@@ -127,11 +127,11 @@ namespace Taltalin.Sdk
         /// </summary>
         private string FormatGuid(string rawGuid)
         {
-            var t = rawGuid.Split("-").LastOrDefault()?.ToUpperInvariant();
+            var lastGroup = rawGuid.Split("-").LastOrDefault()?.ToUpperInvariant();
 
-            if (t != null)
+            if (lastGroup != null)
             {
-                return Regex.Replace(t, "..(?!$)", "$0:");
+                return Regex.Replace(lastGroup, "..(?!$)", "$0:");
             }
 
             return null;
