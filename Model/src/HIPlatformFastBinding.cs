@@ -947,7 +947,7 @@ namespace Model
             //Detach handlers and remove annotation from binding
             this.hiPlatform.OnConnectionStateChanged -= HiPlatform_OnConnectionStateChanged;
 
-            //NOTE XT-2224 We need to find the bonding status of the device and may need to unbond with Android OS if there is no cause of such dependency
+            //NOTE We need to find the bonding status of the device and may need to unbond with Android OS if there is no cause of such dependency
 
             hiPlatform.Device.OnDeviceBondStateChanged -= this.HiDeviceOnBondStateChanged;
 

@@ -1094,7 +1094,7 @@ namespace Model
             }
             set
             {
-                // Workaround to OSO-1022
+                // Workaround: a low and a high crossover selector both at 1000Hz are reset to 1000Hz and 3000Hz
                 if (((value.CrossoverFrequencySelectorsSupported)
                      && (value.CrossoverFrequencyLowSelector == CrossoverFrequencySelectorType.Freq1000Hz)
                      && (value.CrossoverFrequencyHighSelector == CrossoverFrequencySelectorType.Freq1000Hz)))
