@@ -187,7 +187,7 @@ namespace Model
             }
         }
 
-        public GainInfo() : this(0, 0, 0, CrossoverFrequencySelectorType.Freq1000Hz, CrossoverFrequencySelectorType.Freq3000Hz, 9) {}
+        public GainInfo() : this(GainBandDefaultValue, GainBandDefaultValue, GainBandDefaultValue, CrossoverFrequencySelectorType.Freq1000Hz, CrossoverFrequencySelectorType.Freq3000Hz, 9) {}
 
         public GainInfo(int bass, int treble, CutoffFrequencySelectorType cutoffFrequencySelector)
         {
@@ -238,9 +238,9 @@ namespace Model
             }
             if (!isP6D1)
             {
-                return new GainInfo(0, 0, CutoffFrequencySelectorType.Freq1500Hz);
+                return new GainInfo(GainBandDefaultValue, GainBandDefaultValue, CutoffFrequencySelectorType.Freq1500Hz);
             }
-            return new GainInfo(0, 0, 0, CrossoverFrequencySelectorType.Freq1000Hz, CrossoverFrequencySelectorType.Freq3000Hz, nbOfGainHandles);
+            return new GainInfo(GainBandDefaultValue, GainBandDefaultValue, GainBandDefaultValue, CrossoverFrequencySelectorType.Freq1000Hz, CrossoverFrequencySelectorType.Freq3000Hz, nbOfGainHandles);
         }
 
         public static GainInfo Default(HearingInstrumentInfo info)
