@@ -33,7 +33,7 @@ namespace Telriria.Droid.Base
                 Interlocked.CompareExchange(ref Mre, new ManualResetEvent(false), null);
                 Console.WriteLine("Getting map: Task Start");
 
-                ((Activity)Activity).RunOnUiThread(() => { GetMapAsync(this); });
+                Activity.RunOnUiThread(() => { GetMapAsync(this); });
 
                 Console.WriteLine("Getting map: Task Wait");
                 Mre.WaitOne();

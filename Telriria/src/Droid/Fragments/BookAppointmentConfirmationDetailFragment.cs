@@ -289,7 +289,7 @@ namespace Telriria.Droid.Fragments
             // The left and right padding are each half the pin width, and the top padding is the
             // full pin height. The bounds fit then keeps the pins' icons inside the visible map.
             // For example, a 48x64 pin gives padding 24, 64, 24, 0.
-            map.SetPadding(pinBitmap.Width / 2, (int)pinBitmap.Height, (int)pinBitmap.Width / 2, 0);
+            map.SetPadding(pinBitmap.Width / 2, pinBitmap.Height, pinBitmap.Width / 2, 0);
 
             // The camera is moved on the UI thread. If the fragment is no longer attached,
             // Activity is null and the camera is left as is.
@@ -342,8 +342,8 @@ namespace Telriria.Droid.Fragments
         /// </summary>
         bool AskCalendarPermissionsIfNeeded(int requestId)
         {
-            if ((int)Activity.CheckSelfPermission(Manifest.Permission.WriteCalendar)
-                != (int)Android.Content.PM.Permission.Granted)
+            if (Activity.CheckSelfPermission(Manifest.Permission.WriteCalendar)
+                != Android.Content.PM.Permission.Granted)
             {
                 if (ShouldShowRequestPermissionRationale(Manifest.Permission.WriteCalendar))
                 {
@@ -378,7 +378,7 @@ namespace Telriria.Droid.Fragments
 
             // Only the first result is checked. It belongs to WriteCalendar, the first entry of
             // CalendarPermissions.
-            if ((int)grantResults[0] != (int)Android.Content.PM.Permission.Granted)
+            if (grantResults[0] != Android.Content.PM.Permission.Granted)
                 return;
 
             // The request code decides which calendar action resumes after the grant.

@@ -51,7 +51,7 @@ namespace Telriria.Droid.Fragments
             Bundle args = Arguments;
             if (args != null)
             {
-                IsConnectionIssue = (bool)args.GetBoolean("ConnectionIssue");
+                IsConnectionIssue = args.GetBoolean("ConnectionIssue");
             }
 
 

@@ -582,7 +582,7 @@ namespace Telriria.Droid.Fragments
             var dialog = new CustomDialogPrivacy();
             // This uses the platform FragmentManager because CustomDialogPrivacy derives from
             // Android.App.DialogFragment, not the support version.
-            dialog.Show(((Activity)Activity).FragmentManager, "alert_on_boarding_skip");
+            dialog.Show(Activity.FragmentManager, "alert_on_boarding_skip");
         }
 
         /// <summary>

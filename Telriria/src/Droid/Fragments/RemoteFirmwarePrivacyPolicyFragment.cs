@@ -40,7 +40,7 @@ namespace Telriria.Droid.Fragments
             TextTextView = view.FindViewById<TextView>(Resource.Id.Text);
             PrivacyPolicyTermsText = view.FindViewById<TextView>(Resource.Id.PrivacyPolicyTermsText);
             TermsCheck = view.FindViewById<CheckBox>(Resource.Id.TermsCheck);
-            TopImage = (ImageView)view.FindViewById<ImageView>(Resource.Id.TopImage);
+            TopImage = view.FindViewById<ImageView>(Resource.Id.TopImage);
             nextPage=view.FindViewById<Button>(Resource.Id.ButtonAction);
 
             AddBinding(() => Vm.TitleString, () => TitleTextView.TextFormatted, BindingMode.TwoWay)

@@ -46,8 +46,8 @@ namespace Telriria.Droid.Fragments
             TitleTextView = view.FindViewById<TextView>(Resource.Id.Title);
             TextTextView = view.FindViewById<TextView>(Resource.Id.Text);
             SubTitle = view.FindViewById<TextView>(Resource.Id.SubTitle);
-            animatedImage = (ImageView)view.FindViewById<ImageView>(Resource.Id.animated_image);
-            progressBar = (ProgressBar)view.FindViewById<ProgressBar>(Resource.Id.progressBar);
+            animatedImage = view.FindViewById<ImageView>(Resource.Id.animated_image);
+            progressBar = view.FindViewById<ProgressBar>(Resource.Id.progressBar);
 
             AddBinding(() => Vm.TitleString, () => TitleTextView.TextFormatted, BindingMode.TwoWay)
                 .ConvertSourceToTarget(HtmlToTextConverter);

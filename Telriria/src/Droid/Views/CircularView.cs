@@ -50,7 +50,7 @@ namespace Telriria.Droid.Views
                 _Description = value;
                 // The description is parsed as HTML, so markup in the value is rendered rather
                 // than shown literally.
-                hoursProgressDescription.TextFormatted = (Java.Lang.ICharSequence)Html.FromHtml(value);
+                hoursProgressDescription.TextFormatted = Html.FromHtml(value);
             }
         }
 

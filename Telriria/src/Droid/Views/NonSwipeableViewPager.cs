@@ -244,7 +244,7 @@ namespace Telriria.Droid.Views
             // Any change below the minimum, whether from the user or from code, is pushed back up
             // to MinAvailable, e.g. 2 with a minimum of 5 becomes 5.
             if (e.Progress < MinAvailable)
-                (e.SeekBar as ProgressBar).Progress = MinAvailable;
+                e.SeekBar.Progress = MinAvailable;
         }
 
         public override bool OnTouchEvent(MotionEvent e)

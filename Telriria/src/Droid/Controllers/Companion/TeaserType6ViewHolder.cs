@@ -290,13 +290,13 @@ namespace Telriria.Droid.Controllers.Companion
                             {
                                 // The negated StateSelected attribute makes this drawable apply
                                 // whenever the button is not selected.
-                                stateListDrawable.AddState(new int[] { -(int)Android.Resource.Attribute.StateSelected }, ContextCompat.GetDrawable(Android.App.Application.Context, idDr));
+                                stateListDrawable.AddState(new int[] { -Android.Resource.Attribute.StateSelected }, ContextCompat.GetDrawable(Android.App.Application.Context, idDr));
                             }
                             if (idSelectedDr != 0)
                             {
                                 // The selected drawable is shown once IconButton_Click sets
                                 // Selected on this button.
-                                stateListDrawable.AddState(new int[] { (int)Android.Resource.Attribute.StateSelected }, ContextCompat.GetDrawable(Android.App.Application.Context, idSelectedDr));
+                                stateListDrawable.AddState(new int[] { Android.Resource.Attribute.StateSelected }, ContextCompat.GetDrawable(Android.App.Application.Context, idSelectedDr));
                             }
                             iconButtonsList[i].SetButtonDrawable(stateListDrawable);
                         }

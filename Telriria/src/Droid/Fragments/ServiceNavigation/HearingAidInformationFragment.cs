@@ -54,7 +54,7 @@ namespace Telriria.Droid.Fragments.ServiceNavigation
 
             // The adapter wraps Vm.HearingAidInfoList as it is at this point; a list replaced
             // later is not shown.
-            var adapter = ((IList<Telriria.ViewModels.HearingAidInfo>)Vm.HearingAidInfoList).GetRecyclerAdapter(
+            var adapter = Vm.HearingAidInfoList.GetRecyclerAdapter(
                 BindViewHolder, Resource.Layout.hearing_aid_info_item, ItemClick);
 
             mEventsRecycler.SetAdapter(adapter);

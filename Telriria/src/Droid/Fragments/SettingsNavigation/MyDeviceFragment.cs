@@ -153,8 +153,8 @@ namespace Telriria.Droid.Fragments.SettingsNavigation
 
             builder.SetTitle(App.LabelProvider.Get("SET_59"));
             builder.SetMessage(App.LabelProvider.Get("SET_60"));
-            builder.SetPositiveButton(App.LabelProvider.Get("SET_61"), (EventHandler<Android.Content.DialogClickEventArgs>)RemoveEvent);
-            builder.SetNegativeButton(App.LabelProvider.Get("SET_62"), (EventHandler<Android.Content.DialogClickEventArgs>)CancelEvent);
+            builder.SetPositiveButton(App.LabelProvider.Get("SET_61"), RemoveEvent);
+            builder.SetNegativeButton(App.LabelProvider.Get("SET_62"), CancelEvent);
 
             Alert = builder.Show();
         }

@@ -67,7 +67,7 @@ namespace Telriria.Droid.Fragments.StaticNavigation
 
             // The adapter takes its rows from DeviceList as an IList; a tap reports the old and
             // new positions and views to ResultClick.
-            var adapter = ((IList<HAFormFactorDescriptor>)Vm.DeviceList).GetRecyclerAdapter(BindViewHolderItem, Resource.Layout.item_hearing_aid_type, (oldIndex, oldView, newIndex, newView) => ResultClick(oldIndex, oldView, newIndex, newView));
+            var adapter = Vm.DeviceList.GetRecyclerAdapter(BindViewHolderItem, Resource.Layout.item_hearing_aid_type, (oldIndex, oldView, newIndex, newView) => ResultClick(oldIndex, oldView, newIndex, newView));
             Recycler.SetAdapter(adapter);
         }
 
