@@ -42,8 +42,7 @@ namespace Telriria.Droid.Adapters
         {
             View vh = LayoutInflater.From(parent.Context).Inflate(Resource.Layout.multi_country_item_layout, parent, false);
 
-            var view = new MultiCountryViewHolder(vh, ShowFlagImage);
-            return view;
+            return new MultiCountryViewHolder(vh, ShowFlagImage);
         }
 
         public override void OnBindViewHolder(RecyclerView.ViewHolder holder, int position)

@@ -63,8 +63,7 @@ namespace Telriria.Droid.Adapters
         public override RecyclerView.ViewHolder OnCreateViewHolder(ViewGroup parent, int viewType)
         {
             var view1 = LayoutInflater.From(parent.Context).Inflate(ItemLayout, parent, false);
-            var viewHolder = new NumberWheelViewHolder(view1);
-            return viewHolder;
+            return new NumberWheelViewHolder(view1);
         }
 
         private float _Position;

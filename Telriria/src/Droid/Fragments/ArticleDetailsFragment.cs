@@ -32,8 +32,7 @@ namespace Telriria.Droid.Fragments
         private AlertDialog alertDialog;
         internal static Android.Support.V4.App.Fragment NewInstance()
         {
-            var frag = new ArticleDetailsFragment();
-            return frag;
+            return new ArticleDetailsFragment();
         }
 
         public override void OnCreate(Bundle savedInstanceState)

@@ -24,8 +24,7 @@ namespace Telriria.Droid.Fragments
 
         public static Android.Support.V4.App.Fragment NewInstance()
         {
-            var ret = new ArticlesTutorialsParentFragment { Arguments = new Bundle() };
-            return ret;
+            return new ArticlesTutorialsParentFragment { Arguments = new Bundle() };
         }
 
         protected override int LayoutResource => Resource.Layout.fragment_articles_tutorials_parent;

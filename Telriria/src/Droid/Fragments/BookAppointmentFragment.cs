@@ -681,8 +681,7 @@ namespace Telriria.Droid.Fragments
             /// </summary>
             public int GetVmDayIndex(int viewPagerPage, int recycerViewPosition)
             {
-                var index = recycerViewPosition + (viewPagerPage * 7);
-                return index;
+                return recycerViewPosition + (viewPagerPage * 7);
             }
             /// <summary>
             /// Removes the page view that InstantiateItem added, so views do not pile up in the

@@ -21,8 +21,7 @@ namespace Telriria.Droid.Fragments
 
         public static ContactUsThankYouFragment NewInstance()
         {
-            var ret = new ContactUsThankYouFragment { Arguments = new Bundle() };
-            return ret;
+            return new ContactUsThankYouFragment { Arguments = new Bundle() };
         }
 
         public override void OnViewCreated(View view, Bundle savedInstanceState)

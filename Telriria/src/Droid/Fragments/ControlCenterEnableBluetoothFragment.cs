@@ -41,8 +41,7 @@ namespace Telriria.Droid.Fragments
         AlertDialog alert;
         public static ControlCenterEnableBluetoothFragment NewInstance()
         {
-            var fragment = new ControlCenterEnableBluetoothFragment();
-            return fragment;
+            return new ControlCenterEnableBluetoothFragment();
         }
 
         public override void OnViewCreated(View view, Bundle savedInstanceState)

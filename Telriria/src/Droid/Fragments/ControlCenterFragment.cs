@@ -226,8 +226,7 @@ namespace Telriria.Droid.Fragments
         {
             var bundle = new Bundle();
             bundle.PutBoolean("edit", edit);
-            var fragment = new SaveProgramFragment { Arguments = bundle };
-            return fragment;
+            return new SaveProgramFragment { Arguments = bundle };
         }
 
         public override void OnViewCreated(Android.Views.View view, Bundle savedInstanceState)

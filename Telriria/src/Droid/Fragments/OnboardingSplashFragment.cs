@@ -26,8 +26,7 @@ namespace Telriria.Droid.Fragments
 
         public static OnboardingSplashFragment NewInstance()
         {
-            var fragment = new OnboardingSplashFragment { Arguments = new Bundle() };
-            return fragment;
+            return new OnboardingSplashFragment { Arguments = new Bundle() };
         }
 
         public override void OnViewCreated(Android.Views.View view, Bundle savedInstanceState)

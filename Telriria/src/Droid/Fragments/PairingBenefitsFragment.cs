@@ -21,8 +21,7 @@ namespace Telriria.Droid.Fragments
 
         public static PairingBenefitsFragment NewInstance()
         {
-            var frag = new PairingBenefitsFragment { Arguments = new Bundle() };
-            return frag;
+            return new PairingBenefitsFragment { Arguments = new Bundle() };
         }
 
         public override void OnViewCreated(View view, Bundle savedInstanceState)

@@ -28,8 +28,7 @@ namespace Telriria.Droid.Fragments
 
         public static PairingEndingPage NewInstance()
         {
-            var frag = new PairingEndingPage { Arguments = new Bundle() };
-            return frag;
+            return new PairingEndingPage { Arguments = new Bundle() };
         }
 
         public override void OnViewCreated(View view, Bundle savedInstanceState)

@@ -59,8 +59,7 @@ namespace Telriria.Droid.Fragments
             var args = new Bundle();
             args.PutInt("GoToAction", (int)action);
 
-            var bluetoothFragment = new PairingFragment { Arguments = args };
-            return bluetoothFragment;
+            return new PairingFragment { Arguments = args };
         }
 
         public override void OnViewCreated(View view, Bundle savedInstanceState)

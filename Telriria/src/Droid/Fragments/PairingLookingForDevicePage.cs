@@ -30,8 +30,7 @@ namespace Telriria.Droid.Fragments
 
         public static PairingLookingForDevicePage NewInstance()
         {
-            var frag = new PairingLookingForDevicePage { Arguments = new Android.OS.Bundle() };
-            return frag;
+            return new PairingLookingForDevicePage { Arguments = new Android.OS.Bundle() };
         }
 
         public override void OnViewCreated(View view, Android.OS.Bundle savedInstanceState)

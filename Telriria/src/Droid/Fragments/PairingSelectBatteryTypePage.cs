@@ -27,8 +27,7 @@ namespace Telriria.Droid.Fragments
 
         public static PairingSelectBatteryTypePage NewInstance()
         {
-            var ret = new PairingSelectBatteryTypePage { Arguments = new Bundle() };
-            return ret;
+            return new PairingSelectBatteryTypePage { Arguments = new Bundle() };
         }
 
         public override void OnViewCreated(View view, Bundle savedInstanceState)

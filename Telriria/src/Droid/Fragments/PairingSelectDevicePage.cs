@@ -32,8 +32,7 @@ namespace Telriria.Droid.Fragments
 
         public static PairingSelectDevicePage NewInstance()
         {
-            var frag = new PairingSelectDevicePage { Arguments = new Bundle() };
-            return frag;
+            return new PairingSelectDevicePage { Arguments = new Bundle() };
         }
 
         public override void OnViewCreated(View view, Bundle savedInstanceState)

@@ -53,8 +53,7 @@ namespace Telriria.Droid.Fragments
 
         public static PrivacyPolicyCourtesyPage NewInstance()
         {
-            var fragment = new PrivacyPolicyCourtesyPage() { Arguments = new Bundle() };
-            return fragment;
+            return new PrivacyPolicyCourtesyPage() { Arguments = new Bundle() };
         }
 
         public override void OnViewCreated(View view, Bundle savedInstanceState)

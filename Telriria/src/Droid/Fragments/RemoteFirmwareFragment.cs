@@ -31,8 +31,7 @@ namespace Telriria.Droid.Fragments
 
         public static RemoteFirmwareFragment NewInstance()
         {
-            var ret = new RemoteFirmwareFragment();
-            return ret;
+            return new RemoteFirmwareFragment();
         }
 
         /// <summary>

@@ -26,8 +26,7 @@ namespace Telriria.Droid.Fragments
 
         public static RemoteFirmwarePrivacyPolicyFragment NewInstance()
         {
-            var ret = new RemoteFirmwarePrivacyPolicyFragment { Arguments = new Bundle() };
-            return ret;
+            return new RemoteFirmwarePrivacyPolicyFragment { Arguments = new Bundle() };
         }
 
         public override void OnViewCreated(View view, Bundle savedInstanceState)

@@ -33,8 +33,7 @@ namespace Telriria.Droid.Fragments
 
         public static RemoteFirmwareProgressFragment NewInstance()
         {
-            var ret = new RemoteFirmwareProgressFragment { Arguments = new Bundle() };
-            return ret;
+            return new RemoteFirmwareProgressFragment { Arguments = new Bundle() };
         }
 
         public override void OnViewCreated(View view, Bundle savedInstanceState)

@@ -47,8 +47,7 @@ namespace Telriria.Droid.Views
         {
             if (IsSynchronizing)
             {
-                var result = base.OnTouchEvent(e);
-                return result;
+                return base.OnTouchEvent(e);
             }
             return false;
         }

@@ -116,8 +116,7 @@ namespace Telriria.Droid.Controllers.Companion
         public static TeaserType1ViewHolder NewInstance(ViewGroup parent, bool isRecyclerViewItem)
         {
             View itemView = LayoutInflater.From(parent.Context).Inflate(TeaserType1ViewHolder.LayoutResource, parent, false);
-            TeaserType1ViewHolder vh = new TeaserType1ViewHolder(itemView, isRecyclerViewItem);
-            return vh;
+            return new TeaserType1ViewHolder(itemView, isRecyclerViewItem);
         }
 
         public override int TeaserLayout => LayoutResource;

@@ -26,8 +26,7 @@ namespace Telriria.Droid.Fragments.MultiCountry
 
         public static MultiCountryFinishFragment NewInstance()
         {
-            var frag = new MultiCountryFinishFragment();
-            return frag;
+            return new MultiCountryFinishFragment();
         }
 
         public override void OnViewCreated(View view, Bundle savedInstanceState)

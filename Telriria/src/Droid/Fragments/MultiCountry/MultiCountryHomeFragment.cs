@@ -34,8 +34,7 @@ namespace Telriria.Droid.Fragments.MultiCountry
 
         public static MultiCountryHomeFragment NewInstance()
         {
-            var frag = new MultiCountryHomeFragment { Arguments = new Bundle() };
-            return frag;
+            return new MultiCountryHomeFragment { Arguments = new Bundle() };
         }
 
         public override View OnCreateView(LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState)

@@ -22,8 +22,7 @@ namespace Telriria.Droid.Fragments.MultiCountry
 
         public static MultiCountryListFragment NewInstance()
         {
-            var frag = new MultiCountryListFragment { Arguments = new Bundle() };
-            return frag;
+            return new MultiCountryListFragment { Arguments = new Bundle() };
         }
 
         public override void OnViewCreated(View view, Bundle savedInstanceState)

@@ -22,8 +22,7 @@ namespace Telriria.Droid.Fragments.MultiCountry
 
         public static MultiCountryLoadingFragment NewInstance()
         {
-            var frag = new MultiCountryLoadingFragment();
-            return frag;
+            return new MultiCountryLoadingFragment();
         }
 
         public override void OnViewCreated(View view, Bundle savedInstanceState)

@@ -29,8 +29,7 @@ namespace Telriria.Droid.Fragments.RemoteFirmwareUpdate
 
         public static RemoteFirmwareDialogReset NewInstance()
         {
-            var frag = new RemoteFirmwareDialogReset();
-            return frag;
+            return new RemoteFirmwareDialogReset();
         }
 
         public override void OnViewCreated(View view, Bundle savedInstanceState)

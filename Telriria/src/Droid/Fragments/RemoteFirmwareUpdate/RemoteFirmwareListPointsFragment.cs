@@ -22,8 +22,7 @@ namespace Telriria.Droid.Fragments.RemoteFirmwareUpdate
 
         public static RemoteFirmwareListPointsFragment NewInstance()
         {
-            var frag = new RemoteFirmwareListPointsFragment { Arguments = new Bundle() };
-            return frag;
+            return new RemoteFirmwareListPointsFragment { Arguments = new Bundle() };
         }
 
         public override void OnCreate(Bundle savedInstanceState)

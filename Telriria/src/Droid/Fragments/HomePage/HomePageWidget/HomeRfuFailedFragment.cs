@@ -18,8 +18,7 @@ namespace Telriria.Droid.Fragments.HomePage.HomePageWidget
 
         public static HomeRfuFailedFragment NewInstance()
         {
-            var frag = new HomeRfuFailedFragment();
-            return frag;
+            return new HomeRfuFailedFragment();
         }
 
         public override void OnViewCreated(View view, Bundle savedInstanceState)
