@@ -56,14 +56,14 @@ namespace Telriria.Droid.Adapters
 
         public override void OnBindViewHolder(RecyclerView.ViewHolder holder, int position)
         {
-            var holder1 = (NumberWheelViewHolder)holder;
-            holder1.NumberLabel.Text = this.Numbers.ElementAt(position).ToString();
+            var wheelHolder = (NumberWheelViewHolder)holder;
+            wheelHolder.NumberLabel.Text = this.Numbers.ElementAt(position).ToString();
         }
 
         public override RecyclerView.ViewHolder OnCreateViewHolder(ViewGroup parent, int viewType)
         {
-            var view1 = LayoutInflater.From(parent.Context).Inflate(ItemLayout, parent, false);
-            return new NumberWheelViewHolder(view1);
+            var itemView = LayoutInflater.From(parent.Context).Inflate(ItemLayout, parent, false);
+            return new NumberWheelViewHolder(itemView);
         }
 
         private float _Position;

@@ -163,16 +163,16 @@ namespace Telriria.Droid.Adapters
 
         public override Java.Lang.Object InstantiateItem(ViewGroup container, int position)
         {
-            var view1 = LayoutInflater.From(container.Context).Inflate(this.itemLayout, container, false);
+            var pageView = LayoutInflater.From(container.Context).Inflate(this.itemLayout, container, false);
 
             // NumberLabel keeps the most recently instantiated page, which is not always the
             // visible one.
-            NumberLabel = view1.FindViewById<TextView>(Resource.Id.CabinLengthTextView);
+            NumberLabel = pageView.FindViewById<TextView>(Resource.Id.CabinLengthTextView);
             NumberLabel.Text = this.Numbers.ElementAt(position).ToString();
 
-            container.AddView(view1);
+            container.AddView(pageView);
 
-            return view1;
+            return pageView;
         }
 
         public override void DestroyItem(ViewGroup container, int position, Java.Lang.Object view)
@@ -191,14 +191,14 @@ namespace Telriria.Droid.Adapters
                 // Clamps to [start, end] first, so out-of-range input jumps to the nearest end
                 // instead of being ignored. It is still ignored if the snapped float misses a list
                 // entry.
-                var pos1 = Math.Max(Math.Min(value, end), start);
-                var pos = (float)Math.Round((pos1 - start) / Step, MidpointRounding.AwayFromZero) * Step + start;
+                var clamped = Math.Max(Math.Min(value, end), start);
+                var pos = (float)Math.Round((clamped - start) / Step, MidpointRounding.AwayFromZero) * Step + start;
 
                 var index = Numbers.IndexOf(pos);
 
                 if (index < 0) return;
 
-                this._Position = pos1;
+                this._Position = clamped;
 
                 UiThreadRunner.Run(() =>
                 {

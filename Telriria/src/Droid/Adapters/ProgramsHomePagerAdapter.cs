@@ -110,8 +110,8 @@ namespace Telriria.Droid.Adapters
 
         public override ProgramHomeViewHolder OnCreateViewHolder()
         {
-            var itemLayout1 = mLayoutInflater.Inflate(Resource.Layout.row_program_zoom, null);
-            var viewHolder = new ProgramHomeViewHolder(itemLayout1);
+            var itemLayout = mLayoutInflater.Inflate(Resource.Layout.row_program_zoom, null);
+            var viewHolder = new ProgramHomeViewHolder(itemLayout);
             viewHolder.OnClick += ViewHolder_OnClick;
             return viewHolder;
         }

@@ -1240,8 +1240,8 @@ namespace Telriria.Droid.Base
                 // Back stack entries are named with the fragment's type name, the same string used
                 // as its tag in GoTo and OpenModal, so the top entry's name finds the fragment on
                 // top.
-                var al = fm.GetBackStackEntryAt(backstackCount - 1).Name;
-                LastFragment = fm.FindFragmentByTag(al);
+                var topEntryName = fm.GetBackStackEntryAt(backstackCount - 1).Name;
+                LastFragment = fm.FindFragmentByTag(topEntryName);
                 LastFragmentVM = null;
                 // Assigning anything, including a non-null list, only clears the cache; the next
                 // read of NavigationStack rebuilds it from the child fragment managers.

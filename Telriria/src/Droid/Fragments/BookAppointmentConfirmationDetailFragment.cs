@@ -496,9 +496,9 @@ namespace Telriria.Droid.Fragments
         void Cancel_Click(object sender, EventArgs e)
         {
             AlertDialog.Builder alert = new AlertDialog.Builder(Activity);
-            string m = Vm.AlertCancelText;
+            string message = Vm.AlertCancelText;
             alert.SetTitle(Vm.AlertCancelTitleText);
-            alert.SetMessage(m);
+            alert.SetMessage(message);
 
             alert.SetPositiveButton(Vm.AlertCancelYesButtonText, Cancel_Action);
             alert.SetNegativeButton(Vm.AlertCancelCancelButtonText, CancelAndChooseAnother_Action);

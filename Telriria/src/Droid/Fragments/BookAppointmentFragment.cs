@@ -561,11 +561,11 @@ namespace Telriria.Droid.Fragments
             if (oldView != null && oldView != newView)
             {
                 oldView.Selected = false;
-                var holder = oldView.FindViewById<TextView>(Resource.Id.textViewHour);
-                holder.Selected = false;
+                var oldHourText = oldView.FindViewById<TextView>(Resource.Id.textViewHour);
+                oldHourText.Selected = false;
             }
-            var holder2 = newView.FindViewById<TextView>(Resource.Id.textViewHour);
-            holder2.Selected = true;
+            var newHourText = newView.FindViewById<TextView>(Resource.Id.textViewHour);
+            newHourText.Selected = true;
             // Rebinds every row so the Selected state comes from SelectedPositionHours, including
             // rows that are off screen and not covered by oldView.
             RecyclerHours.GetAdapter().NotifyDataSetChanged();

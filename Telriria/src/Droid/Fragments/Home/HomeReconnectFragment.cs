@@ -86,8 +86,8 @@ namespace Telriria.Droid.Fragments.Home
             {
                 return;
             }
-            var vm = GenericModalMainFragment.NewInstance("HomeCheckBluetoothPage");
-            activity.OpenModal(vm, usePushAnimation: false);
+            var checkBluetoothFragment = GenericModalMainFragment.NewInstance("HomeCheckBluetoothPage");
+            activity.OpenModal(checkBluetoothFragment, usePushAnimation: false);
         }
 
         void ReconnectAfterFiveTimes_Click(object sender, EventArgs e)

@@ -446,13 +446,13 @@ namespace Telriria.Droid.Fragments.SettingsNavigation
                 alert = new AlertDialog.Builder(Context)
                 .SetTitle(Vm.DialogCancelTitle)
                 .SetMessage(Vm.DialogCancelText)
-                .SetPositiveButton(Vm.PositiveButtonText, HandleEventHandler1)
-                .SetNegativeButton(Vm.NegativeButtonText, HandleEventHandler)
+                .SetPositiveButton(Vm.PositiveButtonText, ConfirmDeleteAccount_Click)
+                .SetNegativeButton(Vm.NegativeButtonText, CancelDeleteAccount_Click)
                 .Show();
             }
         }
 
-        private void HandleEventHandler(object sender, DialogClickEventArgs e)
+        private void CancelDeleteAccount_Click(object sender, DialogClickEventArgs e)
         {
             alert.Dismiss();
         }
@@ -461,7 +461,7 @@ namespace Telriria.Droid.Fragments.SettingsNavigation
         /// Confirming the dialog deletes the account and the fitting data, then navigates away. The
         /// toast goes through the parent only if it implements IToastHandlerHolder.
         /// </summary>
-        private void HandleEventHandler1(object sender, DialogClickEventArgs e)
+        private void ConfirmDeleteAccount_Click(object sender, DialogClickEventArgs e)
         {
             Vm.DeleteAccount();
             Vm.DeleteFitTimeAndDate();
