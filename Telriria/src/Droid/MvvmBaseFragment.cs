@@ -53,8 +53,7 @@ namespace Telriria.Droid
             var propertyInfo = type.GetProperty("Vm");
             if (propertyInfo == null)
                 return null;
-            var vm = propertyInfo.GetValue(vmHandler, null);
-            return vm as T;
+            return propertyInfo.GetValue(vmHandler, null) as T;
         }
 
             /// <summary>

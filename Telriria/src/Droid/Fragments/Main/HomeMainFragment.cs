@@ -101,8 +101,7 @@ namespace Telriria.Droid.Fragments.Main
             }
             else
             {
-                var ar = TelririaRuleRequest.Instance;
-                this.OpenModal(CompanionModalMainFragment.NewInstance(ar), true, false);
+                this.OpenModal(CompanionModalMainFragment.NewInstance(TelririaRuleRequest.Instance), true, false);
             }
         }
 
