@@ -447,7 +447,7 @@ namespace Telriria.Droid.Base
                 case "BookAppointmentForbidden":
                 case "StoreLocatorForbidden":
                     {
-                        var type = 3;
+                        var type = (int)TypeWarning.Disabled;
                         fragment = WarningFragment.NewInstance(type);
                     }
                     break;
