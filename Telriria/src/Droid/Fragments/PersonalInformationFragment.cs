@@ -116,21 +116,21 @@ namespace Telriria.Droid.Fragments
         /// </summary>
         public void HideFieldsForEmptyInfo()
         {
-            Telriria.Models.Account myHa = MyStorageManager.RetrieveAccount();
+            Telriria.Models.Account account = MyStorageManager.RetrieveAccount();
 
-            if (string.IsNullOrEmpty(myHa?.FirstName))
+            if (string.IsNullOrEmpty(account?.FirstName))
             {
                 layout_firstname.Visibility = ViewStates.Gone;
             }
-            if (string.IsNullOrEmpty(myHa?.LastName))
+            if (string.IsNullOrEmpty(account?.LastName))
             {
                 layout_lastname.Visibility = ViewStates.Gone;
             }
-            if (string.IsNullOrEmpty(myHa?.Email))
+            if (string.IsNullOrEmpty(account?.Email))
             {
                 layout_email.Visibility = ViewStates.Gone;
             }
-            if (string.IsNullOrEmpty(myHa?.PhoneNumber))
+            if (string.IsNullOrEmpty(account?.PhoneNumber))
             {
                 layout_phone.Visibility = ViewStates.Gone;
             }
