@@ -342,7 +342,7 @@ namespace RuleEngine.Service
         {
             if (jsonObject != null)
             {
-                JObject subRuleJson = jsonObject as JObject;
+                JObject subRuleJson = jsonObject;
                 return subRuleJson.ToObject<Dictionary<string, object>>();
             }
             return null;

@@ -826,7 +826,7 @@ namespace Android.Views
         public virtual bool OnInterceptTouchEvent(MotionEvent ev) => false;
 
         /// <summary>A child asks its parents not to take its touches.</summary>
-        public virtual void RequestDisallowInterceptTouchEvent(bool disallowIntercept) => (Parent as IViewParent)?.RequestDisallowInterceptTouchEvent(disallowIntercept);
+        public virtual void RequestDisallowInterceptTouchEvent(bool disallowIntercept) => Parent?.RequestDisallowInterceptTouchEvent(disallowIntercept);
 
         public bool ClipToPadding { get; private set; } = true;
         public void SetClipToPadding(bool clipToPadding) => ClipToPadding = clipToPadding;

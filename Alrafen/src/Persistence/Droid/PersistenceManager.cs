@@ -251,7 +251,7 @@ namespace Persistence.Droid
         {
             // Construction does no IO, so the task is already completed. The database copy is
             // deferred to the first feature query.
-            return System.Threading.Tasks.Task.FromResult<IManager>((IManager)new PersistenceManager(context));
+            return System.Threading.Tasks.Task.FromResult<IManager>(new PersistenceManager(context));
         }
 
         /// <summary>
