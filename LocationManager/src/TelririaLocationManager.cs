@@ -154,8 +154,7 @@ namespace LocationManager
             var locationServices = Android.Gms.Location.LocationServices.GetFusedLocationProviderClient(Activity);
 
             var lastLocationTask = locationServices.GetLastLocationAsync();
-            Android.Locations.Location task = await locationServices.GetLastLocationAsync();
-            _Location = task;
+            _Location = await locationServices.GetLastLocationAsync();
 
         }
 
@@ -459,7 +458,7 @@ namespace LocationManager
 
                 // Runs on a worker thread so the blocking wait does not stall the caller.
                 // Registration is posted to the main looper so callbacks arrive on that looper.
-                Location result = await Task.Run(() =>
+                return await Task.Run(() =>
                 {
                     Mre = new ManualResetEvent(false);
                     Console.WriteLine("Getting Location: Task Start");
@@ -490,7 +489,6 @@ namespace LocationManager
 
                     return _LastLocation;
                 });
-                return result;
             }
 
             public void OnLocationChanged(Location location)

@@ -26,8 +26,7 @@ namespace MockManager
         {
             IFileManager FileManager = new FileManager();
             var configFile = FileManager.LoadFile(configFileName);
-            var handler = new LocalHttpMessageHandler(configFile, basePath);
-            return handler;
+            return new LocalHttpMessageHandler(configFile, basePath);
         }
 
         private LocalHttpMessageHandler(string configFile, string basePath)
@@ -77,9 +76,7 @@ namespace MockManager
                 }
 
                 string responseFilePath = requestDescriptor.ResponseFile;
-                string responseFile = FileManager.LoadFile(responseFilePath);
-
-                return responseFile;
+                return FileManager.LoadFile(responseFilePath);
             }
 
             return null;

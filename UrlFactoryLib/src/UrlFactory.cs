@@ -42,8 +42,7 @@ namespace UrlFactoryLib
             var dict = Config.Hosts;
             // Throws KeyNotFoundException when no environment was set or the configured hosts lack
             // it.
-            var env = dict[Environment];
-            return env;
+            return dict[Environment];
         }
 
         public string GetDefault()
@@ -88,8 +87,7 @@ namespace UrlFactoryLib
             // and an index beyond the parameters throws FormatException.
             path = string.Format(path, parameters ?? new object[] { });
 
-            var fullUrl = host + path;
-            return fullUrl;
+            return host + path;
         }
 
         protected virtual string ReplaceUrlPlaceholders(string url, Dictionary<string, string> placeholders)

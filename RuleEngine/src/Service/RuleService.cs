@@ -342,8 +342,7 @@ namespace RuleEngine.Service
         {
             if (jsonObject != null)
             {
-                JObject subRuleJson = jsonObject;
-                return subRuleJson.ToObject<Dictionary<string, object>>();
+                return jsonObject.ToObject<Dictionary<string, object>>();
             }
             return null;
         }

@@ -92,9 +92,7 @@ namespace SettingsProvidersLib.Models
             string VersionNameWithoutExtension = Path.GetFileNameWithoutExtension(VersionDecriptionName);
             // Enum names are lowercased, so the key suffix is "image", "default" or "json".
             string VersionType = VersionDescriptorType.ToString().ToLower();
-            string DBKey = $"{VersionNameWithoutExtension}_{VersionType}";
-
-            return DBKey;
+            return $"{VersionNameWithoutExtension}_{VersionType}";
         }
     }
 
