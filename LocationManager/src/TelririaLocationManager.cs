@@ -270,12 +270,12 @@ namespace LocationManager
         /// </summary>
         public void StartUpdatingLocations()
         {
-            var requestTime = 100;
-            var requestMeters = 1000;
+            var requestMeters = 100;
+            var requestTime = 1000;
 
             if (LocationEnabled)
             {
-                locationManager.RequestLocationUpdates(Provider, requestMeters, requestTime, this);
+                locationManager.RequestLocationUpdates(Provider, requestTime, requestMeters, this);
             }
             else
             {
@@ -466,10 +466,10 @@ namespace LocationManager
                     {
                         mainLooper.Post(() =>
                         {
-                            var requestTime = 100;
-                            var requestMeters = 1000;
-                            locationManager.RequestLocationUpdates(Android.Locations.LocationManager.NetworkProvider, requestMeters, requestTime, this);
-                            locationManager.RequestLocationUpdates(Android.Locations.LocationManager.GpsProvider, requestMeters, requestTime, this);
+                            var requestMeters = 100;
+                            var requestTime = 1000;
+                            locationManager.RequestLocationUpdates(Android.Locations.LocationManager.NetworkProvider, requestTime, requestMeters, this);
+                            locationManager.RequestLocationUpdates(Android.Locations.LocationManager.GpsProvider, requestTime, requestMeters, this);
                         });
                     }
                     Console.WriteLine("Getting Location: Task Wait");

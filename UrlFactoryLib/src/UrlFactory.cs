@@ -60,11 +60,11 @@ namespace UrlFactoryLib
 
             if (!string.IsNullOrWhiteSpace(key) && env != null)
             {
-                var h = env.ContainsKey(key) ? env[key] : null;
+                var keyHost = env.ContainsKey(key) ? env[key] : null;
 
-                if (h != null)
+                if (keyHost != null)
                 {
-                    host = h;
+                    host = keyHost;
                 }
             }
 
@@ -101,30 +101,30 @@ namespace UrlFactoryLib
 
                 for (var i = 0; i < arr.Count(); i++)
                 {
-                    var a = arr[i];
+                    var piece = arr[i];
 
-                    if (a.Length > 1 && a[0] == '{')
+                    if (piece.Length > 1 && piece[0] == '{')
                     {
-                        a = a.Substring(1);
+                        piece = piece.Substring(1);
 
                         // Only the last segment after ':' becomes the fallback, and the key is the
                         // first, so "{k:x:y}" looks up "k" and falls back to "y". With no ':' the
                         // fallback is empty.
-                        var b = a.Split(':');
+                        var parts = piece.Split(':');
                         var defaultValue = "";
 
-                        if (b.Count() > 1)
-                            defaultValue = b.Last();
+                        if (parts.Count() > 1)
+                            defaultValue = parts.Last();
 
-                        var key = b.First();
+                        var key = parts.First();
 
                         if (placeholders.ContainsKey(key))
-                            a = placeholders[key];
+                            piece = placeholders[key];
                         else
-                            a = defaultValue;
+                            piece = defaultValue;
                     }
 
-                    arr[i] = a;
+                    arr[i] = piece;
                 }
 
                 return string.Join("", arr);

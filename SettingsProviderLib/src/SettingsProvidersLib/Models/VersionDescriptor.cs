@@ -62,9 +62,9 @@ namespace SettingsProvidersLib.Models
                     var src = new JArray(JArray.Load(reader));
                     foreach (var item in src.Children())
                     {
-                        var machine = item.ToObject<VersionDescriptor>();
-                        machine.DBKey = GetVersionKey(machine.Key, machine.Type);
-                        descDict[machine.DBKey] = machine;
+                        var descriptor = item.ToObject<VersionDescriptor>();
+                        descriptor.DBKey = GetVersionKey(descriptor.Key, descriptor.Type);
+                        descDict[descriptor.DBKey] = descriptor;
                     }
                 }
                 catch(Exception exc)
