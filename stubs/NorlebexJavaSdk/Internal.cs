@@ -239,8 +239,8 @@ namespace Com.Norlebex.Mobilesdk.Chiavenna.Internal
 
         internal static DiscoveryResultImpl Parse(string line)
         {
-            var f = line.Split('\t', 7);
-            return new DiscoveryResultImpl { Address = f[0], Serial = f[1], Side = f[2] == HDSide.Left.ToString() ? HDSide.Left : HDSide.Right, Brand = int.Parse(f[3]), ProductId = uint.Parse(f[4]), NetworkId = uint.Parse(f[5]), Name = f[6] };
+            var fields = line.Split('\t', 7);
+            return new DiscoveryResultImpl { Address = fields[0], Serial = fields[1], Side = fields[2] == HDSide.Left.ToString() ? HDSide.Left : HDSide.Right, Brand = int.Parse(fields[3]), ProductId = uint.Parse(fields[4]), NetworkId = uint.Parse(fields[5]), Name = fields[6] };
         }
 
         public string getSerialNumber() => Serial;

@@ -145,13 +145,13 @@ namespace Common.Tracking
             GetTracker().SetUserProfile(val, attrib);
         }
 
-        public static string GetLine(Dictionary<string, string> d)
+        public static string GetLine(Dictionary<string, string> dictionary)
         {
-            if (d == null)
+            if (dictionary == null)
                 return null;
 
             var stringBuilder = new StringBuilder();
-            foreach (var element in d)
+            foreach (var element in dictionary)
                 stringBuilder.Append(element.Key).Append(":").Append(element.Value).Append(',');
 
             // Example: {"a":"1","b":"2"} gives "a:1,b:2". An empty dictionary gives "", and null
