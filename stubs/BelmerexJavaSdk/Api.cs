@@ -1,4 +1,4 @@
-// Stand-in for the vendor's Java SDK, the API that 017 binds: the entry point SDK, the controller
+// Stand-in for the vendor's Java SDK, the API that ComBelmerex binds: the entry point SDK, the controller
 // interface with its listeners, the model classes and the Java enums. It is Java code written in
 // .NET: each type carries its Java class name in [Register] (its namespace is not the binding's, so
 // both can be referenced together) and members keep Java's names and parameter types, so that the

@@ -1,5 +1,5 @@
-// Stand-in for the vendor's Java SDK, package com.norlebex.mobilesdk.chiavenna: the API that 015
-// binds -- the factory Norlebex, SdkApi with its discovery, pairing and paired-device types,
+// Stand-in for the vendor's Java SDK, package com.norlebex.mobilesdk.chiavenna: the API that
+// ComNorlebexMobilesdkMenaggio binds -- the factory Norlebex, SdkApi with its discovery, pairing and paired-device types,
 // RemoteControl with its listener, programs and data logging, and the Java enums. It is Java code
 // written in .NET: Java names, so that the Android stand-in's JNI runtime finds each member by its
 // class, name and signature. The implementation is in Internal.cs.

@@ -1,7 +1,7 @@
 // Part of the Android stand-in, not of Android: the one place that says what a simulated hearing aid
 // holds. It is a GN hearing instrument with the characteristics-based (Palpatine 5) interface: it
 // advertises the GN service and the GN manufacturer data (BLEAdvertisementPackage's layout) and
-// carries the services and characteristics of 002's Common GATT description -- Generic Access,
+// carries the services and characteristics of BLE's Common GATT description -- Generic Access,
 // Device Information, Battery and the Hearing Instrument service -- with the values of its
 // settings (the DeviceMock's kind of data); an aid that logs usage also has a data-logging service.
 // Another maker's aid is the same instrument with that maker's company id. A test that needs more
@@ -38,7 +38,7 @@ namespace Android.Host
         public byte[] InputModes { get; set; } = { 10, 10, 10, 10, 0, 0, 0, 0, 0, 0, 0 };
         /// <summary>All Standard Features: eight slots for each of P1-P4, each the command id of a feature value in the model's feature database (0xFF: none); noise reduction Moderate, wind reduction Mild and speech focus (beam width ABWA Dynamic, band split High).</summary>
         public byte[] StandardFeatures { get; set; } = Enumerable.Repeat(new byte[] { 29, 66, 15, 4, 0xFF, 0xFF, 0xFF, 0xFF }, 4).SelectMany(b => b).ToArray();
-        /// <summary>The product name (GN's Product ID characteristic) as 031's ProductInformation decodes it.</summary>
+        /// <summary>The product name (GN's Product ID characteristic) as Model's ProductInformation decodes it.</summary>
         public string ProductName { get; set; } = "RS.P5.Top.BeRIE312DWHO.0.0";
         /// <summary>The product version of the PnP ID.</summary>
         public ushort ProductVersion { get; set; } = 1;
