@@ -53,8 +53,8 @@ namespace Telriria.AdobeAnalytics
                 hearingDevice.VolumeRight = currentHS.HasRight ? currentHS.RightVolume.ToString() : null;
                 // Mute state is reported per side only when the system supports mute and has that
                 // side; otherwise the key is omitted.
-                hearingDevice.MuteLeft = currentHS.HasMute && currentHS.HasLeft ? currentHS.IsLeftMute : (bool?)null;
-                hearingDevice.MuteRight = currentHS.HasMute && currentHS.HasRight ? currentHS.IsRightMute : (bool?)null;
+                hearingDevice.MuteLeft = currentHS.HasMute && currentHS.HasLeft ? currentHS.IsLeftMute : null;
+                hearingDevice.MuteRight = currentHS.HasMute && currentHS.HasRight ? currentHS.IsRightMute : null;
                 // Streamer volumes depend on the active program having a streamer, not just on the
                 // device.
                 hearingDevice.StreamerVolumeLeft = currentProgram.HasStreamer && currentHS.HasLeft ? currentHS.StreamerLeftVolume.ToString() : null;

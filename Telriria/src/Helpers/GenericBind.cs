@@ -133,7 +133,7 @@ namespace Telriria.Helpers
         public Binding<TSource, TTarget> AddBinding<TSource, TTarget>(object source, Expression<Func<TSource>> sourcePropertyExpression, object target = null, Expression<Func<TTarget>> targetPropertyExpression = null, BindingMode mode = BindingMode.OneWay, TSource fallbackValue = default(TSource), TSource targetNullValue = default(TSource))
         {
             // Throws ArgumentException if the target expression is not a plain member access.
-            var key = targetPropertyExpression == null ? GetKey(target, (string)null) : GetKey<TTarget>(target, targetPropertyExpression);
+            var key = targetPropertyExpression == null ? GetKey(target, null) : GetKey<TTarget>(target, targetPropertyExpression);
             this.Log(key);
             DeleteBinding(key);
 

@@ -44,7 +44,7 @@ namespace Telriria.Helpers
         {
             if (binding == null)
                 return;
-            ((Binding)binding).Detach();
+            binding.Detach();
             _Bindings.Remove(binding);
         }
 
