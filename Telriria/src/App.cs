@@ -100,8 +100,7 @@ namespace Telriria
 
         static readonly Lazy<MyLabelProvider> _LazyLabelProvider = new Lazy<MyLabelProvider>(() =>
         {
-            var provider = new MyLabelProvider();
-            return provider;
+            return new MyLabelProvider();
         });
 
         public static MyLabelProvider LabelProvider => _LazyLabelProvider.Value;
@@ -170,8 +169,7 @@ namespace Telriria
 
         static readonly Lazy<MyBaseProvider<TipsModel>> _LazyTipsProvider = new Lazy<MyBaseProvider<TipsModel>>(() =>
         {
-            var provider = new MyBaseProvider<TipsModel>(new ProviderConfig(RegionType.RegionDependent, CountryType.CountryDependent, true), "tips", "tips.json");
-            return provider;
+            return new MyBaseProvider<TipsModel>(new ProviderConfig(RegionType.RegionDependent, CountryType.CountryDependent, true), "tips", "tips.json");
         });
 
         public static MyBaseProvider<TipsModel> TipsProvider => _LazyTipsProvider.Value;
@@ -183,8 +181,7 @@ namespace Telriria
 
         static readonly Lazy<MyBaseProvider<FaqList>> _LazyFaqsProvider = new Lazy<MyBaseProvider<FaqList>>(() =>
         {
-            var provider = new MyBaseProvider<FaqList>(new ProviderConfig(RegionType.RegionDependent, CountryType.CountryDependent, true), "faqs", "faqs.json");
-            return provider;
+            return new MyBaseProvider<FaqList>(new ProviderConfig(RegionType.RegionDependent, CountryType.CountryDependent, true), "faqs", "faqs.json");
         });
         #endregion
 
@@ -192,8 +189,7 @@ namespace Telriria
 
         static readonly Lazy<RuleProvider> _LazyRuleProvider = new Lazy<RuleProvider>(() =>
         {
-            var provider = new RuleProvider("Rules.json");
-            return provider;
+            return new RuleProvider("Rules.json");
         });
 
         public static RuleProvider RuleProvider => _LazyRuleProvider.Value;
@@ -204,8 +200,7 @@ namespace Telriria
 
         static readonly Lazy<MyBaseProvider<Teasers>> _LazyTeaserProvider = new Lazy<MyBaseProvider<Teasers>>(() =>
         {
-            var provider = new MyBaseProvider<Teasers>(new ProviderConfig(RegionType.RegionDependent, CountryType.CountryDependent, true), "companion", "getTeaser.json");
-            return provider;
+            return new MyBaseProvider<Teasers>(new ProviderConfig(RegionType.RegionDependent, CountryType.CountryDependent, true), "companion", "getTeaser.json");
         });
 
         public static MyBaseProvider<Teasers> TeaserProvider => _LazyTeaserProvider.Value;
@@ -216,8 +211,7 @@ namespace Telriria
 
         static readonly Lazy<MyBaseProvider<InstructionModel>> _LazyInstructionProvider = new Lazy<MyBaseProvider<InstructionModel>>(() =>
         {
-            var provider = new MyBaseProvider<InstructionModel>(new ProviderConfig(RegionType.RegionCross, CountryType.CountryCross, false), "Instructions", "instructions.json");
-            return provider;
+            return new MyBaseProvider<InstructionModel>(new ProviderConfig(RegionType.RegionCross, CountryType.CountryCross, false), "Instructions", "instructions.json");
         });
 
         public static MyBaseProvider<InstructionModel> InstructionProvider => _LazyInstructionProvider.Value;
@@ -228,8 +222,7 @@ namespace Telriria
 
         static readonly Lazy<LanguageCodeProvider> _LazyLanguageCodeProvider = new Lazy<LanguageCodeProvider>(() =>
         {
-            var provider = new LanguageCodeProvider();
-            return provider;
+            return new LanguageCodeProvider();
         });
 
         public static LanguageCodeProvider LanguageCodeProvider => _LazyLanguageCodeProvider.Value;
@@ -240,8 +233,7 @@ namespace Telriria
 
         static readonly Lazy<MyVersionProvider> _LazyVersionProvider = new Lazy<MyVersionProvider>(() =>
         {
-            var provider = new MyVersionProvider();
-            return provider;
+            return new MyVersionProvider();
         });
 
         public static MyVersionProvider VersionProvider => _LazyVersionProvider.Value;
@@ -252,8 +244,7 @@ namespace Telriria
 
         static readonly Lazy<VersionManager> _LazyVersionManager = new Lazy<VersionManager>(() =>
         {
-            var manager = new VersionManager();
-            return manager;
+            return new VersionManager();
         });
 
         public static VersionManager VersionManager => _LazyVersionManager.Value;
@@ -264,8 +255,7 @@ namespace Telriria
 
         static readonly Lazy<ImageProvider> _LazyImageProvider = new Lazy<ImageProvider>(() =>
         {
-            var provider = new ImageProvider();
-            return provider;
+            return new ImageProvider();
         });
 
         public static ImageProvider ImageProvider => _LazyImageProvider.Value;
@@ -276,8 +266,7 @@ namespace Telriria
 
         static readonly Lazy<ImageManager> _LazyImageManager = new Lazy<ImageManager>(() =>
         {
-            var manager = new ImageManager("imageStorage");
-            return manager;
+            return new ImageManager("imageStorage");
         });
 
         public static ImageManager ImageManager => _LazyImageManager.Value;
@@ -286,8 +275,7 @@ namespace Telriria
         #region UsageDistributionMatrixProvider 
         static readonly Lazy<UsageDistributionMatrixProvider> _LazyUsageDistributionMatrixProvider = new Lazy<UsageDistributionMatrixProvider>(() =>
         {
-            var instance = new UsageDistributionMatrixProvider();
-            return instance;
+            return new UsageDistributionMatrixProvider();
         });
 
         public static UsageDistributionMatrixProvider UsageDistributionMatrixProvider => _LazyUsageDistributionMatrixProvider.Value;

@@ -152,8 +152,7 @@ namespace Telriria
 
         public static IReadOnlyDictionary<InfoKey, string> RetrieveSavedHearingAidInfo()
         {
-            var savedInformations = TelririaStorageManager.Instance.ObjectForKey<IReadOnlyDictionary<InfoKey, string>>("HAINFO_KEY");
-            return savedInformations;
+            return TelririaStorageManager.Instance.ObjectForKey<IReadOnlyDictionary<InfoKey, string>>("HAINFO_KEY");
         }
 
         public static void SaveHearingAidInfo(IReadOnlyDictionary<InfoKey, string> informations)
@@ -201,8 +200,7 @@ namespace Telriria
         public static DailyUsageItem RetrieveSavedHourlyUsageItem(SideType side)
         {
             var key = GetHourlyUsageItemKeyBySide(side);
-            var item = TelririaStorageManager.Instance.ObjectForKey<DailyUsageItem>(key);
-            return item;
+            return TelririaStorageManager.Instance.ObjectForKey<DailyUsageItem>(key);
         }
 
         public static void UpdateSavedHourlyUsageItem(SideType side, DailyUsageItem usageItem)
@@ -230,8 +228,7 @@ namespace Telriria
         public static IPartialEstimatedUsageForSlot RetrievePartialUsageForSlot(SideType side)
         {
             var key = GetPartialUsageForSlotKeyBySide(side);
-            var item = TelririaStorageManager.Instance.ObjectForKey<PartialEstimatedUsageForSlot>(key);
-            return item;
+            return TelririaStorageManager.Instance.ObjectForKey<PartialEstimatedUsageForSlot>(key);
         }
 
         public static void UpdatePartialUsageForSlot(SideType side, IPartialEstimatedUsageForSlot usageItem)

@@ -22,8 +22,7 @@ namespace Telriria.AdobeAnalytics
             var jsonString = this.ToJson();
             this.Log("test adobe " + jsonString);
             var resultDictionary = JsonConvert.DeserializeObject<Dictionary<string, dynamic>>(jsonString);
-            Dictionary<string, Java.Lang.Object> oneLevelDictionary = DictionaryToOneLevelDicionary(resultDictionary);
-            return oneLevelDictionary;
+            return DictionaryToOneLevelDicionary(resultDictionary);
         }
 
         /// <summary>

@@ -217,8 +217,7 @@ namespace Telriria.AdobeAnalytics
                 {
                     // Static fields need no target instance, hence the null argument. The cast
                     // throws if a public static field of another type ever matches the name.
-                    var state = (State)fieldInfo.GetValue(null);
-                    return state;
+                    return (State)fieldInfo.GetValue(null);
                 }
             }
             return null;

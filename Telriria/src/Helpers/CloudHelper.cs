@@ -453,8 +453,7 @@ case CloudExceptionType.LICENSE_REVOKED:
 
         private static async Task<bool> LogUpdateTelririaCloud(Boolean successfull, string optionalErrorMessage)
         {
-            var pendingUpdate = await App.ConnectionHandler.LogUpdateStatus(SDKManager.Instance.PairedDevice.CloudHelperHIDataModel, successfull, optionalErrorMessage);
-            return pendingUpdate;
+            return await App.ConnectionHandler.LogUpdateStatus(SDKManager.Instance.PairedDevice.CloudHelperHIDataModel, successfull, optionalErrorMessage);
         }
 
         /// <summary>
@@ -504,8 +503,7 @@ case CloudExceptionType.LICENSE_REVOKED:
         private async Task<Boolean> UpdateRFUHIStatusDownloadingGNCloud(List<String> SerialNumberRetry = null)
         {
             // The optional serial number list is not used.
-            var status = await CloudManager.Instance.UpdateRFUHIStatus(DeviceID, CloudTelriria.RFUProgressStatus.RFUInstallationProgress.Downloading);
-            return status;
+            return await CloudManager.Instance.UpdateRFUHIStatus(DeviceID, CloudTelriria.RFUProgressStatus.RFUInstallationProgress.Downloading);
         }
 
         private async Task<Boolean> UpdateRFUHIStatusCompleteGNCloud()
@@ -516,8 +514,7 @@ case CloudExceptionType.LICENSE_REVOKED:
             var his = SDKManager.Instance.PairedDevice.CloudHelperHIDataModel;
             var newHis = his.Select(x => x.ToCommon()).ToList();
             CloudManager.Instance.CreateMobileDeviceWithHearingInstruments(newHis);
-            var status = await CloudManager.Instance.UpdateRFUHIStatus(DeviceID, CloudTelriria.RFUProgressStatus.RFUInstallationProgress.Success);
-            return status;
+            return await CloudManager.Instance.UpdateRFUHIStatus(DeviceID, CloudTelriria.RFUProgressStatus.RFUInstallationProgress.Success);
         }
 
 

@@ -191,8 +191,7 @@ namespace Telriria.LogTracker
         private static int TruncateTable<T>(SQLiteConnection conn) where T : BaseLogItem
         {
             var deleteQuery = $"DELETE FROM {conn.TableName<T>()};";
-            var result = conn.Execute(deleteQuery);
-            return result;
+            return conn.Execute(deleteQuery);
         }
 		private static int DeleteUploadedOrExpiredLogs<T>() where T : BaseLogItem, new()
 		{

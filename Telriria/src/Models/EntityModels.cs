@@ -260,8 +260,7 @@ namespace Telriria.Models
             get
             {
                 var localTime = TimeZoneInfo.ConvertTime(Datetime, TimeZoneInfo.Local);
-                var formatTime = localTime.ToString(ConditionalLogicProvider.Logics.TimeFormat).ToLower();
-                return formatTime;
+                return localTime.ToString(ConditionalLogicProvider.Logics.TimeFormat).ToLower();
             }
         }
 

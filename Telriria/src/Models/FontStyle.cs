@@ -23,8 +23,7 @@ namespace Telriria.Models
             // The path depends on both region and country base paths.
             var jsonPath = App.RegionCrossBasePath + "/" + App.CountryCrossBasePath + "/fonts/FontStyles.json";
             var jsonString = new FileProviderLib.FileProvider(null).Load(jsonPath);
-            var fonts = JsonConvert.DeserializeObject<Dictionary<string, FontStyle>>(jsonString);
-            return fonts;
+            return JsonConvert.DeserializeObject<Dictionary<string, FontStyle>>(jsonString);
         }
 
         [JsonProperty("post-script-name")]

@@ -438,9 +438,7 @@ namespace Telriria.Models
 			if (!shouldAutoCommit)
 				await Uploader.FlushAsync(true);
 
-			var response = App.LanguageCodeProvider.SetLanguagePreference(MultiCountryManager.Instance.TMPCountrySelected, MultiCountryManager.Instance.TMPLanguageSelected, shouldAutoCommit);
-
-			return response;
+			return App.LanguageCodeProvider.SetLanguagePreference(MultiCountryManager.Instance.TMPCountrySelected, MultiCountryManager.Instance.TMPLanguageSelected, shouldAutoCommit);
 		}
 
 		public void AlertCancelTapped()

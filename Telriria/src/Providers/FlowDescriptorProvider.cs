@@ -17,8 +17,7 @@ namespace Telriria.Providers
         {
             string json = FileProvider.Load("PairingFlow.json");
 
-            PairingFlowDescriptorsByPage retval = JsonConvert.DeserializeObject<PairingFlowDescriptorsByPage>(json);
-            return retval;
+            return JsonConvert.DeserializeObject<PairingFlowDescriptorsByPage>(json);
         });
 
         private FlowDescriptorProvider()

@@ -170,8 +170,7 @@ namespace Telriria.Providers
 
         public List<Language> GetLanguagesForCountry(Country country)
         {
-            var retValue = Countries.FirstOrDefault(x => x.Id == country.Id)?.Languages ?? new List<Language>();
-            return retValue;
+            return Countries.FirstOrDefault(x => x.Id == country.Id)?.Languages ?? new List<Language>();
         }
 
         /// <summary>

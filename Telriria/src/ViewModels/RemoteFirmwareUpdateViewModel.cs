@@ -1086,8 +1086,7 @@ namespace Telriria.ViewModels
 
         public override string[] GetStateParameters()
         {
-            var stateParameters = base.GetStateParameters();
-            return stateParameters;
+            return base.GetStateParameters();
         }
 
         /// <summary>

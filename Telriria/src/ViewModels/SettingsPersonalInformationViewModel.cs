@@ -919,9 +919,7 @@ namespace Telriria.ViewModels
             {
                 return "";}
 
-            string x = App.LabelProvider.Get("SET_77");
-
-            return x + savedDate.ToString("yyy", App.LanguageCodeProvider.Formatter);
+            return App.LabelProvider.Get("SET_77") + savedDate.ToString("yyy", App.LanguageCodeProvider.Formatter);
 
         }
 

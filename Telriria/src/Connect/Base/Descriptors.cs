@@ -73,8 +73,7 @@ namespace Telriria.Connect.Base
             // null.
             byte[] bytes = System.Text.Encoding.UTF8.GetBytes(usernameAndPassword);
             string encoded = System.Convert.ToBase64String(bytes);
-            string authorization = "basic " + encoded;
-            return authorization;
+            return "basic " + encoded;
         }
     }
 

@@ -25,8 +25,7 @@ namespace Telriria.Providers.FileVersioning
 
         public static bool IsImageInBundle(string imageName)
         {
-            var result = imageName.GetDrawableResourceId() != 0;
-            return result;
+            return imageName.GetDrawableResourceId() != 0;
         }
 
         public static bool IsImageInInternalStorage(string imageName)

@@ -202,8 +202,7 @@ namespace Telriria.LogTracker.Entities.Dwh
             // not an enum, and that case is also turned into null here.
             try
             {
-                var s = Enum.GetName(typeof(T), type);
-                return s;
+                return Enum.GetName(typeof(T), type);
             }
             catch
             {

@@ -462,8 +462,7 @@ namespace Telriria.LogTracker.Entities.Dwh
         {
             try
             {
-                var s = Enum.GetName(typeof(CCEventType), eventType);
-                return s;
+                return Enum.GetName(typeof(CCEventType), eventType);
             }
             catch
             {
@@ -483,8 +482,7 @@ namespace Telriria.LogTracker.Entities.Dwh
             }else{
                 try
                 {
-                    var s = Enum.GetName(typeof(Channel), channel);
-                    return s;
+                    return Enum.GetName(typeof(Channel), channel);
                 }
                 catch
                 {
@@ -504,8 +502,7 @@ namespace Telriria.LogTracker.Entities.Dwh
             }else{
                 try
                 {
-                    var s = Enum.GetName(typeof(ChannelState), channelState);
-                    return s;
+                    return Enum.GetName(typeof(ChannelState), channelState);
                 }
                 catch
                 {

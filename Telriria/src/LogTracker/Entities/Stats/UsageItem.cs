@@ -118,8 +118,7 @@ namespace Telriria.LogTracker.Entities.Stats
 		{
 			var now = DateTime.Now;
 			// Compares the calendar date only, so the hour of Day is ignored.
-			var retVal = usageItem?.Day.Date == now.Date;
-			return retVal;
+			return usageItem?.Day.Date == now.Date;
 		}
 	}
 
