@@ -45,18 +45,18 @@ namespace Telriria.Models
             return Task<FreeSlotsByAudiologist>.Run(() =>
             {
                 var result = new FreeSlotsByAudiologist();
-                foreach (var response1 in response)
+                foreach (var dayResponse in response)
                 {
                     var list = result.GetAvailabilityByAudiologist(Employee.NoPreference);
-                    var availabilityForDate = list.GetAvailabilityByDay(response1.Day);
+                    var availabilityForDate = list.GetAvailabilityByDay(dayResponse.Day);
                     // UnionWith on a SortedSet drops slots that compare equal to ones already
                     // present, so repeated responses for the same day add no duplicates.
-                    availabilityForDate.Slots.UnionWith(response1.Slots);
-                    foreach (var slot in response1.Slots)
+                    availabilityForDate.Slots.UnionWith(dayResponse.Slots);
+                    foreach (var slot in dayResponse.Slots)
                     {
-                        var list2 = result.GetAvailabilityByAudiologist(slot.Employee);
-                        var availabilityForDate2 = list2.GetAvailabilityByDay(response1.Day);
-                        availabilityForDate2.Slots.Add(slot);
+                        var employeeList = result.GetAvailabilityByAudiologist(slot.Employee);
+                        var employeeAvailabilityForDate = employeeList.GetAvailabilityByDay(dayResponse.Day);
+                        employeeAvailabilityForDate.Slots.Add(slot);
 
                     }
                 }
@@ -115,18 +115,18 @@ namespace Telriria.Models
             {
                 foreach (var date in el.SlotsByDate.Keys)
                 {
-                    long v = 0;
-                    foreach (var el2 in el.SlotsByDate.Keys)
+                    long nextDateTicks = 0;
+                    foreach (var candidateDate in el.SlotsByDate.Keys)
                     {
                         // Strictly later only: a day that has slots of its own still points to the
                         // next day with slots, not to itself.
-                        if (el2 > date && el.SlotsByDate[el2].Slots.Count > 0)
+                        if (candidateDate > date && el.SlotsByDate[candidateDate].Slots.Count > 0)
                         {
-                            v = el2;
+                            nextDateTicks = candidateDate;
                             break;
                         }
                     }
-                    el.SlotsByDate[date].NextAvailability = new DateTime(v);
+                    el.SlotsByDate[date].NextAvailability = new DateTime(nextDateTicks);
                 }
             }
         }

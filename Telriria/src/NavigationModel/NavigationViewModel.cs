@@ -160,14 +160,14 @@ namespace Telriria.NavigationModel
         }
 
         /// <summary>
-        /// Keeps entries 0..v, and at least one entry above v must exist. For example, size 4 and v
+        /// Keeps entries 0..index, and at least one entry above index must exist. For example, size 4 and index
         /// 1 removes entries 2 and 3.
         /// </summary>
-        internal void NavigationPopToIndex(int v)
+        internal void NavigationPopToIndex(int index)
         {
-            if (NavigationStack.Count > 1 && v >= 0 && v <= NavigationStack.Count - 2)
+            if (NavigationStack.Count > 1 && index >= 0 && index <= NavigationStack.Count - 2)
             {
-                NavigationStack.RemoveRange(v + 1, NavigationStack.Count - v - 1);
+                NavigationStack.RemoveRange(index + 1, NavigationStack.Count - index - 1);
             }
         }
         /// <summary>

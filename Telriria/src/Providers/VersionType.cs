@@ -53,26 +53,26 @@ namespace Telriria.Providers
             }
             return 0;
         }
-        public static bool operator <(VersionType emp1, VersionType emp2)
+        public static bool operator <(VersionType first, VersionType second)
         {
-            return Compare(emp1, emp2) < 0;            
+            return Compare(first, second) < 0;            
         }
-        public static bool operator >(VersionType emp1, VersionType emp2)
+        public static bool operator >(VersionType first, VersionType second)
         {
-            return Compare(emp1, emp2) > 0;
+            return Compare(first, second) > 0;
         }
         /// <summary>
         /// Compare dereferences both arguments, so null is checked here before calling it.
         /// </summary>
-        public static bool operator ==(VersionType emp1, VersionType emp2)
+        public static bool operator ==(VersionType first, VersionType second)
         {
-            if (ReferenceEquals(emp1, emp2)) return true;
-            if (ReferenceEquals(emp1, null) || ReferenceEquals(emp2, null)) return false;
-            return Compare(emp1, emp2) == 0;
+            if (ReferenceEquals(first, second)) return true;
+            if (ReferenceEquals(first, null) || ReferenceEquals(second, null)) return false;
+            return Compare(first, second) == 0;
         }
-        public static bool operator !=(VersionType emp1, VersionType emp2)
+        public static bool operator !=(VersionType first, VersionType second)
         {
-            return !(emp1 == emp2);
+            return !(first == second);
         }
         public override bool Equals(object version)
         {
@@ -83,13 +83,13 @@ namespace Telriria.Providers
             }
             return false;
         }
-        public static bool operator <=(VersionType emp1, VersionType emp2)
+        public static bool operator <=(VersionType first, VersionType second)
         {
-            return Compare(emp1, emp2) <= 0;
+            return Compare(first, second) <= 0;
         }
-        public static bool operator >=(VersionType emp1, VersionType emp2)
+        public static bool operator >=(VersionType first, VersionType second)
         {
-            return Compare(emp1, emp2) >= 0;
+            return Compare(first, second) >= 0;
         }
     }
 }

@@ -419,7 +419,7 @@ namespace Telriria.ViewModels
                 }
             }
 
-            int index2 = 0;
+            int firstAvailableIndex = 0;
             bool selectionDone = false;
             // Picks the first day that has any slot; filler and end items have empty slot lists so
             // they are never picked.
@@ -431,13 +431,13 @@ namespace Telriria.ViewModels
                     break;
                 }
 
-                index2 += 1;
+                firstAvailableIndex += 1;
             }
 
             if (selectionDone)
             {
-                SelectedItemAtIndex(index2);
-                MustSelectCalendarAtIndex?.Invoke(index2);
+                SelectedItemAtIndex(firstAvailableIndex);
+                MustSelectCalendarAtIndex?.Invoke(firstAvailableIndex);
             }
             else
             {
