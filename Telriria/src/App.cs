@@ -457,7 +457,7 @@ namespace Telriria
                 if (global::LogTracker.LogItemExtension.TableExists<LogTracker.Entities.Stats.UsageItem>(connection))
                 {
                     string query = "DELETE FROM " + global::LogTracker.LogItemExtension.TableName<LogTracker.Entities.Stats.UsageItem>(connection) + ";";
-                    int a = connection.Execute(query);
+                    connection.Execute(query);
 
                     connection.Execute("ALTER TABLE USAGEITEM ADD COLUMN appVersion TEXT;", "");
                 }

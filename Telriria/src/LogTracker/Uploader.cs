@@ -75,25 +75,25 @@ namespace Telriria.LogTracker
 
 		public static void DeleteAll()
         {
-			var result1 = Uploader.TruncateTable<Store>();
-			var result2 = Uploader.TruncateTable<ControlCenterEvent>();
-			var result3 = Uploader.TruncateTable<Connection>();
-			var result4 = Uploader.TruncateTable<HttpFailure>();
-			var result5 = Uploader.TruncateTable<PrivacyPolicy>();
-			var result6 = Uploader.TruncateTable<CloudLogItem>();
-			var result7 = Uploader.TruncateTable<UsageItem>();
+			Uploader.TruncateTable<Store>();
+			Uploader.TruncateTable<ControlCenterEvent>();
+			Uploader.TruncateTable<Connection>();
+			Uploader.TruncateTable<HttpFailure>();
+			Uploader.TruncateTable<PrivacyPolicy>();
+			Uploader.TruncateTable<CloudLogItem>();
+			Uploader.TruncateTable<UsageItem>();
 		}
 
 		public static void DeleteUploadedOrExpiredLogs()
 		{
-			var result1 = Uploader.DeleteUploadedOrExpiredLogs<Store>();
-			var result2 = Uploader.DeleteUploadedOrExpiredLogs<ControlCenterEvent>();
-			var result3 = Uploader.DeleteUploadedOrExpiredLogs<Connection>();
-			var result4 = Uploader.DeleteUploadedOrExpiredLogs<HttpFailure>();
-			var result5 = Uploader.DeleteUploadedOrExpiredLogs<PrivacyPolicy>();
+			Uploader.DeleteUploadedOrExpiredLogs<Store>();
+			Uploader.DeleteUploadedOrExpiredLogs<ControlCenterEvent>();
+			Uploader.DeleteUploadedOrExpiredLogs<Connection>();
+			Uploader.DeleteUploadedOrExpiredLogs<HttpFailure>();
+			Uploader.DeleteUploadedOrExpiredLogs<PrivacyPolicy>();
 			// UsageItem is left out here, so usage rows are only removed by FlushStatsAsync or
 			// DeleteAll.
-			var result6 = Uploader.DeleteUploadedOrExpiredLogs<CloudLogItem>();
+			Uploader.DeleteUploadedOrExpiredLogs<CloudLogItem>();
 		}
 
 		public static async Task FlushStatsAsync()

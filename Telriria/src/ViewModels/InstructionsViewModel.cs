@@ -116,8 +116,7 @@ namespace Telriria.ViewModels
             {
                 // The returned name is whatever AnimatorDescriptor derives from the stored name,
                 // which may differ from the raw value that was set.
-                var tmpAnimDesc = new AnimatorDescriptor(_BaseImageName, 0, 0);
-                return tmpAnimDesc.BaseImageName;
+                return new AnimatorDescriptor(_BaseImageName, 0, 0).BaseImageName;
             }
             set
             {
