@@ -190,12 +190,12 @@ namespace Telriria.ViewModels
             List<NavigationDescriptor> navigationStack = NavigationViewModel.NavigationStack;
             foreach (NavigationDescriptor navigationDescriptor in navigationStack)
             {
-                if (navigationDescriptor.PageId == 24)
+                if (navigationDescriptor.PageId == (long)ConditionalLogicInfo.Calendar)
                 {
                     ctxData.Page.PageInfo.BookingFlow = "Book An Appointment Flow";
                     return;
                 }
-                if (navigationDescriptor.PageId == 36 || navigationDescriptor.PageId == 35)
+                if (navigationDescriptor.PageId == (long)ConditionalLogicInfo.MyAppointment || navigationDescriptor.PageId == 35)
                 {
                     // Pages 35 and 36 are attributed to My Appointments only when entered from
                     // there; any other entry counts as the store locator flow.

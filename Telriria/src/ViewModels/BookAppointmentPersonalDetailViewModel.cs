@@ -148,13 +148,13 @@ namespace Telriria.ViewModels
             // neither is present BookingFlow is left unset.
             foreach (var item in NavigationViewModel.NavigationStack)
             {
-                if (item.PageId == 24)
+                if (item.PageId == (long)ConditionalLogicInfo.Calendar)
                 {
                     ctxData.Page.PageInfo.BookingFlow = "Book An Appointment Flow";
                     break;
                 }
                 
-                if (item.PageId == 36)
+                if (item.PageId == (long)ConditionalLogicInfo.MyAppointment)
                 {
                     if (item.PageEntry == "MyAppointments")
                     {

@@ -111,12 +111,12 @@ namespace Telriria.ViewModels
             // the flow label; if neither is present, BookingFlow is left as it was.
             foreach (var stackDescriptor in NavigationViewModel.NavigationStack)
             {
-                if (stackDescriptor.PageId == 24)
+                if (stackDescriptor.PageId == (long)ConditionalLogicInfo.Calendar)
                 {
                     ctxData.Page.PageInfo.BookingFlow = "Book An Appointment Flow";
                     break;
                 }
-                else if (stackDescriptor.PageId == 36)
+                else if (stackDescriptor.PageId == (long)ConditionalLogicInfo.MyAppointment)
                 {
                     if (stackDescriptor.PageEntry == "MyAppointments")
                     {

@@ -87,12 +87,12 @@ namespace Telriria.ViewModels
             // page matches, BookingFlow stays untouched.
             foreach (var navItem in NavigationViewModel.NavigationStack)
             {
-                if (navItem.PageId == 24)
+                if (navItem.PageId == (long)ConditionalLogicInfo.Calendar)
                 {
                     ctxData.Page.PageInfo.BookingFlow = "Book An Appointment Flow";
                     return;
                 }
-                if (navItem.PageId == 36 ||
+                if (navItem.PageId == (long)ConditionalLogicInfo.MyAppointment ||
                     navItem.PageId == 35)
                 {
                     // Pages 35 and 36 report "My Appointments Flow" only when entered from

@@ -143,9 +143,9 @@ namespace Telriria.ViewModels
 
             // Page 24 is always tagged as the appointment flow; page 36 is tagged by its entry
             // point, and any other page gets no booking flow.
-            if (ctxData.Page.PageInfo.PageId == 24) {
+            if (ctxData.Page.PageInfo.PageId == (long)ConditionalLogicInfo.Calendar) {
                 ctxData.Page.PageInfo.BookingFlow = "Book An Appointment Flow";
-            } else if (ctxData.Page.PageInfo.PageId == 36) {
+            } else if (ctxData.Page.PageInfo.PageId == (long)ConditionalLogicInfo.MyAppointment) {
                 if (ctxData.Page.Attributes.PageEntryPoint == "MyAppointments") {
                     ctxData.Page.PageInfo.BookingFlow = "My Appointments Flow";
                 } else {
