@@ -134,13 +134,13 @@ namespace BLE.Droid
         {
             if (this.State == BLEDeviceState.Connected)
             {
-                // Unlike the DataToWrite overload, the value is set when the request is made, not
-                // when the queued action runs.
-                c.characteristics.SetValue(data);
+                // As in the DataToWrite overload, the value is set when the queued action runs, so
+                // an earlier queued write on the same characteristic still sends its own data.
                 owner.AddToQueue(this, () =>
                 {
                     if (this.State == BLEDeviceState.Connected)
                     {
+                        c.characteristics.SetValue(data);
                         if (reliable)
                         {
                             c.characteristics.WriteType = GattWriteType.Default;

@@ -63,6 +63,25 @@ namespace Tests.BLEDroid
         }
 
         [Fact]
+        public async Task QueuedWritesOnOneCharacteristicEachSendTheirOwnData()
+        {
+            var (_, aid) = await FindHearingAid(new HearingAidSettings());
+            var peripheral = SimulatedBluetooth.Peripherals[0];
+            var written = new List<byte>();
+            var allWritten = new TaskCompletionSource<bool>();
+            peripheral.Written += (c, value) => { lock (written) { written.Add(value[0]); if (written.Count == 3) allWritten.TrySetResult(true); } };
+            await aid.Connect(5000);
+            var volume = await Characteristic(aid, SimulatedHearingAid.GNService, SimulatedHearingAid.MicAttenuation);
+
+            _ = volume.Write(new byte[] { 1 });
+            _ = volume.Write(new byte[] { 2 });
+            _ = volume.Write(new byte[] { 3 });
+
+            Assert.Same(allWritten.Task, await Task.WhenAny(allWritten.Task, Task.Delay(5000)));
+            Assert.Equal(new byte[] { 1, 2, 3 }, written);
+        }
+
+        [Fact]
         public async Task OnAndroid5TheLeConnectionIsReachedByReflection()
         {
             var (_, aid) = await FindHearingAid(new HearingAidSettings());
