@@ -122,6 +122,20 @@ namespace Tests.AcousticCoreBusinessLayer
         }
 
         [Fact]
+        public void SmartLevelNoiseFilterSentForOneEarPlaysOnlyForThatEar()
+        {
+            _config.AppMode = EnumAppMode.Acoustic;
+            _config.PairedHiSide = EnumEarSide.Both;
+            _config.AcousticAddressLeft = 0x21;
+            _config.AcousticAddressRight = 0x22;
+            var access = AutofacContainer.IoCContainer.Resolve<IAcousticDeviceAccess>();
+
+            Assert.Equal(CommandProcessingStatus.ProcessFinished, access.SendSlnfCommand(2, EnumEarSide.Right));
+
+            Assert.Equal(new[] { Tone.GenerateControlTone(71, 0x22) }, _adapter.Played);
+        }
+
+        [Fact]
         public void BusyPlayerSendsNothing()
         {
             _config.AppMode = EnumAppMode.Acoustic;

@@ -190,9 +190,9 @@ namespace Acoustic.Core.BusinessLayer.DeviceAccess
             var playStatus = _acousticAdapter.GetPlayStatus();
             if (playStatus == CommandProcessingStatus.ProcessFinished)
             {
-                // The argument order differs from the other commands: the value comes first, then
-                // the command type.
-                var command = new Command((byte)cmdId, EnumCommand.SmartLevelNoiseFilter);
+                // The argument order differs from the other commands: the value and ear side come
+                // first, then the command type.
+                var command = new Command((byte)cmdId, earSide, EnumCommand.SmartLevelNoiseFilter);
                 _commandProcessor.Process(command);
             }
             return playStatus;
