@@ -137,6 +137,17 @@ namespace Tests.BluetoothLECore
             Assert.Equal(-2, info.TeleAudiology.GainBand1);
         }
 
+        [Theory]
+        [InlineData(47, 50)]
+        [InlineData(30, 30)]
+        [InlineData(50, 50)]
+        [InlineData(70, 70)]
+        public void BatteryLevelIsRoundedUpToTheNextTenAndExactTensStay(byte reported, int shown)
+        {
+            int level = _parser.Parse("00002A19-0000-1000-8000-00805F9B34FB", new[] { reported });
+            Assert.Equal(shown, level);
+        }
+
         /// <summary>
         /// A bonded device reported by both ears is listed once, with the handle of the first
         /// report.

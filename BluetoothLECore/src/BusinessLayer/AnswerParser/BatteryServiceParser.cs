@@ -34,10 +34,9 @@ namespace BluetoothLE.Core.BusinessLayer.AnswerParser
             {
                // The level is expected as a percentage.
                int BatteryLevel = this._answerParserUtils.ByteArrayToInt(answerData);
-                // Rounds up to the next multiple of ten. Exact tens also go up when the tens digit
-                // is 3, 5 or 7, for example 47 gives 50, 50 gives 60 and 40 stays 40. 100 stays
-                // 100.
-                if((BatteryLevel%10!=0)||(BatteryLevel/10==5)||(BatteryLevel/10==3)||(BatteryLevel / 10 == 7))
+                // Rounds up to the next multiple of ten; exact tens stay, for example 47 gives 50
+                // and 50 stays 50. 100 stays 100.
+                if(BatteryLevel%10!=0)
                 {
                     BatteryLevel = ((BatteryLevel / 10) + 1) * 10;
                 }
