@@ -791,7 +791,7 @@ namespace Taltalin.Sdk
             if (!res) return null;
             var program = res.Object;
 
-            return ProgramsSdk?.FirstOrDefault(x => x.Id == program.ProgramId);
+            return ProgramsSdk?.FirstOrDefault(x => x.Id == program?.ProgramId);
         }
 
         /// <summary>
@@ -820,7 +820,7 @@ namespace Taltalin.Sdk
 
             // The spatial properties are reloaded only when the new program supports the spatial
             // configurator. Otherwise they are reset locally.
-            if (ActiveProgram.HasSpatialConfigurator)
+            if (ActiveProgram?.HasSpatialConfigurator == true)
             {
                 RefreshSpatialProperties();
             }

@@ -171,6 +171,25 @@ namespace Tests.TaltalinSdk
         }
 
         [Fact]
+        public async Task AProgramNotInTheListReleasesAWaiterForTheProgramChange()
+        {
+            await Start();
+            var system = await Connected();
+            // The system drops its active program on each connection state short of connected.
+            system._ActiveProgram = null;
+            // The aids switch to program 2, which the pair's list (0 and 1) does not hold.
+            _data.ActiveProgramInfo.CurrentProgram = 2;
+            _ = Task.Run(async () =>
+            {
+                await Task.Delay(300);
+                foreach (var aid in _aids)
+                    aid.Notify(Guid.Parse("8B8225E0-0F0C-40BB-B422-3770FA72A864"), _data.ActiveProgramInfo.ToByteArrayFW5());
+            });
+
+            Assert.True(system.Lock(5000));
+        }
+
+        [Fact]
         public async Task TheSystemsTinnitusMaskerIsStoredAndLeavesTheStoredVolume()
         {
             await Start();
