@@ -229,7 +229,7 @@ namespace Taltalin.Sdk
                 }
 
                 var state = ConnectionManager.GetCurrentConnectionState();
-                if (state == Taltalin.Core.Connection.ConnectionState.RightConnected || state == Taltalin.Core.Connection.ConnectionState.AllConnected)
+                if (state == Taltalin.Core.Connection.ConnectionState.LeftConnected || state == Taltalin.Core.Connection.ConnectionState.AllConnected)
                 {
                     return true;
                 }
@@ -248,7 +248,7 @@ namespace Taltalin.Sdk
                 }
 
                 var state = ConnectionManager.GetCurrentConnectionState();
-                if (state == Taltalin.Core.Connection.ConnectionState.LeftConnected || state == Taltalin.Core.Connection.ConnectionState.AllConnected)
+                if (state == Taltalin.Core.Connection.ConnectionState.RightConnected || state == Taltalin.Core.Connection.ConnectionState.AllConnected)
                 {
                     return true;
                 }

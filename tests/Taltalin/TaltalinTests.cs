@@ -242,6 +242,29 @@ namespace Tests.TaltalinSdk
         }
 
         [Fact]
+        public async Task WhileOnlyTheLeftAidIsConnectedOnlyTheLeftSideReadsConnected()
+        {
+            await Start();
+            var scan = await Core.GetConnectionFacade().GetAllAvailableHearingSystemsAsync(new Taltalin.Core.Connection.GetAvailableHearingSystemsArgs { ScanTimeoutInMs = 500 });
+            var system = new TaltalinHearingSystem(scan.AvailableHearingSystems.Single());
+            var sides = new TaskCompletionSource<(bool left, bool right)>();
+            // The left aid is connected first.
+            Action<Taltalin.Core.Connection.ConnectionStateChangedArgs> onState = a =>
+            {
+                if (a.State == Taltalin.Core.Connection.ConnectionState.ConnectedLeft)
+                    sides.TrySetResult((system.IsLeftConnected, system.IsRightConnected));
+            };
+            Core.GetConnectionFacade().RegisterForConnectionStatusChanged(onState);
+            var paired = new TaskCompletionSource<PairingState>();
+            _maker.DevicePairer.OnPairingStateChanged += s => { if (s != PairingState.Pairing) paired.TrySetResult(s); };
+            _maker.DevicePairer.Pair(system);
+
+            Assert.Equal((true, false), await sides.Task.WaitAsync(TimeSpan.FromSeconds(20)));
+            Assert.Equal(PairingState.PairingSuccess, await paired.Task.WaitAsync(TimeSpan.FromSeconds(20)));
+            Core.GetConnectionFacade().UnregisterFromConnectionStatusChanged(onState);
+        }
+
+        [Fact]
         public async Task ALostConnectionDisconnectsAndTheSystemReconnects()
         {
             await Start();
