@@ -338,6 +338,21 @@ namespace Tests.TaltalinSdk
         }
 
         [Fact]
+        public async Task AStandaloneRightAidIsACompleteOneSidedSystem()
+        {
+            await Start();
+            _aids[0].InRange = false;
+            // A standalone aid names itself as its partner.
+            _aids[1].Find(Guid.Parse("8B820369-0F0C-40BB-B422-3770FA72A864")).Value = System.Text.Encoding.UTF8.GetBytes(_data.MACAdressRight);
+
+            var scan = await Core.GetConnectionFacade().GetAllAvailableHearingSystemsAsync(new Taltalin.Core.Connection.GetAvailableHearingSystemsArgs { ScanTimeoutInMs = 500 });
+
+            var system = new TaltalinHearingSystem(scan.AvailableHearingSystems.Single());
+            Assert.True(system.HasRight && !system.HasLeft);
+            Assert.True(system.IsComplete);
+        }
+
+        [Fact]
         public async Task ScanAndPairABinauralPair()
         {
             await Start();

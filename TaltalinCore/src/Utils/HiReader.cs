@@ -171,7 +171,7 @@ namespace Taltalin.Core.Utils
                     var hearingAid = ParseHearingAid(connectableDeviceList[i]);
                     HearingSystemConfiguration configuration = new HearingSystemConfiguration
                     {
-                        CoupledState = hearingAid.Side == EarSide.Left ? Coupled.RightLeft : Coupled.Binaural
+                        CoupledState = hearingAid.Side == EarSide.Left ? Coupled.RightLeft : Coupled.MonoRight
                     };
 
                     HearingSystem hearingSystem = new HearingSystem
