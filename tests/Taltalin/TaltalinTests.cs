@@ -265,6 +265,26 @@ namespace Tests.TaltalinSdk
         }
 
         [Fact]
+        public async Task AnAbortedConnectStopsAndDoesNotConnectLater()
+        {
+            await Start();
+            var scan = await Core.GetConnectionFacade().GetAllAvailableHearingSystemsAsync(new Taltalin.Core.Connection.GetAvailableHearingSystemsArgs { ScanTimeoutInMs = 500 });
+            foreach (var aid in _aids)
+                aid.InRange = false;
+            Assert.True(SpinWait.SpinUntil(() => Plugin.BLE.CrossBluetoothLE.Current.Adapter.ConnectedDevices.Count == 0, 5000));
+            var connections = AutofacContainer.IoCContainer.Resolve<Taltalin.Core.Bluetooth.Connection.ConnectionManager>();
+            // Out of range each connect attempt fails: the abort comes during the first.
+            var connecting = connections.ConnectHearingSystem(scan.AvailableHearingSystems.Single());
+
+            connections.AbortConnection();
+            foreach (var aid in _aids)
+                aid.InRange = true;
+
+            Assert.NotEqual(Taltalin.Core.Bluetooth.Connection.ConnectionResult.Connected, await connecting);
+            Assert.Empty(Plugin.BLE.CrossBluetoothLE.Current.Adapter.ConnectedDevices);
+        }
+
+        [Fact]
         public async Task ALostConnectionDisconnectsAndTheSystemReconnects()
         {
             await Start();

@@ -363,7 +363,7 @@ namespace Taltalin.Core.Bluetooth.Adapter
         /// <param name="isAutoConnectable"></param>
         /// <returns></returns>
         public async Task<IDevice> ConnectToHearingAid(HearingAid hearingAid, int timeOut, 
-            bool isAutoConnectable = false)
+            bool isAutoConnectable = false, CancellationToken cancellationToken = default)
         {
             // This follows the same six-attempt rule as ConnectWithTimeout, but it connects by
             // Guid and returns the device rather than a flag.
@@ -374,8 +374,9 @@ namespace Taltalin.Core.Bluetooth.Adapter
             {
                 try
                 {
-                    using (CancellationTokenSource reconnectCancelToken = new CancellationTokenSource(timeOut))
+                    using (CancellationTokenSource reconnectCancelToken = CancellationTokenSource.CreateLinkedTokenSource(cancellationToken))
                     {
+                        reconnectCancelToken.CancelAfter(timeOut);
                         ++connectionTry;
                         device = await _adapter.ConnectToKnownDeviceAsync(hearingAid.Guid,
                             new ConnectParameters(isAutoConnectable), reconnectCancelToken.Token);

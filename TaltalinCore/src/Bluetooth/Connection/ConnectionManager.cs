@@ -59,14 +59,14 @@ namespace Taltalin.Core.Bluetooth.Connection
             {
                 var result = ConnectionResult.None;
 
-                // The token is not passed to Connect, so cancelling or the timeout running out
-                // does not stop the connect that is awaited.
+                // The token is passed to Connect, so cancelling or the timeout running out stops
+                // the connect that is awaited.
                 using (var cancellationTokenSource = new CancellationTokenSource(_connectionTimeout*6))
                 {
                     cancellationTokenSource.Token.ThrowIfCancellationRequested();
                     _currentCancellationToken = cancellationTokenSource;
                     _connectionProcessCallback.ConnectionProcessStatus = ConnectionProcessStatus.Connecting;
-                    result = await Connect(hearingAid, _connectionTimeout);
+                    result = await Connect(hearingAid, _connectionTimeout, cancellationTokenSource.Token);
                 }
 
                 // A failed result leaves the status at Connecting; only a success moves it on to
@@ -116,7 +116,7 @@ namespace Taltalin.Core.Bluetooth.Connection
                     // present connected.
                     if (hearingSystem?.LeftHearingAid != null)
                     {
-                        result = await Connect(hearingSystem.LeftHearingAid, _connectionTimeout);
+                        result = await Connect(hearingSystem.LeftHearingAid, _connectionTimeout, cancellationTokenSource.Token);
                         if (result == ConnectionResult.Connected)
                         {
                             _connectionProcessCallback.ConnectionProcessStatus =
@@ -125,7 +125,7 @@ namespace Taltalin.Core.Bluetooth.Connection
                     }
                     if (hearingSystem?.RightHearingAid != null)
                     {
-                        var rightResult = await Connect(hearingSystem.RightHearingAid, _connectionTimeout);
+                        var rightResult = await Connect(hearingSystem.RightHearingAid, _connectionTimeout, cancellationTokenSource.Token);
                         if (rightResult == ConnectionResult.Connected)
                         {
                             _connectionProcessCallback.ConnectionProcessStatus =
@@ -169,9 +169,9 @@ namespace Taltalin.Core.Bluetooth.Connection
         /// Maps the device state to a result; a null device or any state other than those listed
         /// gives Failed or None.
         /// </summary>
-        private async Task<ConnectionResult> Connect(HearingAid hearingAid, int timeOut)
+        private async Task<ConnectionResult> Connect(HearingAid hearingAid, int timeOut, CancellationToken cancellationToken)
         {
-            var device = await _bleAdapter.ConnectToHearingAid(hearingAid, timeOut);
+            var device = await _bleAdapter.ConnectToHearingAid(hearingAid, timeOut, cancellationToken: cancellationToken);
             if (device == null)
             {
                 return ConnectionResult.Failed;
