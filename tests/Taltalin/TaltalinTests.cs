@@ -337,6 +337,28 @@ namespace Tests.TaltalinSdk
         }
 
         [Fact]
+        public async Task APairingPastItsTimeoutEndsWithThatResult()
+        {
+            await Start();
+            var scan = await Core.GetConnectionFacade().GetAllAvailableHearingSystemsAsync(new Taltalin.Core.Connection.GetAvailableHearingSystemsArgs { ScanTimeoutInMs = 500 });
+            var pair = scan.AvailableHearingSystems.Single();
+            var pairing = AutofacContainer.IoCContainer.Resolve<Taltalin.Core.Bluetooth.Pairing.PairingManager>();
+            // A bond already asked of an aid ends by itself.
+            var bondsEnded = new SemaphoreSlim(0);
+            pairing.RegisterPairingStatusChanged(a =>
+            {
+                if (a.NewStatus == Taltalin.Core.Bluetooth.Pairing.PairingStatus.Paired || a.NewStatus == Taltalin.Core.Bluetooth.Pairing.PairingStatus.Failed)
+                    bondsEnded.Release();
+            });
+
+            AutofacContainer.IoCContainer.Resolve<Taltalin.Core.Bluetooth.Bonding.IBondingManager>().SetBondingTimeout(1000);
+            _aids[0].AcceptsBond = false;
+            pairing.SetPairingTimeout(300);
+            Assert.Equal(Taltalin.Core.Bluetooth.Pairing.PairingResult.PairingTimeOut, await pairing.PairWithHearingSystem(pair));
+            Assert.True(await bondsEnded.WaitAsync(5000));
+        }
+
+        [Fact]
         public async Task PairingFailsWhenAnAidsChecksumDiffersFromItsConfiguration()
         {
             await Start();

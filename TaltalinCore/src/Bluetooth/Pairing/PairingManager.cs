@@ -64,17 +64,17 @@ namespace Taltalin.Core.Bluetooth.Pairing
             try
             {
                 PairingResult result;
-                // The source cancels itself after _pairingTimeout ms; it is stored so that
-                // StopPairing can cancel it early.
-                using (var cancellationTokenSource = new CancellationTokenSource(_pairingTimeout))
+                // The source is stored so that StopPairing can cancel it; the wait ends after
+                // _pairingTimeout ms.
+                using (var cancellationTokenSource = new CancellationTokenSource())
                 {
-                    // The token is new here, so this check only throws if the timeout has already
-                    // run out.
+                    // The token is new here, so this check does not throw.
                     cancellationTokenSource.Token.ThrowIfCancellationRequested();
                     _currentCancellationTokenSource = cancellationTokenSource;
-                    // The token is never passed into this call, so cancelling the source does not
-                    // interrupt the pairing that is awaited here.
-                    result = await _blePairingManager.PairWithHearingSystem(hearingSystem);
+                    // Cancelling the source or the timeout running out ends the wait for the
+                    // pairing awaited here.
+                    result = await _blePairingManager.PairWithHearingSystem(hearingSystem)
+                        .WaitAsync(TimeSpan.FromMilliseconds(_pairingTimeout), cancellationTokenSource.Token);
                 }
 
                 // Cleared only on normal completion; after an exception the disposed source stays
@@ -82,7 +82,7 @@ namespace Taltalin.Core.Bluetooth.Pairing
                 _currentCancellationTokenSource = null;
                 return result;
             }
-            catch (TaskCanceledException)
+            catch (TimeoutException)
             {
                 return PairingResult.PairingTimeOut;
             }
