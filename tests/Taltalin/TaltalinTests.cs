@@ -337,7 +337,7 @@ namespace Tests.TaltalinSdk
         }
 
         [Fact]
-        public async Task APairingPastItsTimeoutEndsWithThatResult()
+        public async Task AStoppedPairingOrOnePastItsTimeoutEndsWithThatResult()
         {
             await Start();
             var scan = await Core.GetConnectionFacade().GetAllAvailableHearingSystemsAsync(new Taltalin.Core.Connection.GetAvailableHearingSystemsArgs { ScanTimeoutInMs = 500 });
@@ -350,6 +350,11 @@ namespace Tests.TaltalinSdk
                 if (a.NewStatus == Taltalin.Core.Bluetooth.Pairing.PairingStatus.Paired || a.NewStatus == Taltalin.Core.Bluetooth.Pairing.PairingStatus.Failed)
                     bondsEnded.Release();
             });
+
+            var stopped = pairing.PairWithHearingAid(pair.RightHearingAid);
+            pairing.StopPairing();
+            Assert.Equal(Taltalin.Core.Bluetooth.Pairing.PairingResult.Stopped, await stopped);
+            Assert.True(await bondsEnded.WaitAsync(5000));
 
             AutofacContainer.IoCContainer.Resolve<Taltalin.Core.Bluetooth.Bonding.IBondingManager>().SetBondingTimeout(1000);
             _aids[0].AcceptsBond = false;

@@ -106,17 +106,18 @@ namespace Taltalin.Core.Bluetooth.Pairing
             try
             {
                 PairingResult result;
-                using (var cancellationTokenSource = new CancellationTokenSource(_pairingTimeout))
+                using (var cancellationTokenSource = new CancellationTokenSource())
                 {
                     cancellationTokenSource.Token.ThrowIfCancellationRequested();
                     _currentCancellationTokenSource = cancellationTokenSource;
-                    result = await _blePairingManager.PairWithHearingAid(hearingAid);
+                    result = await _blePairingManager.PairWithHearingAid(hearingAid)
+                        .WaitAsync(TimeSpan.FromMilliseconds(_pairingTimeout), cancellationTokenSource.Token);
                 }
 
                 _currentCancellationTokenSource = null;
                 return result;
             }
-            catch (TaskCanceledException)
+            catch (TimeoutException)
             {
                 return PairingResult.PairingTimeOut;
             }
