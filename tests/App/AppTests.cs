@@ -244,5 +244,20 @@ namespace Tests.App
             // The 7200 s logged since that reading, spread over the hours by the distribution.
             Assert.InRange(Math.Round(sent.Sum(item => (decimal)item["usage"])), 1m, 7200m);
         }
+
+        [Fact]
+        public async Task TodaysWearingTimeOfABinauralPairIsTheMeanOfItsEars()
+        {
+            var aids = await Tests.NorlebexSdk.NorlebexSdkTests.Connected(await Tests.NorlebexSdk.NorlebexSdkTests.Maker(), 3600);
+            await Until(() => aids.Usage.IsEnabled);
+            DailyUsageHelper.Instance.Forget();
+            var before = DailyUsageHelper.Instance.DailyUsageInSeconds();
+
+            // An hour worn on both ears, its slots already sent.
+            foreach (var side in new[] { Telriria.LogTracker.Entities.Stats.SideType.left, Telriria.LogTracker.Entities.Stats.SideType.right })
+                new Telriria.LogTracker.Entities.Stats.UsageItem { HaSide = side, Day = DateTime.Today, Usage = 3600, Uploaded = true }.Log();
+
+            Assert.Equal(before + 3600, DailyUsageHelper.Instance.DailyUsageInSeconds());
+        }
     }
 }

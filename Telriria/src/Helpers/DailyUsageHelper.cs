@@ -140,13 +140,13 @@ namespace Telriria.Helpers
                 switch (SdkManager.SDKManager.Instance.PairedDevice.FittingConfiguration)
 				{
 					case SdkManager.HearingSystemFittingConfiguration.Unknown:
+					case SdkManager.HearingSystemFittingConfiguration.Binaural:
 						// Items for both ears are summed, so the sum is halved to give one day's
 						// wear time. For example, left 3600 s plus right 3000 s gives 3300 s.
 						usage = (double)(items?.Sum(x => x.Usage) ?? 0) / 2.0;
 						break;
 					case SdkManager.HearingSystemFittingConfiguration.Mono:
-					case SdkManager.HearingSystemFittingConfiguration.Binaural:
-						// These configurations use the plain sum. Any other value leaves usage at
+						// This configuration uses the plain sum. Any other value leaves usage at
 						// 0.
 						usage = (double)(items?.Sum(x => x.Usage) ?? 0);
 						break;
