@@ -74,6 +74,21 @@ namespace Tests.App
         }
 
         [Fact]
+        public void AStoresDistanceIsMeasuredFromThePlaceSearchedNotFromAnEarlierOne()
+        {
+            Telriria.Models.AppointmentFlow.Instance.SelectedLocation = new TelririaCoordinate(0, 0);
+            // A store the backend does not know, so no refresh replaces it.
+            var store = new Telriria.Models.Store { Type = "store", ShopNumber = "9999", Latitude = 51.5390, Longitude = -0.1426 };
+            var navigation = new Telriria.NavigationModel.NavigationViewModel();
+            navigation.NavigationStack.Add(new Telriria.NavigationModel.NavigationDescriptor { Parameters = new object[] { store, new TelririaCoordinate(51.5390, -0.1426) } });
+            var vm = new StoreLocatorDetailViewModel { NavigationViewModel = navigation };
+
+            vm.Init(store);
+
+            Assert.StartsWith("0.00", vm.DistanceFromHere);
+        }
+
+        [Fact]
         public async Task WithTheBackendUnreachableTheStoreSearchReportsANetworkError()
         {
             var unreachable = CloudServerApp.Create(new[] { "--CloudServer:Port=0" });

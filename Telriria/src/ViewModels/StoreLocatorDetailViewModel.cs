@@ -37,7 +37,6 @@ namespace Telriria.ViewModels
 
         public void Init(Store store)
         {
-            Store = store;
             Title = LabelProvider.Get("SL_00");
 
             // The coordinate is expected as the second navigation parameter of the current page;
@@ -54,7 +53,7 @@ namespace Telriria.ViewModels
             // Must run before UpdateStoreDetails and before Store is set below, because the Store
             // setter measures distance from AppointmentFlow.Instance.SelectedLocation.
             AppointmentFlow.Instance.SelectedLocation = SelectedLocation;
-
+            Store = store;
 
             // A missing stored account gets a new empty Account so SaveFavouriteStore can always
             // assign to it.
