@@ -8,6 +8,7 @@ using BluetoothLE.Core.BusinessLayer.Communication;
 using Foundation.Core.BusinessLayer.Configuration;
 using SdkManager;
 using Telriria.Droid.Activities;
+using Telriria.Droid.Adapters;
 using Telriria.Droid.Fragments.Main;
 using Telriria.Droid.Views;
 using Telriria.Helpers;
@@ -87,6 +88,24 @@ namespace Tests.Screens
             Aids.Tap("programList_next");
             AppScreens.Until(() => system.ActiveProgram != first);
             AppScreens.Shows("home_program_title: TextView \"" + system.ActiveProgram.GetDisplayName() + "\"");
+        }
+
+        /// <summary>A wheel of tenths, whose list drifts as it adds the step (its 0.7 is 0.70000005), turns to 0.7.</summary>
+        [Fact]
+        public void AWheelOfTenthsTurnsToAValueItsListDriftedFrom()
+        {
+            Lifecycle.Run(() =>
+            {
+                var context = Android.App.Application.Context;
+                var list = new Android.Support.V7.Widget.RecyclerView(context).InitWhitNumbersWheelAdapter(Telriria.Droid.Resource.Xml.numbers_wheel, 0, 1, 0.1f);
+                var pager = new Telriria.Droid.Adapters.VerticalViewPager(context).InitWhitNumbersWheelAdapter(Telriria.Droid.Resource.Xml.numbers_wheel, 0, 1, 0.1f);
+
+                list.Position = 0.7f;
+                pager.Position = 0.7f;
+
+                Assert.Equal(0.7f, list.Position);
+                Assert.Equal(0.7f, pager.Position);
+            });
         }
 
         [Fact]

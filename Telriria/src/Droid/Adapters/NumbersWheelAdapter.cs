@@ -72,16 +72,14 @@ namespace Telriria.Droid.Adapters
             get => this._Position;
             set
             {
-                // Snaps to the nearest start plus a step multiple, then needs an exact float match
-                // in Numbers. Values outside the range, or ones hit by drift, are ignored and leave
-                // Position unchanged. The stored value is the raw input, not the snapped one.
+                // Snaps to the index of the nearest start plus a step multiple. Values outside the
+                // list are ignored and leave Position unchanged. The stored value is the raw input,
+                // not the snapped one.
                 var start = Numbers.FirstOrDefault();
-                var pos = (float)Math.Round((value - start) / Step, MidpointRounding.AwayFromZero) * Step + start;
+                var index = (int)Math.Round((value - start) / Step, MidpointRounding.AwayFromZero);
 
 
-                var index = Numbers.IndexOf(pos);
-
-                if (index < 0) return;
+                if (index < 0 || index >= NumbersCount) return;
 
                 this._Position = value;
 

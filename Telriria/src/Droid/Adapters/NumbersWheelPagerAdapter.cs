@@ -189,14 +189,12 @@ namespace Telriria.Droid.Adapters
             set
             {
                 // Clamps to [start, end] first, so out-of-range input jumps to the nearest end
-                // instead of being ignored. It is still ignored if the snapped float misses a list
-                // entry.
+                // instead of being ignored. It is still ignored if drift dropped the snapped end
+                // entry from the list.
                 var clamped = Math.Max(Math.Min(value, end), start);
-                var pos = (float)Math.Round((clamped - start) / Step, MidpointRounding.AwayFromZero) * Step + start;
+                var index = (int)Math.Round((clamped - start) / Step, MidpointRounding.AwayFromZero);
 
-                var index = Numbers.IndexOf(pos);
-
-                if (index < 0) return;
+                if (index >= NumbersCount) return;
 
                 this._Position = clamped;
 
