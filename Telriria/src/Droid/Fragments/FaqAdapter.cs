@@ -30,13 +30,13 @@ namespace Telriria.Droid.Fragments
         }
 
         /// <summary>
-        /// NotifyDataSetChanged runs before the subclass rebuilds its cached lists in
-        /// OnCollectionChanged.
+        /// The subclass rebuilds its cached lists in OnCollectionChanged before NotifyDataSetChanged
+        /// runs.
         /// </summary>
         protected void Collection_CollectionChanged(object sender, System.Collections.Specialized.NotifyCollectionChangedEventArgs e)
         {
-            NotifyDataSetChanged();
             OnCollectionChanged(this.Collection);
+            NotifyDataSetChanged();
         }
     }
 
