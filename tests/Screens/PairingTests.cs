@@ -108,6 +108,20 @@ namespace Tests.Screens
         }
 
         [Fact]
+        public void TheRetrievingInformationPagePlaysItsAnimationInItsImage()
+        {
+            Aids.InRange();
+            AppScreens.Launch(onboardingStarted: true, pairingEnded: false);
+            AppScreens.Shows("fragment   PairingBenefitsFragment");
+
+            Lifecycle.Run(() => ((Android.Support.V4.App.FragmentActivity)Lifecycle.Current).SupportFragmentManager.Fragments
+                .OfType<Telriria.Droid.Fragments.Main.PairingMainFragment>().Single().GoTo(Telriria.Droid.Fragments.PairingRetrievingInformationPage.NewInstance()));
+
+            AppScreens.Shows("fragment   PairingRetrievingInformationPage");
+            Assert.NotNull(((Android.Widget.ImageView)Lifecycle.Find("animatedImage")).Drawable);
+        }
+
+        [Fact]
         public void WithBluetoothOffThePairingAsksToSwitchItOnAndGoesOn()
         {
             Aids.InRange();

@@ -41,6 +41,7 @@ namespace Telriria.Droid.Fragments
 
             TitleTextView = view.FindViewById<TextView>(Resource.Id.pairingRetrievingInformationPageTitleLabel);
             TextTextView = view.FindViewById<TextView>(Resource.Id.pairingRetrievingInformationPageTextLabel);
+            animatedImage = view.FindViewById<ImageView>(Resource.Id.animatedImage);
 
             this.AddBinding(() => Vm.TitleString, () => TitleTextView.TextFormatted, mode: BindingMode.OneWay).ConvertSourceToTarget(HtmlToTextConverter);
             this.AddBinding(() => Vm.TextString, () => TextTextView.TextFormatted, mode: BindingMode.OneWay).ConvertSourceToTarget(HtmlToTextConverter);
