@@ -17,6 +17,7 @@ namespace Dranoza.Sdk
         /// </summary>
         private IHearingModel HearingModel;
         private int PairingRetries;
+        private const int MaxPairingRetries = 3;
 
         protected override async void Initialize()
         {
@@ -120,11 +121,16 @@ namespace Dranoza.Sdk
         {
             switch (discoverIdleStatus)
             {
-                // This status is not passed to the base class; discovery is retried instead, with
-                // no upper limit on PairingRetries.
+                // Discovery is retried instead of passing this status on, up to MaxPairingRetries
+                // times; after that the base class ends pairing as timed out.
                 case ConnectionManagerDiscoverIdleStatus.FailedHIsDisconnected:
                     {
                         LogUtils.SdkLog(this, $"DiscoverState: {discoverState} \t DiscoverIdleStatus: {discoverIdleStatus}");
+                        if (PairingRetries == MaxPairingRetries)
+                        {
+                            base.ConnectionManager_DiscoverStateChanged(discoverState, ConnectionManagerDiscoverIdleStatus.FailedTimeout);
+                            break;
+                        }
                         // This workaround forces the auto reconnection attempt to create the ACL link with Android < 8.0
                         PairingRetries++;
                         LogUtils.SdkLog(this, $"FailedHIsDisconnected catched: starting connection retry #{PairingRetries}");

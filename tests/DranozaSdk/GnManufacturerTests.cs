@@ -252,5 +252,28 @@ namespace Tests.DranozaSdk
             Assert.Equal(PairingState.PairingFailed, await Pair(gn, new TestHearingSystem("00:1A:7D:00:00:09")));
             Assert.Null(Sdk.PairedDevice);
         }
+
+        [Fact]
+        public async Task PairingFailsWhenTheHearingAidKeepsDroppingTheConnection()
+        {
+            await new MainThread();
+            var (gn, aid) = await Start(new HearingAidSettings());
+            var system = await Scan(gn);
+            // Each time the link is trusted the aid leaves range for half a second, while the pairing runs.
+            var connections = await global::Common.Singleton.Get<global::Model.IConnectionManager>();
+            global::Model.TrustedBondPhaseChanged drop = phase =>
+            {
+                if (phase != global::Model.ConnectionManagerTrustedBondPhase.TrustedConnected || !aid.InRange)
+                    return;
+                aid.InRange = false;
+                Task.Delay(500).ContinueWith(t => aid.InRange = true);
+            };
+            connections.TrustedBondPhaseChanged += drop;
+            var paired = Pair(gn, system);
+            await paired.ContinueWith(t => connections.TrustedBondPhaseChanged -= drop);
+
+            Assert.Equal(PairingState.PairingFailed, await paired);
+            Assert.Null(Sdk.PairedDevice);
+        }
     }
 }
