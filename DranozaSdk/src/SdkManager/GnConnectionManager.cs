@@ -108,7 +108,7 @@ namespace SdkManager
         }
 
         /// <summary>
-        /// Instruments that are Paired (disconnected) at attach time get no handler, so their later state
+        /// Instruments that are NotUsed at attach time get no handler, so their later state
         /// changes do not update ConnectionState until the system is set again.
         /// </summary>
         private void AttachListeners(Model.IHearingSystem system)
@@ -120,7 +120,7 @@ namespace SdkManager
 
             foreach (var instrument in new[] { system.HILeft, system.HIRight })
             {
-                if (instrument.State != HearingInstrumentState.Paired)
+                if (instrument.State != HearingInstrumentState.NotUsed)
                 {
                     instrument.PropertyChanged += InstrumentProperty_Changed;
                 }
