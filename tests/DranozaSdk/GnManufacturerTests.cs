@@ -161,6 +161,22 @@ namespace Tests.DranozaSdk
             Assert.Equal(system.Usage.HearingAidUsageTimeLeft.Value, system.Usage.HearingAidUsageTime, 3);
         }
 
+        [Fact]
+        public async Task TodaysWearingTimeOfASingleAidIsItsOwnUsage()
+        {
+            await new MainThread();
+            var (system, _) = await Connected(new HearingAidSettings(), new byte[] { 0, 0, 0xD0, 0x02 });
+            for (var i = 0; i < 50 && !system.Usage.IsEnabled; i++)
+                await Task.Delay(100);
+            var daily = Telriria.Helpers.DailyUsageHelper.Instance;
+            daily.Forget();
+            var before = daily.DailyUsageInSeconds();
+
+            new Telriria.LogTracker.Entities.Stats.UsageItem { HaSide = Telriria.LogTracker.Entities.Stats.SideType.left, Day = DateTime.Today, Usage = 3600, Uploaded = true }.Log();
+
+            Assert.Equal(before + 3600, daily.DailyUsageInSeconds());
+        }
+
         static readonly Guid FlashWrite = new Guid("7009C09B-B94F-42D4-8D68-676059F153AB");
 
         /// <summary>A connected hearing aid with remote update on, once the model keeps its bond (the update asks for

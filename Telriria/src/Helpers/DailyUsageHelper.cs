@@ -146,7 +146,9 @@ namespace Telriria.Helpers
 						usage = (double)(items?.Sum(x => x.Usage) ?? 0) / 2.0;
 						break;
 					case SdkManager.HearingSystemFittingConfiguration.Mono:
-						// This configuration uses the plain sum. Any other value leaves usage at
+					case SdkManager.HearingSystemFittingConfiguration.SingleLeft:
+					case SdkManager.HearingSystemFittingConfiguration.SingleRight:
+						// A single ear's items use the plain sum. Any other value leaves usage at
 						// 0.
 						usage = (double)(items?.Sum(x => x.Usage) ?? 0);
 						break;
