@@ -104,14 +104,20 @@ namespace Tests.AcousticCoreBusinessLayer
             Assert.Null(factory.GetCommand(new Command(EnumCommand.RfOff)));
         }
 
-        [Fact]
-        public void VolumeSentInAcousticModePlaysOnBothPairedEarsAndNotifies()
+        /// <summary>The device access in acoustic mode, paired with both ears at addresses 0x21 (left) and 0x22 (right).</summary>
+        private IAcousticDeviceAccess AcousticAccessToBothEars()
         {
             _config.AppMode = EnumAppMode.Acoustic;
             _config.PairedHiSide = EnumEarSide.Both;
             _config.AcousticAddressLeft = 0x21;
             _config.AcousticAddressRight = 0x22;
-            var access = AutofacContainer.IoCContainer.Resolve<IAcousticDeviceAccess>();
+            return AutofacContainer.IoCContainer.Resolve<IAcousticDeviceAccess>();
+        }
+
+        [Fact]
+        public void VolumeSentInAcousticModePlaysOnBothPairedEarsAndNotifies()
+        {
+            var access = AcousticAccessToBothEars();
 
             Assert.Equal(CommandProcessingStatus.ProcessFinished, access.SendVolumeCommand(5, EnumEarSide.Both));
 
@@ -124,11 +130,7 @@ namespace Tests.AcousticCoreBusinessLayer
         [Fact]
         public void SmartLevelNoiseFilterSentForOneEarPlaysOnlyForThatEar()
         {
-            _config.AppMode = EnumAppMode.Acoustic;
-            _config.PairedHiSide = EnumEarSide.Both;
-            _config.AcousticAddressLeft = 0x21;
-            _config.AcousticAddressRight = 0x22;
-            var access = AutofacContainer.IoCContainer.Resolve<IAcousticDeviceAccess>();
+            var access = AcousticAccessToBothEars();
 
             Assert.Equal(CommandProcessingStatus.ProcessFinished, access.SendSlnfCommand(2, EnumEarSide.Right));
 

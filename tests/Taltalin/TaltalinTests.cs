@@ -87,11 +87,17 @@ namespace Tests.TaltalinSdk
             await Sdk.SelectManufacturer(_maker);
         }
 
+        /// <summary>The one hearing system a short scan finds.</summary>
+        static async Task<Taltalin.Core.Devices.HearingSystem> Scanned()
+        {
+            var scan = await Core.GetConnectionFacade().GetAllAvailableHearingSystemsAsync(new Taltalin.Core.Connection.GetAvailableHearingSystemsArgs { ScanTimeoutInMs = 500 });
+            return scan.AvailableHearingSystems.Single();
+        }
+
         /// <summary>Finds the pair with a short scan and pairs it through the manufacturer's pairer.</summary>
         async Task<(TaltalinHearingSystem system, PairingState state)> Pair()
         {
-            var scan = await Core.GetConnectionFacade().GetAllAvailableHearingSystemsAsync(new Taltalin.Core.Connection.GetAvailableHearingSystemsArgs { ScanTimeoutInMs = 500 });
-            var system = new TaltalinHearingSystem(scan.AvailableHearingSystems.Single());
+            var system = new TaltalinHearingSystem(await Scanned());
             var done = new TaskCompletionSource<PairingState>();
             _maker.DevicePairer.OnPairingStateChanged += s =>
             {
@@ -245,8 +251,7 @@ namespace Tests.TaltalinSdk
         public async Task WhileOnlyTheLeftAidIsConnectedOnlyTheLeftSideReadsConnected()
         {
             await Start();
-            var scan = await Core.GetConnectionFacade().GetAllAvailableHearingSystemsAsync(new Taltalin.Core.Connection.GetAvailableHearingSystemsArgs { ScanTimeoutInMs = 500 });
-            var system = new TaltalinHearingSystem(scan.AvailableHearingSystems.Single());
+            var system = new TaltalinHearingSystem(await Scanned());
             var sides = new TaskCompletionSource<(bool left, bool right)>();
             // The left aid is connected first.
             Action<Taltalin.Core.Connection.ConnectionStateChangedArgs> onState = a =>
@@ -268,13 +273,13 @@ namespace Tests.TaltalinSdk
         public async Task AnAbortedConnectStopsAndDoesNotConnectLater()
         {
             await Start();
-            var scan = await Core.GetConnectionFacade().GetAllAvailableHearingSystemsAsync(new Taltalin.Core.Connection.GetAvailableHearingSystemsArgs { ScanTimeoutInMs = 500 });
+            var pair = await Scanned();
             foreach (var aid in _aids)
                 aid.InRange = false;
             Assert.True(SpinWait.SpinUntil(() => Plugin.BLE.CrossBluetoothLE.Current.Adapter.ConnectedDevices.Count == 0, 5000));
             var connections = AutofacContainer.IoCContainer.Resolve<Taltalin.Core.Bluetooth.Connection.ConnectionManager>();
             // Out of range each connect attempt fails: the abort comes during the first.
-            var connecting = connections.ConnectHearingSystem(scan.AvailableHearingSystems.Single());
+            var connecting = connections.ConnectHearingSystem(pair);
 
             connections.AbortConnection();
             foreach (var aid in _aids)
@@ -340,8 +345,7 @@ namespace Tests.TaltalinSdk
         public async Task AStoppedPairingOrOnePastItsTimeoutEndsWithThatResult()
         {
             await Start();
-            var scan = await Core.GetConnectionFacade().GetAllAvailableHearingSystemsAsync(new Taltalin.Core.Connection.GetAvailableHearingSystemsArgs { ScanTimeoutInMs = 500 });
-            var pair = scan.AvailableHearingSystems.Single();
+            var pair = await Scanned();
             var pairing = AutofacContainer.IoCContainer.Resolve<Taltalin.Core.Bluetooth.Pairing.PairingManager>();
             // A bond already asked of an aid ends by itself.
             var bondsEnded = new SemaphoreSlim(0);
@@ -392,9 +396,7 @@ namespace Tests.TaltalinSdk
             // A standalone aid names itself as its partner.
             _aids[1].Find(Guid.Parse("8B820369-0F0C-40BB-B422-3770FA72A864")).Value = System.Text.Encoding.UTF8.GetBytes(_data.MACAdressRight);
 
-            var scan = await Core.GetConnectionFacade().GetAllAvailableHearingSystemsAsync(new Taltalin.Core.Connection.GetAvailableHearingSystemsArgs { ScanTimeoutInMs = 500 });
-
-            var system = new TaltalinHearingSystem(scan.AvailableHearingSystems.Single());
+            var system = new TaltalinHearingSystem(await Scanned());
             Assert.True(system.HasRight && !system.HasLeft);
             Assert.True(system.IsComplete);
         }
