@@ -90,9 +90,9 @@ namespace Tests.Screens
             AppScreens.Shows("home_program_title: TextView \"" + system.ActiveProgram.GetDisplayName() + "\"");
         }
 
-        /// <summary>A wheel of tenths, whose list drifts as it adds the step (its 0.7 is 0.70000005), turns to 0.7.</summary>
+        /// <summary>A wheel of tenths turns to 0.9, which its list holds as 0.90000004, and to its end, 1.</summary>
         [Fact]
-        public void AWheelOfTenthsTurnsToAValueItsListDriftedFrom()
+        public void AWheelOfTenthsTurnsToAValueItsListDriftedFromAndToItsEnd()
         {
             Lifecycle.Run(() =>
             {
@@ -100,11 +100,14 @@ namespace Tests.Screens
                 var list = new Android.Support.V7.Widget.RecyclerView(context).InitWhitNumbersWheelAdapter(Telriria.Droid.Resource.Xml.numbers_wheel, 0, 1, 0.1f);
                 var pager = new Telriria.Droid.Adapters.VerticalViewPager(context).InitWhitNumbersWheelAdapter(Telriria.Droid.Resource.Xml.numbers_wheel, 0, 1, 0.1f);
 
-                list.Position = 0.7f;
-                pager.Position = 0.7f;
+                foreach (var value in new[] { 0.9f, 1f })
+                {
+                    list.Position = value;
+                    pager.Position = value;
 
-                Assert.Equal(0.7f, list.Position);
-                Assert.Equal(0.7f, pager.Position);
+                    Assert.Equal(value, list.Position);
+                    Assert.Equal(value, pager.Position);
+                }
             });
         }
 

@@ -34,12 +34,11 @@ namespace Telriria.Droid.Adapters
             RecyclerView.SetOnTouchListener(this);
 
 
-            // The float accumulation can drift, so end may be dropped. For example 0.1 steps can
-            // give 0.99999, after which 1.09999 exceeds 1. A step of zero or less never ends the
-            // loop.
-            for (float i = start; i <= end; i += step)
+            // Each value is taken from its step count, so float error does not add up and end is
+            // kept: 0 to 1 in 0.1 steps gives 11 values. A step of zero never ends the loop.
+            for (int n = 0; n <= Math.Round((end - start) / step); n++)
             {
-                this.Numbers.Add(i);
+                this.Numbers.Add(start + n * step);
             }
 
             this.NumbersCount = this.Numbers.Count();

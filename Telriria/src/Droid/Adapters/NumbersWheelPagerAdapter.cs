@@ -118,8 +118,8 @@ namespace Telriria.Droid.Adapters
 
 
     /// <summary>
-    /// Paged vertical number picker. The list is built with the same float loop as
-    /// NumbersWheelAdapter, so it has the same drift and step limits.
+    /// Paged vertical number picker. The list is built with the same loop as
+    /// NumbersWheelAdapter, so it has the same step limits.
     /// </summary>
     public class NumbersWheelPagerAdapter : PagerAdapter
     {
@@ -145,9 +145,9 @@ namespace Telriria.Droid.Adapters
             this.end = end;
             this.step = step;
 
-            for (float i = start; i <= end; i += step)
+            for (int n = 0; n <= Math.Round((end - start) / step); n++)
             {
-                this.Numbers.Add(i);
+                this.Numbers.Add(start + n * step);
             }
 
             NumbersCount = this.Numbers.Count();
@@ -189,8 +189,7 @@ namespace Telriria.Droid.Adapters
             set
             {
                 // Clamps to [start, end] first, so out-of-range input jumps to the nearest end
-                // instead of being ignored. It is still ignored if drift dropped the snapped end
-                // entry from the list.
+                // instead of being ignored.
                 var clamped = Math.Max(Math.Min(value, end), start);
                 var index = (int)Math.Round((clamped - start) / Step, MidpointRounding.AwayFromZero);
 
