@@ -104,7 +104,7 @@ namespace Telriria.ViewModels
         }
 
         /// <summary>
-        /// None means "take the type from the navigation parameters": the first parameter of the
+        /// NoWarning means "take the type from the navigation parameters": the first parameter of the
         /// top stack entry is cast to TypeWarning.
         /// </summary>
         public void Init(TypeWarning identifier)
@@ -112,7 +112,7 @@ namespace Telriria.ViewModels
             if (identifier == TypeWarning.NoWarning)
             {
                 // The cast needs a non-null value; an empty stack or missing parameter makes it
-                // throw instead of keeping None.
+                // throw instead of keeping NoWarning.
                 identifier = (TypeWarning)NavigationViewModel?.NavigationStack?.LastOrDefault()?.Parameters.FirstOrDefault();
             }
 
