@@ -195,7 +195,7 @@ namespace Taltalin.Sdk
             get { return ConnectionManager.GetCurrentConnectionState() == Taltalin.Core.Connection.ConnectionState.AllConnected; }
         }
 
-        public override bool IsAdaptiveStreamerAvailable => ActiveProgram.HasStreamer;
+        public override bool IsAdaptiveStreamerAvailable => ActiveProgram?.HasStreamer == true;
 
         public override bool IsAdaptiveStreamerActive
         {

@@ -193,6 +193,8 @@ namespace Tests.TaltalinSdk
             });
 
             Assert.True(system.Lock(5000));
+            // With no active program known, the streamer reads as unavailable.
+            Assert.False(system.IsAdaptiveStreamerAvailable);
         }
 
         [Fact]
