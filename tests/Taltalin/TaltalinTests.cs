@@ -404,6 +404,16 @@ namespace Tests.TaltalinSdk
         }
 
         [Fact]
+        public async Task AScansHearingSystemsAreKeptAsTheLastScanned()
+        {
+            await Start();
+            await Scanned();
+
+            var last = AutofacContainer.IoCContainer.Resolve<Taltalin.Core.Bluetooth.Scanning.ScanManager>().GetLastScannedHearingSystems().Single();
+            Assert.True(last.LeftHearingAid != null && last.RightHearingAid != null);
+        }
+
+        [Fact]
         public async Task ScanAndPairABinauralPair()
         {
             await Start();

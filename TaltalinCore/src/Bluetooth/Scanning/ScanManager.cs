@@ -178,6 +178,7 @@ namespace Taltalin.Core.Bluetooth.Scanning
                     }
                 }
             
+            _discoveredHearingSystems = HiReader.CreateHearingSystems(connectableDeviceList);
             // Empty when nothing was found or no device could be connected.
             return connectableDeviceList;
         }
