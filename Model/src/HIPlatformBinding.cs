@@ -1487,12 +1487,10 @@ namespace Model
 				progressObserver.Report (0.05);
 			}
 
-			// If any of the three RFT characteristics is missing, the method returns after
-			// reporting 0.05 progress without throwing. Callers cannot tell this apart from
-			// success by the exception alone.
+			// If any of the three RFT characteristics is missing, the method throws after
+			// reporting 0.05 progress.
 			if (this.rftCertificateProperty == null || this.rftWriteProperty == null || this.rftNotifyProperty == null) {
-				// RFT not supported
-				return;
+				throw new NotSupportedException("Remote fine tuning is not supported by this hearing instrument");
 			}
 
 			RFTInitialAuthentication rftInitialAuthentication = null;

@@ -102,8 +102,8 @@ namespace Model
             progressObserver?.Report(0);
 
             // Properties are looked up once and cached on this binding. If any lookup throws
-            // PropertyNullException the caches stay partly null and the whole operation silently
-            // does nothing, with no exception and no final progress report.
+            // PropertyNullException the caches stay partly null and the whole operation throws
+            // NotSupportedException, with no final progress report.
             if (rftCertificateProperty == null || rftWriteProperty == null || rftNotifyProperty == null)
             {
                 try
@@ -274,6 +274,10 @@ namespace Model
                 token?.ThrowIfCancellationRequested();
 
                 progressObserver?.Report(1);
+            }
+            else
+            {
+                throw new NotSupportedException("Remote fine tuning is not supported by this hearing instrument");
             }
         }
 

@@ -127,5 +127,16 @@ namespace Tests.Model
             Assert.Same(written.Task, await Task.WhenAny(written.Task, Task.Delay(15000)));
             Assert.Equal((byte)ProgramIndex.P2, written.Task.Result[0]);
         }
+
+        [Fact]
+        public async Task RemoteFineTuningFailsOnAnAidWithoutItsNotifyCharacteristic()
+        {
+            var (connections, model, aid) = await Start(new HearingAidSettings());
+            var notify = SimulatedBluetooth.Peripherals[0].Find(new Guid("df216004-2515-4fdb-8886-f12c4d67927c"));
+            notify.Service.Characteristics.Remove(notify);
+            await Discover(connections, aid);
+
+            await Assert.ThrowsAsync<NotSupportedException>(() => model.LiveHearingSystem.HILeft.ApplyRemoteFineTuningPackageAsync(new byte[40], new byte[10]));
+        }
     }
 }
