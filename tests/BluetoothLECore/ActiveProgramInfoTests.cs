@@ -8,17 +8,21 @@ using BluetoothLE.Core.BusinessLayer.Communication;
 using BluetoothLE.Core.BusinessLayer.DataStructures;
 using BluetoothLE.Core.BusinessLayer.DataStructures.ActiveProgramInfo;
 using BluetoothLE.Core.BusinessLayer.DBManager;
+using BluetoothLE.Core.BusinessLayer.Fb4H;
 using BluetoothLE.Core.BusinessLayer.Manager;
 using BluetoothLE.Core.BusinessLayer.Utilities;
 using BluetoothLE.Core.DataAccessLayer;
 using BluetoothLE.Core.DataLayer;
 using BluetoothLE.Core.DeviceMock.Data;
 using BluetoothLE.Core.DeviceMock.Device;
+using BluetoothLE.Droid.ApplicationLayer.Bootstrapper;
 using Foundation.Core.BusinessLayer.AnswerParser;
+using Foundation.Core.BusinessLayer.Bootstrapper;
 using Foundation.Core.BusinessLayer.Commands;
 using Foundation.Core.BusinessLayer.Configuration;
 using Foundation.Core.BusinessLayer.DBManager;
 using Foundation.Core.BusinessLayer.Utilities;
+using Foundation.Droid.ApplicationLayer.Bootstrapper;
 using Plugin.BLE.Abstractions.Contracts;
 using SQLite;
 using Xunit;
@@ -166,6 +170,26 @@ namespace Tests.BluetoothLECore
             Assert.Equal(2, list.Count);
             Assert.Equal(1, list[0].DeviceHandle);
             Assert.Equal(Foundation.Core.BusinessLayer.Commands.EnumBondedDeviceType.VcsStreaming, list[1].DeviceType);
+        }
+
+        /// <summary>
+        /// Before any voice-activity summary is stored, the app's registered helper finds no stored
+        /// day for a past date to fall on.
+        /// </summary>
+        [Fact]
+        public void PastDateIsNotValidBeforeAnySummaryIsStored()
+        {
+            var foundation = new FoundationBootstrapper();
+            foundation.InitializeFoundationLayer(new FoundationBootstrapperConfiguration
+            {
+                ApplicationPlatform = EnumPlatform.Android, ApplicationContext = Android.App.Application.Context, DbPath = ":memory:"
+            });
+            var builder = new ContainerBuilder();
+            foundation.RegisterFoundationClasses(builder);
+            new BluetoothLeBootstrapper().RegisterBluetoothLeClasses(builder);
+            AutofacContainer.IoCContainer = builder.Build();
+
+            Assert.False(AutofacContainer.IoCContainer.Resolve<Fb4HUtils>().IsValidDate(System.DateTime.Now.AddDays(-1)));
         }
     }
 }

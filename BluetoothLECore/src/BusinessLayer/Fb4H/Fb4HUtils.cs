@@ -155,7 +155,8 @@ namespace BluetoothLE.Core.BusinessLayer.Fb4H
             return cultureString;
         }
         /// <summary>
-        /// Accepts a date that is not later than now and not earlier than the first stored summary.
+        /// Accepts a date that is not later than now and not earlier than the first stored summary;
+        /// with no stored summary no date is accepted.
         /// </summary>
         public bool IsValidDate(DateTime date)
         {
@@ -167,8 +168,11 @@ namespace BluetoothLE.Core.BusinessLayer.Fb4H
             }
             //verify that date is after first date
             IList<Fb4HSummary> fb4HSummaryFromDB = _fb4HDataManager.GetAllFb4HSummary();
-            // Relies on the first stored summary being the earliest; an empty table makes the
-            // index throw.
+            if (fb4HSummaryFromDB.Count == 0)
+            {
+                return false;
+            }
+            // Relies on the first stored summary being the earliest.
             DateTime lastDate = GetDateObject(fb4HSummaryFromDB[0].Date);
             if (DateTime.Compare(date, lastDate) < 0)
             {
