@@ -68,12 +68,12 @@ namespace Norlebex.Sdk {
                 if (DataLoggingLeftHandler != null && ShouldRefreshLeft)
                 {
                     LogUtils.SdkLog(this, "Refreshing usage Left");
-                    // Awaits a background wait for the device callback. It has no timeout, so this
-                    // line stays pending until the callback arrives or a failure sets the event.
+                    // Awaits a background wait for the device callback. The wait is bounded, so a
+                    // device that drops or never answers does not keep the right side from refreshing.
                     var usageLeft = await DataLoggingLeftHandler?.GetDataLoggingAsync();
                     DataLoggingLeft = usageLeft;
-                    // Set only after a successful read, so the timestamp passed into SDKUsage is
-                    // the time of the last good reading for this ear.
+                    // Also set after a failed or timed-out read, which keeps the previous reading,
+                    // so the timestamp passed into SDKUsage can be later than the last good one.
                     LastUsageRefreshLeftTimestamp = DateTime.Now;
                 }
             }
@@ -290,7 +290,9 @@ namespace Norlebex.Sdk {
                     }
 
                     LogUtils.SdkLog(this, "Getting DataLogging: Task Wait");
-                    Mre?.WaitOne();
+                    // Bounded, as the SDK calls back only on success: on a timeout the previous
+                    // value is returned, as after a failure.
+                    Mre?.WaitOne(TimeSpan.FromSeconds(10));
                     return DataLoggingInstance;
                 });
 

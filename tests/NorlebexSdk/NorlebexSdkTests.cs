@@ -1,7 +1,9 @@
 using System;
 using System.Linq;
+using System.Threading;
 using System.Threading.Tasks;
 using Android.Host;
+using Android.OS;
 using Norlebex.Sdk;
 using SdkManager;
 using Xunit;
@@ -120,6 +122,37 @@ namespace Tests.NorlebexSdk
             Assert.Equal(new DateTime(2020, 1, 1), system.Usage.FittingDate);
             // The right aid logs nothing.
             Assert.True(system.Usage.HearingAidUsageTimeRight.IsDefault);
+        }
+
+        [Fact]
+        public async Task AnAidDroppingBeforeItsUsageReadStillLetsTheOtherEarBeRead()
+        {
+            var maker = await Maker();
+            var (left, _) = AddPair(rightUsage: 3600);
+            var system = await Discover(maker);
+            await Pair(maker, system);
+            // The programs are filled on the UI thread right before the connection's usage refresh
+            // asks for the left log; work posted here runs before that request reaches the aid.
+            var dropped = false;
+            system.Programs.CollectionChanged += (s, e) =>
+            {
+                if (dropped) return;
+                dropped = true;
+                new Handler(Looper.MainLooper).Post(() =>
+                {
+                    left.InRange = false;
+                    SpinWait.SpinUntil(() => !system.IsLeftConnected, 5000);
+                });
+            };
+
+            system.Connect();
+            await Until(() => !left.InRange && !system.IsLeftConnected);
+            left.InRange = true;
+            await Until(() => system.IsLeftConnected);
+
+            // The left read is never answered; the right one follows once its wait ends.
+            await Task.Delay(TimeSpan.FromSeconds(10));
+            await Until(() => system.Usage.HearingAidUsageTimeRight.Value == 3600);
         }
 
         [Fact]
