@@ -15,14 +15,11 @@ using BluetoothLE.Core.DataAccessLayer;
 using BluetoothLE.Core.DataLayer;
 using BluetoothLE.Core.DeviceMock.Data;
 using BluetoothLE.Core.DeviceMock.Device;
-using BluetoothLE.Droid.ApplicationLayer.Bootstrapper;
 using Foundation.Core.BusinessLayer.AnswerParser;
-using Foundation.Core.BusinessLayer.Bootstrapper;
 using Foundation.Core.BusinessLayer.Commands;
 using Foundation.Core.BusinessLayer.Configuration;
 using Foundation.Core.BusinessLayer.DBManager;
 using Foundation.Core.BusinessLayer.Utilities;
-using Foundation.Droid.ApplicationLayer.Bootstrapper;
 using Plugin.BLE.Abstractions.Contracts;
 using SQLite;
 using Xunit;
@@ -179,15 +176,7 @@ namespace Tests.BluetoothLECore
         [Fact]
         public void PastDateIsNotValidBeforeAnySummaryIsStored()
         {
-            var foundation = new FoundationBootstrapper();
-            foundation.InitializeFoundationLayer(new FoundationBootstrapperConfiguration
-            {
-                ApplicationPlatform = EnumPlatform.Android, ApplicationContext = Android.App.Application.Context, DbPath = ":memory:"
-            });
-            var builder = new ContainerBuilder();
-            foundation.RegisterFoundationClasses(builder);
-            new BluetoothLeBootstrapper().RegisterBluetoothLeClasses(builder);
-            AutofacContainer.IoCContainer = builder.Build();
+            AutofacContainer.IoCContainer = BondingTests.BluetoothLeClasses().Build();
 
             Assert.False(AutofacContainer.IoCContainer.Resolve<Fb4HUtils>().IsValidDate(System.DateTime.Now.AddDays(-1)));
         }

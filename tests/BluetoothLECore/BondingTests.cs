@@ -67,6 +67,20 @@ namespace Tests.BluetoothLECore
         /// <summary>
         /// The binaural pair found by the scan is bonded and handed to the pairing manager.
         /// </summary>
+        /// <summary>The foundation and BLE core registrations the app makes, on an in-memory database.</summary>
+        internal static ContainerBuilder BluetoothLeClasses()
+        {
+            var foundation = new FoundationBootstrapper();
+            foundation.InitializeFoundationLayer(new FoundationBootstrapperConfiguration
+            {
+                ApplicationPlatform = EnumPlatform.Android, ApplicationContext = Android.App.Application.Context, DbPath = ":memory:"
+            });
+            var builder = new ContainerBuilder();
+            foundation.RegisterFoundationClasses(builder);
+            new BluetoothLeBootstrapper().RegisterBluetoothLeClasses(builder);
+            return builder;
+        }
+
         [Fact]
         public async Task FoundPairIsBondedAndPaired()
         {
@@ -79,14 +93,7 @@ namespace Tests.BluetoothLECore
                 SimulatedDevices.Add(new MockDevice(Guid.NewGuid(), 0, data), data.MACAdressLeft, PairingTests.Advertisement),
                 SimulatedDevices.Add(new MockDevice(Guid.NewGuid(), 1, data), data.MACAdressRight, PairingTests.Advertisement)
             };
-            var foundation = new FoundationBootstrapper();
-            foundation.InitializeFoundationLayer(new FoundationBootstrapperConfiguration
-            {
-                ApplicationPlatform = EnumPlatform.Android, ApplicationContext = Android.App.Application.Context, DbPath = ":memory:"
-            });
-            var builder = new ContainerBuilder();
-            foundation.RegisterFoundationClasses(builder);
-            new BluetoothLeBootstrapper().RegisterBluetoothLeClasses(builder);
+            var builder = BluetoothLeClasses();
             new Acoustics().RegisterAcousticClasses(builder);
             builder.RegisterType<Tracker>().As<IAppCenterTracker>().SingleInstance();
             builder.RegisterType<Aad>().As<BluetoothLE.Core.BusinessLayer.Manager.IAadManager>().SingleInstance();
