@@ -64,9 +64,6 @@ namespace Tests.BluetoothLECore
             public bool TrackEvents(Exception exception) => true;
         }
 
-        /// <summary>
-        /// The binaural pair found by the scan is bonded and handed to the pairing manager.
-        /// </summary>
         /// <summary>The foundation and BLE core registrations the app makes, on an in-memory database.</summary>
         internal static ContainerBuilder BluetoothLeClasses()
         {
@@ -81,6 +78,9 @@ namespace Tests.BluetoothLECore
             return builder;
         }
 
+        /// <summary>
+        /// The binaural pair found by the scan is bonded and handed to the pairing manager.
+        /// </summary>
         [Fact]
         public async Task FoundPairIsBondedAndPaired()
         {
